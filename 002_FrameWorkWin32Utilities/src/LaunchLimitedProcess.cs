@@ -1,0 +1,163 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using FrameWork.Threads;
+
+namespace FrameWork.Win32Utilities;
+
+/// <summary>
+/// Owns two native objects, a launch and its limits; both are released together once, and every
+/// call after that does nothing.
+/// </summary>
+public class LaunchLimitedProcess : IDisposable
+{
+	private unsafe external_app.limits* m_p_process_limits;
+
+	private unsafe external_app.launch* m_p_process;
+
+	private unsafe void ReleaseResources()
+	{
+		external_app.limits* ptr;
+		external_app.launch* ptr2 = m_p_process;
+		// The limits are freed only when a launch exists, so limits left without a launch stay
+		// allocated.
+		if (ptr2 != null)
+		{
+			external_app.launch* ptr3 = ptr2;
+			ExternalAppNative.DestroyLaunch(ptr3);
+			ExternalAppNative.Delete((void*)ptr3);
+			// Nulling the fields makes a second release do nothing instead of freeing the same
+			// memory twice.
+			m_p_process = null;
+			ptr = m_p_process_limits;
+			if (ptr != null)
+			{
+				ExternalAppNative.DestroyLimits(ptr);
+				ExternalAppNative.Delete((void*)ptr);
+			}
+			m_p_process_limits = null;
+		}
+	}
+
+	/// <summary>
+	/// Same steps as ReleaseResources; this is the path taken when Dispose is called with false.
+	/// </summary>
+	private unsafe void FinalizeResources()
+	{
+		external_app.limits* ptr;
+		external_app.launch* ptr2 = m_p_process;
+		if (ptr2 != null)
+		{
+			external_app.launch* ptr3 = ptr2;
+			ExternalAppNative.DestroyLaunch(ptr3);
+			ExternalAppNative.Delete((void*)ptr3);
+			m_p_process = null;
+			ptr = m_p_process_limits;
+			if (ptr != null)
+			{
+				ExternalAppNative.DestroyLimits(ptr);
+				ExternalAppNative.Delete((void*)ptr);
+			}
+			m_p_process_limits = null;
+		}
+	}
+
+	public unsafe int GetError()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			return (int)ExternalAppNative.GetError(ptr);
+		}
+		// With no live launch, 1 is returned, so callers cannot tell it apart from a native error
+		// code of 1.
+		return 1;
+	}
+
+	public unsafe void Wait(short timeout)
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			// A negative timeout cast to uint becomes a very large wait, e.g. -1 gives 4294967295.
+			ExternalAppNative.Wait(ptr, (uint)timeout, 0u);
+		}
+	}
+
+	public unsafe void Terminate()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			ExternalAppNative.Terminate(ptr);
+		}
+	}
+
+	/// <summary>
+	/// The priority setters do nothing once the launch has been released.
+	/// </summary>
+	public unsafe void realtime_priority()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			ExternalAppNative.SetRealtimePriority(ptr);
+		}
+	}
+
+	public unsafe void high_priority()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			ExternalAppNative.SetHighPriority(ptr);
+		}
+	}
+
+	public unsafe void normal_priority()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			ExternalAppNative.SetNormalPriority(ptr);
+		}
+	}
+
+	public unsafe void low_priority()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			ExternalAppNative.SetLowPriority(ptr);
+		}
+	}
+
+	public unsafe void idle_priority()
+	{
+		external_app.launch* ptr = m_p_process;
+		if (ptr != null)
+		{
+			ExternalAppNative.SetIdlePriority(ptr);
+		}
+	}
+
+	/// <summary>
+	/// Both branches free the same native memory; only the method called differs.
+	/// </summary>
+	[HandleProcessCorruptedStateExceptions]
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			ReleaseResources();
+			return;
+		}
+		FinalizeResources();
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+	}
+}

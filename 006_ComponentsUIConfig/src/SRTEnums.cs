@@ -1,0 +1,124 @@
+using System;
+
+namespace Components.UI.Config
+{
+    /// <summary>
+    /// Member order sets the numeric values. Count is last and equals the number of members before
+    /// it, so insert new members before Count, and do not reorder existing ones if their values are
+    /// stored.
+    /// </summary>
+    public enum FormatType
+    {
+        // 50Hz PAL
+        PAL_Auto_SDI_HD,
+        PAL_Auto_SDI_SD,
+        PAL_AUTO_HDMI_PC,
+        PAL_2160p_50_SDI,
+        PAL_2160p_25psf_SDI,
+        PAL_1080p_50_SDI,
+        PAL_1080p_SDI,
+        PAL_1080p_Multi,
+        PAL_1080p_24_SDI,
+        PAL_1080p_24_Multi,
+        PAL_1080p_25psf_Component,
+        PAL_1080p_25psf_SDI,
+        PAL_1080p_25psf_Multi,
+        PAL_1080i_Component,
+        PAL_1080i_SDI,
+        PAL_1080i_Multi,
+        PAL_720_Component,
+        PAL_720_SDI,
+        PAL_720_Multi,
+        PAL_720_25_SDI,
+        PAL_720_25_Multi,
+        PAL_720_25_Component,
+        PAL_720_24_SDI,
+        PAL_720_24_Multi,
+        PAL_720_24_Component,
+        PAL_576p_16_9_SDI,
+        PAL_576p_4_3_SDI,
+        PAL_576_16_9_Component,
+        PAL_576_16_9_SDI,
+        PAL_576_16_9_YC,
+        PAL_576_16_9_Composite,
+        PAL_576_16_9_MultiComponent,
+        PAL_576_16_9_MultiYC,
+        PAL_576_4_3_Component,
+        PAL_576_4_3_SDI,
+        PAL_576_4_3_YC,
+        PAL_576_4_3_Composite,
+        PAL_576_4_3_MultiComponent,
+        PAL_576_4_3_MultiYC,
+        // 60Hz NTSC
+        NTSC_Auto_SDI_HD,
+        NTSC_Auto_SDI_SD,
+        NTSC_AUTO_HDMI_PC,
+        NTSC_2160p_60_SDI,
+        NTSC_2160p_30psf_SDI,
+        NTSC_1080p_60_SDI,
+        NTSC_1080p_SDI,
+        NTSC_1080p_Multi,
+        NTSC_1080p_24_SDI,
+        NTSC_1080p_24_Multi,
+        NTSC_1080p_24psf_SDI,
+        NTSC_1080p_24psf_Multi,
+        NTSC_1080p_24psf_Component,
+        NTSC_1080p_30psf_Component,
+        NTSC_1080p_30psf_SDI,
+        NTSC_1080p_30psf_Multi,
+        NTSC_1080i_Component,
+        NTSC_1080i_SDI,
+        NTSC_1080i_Multi,
+        NTSC_720_Component,
+        NTSC_720_SDI,
+        NTSC_720_Multi,
+        NTSC_720_30_SDI,
+        NTSC_720_30_Multi,
+        NTSC_720_30_Component,
+        NTSC_720_24_SDI,
+        NTSC_720_24_Multi,
+        NTSC_720_24_Component,
+        NTSC_480p_16_9_SDI,
+        NTSC_480p_4_3_SDI,
+        NTSC_480_16_9_Component,
+        NTSC_480_16_9_SDI,
+        NTSC_480_16_9_YC,
+        NTSC_480_16_9_Composite,
+        NTSC_480_16_9_MultiComponent,
+        NTSC_480_16_9_MultiYC,
+        NTSC_480_4_3_Component,
+        NTSC_480_4_3_SDI,
+        NTSC_480_4_3_YC,
+        NTSC_480_4_3_Composite,
+        NTSC_480_4_3_MultiComponent,
+        NTSC_480_4_3_MultiYC,
+        // Misc
+        Alpha,
+        Count
+    }
+
+    /// <summary>
+    /// Values go up in steps of 100, so None &lt; Custom &lt; Low &lt; Medium &lt; High can be
+    /// compared numerically.
+    /// </summary>
+    public enum PriorityLevel
+    {
+        None = 100,
+        Custom = 200,
+        Low = 300,
+        Medium = 400,
+        High = 500,
+    }
+
+    /// <summary>
+    /// Values are single bits, so filters can be combined with |. For example, Key | Value is 5.
+    /// </summary>
+    [Flags]
+    public enum RegChangeNotifyFilter
+    {
+        Key = 1,
+        Attribute = 2,
+        Value = 4,
+        Security = 8
+    }
+}

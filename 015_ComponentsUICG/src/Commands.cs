@@ -1,0 +1,14 @@
+using System.Windows.Input;
+
+namespace Components.UI.CG
+{
+	/// <summary>
+	/// Routed commands for opening and closing the title editor; handlers are bound by whoever uses
+	/// them.
+	/// </summary>
+	public static class Commands
+	{
+		public static RoutedCommand TitleEditOpen = new RoutedCommand();
+		public static RoutedCommand TitleEditClose = new RoutedCommand();
+	}
+}

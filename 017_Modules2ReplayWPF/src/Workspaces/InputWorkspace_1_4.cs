@@ -1,0 +1,31 @@
+using Framework.Data;
+using System.Windows;
+using System.Windows.Controls;
+using Framework.UI.Video;
+using Framework.UI;
+using Framework.UI.Localization;
+using Utilities;
+using FrameWork.Win32Utilities.DataStructures;
+using FrameWork.Display.Infrastructure;
+using Framework.Versions;
+using Components.Data;
+
+namespace Modules2.Replay.WPF.Workspaces
+{
+    /// <summary>
+    /// Interaction logic for InputWorkspace_1_4.xaml
+    /// </summary>
+    public partial class InputWorkspace_1_4 : Modules2.Replay.WPF.Workspaces.WorkspaceBase
+    {
+        public InputWorkspace_1_4(Modules2.Replay.WPF.Workspaces.MainWindow parentWindow, string textName)
+            : base(parentWindow, textName)
+        {
+            InitializeComponent();
+        }
+
+		public override bool ContainsClipAnglePreviews()
+		{
+			return false;
+		}
+    }
+}

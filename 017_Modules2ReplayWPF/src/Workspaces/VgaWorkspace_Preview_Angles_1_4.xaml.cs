@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Modules2.Replay.WPF.Workspaces
+{
+    /// <summary>
+    /// Interaction logic for VgaWorkspace_Preview_Angles_1_4.xaml
+    /// </summary>
+    public partial class VgaWorkspace_Preview_Angles_1_4 : WorkspaceBase
+    {
+        public VgaWorkspace_Preview_Angles_1_4(MainWindow parentWindow, string textName)
+            : base(parentWindow, textName)
+        {
+            InitializeComponent();
+        }
+		
+		public override bool ContainsClipAnglePreviews()
+		{
+			// Returns true because this layout carries the angle preview grids that the main
+			// window fills.
+			return true;
+		}
+    }
+}

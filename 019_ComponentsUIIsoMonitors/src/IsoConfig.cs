@@ -1,0 +1,96 @@
+using System.ComponentModel;
+
+namespace Components.UI.IsoMonitors
+{
+    public enum IsoMode
+    {
+        PreviewMonitor,
+        Clock,
+        Image
+    }
+
+    public enum IsoSource
+    {
+        Input,
+        Output,
+        Preview,
+        Program,
+        ProgramClean,
+        MeFollow,
+        MePreview,
+        ColorGroup,
+        Crosspoint,
+        None
+    }
+
+    /// <summary>
+    /// Values run from Program = 1 upward, which leaves 0 free for None.
+    /// </summary>
+    public enum IsoBus
+    {
+        Program = 1,
+        Preview,
+        MePreview,
+        MeFollow,
+        ProgramClean,
+        /// <summary>
+        /// These members are named by colour code; the Description text is the label to show.
+        /// </summary>
+        [Description("GREEN (FX)")]
+        FF244C24,
+        [Description("YELLOW")]
+        FF917646,
+        [Description("BLUE")]
+        FF476F94,
+        [Description("RED")]
+        FF643030,
+        None = 0
+    }
+
+    /// <summary>
+    /// Same names and labels as the colour members of IsoBus, but numbered from 0, so the two enums
+    /// cannot be cast into each other by value.
+    /// </summary>
+    public enum IsoColorGroup
+    {
+        [Description("GREEN (FX)")]
+        FF244C24 = 0,
+        [Description("YELLOW")]
+        FF917646,
+        [Description("BLUE")]
+        FF476F94,
+        [Description("RED")]
+        FF643030
+    }
+    
+    public enum IsoType
+    {
+        Camera,
+        Network,
+        Ddr,
+        SilentDdr,
+        MeRow,
+        FrameBuffer,
+        Other,
+        Unknown
+    }
+
+    /// <summary>
+    /// None is 0, the default for an unset field of this type.
+    /// </summary>
+    public enum Output
+    {
+        Output1 = 1,
+        Output2 = 2,
+        None = 0
+    }
+    
+    public enum ScopeType
+    {
+        NotScope,
+        Waveform,
+        Vectorscope,
+        ScopePreview
+
+    }
+}

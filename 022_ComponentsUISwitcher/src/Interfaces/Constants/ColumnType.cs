@@ -1,0 +1,29 @@
+using System;
+
+namespace Components.UI.Switcher.Interfaces.Constants
+{
+    /// <summary>
+    /// Flag definitions for switcher column types
+    /// </summary>
+    [Flags]
+    public enum ColumnType
+    {
+        /// <summary>
+        /// HardwareInput is 0, so it cannot be tested with HasFlag, which is true for any value.
+        /// </summary>
+        HardwareInput = 0x00,
+        RawDdr = 0x01,
+        PhysicalDdr = 0x02,
+        Network = 0x04,
+        VirtualInput = 0x08,
+        FrameBuffer = 0x10,
+        Audio = 0x20,
+        Other = 0x40,
+        Previews = 0x80,
+        DDR = 0x100,
+        /// <summary>
+        /// Count is a bit above all the other flags rather than a number of members.
+        /// </summary>
+        Count = 0x200
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Components.UI.Switcher.Interfaces.Constants
+{
+    /// <summary>
+    /// Available switcher pane configurations
+    /// </summary>
+    [Flags]
+	public enum SwitcherConfigurationMode
+	{
+		/// <summary>
+		/// Dsk and LiveSet are separate bits, so both can be set together (value 6); 0x01 is not
+		/// used.
+		/// </summary>
+		None = 0x00,
+		Dsk = 0x02,
+		LiveSet = 0x04
+	}
+}

@@ -1,0 +1,18 @@
+namespace Components.UI.Switcher.Interfaces.Views
+{
+    /// <summary>
+    /// Available switcher view types.
+    /// </summary>
+    public enum SwitcherViewType
+    {
+        /// <summary>
+        /// These values are explicit so that the numbers stay stable if members are reordered. Keep
+        /// existing numbers unchanged when adding types, since stored or compared values would
+        /// otherwise map to a different layout.
+        /// </summary>
+        Main = 0,
+        ME = 1,
+        Simple = 2,
+        HLC100 = 3,
+    }
+}

@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace Components.UI.Switcher.SimulatedInputNS
+{
+  /// <summary>
+  /// Multi-effects input with four A–D sources plus overlays, which shares the root element name
+  /// with the other simulated inputs.
+  /// </summary>
+  [XmlRoot("simulated_input")]
+  public class SimulatedInputME : ASimulatedInput, IMESimulatedInput, ISimulatedInput, INotifyPropertyChanged
+  {
+    private int _simulated_input_number;
+    private string _effect;
+    private bool _preload;
+    private string _default_effect;
+
+    public event System.EventHandler<AttributeChangedEventArgs> AttributeChanged;
+    /// <summary>
+    /// Used for XML deserialization only. Children stay null and changes are not forwarded.
+    /// </summary>
+    public SimulatedInputME() { }
+
+    public SimulatedInputME(int SimulatedInputNumber, string a_source, string b_source, string c_source, string d_source, string overlay_0_source, string overlay_1_source, string overlay_2_source, string overlay_3_source, string ftb_source)
+    {
+      // Raised before the forwarding handler is attached, so the initial values are never
+      // reported.
+      simulated_input_number = SimulatedInputNumber;
+      effect = string.Empty;
+      default_effect = string.Empty;
+      source_a = new SourceABCD(a_source, "source_a", this, "simulated_input");
+      source_b = new SourceABCD(b_source, "source_b", this, "simulated_input");
+      source_c = new SourceABCD(c_source, "source_c", this, "simulated_input");
+      source_d = new SourceABCD(d_source, "source_d", this, "simulated_input");
+      overlay = new List<Overlay>(Switcher.iME_num_dsks + 1);
+      List<string> overlays = new List<string>()
+      {
+        overlay_0_source,
+        overlay_1_source,
+        overlay_2_source,
+        overlay_3_source,
+        ftb_source
+      };
+      // The last of the iME_num_dsks + 1 overlays is the FTB layer and takes ftb_source, whatever
+      // the DSK count. iME_num_dsks must be at most 4.
+      foreach (int i in Enumerable.Range(0, Switcher.iME_num_dsks + 1))
+      {
+        string src = (i != Switcher.iME_num_dsks) ? overlays.ElementAt(i) : overlays.Last();
+        overlay.Add(new Overlay(src, i, this, "simulated_input", i == Switcher.iME_num_dsks));
+      }
+      tbar = new MainTBar(this, "simulated_input", true);
+      PropertyChanged += delegate (object s, PropertyChangedEventArgs e)
+      {
+        PropertyChangedHandler(this, "simulated_input." + e.PropertyName, e);
+      };
+    }
+
+    [XmlAttribute("simulated_input_number")]
+    public int simulated_input_number
+    {
+      get
+      {
+        return _simulated_input_number;
+      }
+      set
+      {
+        int prevValue = _simulated_input_number;
+        _simulated_input_number = value;
+        OnPropertyChanged<int>("simulated_input_number", prevValue, value);
+      }
+    }
+
+    [XmlAttribute("effect")]
+    public string effect
+    {
+      get
+      {
+        return _effect;
+      }
+      set
+      {
+        string prevValue = _effect;
+        _effect = value;
+        OnPropertyChanged<string>("effect", prevValue, value);
+      }
+    }
+
+    [XmlIgnore]
+    public string effect_Silent
+    {
+      get { return _effect; }
+      set { _effect = value; }
+    }
+
+    [XmlAttribute("preload")]
+    public bool preload
+    {
+      get
+      {
+        return _preload;
+      }
+      set
+      {
+        bool prevValue = _preload;
+        _preload = value;
+        OnPropertyChanged<bool>("preload", prevValue, value);
+      }
+    }
+
+    [XmlAttribute("default_effect")]
+    public string default_effect
+    {
+      get
+      {
+        return _default_effect;
+      }
+      set
+      {
+        string prevValue = _default_effect;
+        _default_effect = value;
+        OnPropertyChanged<string>("default_effect", prevValue, value);
+      }
+    }
+
+    [XmlElement("source_a")]
+    public SourceABCD source_a { get; set; }
+
+    [XmlElement("source_b")]
+    public SourceABCD source_b { get; set; }
+
+    [XmlElement("source_c")]
+    public SourceABCD source_c { get; set; }
+
+    [XmlElement("source_d")]
+    public SourceABCD source_d { get; set; }
+
+    [XmlElement("overlay")]
+    public List<Overlay> overlay { get; set; }
+
+    [XmlElement("tbar")]
+    public MainTBar tbar { get; set; }
+
+    /// <summary>
+    /// Copies the args before raising them to this object's own subscribers.
+    /// </summary>
+    public void OnAttributeChanged(AttributeChangedEventArgs e)
+    {
+      if (AttributeChanged == null)
+        return;
+      AttributeChanged(this, new AttributeChangedEventArgs(e.attrChgd, e.NewValue, e.OldValue));
+    }
+  }
+}

@@ -1,0 +1,3 @@
+namespace Components.UI.Switcher
+{
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace Components.UI.Services.Interfaces.Constants
+{
+    /// <summary>
+    /// Bit flags: the low bits give the role or connection kind, and bits from 16 up give the media
+    /// kind.
+    /// </summary>
+    [Flags]
+    public enum SourceUsage
+    {
+        None = 0,
+        Input = 0x1 << 0,
+        Output = 0x1 << 1,
+        HWConnection = 0x1 << 2,
+        SWConnection = 0x1 << 3,
+
+        /// <summary>
+        /// SecondPartShift is a shift count, not a flag; as a flag value it equals SWConnection.
+        /// </summary>
+        SecondPartShift = 16,
+        Video = 0x1 << 16,
+        Audio = 0x1 << 17,
+    }
+}

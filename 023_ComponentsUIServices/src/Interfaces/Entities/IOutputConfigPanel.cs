@@ -1,0 +1,32 @@
+using System;
+
+namespace Components.UI.Services.Interfaces.Entities
+{
+    public enum GrabSourceTypeEnum
+    {
+        Output,
+        Column,
+        Program,
+        Preview,
+        Clean
+    }
+
+    public interface IOutputConfigPanel
+    {
+        event EventHandler<OutputAudioSourceEventArgs> OutputAudioSourceChanged;
+
+        /// <summary>
+        /// sourceData's meaning depends on the returned sourceType.
+        /// </summary>
+        void GetOutputVideoSource(int outputIndex, out GrabSourceTypeEnum sourceType, out object sourceData);
+
+        string GetOutputAudioSource(int outputIndex);
+
+        /// <summary>
+        /// Null when no output is assigned to program.
+        /// </summary>
+        int? ProgramOutputIndex { get; }
+
+        int? PreviewOutputIndex { get; }
+    }
+}

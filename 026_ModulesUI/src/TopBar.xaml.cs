@@ -1,0 +1,45 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+using System.Runtime.CompilerServices;
+
+using Components.UI.Config;
+using Components.UI.Controls;
+using Components.UI.DDR;
+using Components.UI.Ext;
+using Components.UI.Macros;
+using Components.UI.RemoteStreaming;
+using Components.UI.Services;
+using Components.UI.Styles;
+using Components.UI.Switcher;
+using Components.UI.Record;
+using Components.UI.LegacyServices;
+
+using Framework.Publishing.PublishingInternal;
+using FrameWork.Versions.CLR;
+
+using Processing.FileReader.Main;
+using Framework.UI.Admin;
+using Components.UI.AudioMixer;
+using Framework.UI.Localization;
+
+namespace Modules.UI
+{
+    /// <summary>
+    /// Base top bar. These members return neutral defaults and are meant to be overridden.
+    /// </summary>
+    public class TopBar : UserControl
+    {
+        public virtual double BoostNonNativeClipsDb
+        {
+            // The default is zero dB, so non-native clips get no gain boost.
+            get { return 0.0; }
+        }
+
+        /// <summary>
+        /// Does nothing by default. Derived bars decide what turning this on does.
+        /// </summary>
+        public virtual void ClipToPrimary(bool turnOn) { }
+    }
+}

@@ -1,0 +1,1 @@
+using FrameWork.Data.Network.Input.Record;

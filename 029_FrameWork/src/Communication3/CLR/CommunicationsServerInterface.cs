@@ -1,0 +1,36 @@
+namespace FrameWork.Communication3.CLR;
+
+using System;
+using System.Runtime.ExceptionServices;
+using FrameWork.Communication3.experimental;
+
+public abstract partial class CommunicationsServerInterface : IDisposable {
+  /// <summary>
+  /// Public native interface pointer; this wrapper's shown cleanup never frees it.
+  /// </summary>
+  public unsafe unmanagedXmlInterface* m_uxi;
+
+  /// <summary>
+  /// Implemented by subclasses to handle each received message.
+  /// </summary>
+  public abstract void ProcessXml(Xml p_msg);
+
+  private void DestructorCli() {
+    this.DestructorCli_impl();
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose(bool A_0) {
+    if (A_0) {
+      this.DestructorCli();
+    }
+    else {
+      this.DestructorCli_impl();
+    }
+  }
+
+  public void Dispose() {
+    this.Dispose(true);
+    GC.SuppressFinalize((Object)this);
+  }
+}

@@ -1,0 +1,59 @@
+using System;
+
+namespace FrameWork.Communication3.CLR.Experimental;
+
+public sealed class CommunicationsMessageEventArgs : EventArgs, IDisposable
+{
+
+    Xml _Message;
+
+    public Xml XmlData
+    {
+        get{
+          return _Message;
+        }
+        private set{
+          _Message = value;
+        }
+    }
+
+
+    /// <summary>
+    /// Returns an empty string when no message is held, never null.
+    /// </summary>
+    public String Message{
+      get{ 
+        if ( null != _Message)
+          return _Message.GetDataString();
+        else
+          return "";
+      }
+    }
+    
+    public CommunicationsMessageEventArgs(String message){
+      _Message = new Xml(message);
+    }
+
+    public CommunicationsMessageEventArgs(Xml message){
+      _Message = message;
+    }
+
+    /// <summary>
+    /// Drops a native reference on the message and does not free the wrapper's storage; this throws
+    /// if _Message is null.
+    /// </summary>
+    void DestructorCli(){
+      this._Message.Release();
+    }
+
+    protected void Dispose(bool A_0){
+      if (A_0){
+        this.DestructorCli();
+      }
+    }
+
+    public void Dispose(){
+      this.Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,43 @@
+namespace FrameWork.Communication3.CLR;
+
+using System;
+using System.Runtime.ExceptionServices;
+using FrameWork.Communication3.xml;
+
+public partial class Server : IDisposable {
+  private unsafe receive* m_pUnmanagedServer;
+
+  private void DestructorCli() {
+    this.DestructorCli_impl();
+  }
+
+  /// <summary>
+  /// Destroys then frees the native receiver, and nulls the field so a second dispose finds null
+  /// and does nothing.
+  /// </summary>
+  private unsafe void DestructorCli_impl() {
+    receive* pUnmanagedServer = this.m_pUnmanagedServer;
+    receive* returnValue;
+    if (pUnmanagedServer != null) {
+      returnValue = pUnmanagedServer;
+      FrameWork_Communication3_xml_receive___dtor_xml(returnValue);
+      WRAP_delete(returnValue);
+      this.m_pUnmanagedServer = returnValue = null;
+    }
+  }
+  
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose(bool A_0) {
+    if (A_0) {
+      this.DestructorCli();
+    }
+    else {
+      this.DestructorCli_impl();
+    }
+  }
+
+  public void Dispose() {
+    this.Dispose(true);
+    GC.SuppressFinalize((Object)this);
+  }
+}

@@ -1,0 +1,62 @@
+using System;
+using Google.ProtocolBuffers;
+using FrameWork.Communication3.xml;
+using FrameWork.Communication3.implementation;
+using FrameWork.Communication3.raw;
+
+namespace FrameWork.Communication4.CLR
+{
+    public partial class Pull<ValueType> : IDisposable
+        where ValueType : IBuilderLite
+    {
+        IBuilderLite _data;
+        unsafe pull *m_raw_pull;
+    
+        /// <summary>
+        /// Destroys then frees the native pull object if one exists.
+        /// </summary>
+        private unsafe void DestructorCli()
+        {
+            pull *pm_raw_pull_s = m_raw_pull;
+            if (pm_raw_pull_s != null)
+            {
+                pull *returnValue = pm_raw_pull_s;
+                FrameWork_Communication3_raw_pull___dtor_xml(returnValue);
+                WRAP_delete(returnValue);
+            }
+        }
+
+        /// <summary>
+        /// UInt32.MaxValue is passed as the timeout.
+        /// </summary>
+        public bool CheckForUpdate()
+        {
+            return CheckForUpdate(UInt32.MaxValue);  // default value for timeout!
+        }
+
+        public static explicit operator ValueType(Pull<ValueType> obj)
+        {
+         return (ValueType) obj._data;
+        }
+
+        public ValueType GetData()
+        {
+         return (ValueType) _data;
+        }
+
+        protected virtual void Dispose(bool A_0)
+        {
+            if (A_0) {
+               DestructorCli();
+            }
+            else {
+               DestructorCli();
+            }
+        }
+
+        public void Dispose(){
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

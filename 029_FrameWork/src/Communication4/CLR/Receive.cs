@@ -1,0 +1,70 @@
+using System;
+using Google.ProtocolBuffers;
+using FrameWork.Communication3.implementation;
+using FrameWork.Communication4.implementation;
+
+namespace FrameWork.Communication4.CLR
+{
+    /**
+     * @inherit 
+     */
+    public abstract class ReceiveCallback
+    {
+        public abstract void Changed<ValueType>(Receive<ValueType> data)
+            where ValueType : IBuilderLite;
+    }
+
+
+    /**
+     * @inherit 
+     */
+    public partial class Receive<ValueType> : IHasReceiveChanged, IDisposable
+        where ValueType : IBuilderLite
+    {
+        IBuilderLite _data;
+
+        ReceiveCallback _callback;
+
+        unsafe receive_implementation* m_receive_implementation;
+
+        /// <summary>
+        /// Destroys then frees the native receive implementation if one exists.
+        /// </summary>
+        unsafe void DestructorCli()
+        {
+            receive_implementation *pa_expression_s = m_receive_implementation;
+            if (pa_expression_s != null)
+            {
+                receive_implementation* returnValue = pa_expression_s;
+                FrameWork_Communication4_implementation_receive_implementation___dtor_callback(returnValue);
+                WRAP_delete(returnValue);
+            }
+        }
+
+        public static explicit operator ValueType(Receive<ValueType> obj)
+        {
+            return (ValueType)obj._data;
+        }
+
+        public ValueType GetData()
+        {
+            return (ValueType)_data;
+        }
+
+        protected virtual void Dispose(bool A_0)
+        {
+            if (A_0) {
+                DestructorCli();
+            }
+            else {
+                DestructorCli();
+            }
+        }
+
+        public void Dispose(){
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+    }
+}

@@ -1,0 +1,47 @@
+namespace Components.UI.VideoControls.Entities
+{
+    public enum TeeSourceType
+    {
+        /// <summary>
+        /// undefined comes first, so it is 0 and is the default of an unset field; adding kinds
+        /// anywhere but the end changes stored numbers.
+        /// </summary>
+        undefined,
+        input,
+        hardware_input,
+        net,
+        ddr,
+        sound,
+        effects,
+        frmbr,
+        record,
+        output,
+        output_clone,
+        output_hdmi,
+        output_network,
+        audio,
+        display,
+        audiomixer,
+        tcpip,
+        tcpip_preview,
+        nle_a,
+        nle_b,
+        ext_output_audio,
+        ext_output_audio_ddr,
+        ext_output_audio_sound,
+        ext_output_audio_effects,
+        black
+    };
+
+    public enum TeeElementType
+    {
+        /// <summary>
+        /// Video and audio kinds alternate for input then output, so the order pairs each direction
+        /// with both media kinds.
+        /// </summary>
+        InputVideo,
+        InputAudio,
+        OutputVideo,
+        OutputAudio
+    };
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Diagnostics.CodeAnalysis;
+
+
+
+using System.Runtime.ExceptionServices;
+using System.Security;
+
+namespace Processing.QuickTime.CLR
+{
+	/// <summary>
+	/// Reports the recording state of a file through a native info object. Each query passes the
+	/// stored native pointer straight to the native side.
+	/// </summary>
+	public class RecordingFileInfo : IDisposable
+	{
+		unsafe private void* m_fileinfo;
+
+		private string m_filename;
+
+		private void DestroyManaged()
+		{
+			DestroyUnmanaged();
+		}
+
+		/// <summary>
+		/// The native object is destroyed, then deleted, then the field is cleared so that later
+		/// disposal does nothing.
+		/// </summary>
+		unsafe private void DestroyUnmanaged()
+		{
+			void* ptr;
+			{
+				recording_file_info* current = (recording_file_info*)(ptr = this.m_fileinfo);
+				if (current != null)
+				{
+					recording_file_info* ptr2 = current;
+					NativeMethods.DestroyRecordingFileInfo(ptr2);
+					NativeMethods.delete((void*)ptr2);
+					this.m_fileinfo = null;
+				}
+			}
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool IsRecording()
+		{
+			return NativeMethods.RecordingIsRecording((recording_file_info*)this.m_fileinfo);
+		}
+
+		unsafe public long NumberOfFrames()
+		{
+			return NativeMethods.RecordingNumberOfFrames((recording_file_info*)this.m_fileinfo);
+		}
+
+		unsafe public double Duration()
+		{
+			return NativeMethods.RecordingDuration((recording_file_info*)this.m_fileinfo);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool CanPlayWhileRecording()
+		{
+			return NativeMethods.RecordingCanPlayWhileRecording((recording_file_info*)this.m_fileinfo);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool HasPreviewStream()
+		{
+			return NativeMethods.RecordingHasPreviewStream((recording_file_info*)this.m_fileinfo);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool HasVideoIndexStream()
+		{
+			return NativeMethods.RecordingHasVideoIndexStream((recording_file_info*)this.m_fileinfo);
+		}
+
+		/// <summary>
+		/// Managed and finalizer disposal both perform the same native release.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				this.DestroyManaged();
+				return;
+			}
+			this.DestroyUnmanaged();
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+
+}

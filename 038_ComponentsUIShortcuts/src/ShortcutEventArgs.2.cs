@@ -1,0 +1,44 @@
+using System;
+
+namespace Components.UI.Shortcuts
+{
+	/// <summary>
+	/// This enum gives you the option of specifying that a Shortcut should occur
+	/// on a background thread or not.
+	/// <remarks>
+	/// - Immediate will invoke the Shortcut directly, blocking the UI until
+	/// the Shortcut has been completed.  The Shortcut does not kick off a thread
+	/// or use the Dispatcher.
+	/// - Threaded will kick off a background thread, but make any UI-related methods
+	/// used by the Shortcut invoke the Dispatcher.
+	/// - ThreadedAndInvoke assumes that the Shortcut will be kicked off in a thread,
+	/// and that the Shortcut will pass off its invocation to the Dispatcher.
+	/// - NotSpecified gives control of this to the Shortcut.
+	/// </remarks>
+	/// <seealso cref="ShortcutProperties"/>
+	/// </summary>
+	public enum ShortcutProcessing
+	{
+		/// <summary>
+		/// NotSpecified leaves the choice between immediate and threaded execution to the Shortcut
+		/// itself.
+		/// </summary>
+		NotSpecified,
+		Immediate,
+		ThreadedAndInvoke,
+		Threaded
+	}
+
+	/// <summary>
+	/// Bundles a Shortcut name with its arguments and the processing mode to run it under.
+	/// </summary>
+	public struct ShortcutCommand
+	{
+		public String Shortcut;
+		public ShortcutEventArgs Args;
+		/// <summary>
+		/// Holds the mode for this one command, as opposed to the Shortcut's DefaultProcessing.
+		/// </summary>
+		public ShortcutProcessing SProcessing;
+	}
+}

@@ -1,0 +1,14 @@
+namespace Components.UI.Record.Drives
+{
+	/// <summary>
+	/// Ordered from least to most severe.
+	/// </summary>
+	public enum DriveRestriction
+	{
+		Ok, // 0,
+		Warning, // 1
+		PreFatal, // 2
+		Fatal, //3,
+		NotReady //4
+	}
+}
