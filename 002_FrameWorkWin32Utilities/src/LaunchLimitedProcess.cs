@@ -15,6 +15,15 @@ public class LaunchLimitedProcess : IDisposable
 
 	private unsafe external_app.launch* m_p_process;
 
+	/// <summary>
+	/// Starts the program with its arguments; a failed start is read from GetError.
+	/// </summary>
+	public unsafe LaunchLimitedProcess(string path, string arguments)
+	{
+		m_p_process_limits = ExternalAppNative.CreateLimits();
+		m_p_process = ExternalAppNative.CreateLaunch(path, arguments, m_p_process_limits);
+	}
+
 	private unsafe void ReleaseResources()
 	{
 		external_app.limits* ptr;

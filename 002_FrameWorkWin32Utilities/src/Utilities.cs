@@ -12,6 +12,14 @@ public partial class Utilities
 		FrameworkDebugOutput(str, "WPF");
 	}
 
+	/// <summary>
+	/// Writes one line, marked with its category, to standard error.
+	/// </summary>
+	public static void FrameworkDebugOutput(string str, string category)
+	{
+		Console.Error.WriteLine("[" + category + "] " + str);
+	}
+
 	public static void UserDebugOutput(string user, string outp)
 	{
 		// If the variable is unset this is null and Length throws.
