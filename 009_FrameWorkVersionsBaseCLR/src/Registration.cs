@@ -67,7 +67,7 @@ namespace FrameWork.Versions.Base.CLR
         /// </summary>
         public static ProductType ParseProductType(string productString)
         {
-            var members = typeof (ProductType).GetFields();
+            var members = typeof (ProductType).GetFields(BindingFlags.Public | BindingFlags.Static);
             String descText = null;
 
             for ( int x = 0; x < members.Length; ++x )
@@ -102,7 +102,7 @@ namespace FrameWork.Versions.Base.CLR
         /// </summary>
         public static ProductCategory ParseProductCategory(string productString)
         {
-            var members = typeof (ProductCategory).GetFields();
+            var members = typeof (ProductCategory).GetFields(BindingFlags.Public | BindingFlags.Static);
             String descText = null;
 
             for ( int x = 0; x < members.Length; ++x )

@@ -1,0 +1,55 @@
+using System.Windows;
+using System.Windows.Interop;
+using Drawing = System.Drawing;
+using Forms = System.Windows.Forms;
+
+namespace Framework.UI.Graphics
+{
+    /// <summary>
+    /// A mode of a display: its bounds on the desktop, in pixels.
+    /// </summary>
+    public class DisplayMode
+    {
+        public DisplayMode(Drawing.Rectangle bounds)
+        {
+            Bounds = bounds;
+        }
+
+        public Drawing.Rectangle Bounds { get; private set; }
+    }
+
+    /// <summary>
+    /// One monitor of the desktop.
+    /// </summary>
+    public class Display
+    {
+        public Display(Forms.Screen screen)
+        {
+            CurrentDisplayMode = new DisplayMode(screen.Bounds);
+        }
+
+        public DisplayMode CurrentDisplayMode { get; private set; }
+    }
+
+    /// <summary>
+    /// Finds the monitors of the desktop.
+    /// </summary>
+    public static class DisplayManager
+    {
+        /// <summary>The rectangle that holds every monitor.</summary>
+        public static Drawing.Rectangle DesktopRect
+        {
+            get { return Forms.SystemInformation.VirtualScreen; }
+        }
+
+        public static Display GetDisplayFromPoint(Drawing.Point point)
+        {
+            return new Display(Forms.Screen.FromPoint(point));
+        }
+
+        public static Display GetDisplayFromWindow(Window window)
+        {
+            return new Display(Forms.Screen.FromHandle(new WindowInteropHelper(window).Handle));
+        }
+    }
+}
