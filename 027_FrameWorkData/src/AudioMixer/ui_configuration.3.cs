@@ -620,8 +620,6 @@ namespace FrameWork.Data.AudioMixer {
       public sealed partial class input_stream : pb::GeneratedMessageLite<input_stream, input_stream.Builder> {
         private input_stream() { }
         private static readonly input_stream defaultInstance;
-        private static readonly string[] _inputStreamFieldNames;
-        private static readonly uint[] _inputStreamFieldTags;
 
         public static input_stream DefaultInstance {
           get { return defaultInstance; }

@@ -8,11 +8,8 @@ using scg = global::System.Collections.Generic;
 
 namespace FrameWork.Data.AudioMixer {
   #region lite
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class ui_configuration : pb::GeneratedMessageLite<ui_configuration, ui_configuration.Builder> {
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class input_stream : pb::GeneratedMessageLite<input_stream, input_stream.Builder> {
 
         #region Accessors

@@ -426,7 +426,6 @@ namespace FrameWork.Data.AudioMixer {
         #endregion
         }
       }
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class preset : pb::GeneratedMessageLite<preset, preset.Builder> {
         /// <summary>
         /// The shared default instance is frozen so that no builder can change it through its
@@ -621,7 +620,6 @@ namespace FrameWork.Data.AudioMixer {
         }
         
         #region Nested types
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public sealed partial class Builder : pb::GeneratedBuilderLite<preset, Builder> {
           private bool resultIsReadOnly;
           private preset result;

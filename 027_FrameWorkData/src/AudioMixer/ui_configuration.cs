@@ -5,7 +5,6 @@ using scg = global::System.Collections.Generic;
 namespace FrameWork.Data.AudioMixer {
 
   #region Messages
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class ui_configuration : pb::GeneratedMessageLite<ui_configuration, ui_configuration.Builder> {
     /// <summary>
     /// The shared empty instance is frozen when it is created, so it can be handed out and compared
@@ -22,7 +21,6 @@ namespace FrameWork.Data.AudioMixer {
     private static readonly uint[] _uiConfigurationFieldTags = new uint[] { 170, 178, 90, 240 };
 
     #region Nested types
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class audio_macro_data : pb::GeneratedMessageLite<audio_macro_data, audio_macro_data.Builder> {

@@ -2020,7 +2020,6 @@ namespace FrameWork.Data.DDR {
             }
             
             #region Nested message and enum types
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public static partial class Types {
               /// <summary>
               /// The numeric values are what goes on the wire, so existing numbers must not be

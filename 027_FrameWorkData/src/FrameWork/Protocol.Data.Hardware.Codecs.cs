@@ -13,6 +13,52 @@ namespace FrameWork {
           public sealed partial class record : Google.ProtocolBuffers.GeneratedMessageLite<record, record.Builder> {
             public static partial class Types {
               public sealed partial class settings : Google.ProtocolBuffers.GeneratedMessageLite<settings, settings.Builder> {
+
+                private static readonly settings defaultInstance = new settings().MakeReadOnly();
+                private static readonly string[] _settingsFieldNames = new string[] { "outputs" };
+                private static readonly uint[] _settingsFieldTags = new uint[] { 82 };
+
+                private settings() { }
+
+                public static settings DefaultInstance {
+                  get { return defaultInstance; }
+                }
+
+                public override settings DefaultInstanceForType {
+                  get { return DefaultInstance; }
+                }
+
+                protected override settings ThisMessage {
+                  get { return this; }
+                }
+
+                public const int OutputsFieldNumber = 10;
+                private pbc::PopsicleList<global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type> outputs_ = new pbc::PopsicleList<global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type>();
+                public scg::IList<global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type> OutputsList {
+                  get { return outputs_; }
+                }
+                public int OutputsCount {
+                  get { return outputs_.Count; }
+                }
+                public global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type GetOutputs(int index) {
+                  return outputs_[index];
+                }
+
+                public override bool IsInitialized {
+                  get {
+                    return true;
+                  }
+                }
+
+                public override void WriteTo(pb::ICodedOutputStream output) {
+                  int size = SerializedSize;
+                  string[] field_names = _settingsFieldNames;
+                  if (outputs_.Count > 0) {
+                    output.WriteMessageArray(10, field_names[0], outputs_);
+                  }
+                }
+
+                private int memoizedSerializedSize = -1;
                 
                 public override int SerializedSize {
                   get {

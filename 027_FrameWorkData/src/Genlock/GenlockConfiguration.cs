@@ -369,6 +369,59 @@ namespace FrameWork.Data.Genlock {
         return MergeFrom(input, pb::ExtensionRegistry.Empty);
       }
       
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          if(tag == 0 && field_name != null) {
+            int field_ordinal = global::System.Array.BinarySearch(_configurationFieldNames, field_name, global::System.StringComparer.Ordinal);
+            if(field_ordinal >= 0)
+              tag = _configurationFieldTags[field_ordinal];
+            else {
+              ParseUnknownField(input, extensionRegistry, tag, field_name);
+              continue;
+            }
+          }
+          switch (tag) {
+            case 0: {
+              throw pb::InvalidProtocolBufferException.InvalidTag();
+            }
+            default: {
+              if (pb::WireFormat.IsEndGroupTag(tag)) {
+                return this;
+              }
+              ParseUnknownField(input, extensionRegistry, tag, field_name);
+              break;
+            }
+            case 801: {
+              result.hasCenterFreq = input.ReadDouble(ref result.centerFreq_);
+              break;
+            }
+            case 1601: {
+              result.hasVerticalPosition = input.ReadDouble(ref result.verticalPosition_);
+              break;
+            }
+            case 2401: {
+              result.hasHorizontalPosition = input.ReadDouble(ref result.horizontalPosition_);
+              break;
+            }
+            case 3201: {
+              result.hasPhase = input.ReadDouble(ref result.phase_);
+              break;
+            }
+            case 4000: {
+              object unknown;
+              if(input.ReadEnum(ref result.referenceType_, out unknown)) {
+                result.hasReferenceType = true;
+              }
+              break;
+            }
+          }
+        }
+        return this;
+      }
+
       
 
       public bool HasCenterFreq {

@@ -1696,6 +1696,55 @@ namespace FrameWork.Data.HardwareCodecs {
               public override Builder MergeFrom(pb::ICodedInputStream input) {
                 return MergeFrom(input, pb::ExtensionRegistry.Empty);
               }
+
+              public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+                PrepareBuilder();
+                uint tag;
+                string field_name;
+                while (input.ReadTag(out tag, out field_name)) {
+                  if(tag == 0 && field_name != null) {
+                    int field_ordinal = global::System.Array.BinarySearch(_settingsFieldNames, field_name, global::System.StringComparer.Ordinal);
+                    if(field_ordinal >= 0)
+                      tag = _settingsFieldTags[field_ordinal];
+                    else {
+                      ParseUnknownField(input, extensionRegistry, tag, field_name);
+                      continue;
+                    }
+                  }
+                  switch (tag) {
+                    case 0: {
+                      throw pb::InvalidProtocolBufferException.InvalidTag();
+                    }
+                    default: {
+                      if (pb::WireFormat.IsEndGroupTag(tag)) {
+                        return this;
+                      }
+                      ParseUnknownField(input, extensionRegistry, tag, field_name);
+                      break;
+                    }
+                    case 800: {
+                      result.hasSampleRate = input.ReadInt32(ref result.sampleRate_);
+                      break;
+                    }
+                    case 880: {
+                      result.hasNoChannels = input.ReadInt32(ref result.noChannels_);
+                      break;
+                    }
+                    case 960: {
+                      result.hasBitRate = input.ReadInt32(ref result.bitRate_);
+                      break;
+                    }
+                    case 1040: {
+                      object unknown;
+                      if(input.ReadEnum(ref result.codecProfile_, out unknown)) {
+                        result.hasCodecProfile = true;
+                      }
+                      break;
+                    }
+                  }
+                }
+                return this;
+              }
               
               
               public bool HasSampleRate {

@@ -22,10 +22,8 @@ namespace FrameWork.Data.HardwareCodecs {
           [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
           [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
           public sealed partial class settings : pb::GeneratedMessageLite<settings, settings.Builder> {
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
             public static partial class Types {
-              [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
               [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
               public sealed partial class output_type : pb::GeneratedMessageLite<output_type, output_type.Builder> {
                 #region Construction

@@ -12,6 +12,96 @@ namespace FrameWork.Data.HardwareCodecs {
         #region Nested types
         public static partial class Types {
           public sealed partial class settings : pb::GeneratedMessageLite<settings, settings.Builder> {
+
+            private static readonly settings defaultInstance = new settings().MakeReadOnly();
+            private static readonly string[] _settingsFieldNames = new string[] { "streams" };
+            private static readonly uint[] _settingsFieldTags = new uint[] { 82 };
+
+            private settings() { }
+
+            public static settings DefaultInstance {
+              get { return defaultInstance; }
+            }
+
+            public override settings DefaultInstanceForType {
+              get { return DefaultInstance; }
+            }
+
+            protected override settings ThisMessage {
+              get { return this; }
+            }
+
+            public const int StreamsFieldNumber = 10;
+            private pbc::PopsicleList<global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type> streams_ = new pbc::PopsicleList<global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type>();
+            public scg::IList<global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type> StreamsList {
+              get { return streams_; }
+            }
+            public int StreamsCount {
+              get { return streams_.Count; }
+            }
+            public global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type GetStreams(int index) {
+              return streams_[index];
+            }
+
+            public override bool IsInitialized {
+              get {
+                return true;
+              }
+            }
+
+            public override void WriteTo(pb::ICodedOutputStream output) {
+              int size = SerializedSize;
+              string[] field_names = _settingsFieldNames;
+              if (streams_.Count > 0) {
+                output.WriteMessageArray(10, field_names[0], streams_);
+              }
+            }
+
+            private int memoizedSerializedSize = -1;
+            public override int SerializedSize {
+              get {
+                int size = memoizedSerializedSize;
+                if (size != -1) return size;
+                size = 0;
+                foreach (global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type element in StreamsList) {
+                  size += pb::CodedOutputStream.ComputeMessageSize(10, element);
+                }
+                memoizedSerializedSize = size;
+                return size;
+              }
+            }
+
+            public override int GetHashCode() {
+              int hash = GetType().GetHashCode();
+              foreach (global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type i in streams_)
+                hash ^= i.GetHashCode();
+              return hash;
+            }
+
+            public override bool Equals(object obj) {
+              settings other = obj as settings;
+              if (other == null) return false;
+              if(streams_.Count != other.streams_.Count) return false;
+              for(int ix=0; ix < streams_.Count; ix++)
+                if(!streams_[ix].Equals(other.streams_[ix])) return false;
+              return true;
+            }
+
+            public override void PrintTo(global::System.IO.TextWriter writer) {
+              PrintField("streams", streams_, writer);
+            }
+
+            private settings MakeReadOnly() {
+              streams_.MakeReadOnly();
+              return this;
+            }
+
+            public static Builder CreateBuilder() { return new Builder(); }
+            public override Builder ToBuilder() { return CreateBuilder(this); }
+            public override Builder CreateBuilderForType() { return new Builder(); }
+            public static Builder CreateBuilder(settings prototype) {
+              return new Builder(prototype);
+            }
             #region Nested types
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public static partial class Types {
@@ -71,12 +161,12 @@ namespace FrameWork.Data.HardwareCodecs {
                 
                 public const int StatusFieldNumber = 100;
                 private bool hasStatus;
-                private global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type status_;
+                private global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type status_;
                 public bool HasStatus {
                   get { return hasStatus; }
                 }
-                public global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type Status {
-                  get { return status_ ?? global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.DefaultInstance; }
+                public global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type Status {
+                  get { return status_ ?? global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.DefaultInstance; }
                 }
                 
                 public override bool IsInitialized {
@@ -327,7 +417,7 @@ namespace FrameWork.Data.HardwareCodecs {
                           break;
                         }
                         case 802: {
-                          global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.Builder subBuilder = global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.CreateBuilder();
+                          global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.Builder subBuilder = global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.CreateBuilder();
                           if (result.hasStatus) {
                             subBuilder.MergeFrom(Status);
                           }
@@ -427,22 +517,35 @@ namespace FrameWork.Data.HardwareCodecs {
                   public bool HasStatus {
                     get { return result.hasStatus; }
                   }
-                  public global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type Status {
+                  public global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type Status {
                     get { return result.Status; }
                     set { SetStatus(value); }
                   }
-                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type value) {
+                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type value) {
                     pb::ThrowHelper.ThrowIfNull(value, "value");
                     PrepareBuilder();
                     result.hasStatus = true;
                     result.status_ = value;
                     return this;
                   }
-                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.Builder builderForValue) {
+                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.Builder builderForValue) {
                     pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue");
                     PrepareBuilder();
                     result.hasStatus = true;
                     result.status_ = builderForValue.Build();
+                    return this;
+                  }
+
+                  public Builder MergeStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type value) {
+                    pb::ThrowHelper.ThrowIfNull(value, "value");
+                    PrepareBuilder();
+                    if (result.hasStatus &&
+                        result.status_ != global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.DefaultInstance) {
+                        result.status_ = global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.CreateBuilder(result.status_).MergeFrom(value).BuildPartial();
+                    } else {
+                      result.status_ = value;
+                    }
+                    result.hasStatus = true;
                     return this;
                   }
                   
@@ -453,6 +556,88 @@ namespace FrameWork.Data.HardwareCodecs {
             #endregion
             
             public sealed partial class Builder : pb::GeneratedBuilderLite<settings, Builder> {
+
+              private bool resultIsReadOnly;
+              private settings result;
+
+              protected override Builder ThisBuilder {
+                get { return this; }
+              }
+
+              public Builder() {
+                result = DefaultInstance;
+                resultIsReadOnly = true;
+              }
+              internal Builder(settings cloneFrom) {
+                result = cloneFrom;
+                resultIsReadOnly = true;
+              }
+
+              private settings PrepareBuilder() {
+                if (resultIsReadOnly) {
+                  settings original = result;
+                  result = new settings();
+                  resultIsReadOnly = false;
+                  MergeFrom(original);
+                }
+                return result;
+              }
+
+              public override bool IsInitialized {
+                get { return result.IsInitialized; }
+              }
+
+              protected override settings MessageBeingBuilt {
+                get { return PrepareBuilder(); }
+              }
+
+              public override Builder Clear() {
+                result = DefaultInstance;
+                resultIsReadOnly = true;
+                return this;
+              }
+
+              public override Builder Clone() {
+                if (resultIsReadOnly) {
+                  return new Builder(result);
+                } else {
+                  return new Builder().MergeFrom(result);
+                }
+              }
+
+              public override settings DefaultInstanceForType {
+                get { return global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.DefaultInstance; }
+              }
+
+              public override settings BuildPartial() {
+                if (resultIsReadOnly) {
+                  return result;
+                }
+                resultIsReadOnly = true;
+                return result.MakeReadOnly();
+              }
+
+              public override Builder MergeFrom(pb::IMessageLite other) {
+                if (other is settings) {
+                  return MergeFrom((settings) other);
+                } else {
+                  base.MergeFrom(other);
+                  return this;
+                }
+              }
+
+              public override Builder MergeFrom(settings other) {
+                if (other == global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.DefaultInstance) return this;
+                PrepareBuilder();
+                if (other.streams_.Count != 0) {
+                  result.streams_.Add(other.streams_);
+                }
+                return this;
+              }
+
+              public override Builder MergeFrom(pb::ICodedInputStream input) {
+                return MergeFrom(input, pb::ExtensionRegistry.Empty);
+              }
               public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
                 PrepareBuilder();
                 uint tag;

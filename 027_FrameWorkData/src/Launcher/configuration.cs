@@ -1401,6 +1401,75 @@ namespace FrameWork.Data.Launcher {
           public override Builder MergeFrom(pb::ICodedInputStream input) {
             return MergeFrom(input, pb::ExtensionRegistry.Empty);
           }
+
+          public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+            PrepareBuilder();
+            uint tag;
+            string field_name;
+            while (input.ReadTag(out tag, out field_name)) {
+              if(tag == 0 && field_name != null) {
+                int field_ordinal = global::System.Array.BinarySearch(_videoSettingsTypeFieldNames, field_name, global::System.StringComparer.Ordinal);
+                if(field_ordinal >= 0)
+                  tag = _videoSettingsTypeFieldTags[field_ordinal];
+                else {
+                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                  continue;
+                }
+              }
+              switch (tag) {
+                case 0: {
+                  throw pb::InvalidProtocolBufferException.InvalidTag();
+                }
+                default: {
+                  if (pb::WireFormat.IsEndGroupTag(tag)) {
+                    return this;
+                  }
+                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                  break;
+                }
+                case 80: {
+                  result.hasXres = input.ReadInt32(ref result.xres_);
+                  break;
+                }
+                case 88: {
+                  result.hasYres = input.ReadInt32(ref result.yres_);
+                  break;
+                }
+                case 162: {
+                  global::FrameWork.Data.Launcher.configuration.Types.video_settings_type.Types.frame_rate_type.Builder subBuilder = global::FrameWork.Data.Launcher.configuration.Types.video_settings_type.Types.frame_rate_type.CreateBuilder();
+                  if (result.hasFrameRate) {
+                    subBuilder.MergeFrom(FrameRate);
+                  }
+                  input.ReadMessage(subBuilder, extensionRegistry);
+                  FrameRate = subBuilder.BuildPartial();
+                  break;
+                }
+                case 240: {
+                  result.hasFielded = input.ReadBool(ref result.fielded_);
+                  break;
+                }
+                case 325: {
+                  result.hasAspectRatio = input.ReadFloat(ref result.aspectRatio_);
+                  break;
+                }
+                case 400: {
+                  object unknown;
+                  if(input.ReadEnum(ref result.colorSpace_, out unknown)) {
+                    result.hasColorSpace = true;
+                  }
+                  break;
+                }
+                case 480: {
+                  object unknown;
+                  if(input.ReadEnum(ref result.colorCoding_, out unknown)) {
+                    result.hasColorCoding = true;
+                  }
+                  break;
+                }
+              }
+            }
+            return this;
+          }
           
           
           

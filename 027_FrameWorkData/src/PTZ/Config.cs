@@ -5,7 +5,6 @@ using scg = global::System.Collections.Generic;
 
 namespace FrameWork.Data.PTZ {
   
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class config : pb::GeneratedMessageLite<config, config.Builder> {
     /// <summary>
     /// Shared immutable empty message; lists are frozen so no caller can mutate the default through
@@ -229,7 +228,6 @@ namespace FrameWork.Data.PTZ {
     }
 
     #region Nested types
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class protocol : pb::GeneratedMessageLite<protocol, protocol.Builder> {

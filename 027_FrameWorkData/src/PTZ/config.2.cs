@@ -908,6 +908,71 @@ namespace FrameWork.Data.PTZ {
           public override Builder MergeFrom(pb::ICodedInputStream input) {
             return MergeFrom(input, pb::ExtensionRegistry.Empty);
           }
+
+          public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+            PrepareBuilder();
+            uint tag;
+            string field_name;
+            while (input.ReadTag(out tag, out field_name)) {
+              if(tag == 0 && field_name != null) {
+                int field_ordinal = global::System.Array.BinarySearch(_presetFieldNames, field_name, global::System.StringComparer.Ordinal);
+                if(field_ordinal >= 0)
+                  tag = _presetFieldTags[field_ordinal];
+                else {
+                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                  continue;
+                }
+              }
+              switch (tag) {
+                case 0: {
+                  throw pb::InvalidProtocolBufferException.InvalidTag();
+                }
+                default: {
+                  if (pb::WireFormat.IsEndGroupTag(tag)) {
+                    return this;
+                  }
+                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                  break;
+                }
+                case 9: {
+                  result.hasPan = input.ReadDouble(ref result.pan_);
+                  break;
+                }
+                case 17: {
+                  result.hasTilt = input.ReadDouble(ref result.tilt_);
+                  break;
+                }
+                case 25: {
+                  result.hasZoom = input.ReadDouble(ref result.zoom_);
+                  break;
+                }
+                case 32: {
+                  result.hasAutoFocus = input.ReadBool(ref result.autoFocus_);
+                  break;
+                }
+                case 41: {
+                  result.hasFocus = input.ReadDouble(ref result.focus_);
+                  break;
+                }
+                case 48: {
+                  result.hasAutoIris = input.ReadBool(ref result.autoIris_);
+                  break;
+                }
+                case 57: {
+                  result.hasIris = input.ReadDouble(ref result.iris_);
+                  break;
+                }
+                case 64: {
+                  object unknown;
+                  if(input.ReadEnum(ref result.wb_, out unknown)) {
+                    result.hasWb = true;
+                  }
+                  break;
+                }
+              }
+            }
+            return this;
+          }
           
           public bool HasPan {
             get { return result.hasPan; }

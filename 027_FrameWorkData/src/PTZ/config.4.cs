@@ -13,9 +13,7 @@ namespace FrameWork.Data.PTZ {
     #region Nested types
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class connection_ip_setting : pb::GeneratedMessageLite<connection_ip_setting, connection_ip_setting.Builder> {
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public sealed partial class Builder : pb::GeneratedBuilderLite<connection_ip_setting, Builder> {
           public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
             PrepareBuilder();

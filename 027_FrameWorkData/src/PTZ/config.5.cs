@@ -14,7 +14,6 @@ namespace FrameWork.Data.PTZ
         {
             public sealed partial class camera_specs : GeneratedMessageLite<camera_specs, camera_specs.Builder>
             {
-                string modelName_;
 
                 /// <summary>
                 /// Nothing is frozen here; read-only state is tracked only by the builder's

@@ -1,10 +1,8 @@
 namespace FrameWork.Data.PTZ
 {
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public sealed partial class config : Google.ProtocolBuffers.GeneratedMessageLite<config, config.Builder>
     {
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public static partial class Types
         {
             public enum connection_type_enum
@@ -41,7 +39,6 @@ namespace FrameWork.Data.PTZ
                 white_balance_lorvolin_awb_a = 1000,
                 white_balance_lorvolin_awb_b = 1001,
             }
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public sealed partial class command_message : Google.ProtocolBuffers.GeneratedMessageLite<command_message, command_message.Builder>
             {
                 private command_message()

@@ -1809,6 +1809,76 @@ namespace FrameWork.Data.Playback {
               public override Builder MergeFrom(pb::ICodedInputStream input) {
                 return MergeFrom(input, pb::ExtensionRegistry.Empty);
               }
+
+              public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+                PrepareBuilder();
+                uint tag;
+                string field_name;
+                while (input.ReadTag(out tag, out field_name)) {
+                  if(tag == 0 && field_name != null) {
+                    int field_ordinal = global::System.Array.BinarySearch(_stateTypeFieldNames, field_name, global::System.StringComparer.Ordinal);
+                    if(field_ordinal >= 0)
+                      tag = _stateTypeFieldTags[field_ordinal];
+                    else {
+                      ParseUnknownField(input, extensionRegistry, tag, field_name);
+                      continue;
+                    }
+                  }
+                  switch (tag) {
+                    case 0: {
+                      throw pb::InvalidProtocolBufferException.InvalidTag();
+                    }
+                    default: {
+                      if (pb::WireFormat.IsEndGroupTag(tag)) {
+                        return this;
+                      }
+                      ParseUnknownField(input, extensionRegistry, tag, field_name);
+                      break;
+                    }
+                    case 10: {
+                      result.hasFilename = input.ReadString(ref result.filename_);
+                      break;
+                    }
+                    case 16: {
+                      result.hasPlaying = input.ReadBool(ref result.playing_);
+                      break;
+                    }
+                    case 26: {
+                      global::FrameWork.Data.Launcher.configuration.Types.video_settings_type.Types.frame_rate_type.Builder subBuilder = global::FrameWork.Data.Launcher.configuration.Types.video_settings_type.Types.frame_rate_type.CreateBuilder();
+                      if (result.hasFrameRate) {
+                        subBuilder.MergeFrom(FrameRate);
+                      }
+                      input.ReadMessage(subBuilder, extensionRegistry);
+                      FrameRate = subBuilder.BuildPartial();
+                      break;
+                    }
+                    case 32: {
+                      result.hasStartTimecode = input.ReadInt64(ref result.startTimecode_);
+                      break;
+                    }
+                    case 40: {
+                      result.hasTimecode = input.ReadInt64(ref result.timecode_);
+                      break;
+                    }
+                    case 48: {
+                      result.hasPosition = input.ReadInt64(ref result.position_);
+                      break;
+                    }
+                    case 56: {
+                      result.hasDuration = input.ReadInt64(ref result.duration_);
+                      break;
+                    }
+                    case 64: {
+                      object unknown;
+                      if(input.ReadEnum(ref result.mediaType_, out unknown)) {
+                        result.hasMediaType = true;
+                      }
+                      break;
+                    }
+                  }
+                }
+                return this;
+              }
               
               
               // Filename of the media to be played.

@@ -765,6 +765,324 @@ namespace FrameWork.Data.Switcher {
                         /// -1 means the serialized size has not been computed yet.
                         /// </summary>
                         private int memoizedSerializedSize = -1;
+
+                        public int Right {
+                          get { return right_; }
+                        }
+                        public bool HasTop {
+                          get { return hasTop; }
+                        }
+                        public int Top {
+                          get { return top_; }
+                        }
+                        public bool HasBottom {
+                          get { return hasBottom; }
+                        }
+                        public int Bottom {
+                          get { return bottom_; }
+                        }
+
+                        public override bool IsInitialized {
+                          get {
+                            return true;
+                          }
+                        }
+
+                        public override void WriteTo(pb::ICodedOutputStream output) {
+                          int size = SerializedSize;
+                          string[] field_names = _regionTypeFieldNames;
+                          if (hasLeft) {
+                            output.WriteInt32(100, field_names[1], Left);
+                          }
+                          if (hasRight) {
+                            output.WriteInt32(101, field_names[2], Right);
+                          }
+                          if (hasTop) {
+                            output.WriteInt32(102, field_names[3], Top);
+                          }
+                          if (hasBottom) {
+                            output.WriteInt32(103, field_names[0], Bottom);
+                          }
+                        }
+
+                        public override int SerializedSize {
+                          get {
+                            int size = memoizedSerializedSize;
+                            if (size != -1) return size;
+                            size = 0;
+                            if (hasLeft) {
+                              size += pb::CodedOutputStream.ComputeInt32Size(100, Left);
+                            }
+                            if (hasRight) {
+                              size += pb::CodedOutputStream.ComputeInt32Size(101, Right);
+                            }
+                            if (hasTop) {
+                              size += pb::CodedOutputStream.ComputeInt32Size(102, Top);
+                            }
+                            if (hasBottom) {
+                              size += pb::CodedOutputStream.ComputeInt32Size(103, Bottom);
+                            }
+                            memoizedSerializedSize = size;
+                            return size;
+                          }
+                        }
+
+                        public override int GetHashCode() {
+                          int hash = GetType().GetHashCode();
+                          if (hasLeft) hash ^= left_.GetHashCode();
+                          if (hasRight) hash ^= right_.GetHashCode();
+                          if (hasTop) hash ^= top_.GetHashCode();
+                          if (hasBottom) hash ^= bottom_.GetHashCode();
+                          return hash;
+                        }
+
+                        public override bool Equals(object obj) {
+                          region_type other = obj as region_type;
+                          if (other == null) return false;
+                          if (hasLeft != other.hasLeft || (hasLeft && !left_.Equals(other.left_))) return false;
+                          if (hasRight != other.hasRight || (hasRight && !right_.Equals(other.right_))) return false;
+                          if (hasTop != other.hasTop || (hasTop && !top_.Equals(other.top_))) return false;
+                          if (hasBottom != other.hasBottom || (hasBottom && !bottom_.Equals(other.bottom_))) return false;
+                          return true;
+                        }
+
+                        public override void PrintTo(global::System.IO.TextWriter writer) {
+                          PrintField("left", hasLeft, left_, writer);
+                          PrintField("right", hasRight, right_, writer);
+                          PrintField("top", hasTop, top_, writer);
+                          PrintField("bottom", hasBottom, bottom_, writer);
+                        }
+
+                        public static Builder CreateBuilder() { return new Builder(); }
+                        public override Builder ToBuilder() { return CreateBuilder(this); }
+                        public override Builder CreateBuilderForType() { return new Builder(); }
+                        public static Builder CreateBuilder(region_type prototype) {
+                          return new Builder(prototype);
+                        }
+
+                        private region_type MakeReadOnly() {
+                          return this;
+                        }
+
+                        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+                        public sealed partial class Builder : pb::GeneratedBuilderLite<region_type, Builder> {
+                          private bool resultIsReadOnly;
+                          private region_type result;
+
+                          protected override Builder ThisBuilder {
+                            get { return this; }
+                          }
+
+                          public Builder() {
+                            result = DefaultInstance;
+                            resultIsReadOnly = true;
+                          }
+                          internal Builder(region_type cloneFrom) {
+                            result = cloneFrom;
+                            resultIsReadOnly = true;
+                          }
+
+                          private region_type PrepareBuilder() {
+                            if (resultIsReadOnly) {
+                              region_type original = result;
+                              result = new region_type();
+                              resultIsReadOnly = false;
+                              MergeFrom(original);
+                            }
+                            return result;
+                          }
+
+                          public override bool IsInitialized {
+                            get { return result.IsInitialized; }
+                          }
+
+                          protected override region_type MessageBeingBuilt {
+                            get { return PrepareBuilder(); }
+                          }
+
+                          public override Builder Clear() {
+                            result = DefaultInstance;
+                            resultIsReadOnly = true;
+                            return this;
+                          }
+
+                          public override Builder Clone() {
+                            if (resultIsReadOnly) {
+                              return new Builder(result);
+                            } else {
+                              return new Builder().MergeFrom(result);
+                            }
+                          }
+
+                          public override region_type DefaultInstanceForType {
+                            get { return global::FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.region_type.DefaultInstance; }
+                          }
+
+                          public override region_type BuildPartial() {
+                            if (resultIsReadOnly) {
+                              return result;
+                            }
+                            resultIsReadOnly = true;
+                            return result.MakeReadOnly();
+                          }
+
+                          public override Builder MergeFrom(pb::IMessageLite other) {
+                            if (other is region_type) {
+                              return MergeFrom((region_type) other);
+                            } else {
+                              base.MergeFrom(other);
+                              return this;
+                            }
+                          }
+
+                          public override Builder MergeFrom(region_type other) {
+                            if (other == global::FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.region_type.DefaultInstance) return this;
+                            PrepareBuilder();
+                            if (other.HasLeft) {
+                              Left = other.Left;
+                            }
+                            if (other.HasRight) {
+                              Right = other.Right;
+                            }
+                            if (other.HasTop) {
+                              Top = other.Top;
+                            }
+                            if (other.HasBottom) {
+                              Bottom = other.Bottom;
+                            }
+                            return this;
+                          }
+
+                          public override Builder MergeFrom(pb::ICodedInputStream input) {
+                            return MergeFrom(input, pb::ExtensionRegistry.Empty);
+                          }
+
+                          public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+                            PrepareBuilder();
+                            uint tag;
+                            string field_name;
+                            while (input.ReadTag(out tag, out field_name)) {
+                              if(tag == 0 && field_name != null) {
+                                int field_ordinal = global::System.Array.BinarySearch(_regionTypeFieldNames, field_name, global::System.StringComparer.Ordinal);
+                                if(field_ordinal >= 0)
+                                  tag = _regionTypeFieldTags[field_ordinal];
+                                else {
+                                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                                  continue;
+                                }
+                              }
+                              switch (tag) {
+                                case 0: {
+                                  throw pb::InvalidProtocolBufferException.InvalidTag();
+                                }
+                                default: {
+                                  if (pb::WireFormat.IsEndGroupTag(tag)) {
+                                    return this;
+                                  }
+                                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                                  break;
+                                }
+                                case 800: {
+                                  result.hasLeft = input.ReadInt32(ref result.left_);
+                                  break;
+                                }
+                                case 808: {
+                                  result.hasRight = input.ReadInt32(ref result.right_);
+                                  break;
+                                }
+                                case 816: {
+                                  result.hasTop = input.ReadInt32(ref result.top_);
+                                  break;
+                                }
+                                case 824: {
+                                  result.hasBottom = input.ReadInt32(ref result.bottom_);
+                                  break;
+                                }
+                              }
+                            }
+                            return this;
+                          }
+
+                          public bool HasLeft {
+                            get { return result.hasLeft; }
+                          }
+                          public int Left {
+                            get { return result.Left; }
+                            set { SetLeft(value); }
+                          }
+                          public Builder SetLeft(int value) {
+                            PrepareBuilder();
+                            result.hasLeft = true;
+                            result.left_ = value;
+                            return this;
+                          }
+                          public Builder ClearLeft() {
+                            PrepareBuilder();
+                            result.hasLeft = false;
+                            result.left_ = 0;
+                            return this;
+                          }
+
+                          public bool HasRight {
+                            get { return result.hasRight; }
+                          }
+                          public int Right {
+                            get { return result.Right; }
+                            set { SetRight(value); }
+                          }
+                          public Builder SetRight(int value) {
+                            PrepareBuilder();
+                            result.hasRight = true;
+                            result.right_ = value;
+                            return this;
+                          }
+                          public Builder ClearRight() {
+                            PrepareBuilder();
+                            result.hasRight = false;
+                            result.right_ = 0;
+                            return this;
+                          }
+
+                          public bool HasTop {
+                            get { return result.hasTop; }
+                          }
+                          public int Top {
+                            get { return result.Top; }
+                            set { SetTop(value); }
+                          }
+                          public Builder SetTop(int value) {
+                            PrepareBuilder();
+                            result.hasTop = true;
+                            result.top_ = value;
+                            return this;
+                          }
+                          public Builder ClearTop() {
+                            PrepareBuilder();
+                            result.hasTop = false;
+                            result.top_ = 0;
+                            return this;
+                          }
+
+                          public bool HasBottom {
+                            get { return result.hasBottom; }
+                          }
+                          public int Bottom {
+                            get { return result.Bottom; }
+                            set { SetBottom(value); }
+                          }
+                          public Builder SetBottom(int value) {
+                            PrepareBuilder();
+                            result.hasBottom = true;
+                            result.bottom_ = value;
+                            return this;
+                          }
+                          public Builder ClearBottom() {
+                            PrepareBuilder();
+                            result.hasBottom = false;
+                            result.bottom_ = 0;
+                            return this;
+                          }
+                        }
                     }
                 }
             }

@@ -7,6 +7,284 @@ namespace FrameWork.Data.Switcher {
       public sealed partial class video_source_type : Google.ProtocolBuffers.GeneratedMessageLite<video_source_type, video_source_type.Builder> {
         public static partial class Types {
           public sealed partial class window_settings_type : Google.ProtocolBuffers.GeneratedMessageLite<window_settings_type, window_settings_type.Builder> {
+
+          private static readonly window_settings_type defaultInstance;
+          private static readonly string[] _windowSettingsTypeFieldNames;
+          private static readonly uint[] _windowSettingsTypeFieldTags;
+
+          private window_settings_type() { }
+
+          public static window_settings_type DefaultInstance {
+            get { return defaultInstance; }
+          }
+
+          public override window_settings_type DefaultInstanceForType {
+            get { return DefaultInstance; }
+          }
+
+          protected override window_settings_type ThisMessage {
+            get { return this; }
+          }
+
+          public const int CheckerboardFieldNumber = 100;
+          private bool hasCheckerboard;
+          private bool checkerboard_;
+          public bool HasCheckerboard {
+            get { return hasCheckerboard; }
+          }
+          public bool Checkerboard {
+            get { return checkerboard_; }
+          }
+
+          public const int ShowIllegalFieldNumber = 110;
+          private bool hasShowIllegal;
+          private bool showIllegal_;
+          public bool HasShowIllegal {
+            get { return hasShowIllegal; }
+          }
+          public bool ShowIllegal {
+            get { return showIllegal_; }
+          }
+
+          public const int ShowAlphaFieldNumber = 120;
+          private bool hasShowAlpha;
+          private bool showAlpha_;
+          public bool HasShowAlpha {
+            get { return hasShowAlpha; }
+          }
+          public bool ShowAlpha {
+            get { return showAlpha_; }
+          }
+
+          public const int SafeArea43FieldNumber = 130;
+          private bool hasSafeArea43;
+          private bool safeArea43_;
+          public bool HasSafeArea43 {
+            get { return hasSafeArea43; }
+          }
+          public bool SafeArea43 {
+            get { return safeArea43_; }
+          }
+
+          public const int SafeAreaSquareFieldNumber = 131;
+          private bool hasSafeAreaSquare;
+          private bool safeAreaSquare_;
+          public bool HasSafeAreaSquare {
+            get { return hasSafeAreaSquare; }
+          }
+          public bool SafeAreaSquare {
+            get { return safeAreaSquare_; }
+          }
+
+          public const int TitleSafeFieldNumber = 140;
+          private bool hasTitleSafe;
+          private bool titleSafe_;
+          public bool HasTitleSafe {
+            get { return hasTitleSafe; }
+          }
+          public bool TitleSafe {
+            get { return titleSafe_; }
+          }
+
+          public const int CentreCrossFieldNumber = 150;
+          private bool hasCentreCross;
+          private bool centreCross_;
+          public bool HasCentreCross {
+            get { return hasCentreCross; }
+          }
+          public bool CentreCross {
+            get { return centreCross_; }
+          }
+
+          public const int TrackingFieldNumber = 160;
+          private bool hasTracking;
+          private bool tracking_;
+          public bool HasTracking {
+            get { return hasTracking; }
+          }
+          public bool Tracking {
+            get { return tracking_; }
+          }
+
+          public const int HotSpotsFieldNumber = 170;
+          private bool hasHotSpots;
+          private bool hotSpots_;
+          public bool HasHotSpots {
+            get { return hasHotSpots; }
+          }
+          public bool HotSpots {
+            get { return hotSpots_; }
+          }
+
+          public const int FlipLeftRightFieldNumber = 171;
+          private bool hasFlipLeftRight;
+          private bool flipLeftRight_;
+          public bool HasFlipLeftRight {
+            get { return hasFlipLeftRight; }
+          }
+          public bool FlipLeftRight {
+            get { return flipLeftRight_; }
+          }
+
+          public const int BlueOnlyFieldNumber = 172;
+          private bool hasBlueOnly;
+          private bool blueOnly_;
+          public bool HasBlueOnly {
+            get { return hasBlueOnly; }
+          }
+          public bool BlueOnly {
+            get { return blueOnly_; }
+          }
+
+          public const int DelegateFieldNumber = 180;
+          private bool hasDelegate;
+          private bool delegate_;
+          public bool HasDelegate {
+            get { return hasDelegate; }
+          }
+          public bool Delegate {
+            get { return delegate_; }
+          }
+
+          public const int ConfigGearAlphaFieldNumber = 190;
+          private bool hasConfigGearAlpha;
+          private float configGearAlpha_;
+          public bool HasConfigGearAlpha {
+            get { return hasConfigGearAlpha; }
+          }
+          public float ConfigGearAlpha {
+            get { return configGearAlpha_; }
+          }
+
+          public const int ConfigGearColorFieldNumber = 191;
+          private bool hasConfigGearColor;
+          private global::FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.window_settings_type.Types.color_type configGearColor_;
+          public bool HasConfigGearColor {
+            get { return hasConfigGearColor; }
+          }
+          public global::FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.window_settings_type.Types.color_type ConfigGearColor {
+            get { return configGearColor_ ?? global::FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.window_settings_type.Types.color_type.DefaultInstance; }
+          }
+
+          public const int ProgramFieldNumber = 200;
+          private bool hasProgram;
+          private bool program_;
+          public bool HasProgram {
+            get { return hasProgram; }
+          }
+          public bool Program {
+            get { return program_; }
+          }
+
+          public const int PreviewFieldNumber = 210;
+          private bool hasPreview;
+          private bool preview_;
+          public bool HasPreview {
+            get { return hasPreview; }
+          }
+          public bool Preview {
+            get { return preview_; }
+          }
+
+          public const int InterleavedPreviewModeFieldNumber = 220;
+          private bool hasInterleavedPreviewMode;
+          private bool interleavedPreviewMode_;
+          public bool HasInterleavedPreviewMode {
+            get { return hasInterleavedPreviewMode; }
+          }
+          public bool InterleavedPreviewMode {
+            get { return interleavedPreviewMode_; }
+          }
+
+          public const int AudioSliderPositionFieldNumber = 230;
+          private bool hasAudioSliderPosition;
+          private float audioSliderPosition_;
+          public bool HasAudioSliderPosition {
+            get { return hasAudioSliderPosition; }
+          }
+          public float AudioSliderPosition {
+            get { return audioSliderPosition_; }
+          }
+
+          public const int AudioSliderAlphaFieldNumber = 231;
+          private bool hasAudioSliderAlpha;
+          private float audioSliderAlpha_;
+          public bool HasAudioSliderAlpha {
+            get { return hasAudioSliderAlpha; }
+          }
+          public float AudioSliderAlpha {
+            get { return audioSliderAlpha_; }
+          }
+
+          private int memoizedSerializedSize = -1;
+
+          public override bool IsInitialized {
+            get {
+              return true;
+            }
+          }
+
+          public override void WriteTo(pb::ICodedOutputStream output) {
+            int size = SerializedSize;
+            string[] field_names = _windowSettingsTypeFieldNames;
+            if (hasCheckerboard) {
+              output.WriteBool(100, field_names[4], Checkerboard);
+            }
+            if (hasShowIllegal) {
+              output.WriteBool(110, field_names[16], ShowIllegal);
+            }
+            if (hasShowAlpha) {
+              output.WriteBool(120, field_names[15], ShowAlpha);
+            }
+            if (hasSafeArea43) {
+              output.WriteBool(130, field_names[13], SafeArea43);
+            }
+            if (hasSafeAreaSquare) {
+              output.WriteBool(131, field_names[14], SafeAreaSquare);
+            }
+            if (hasTitleSafe) {
+              output.WriteBool(140, field_names[17], TitleSafe);
+            }
+            if (hasCentreCross) {
+              output.WriteBool(150, field_names[3], CentreCross);
+            }
+            if (hasTracking) {
+              output.WriteBool(160, field_names[18], Tracking);
+            }
+            if (hasHotSpots) {
+              output.WriteBool(170, field_names[9], HotSpots);
+            }
+            if (hasFlipLeftRight) {
+              output.WriteBool(171, field_names[8], FlipLeftRight);
+            }
+            if (hasBlueOnly) {
+              output.WriteBool(172, field_names[2], BlueOnly);
+            }
+            if (hasDelegate) {
+              output.WriteBool(180, field_names[7], Delegate);
+            }
+            if (hasConfigGearAlpha) {
+              output.WriteFloat(190, field_names[5], ConfigGearAlpha);
+            }
+            if (hasConfigGearColor) {
+              output.WriteMessage(191, field_names[6], ConfigGearColor);
+            }
+            if (hasProgram) {
+              output.WriteBool(200, field_names[12], Program);
+            }
+            if (hasPreview) {
+              output.WriteBool(210, field_names[11], Preview);
+            }
+            if (hasInterleavedPreviewMode) {
+              output.WriteBool(220, field_names[10], InterleavedPreviewMode);
+            }
+            if (hasAudioSliderPosition) {
+              output.WriteFloat(230, field_names[1], AudioSliderPosition);
+            }
+            if (hasAudioSliderAlpha) {
+              output.WriteFloat(231, field_names[0], AudioSliderAlpha);
+            }
+          }
           public override int SerializedSize {
             get {
               // -1 means the size has not been computed yet. This works because a message is

@@ -15,15 +15,11 @@ namespace FrameWork.Data.Switcher {
 
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class video_source_type : pb::GeneratedMessageLite<video_source_type, video_source_type.Builder> {
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public static partial class Types {
           [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
           public sealed partial class window_settings_type : pb::GeneratedMessageLite<window_settings_type, window_settings_type.Builder> {
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public static partial class Types {
-              [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
               public sealed partial class color_type : pb::GeneratedMessageLite<color_type, color_type.Builder> {
-                [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
                 public sealed partial class Builder : pb::GeneratedBuilderLite<color_type, Builder> {
 
                   /// <summary>

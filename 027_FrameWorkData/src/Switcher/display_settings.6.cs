@@ -7,13 +7,10 @@ using pbd = global::Google.ProtocolBuffers.Descriptors;
 using scg = global::System.Collections.Generic;
 namespace FrameWork.Data.Switcher {
   #region Messages
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class display_settings : pb::GeneratedMessageLite<display_settings, display_settings.Builder> {
     #region Nested types
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
       #region Messages
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class scopes_visual_type : pb::GeneratedMessageLite<scopes_visual_type, scopes_visual_type.Builder> {
         #region Nested types
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -621,7 +618,6 @@ namespace FrameWork.Data.Switcher {
 
         }
 
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public sealed partial class Builder : pb::GeneratedBuilderLite<scopes_visual_type, scopes_visual_type.Builder> {
           #region Properties
           /// <summary>

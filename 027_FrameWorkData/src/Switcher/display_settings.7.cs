@@ -655,6 +655,183 @@ namespace FrameWork.Data.Switcher {
         public static switcher_windows_type ParseDelimitedFrom(global::System.IO.Stream input) {
           return ((Builder) CreateBuilder().MergeDelimitedFrom(input)).BuildParsed();
         }
+
+        public static Builder CreateBuilder() { return new Builder(); }
+        public override Builder ToBuilder() { return CreateBuilder(this); }
+        public override Builder CreateBuilderForType() { return new Builder(); }
+        public static Builder CreateBuilder(switcher_windows_type prototype) {
+          return new Builder(prototype);
+        }
+
+        private switcher_windows_type MakeReadOnly() {
+          return this;
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public sealed partial class Builder : pb::GeneratedBuilderLite<switcher_windows_type, Builder> {
+          private bool resultIsReadOnly;
+          private switcher_windows_type result;
+
+          protected override Builder ThisBuilder {
+            get { return this; }
+          }
+
+          public Builder() {
+            result = DefaultInstance;
+            resultIsReadOnly = true;
+          }
+          internal Builder(switcher_windows_type cloneFrom) {
+            result = cloneFrom;
+            resultIsReadOnly = true;
+          }
+
+          private switcher_windows_type PrepareBuilder() {
+            if (resultIsReadOnly) {
+              switcher_windows_type original = result;
+              result = new switcher_windows_type();
+              resultIsReadOnly = false;
+              MergeFrom(original);
+            }
+            return result;
+          }
+
+          public override bool IsInitialized {
+            get { return result.IsInitialized; }
+          }
+
+          protected override switcher_windows_type MessageBeingBuilt {
+            get { return PrepareBuilder(); }
+          }
+
+          public override Builder Clear() {
+            result = DefaultInstance;
+            resultIsReadOnly = true;
+            return this;
+          }
+
+          public override Builder Clone() {
+            if (resultIsReadOnly) {
+              return new Builder(result);
+            } else {
+              return new Builder().MergeFrom(result);
+            }
+          }
+
+          public override switcher_windows_type DefaultInstanceForType {
+            get { return global::FrameWork.Data.Switcher.display_settings.Types.switcher_windows_type.DefaultInstance; }
+          }
+
+          public override switcher_windows_type BuildPartial() {
+            if (resultIsReadOnly) {
+              return result;
+            }
+            resultIsReadOnly = true;
+            return result.MakeReadOnly();
+          }
+
+          public override Builder MergeFrom(pb::IMessageLite other) {
+            if (other is switcher_windows_type) {
+              return MergeFrom((switcher_windows_type) other);
+            } else {
+              base.MergeFrom(other);
+              return this;
+            }
+          }
+
+          public override Builder MergeFrom(switcher_windows_type other) {
+            if (other == global::FrameWork.Data.Switcher.display_settings.Types.switcher_windows_type.DefaultInstance) return this;
+            PrepareBuilder();
+            if (other.HasHwndContainer) {
+              HwndContainer = other.HwndContainer;
+            }
+            if (other.HasHwndPreviews) {
+              HwndPreviews = other.HwndPreviews;
+            }
+            return this;
+          }
+
+          public override Builder MergeFrom(pb::ICodedInputStream input) {
+            return MergeFrom(input, pb::ExtensionRegistry.Empty);
+          }
+
+          public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+            PrepareBuilder();
+            uint tag;
+            string field_name;
+            while (input.ReadTag(out tag, out field_name)) {
+              if(tag == 0 && field_name != null) {
+                int field_ordinal = global::System.Array.BinarySearch(_switcherWindowsTypeFieldNames, field_name, global::System.StringComparer.Ordinal);
+                if(field_ordinal >= 0)
+                  tag = _switcherWindowsTypeFieldTags[field_ordinal];
+                else {
+                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                  continue;
+                }
+              }
+              switch (tag) {
+                case 0: {
+                  throw pb::InvalidProtocolBufferException.InvalidTag();
+                }
+                default: {
+                  if (pb::WireFormat.IsEndGroupTag(tag)) {
+                    return this;
+                  }
+                  ParseUnknownField(input, extensionRegistry, tag, field_name);
+                  break;
+                }
+                case 800: {
+                  result.hasHwndContainer = input.ReadInt64(ref result.hwndContainer_);
+                  break;
+                }
+                case 880: {
+                  result.hasHwndPreviews = input.ReadInt64(ref result.hwndPreviews_);
+                  break;
+                }
+              }
+            }
+            return this;
+          }
+
+          public bool HasHwndContainer {
+            get { return result.hasHwndContainer; }
+          }
+          public long HwndContainer {
+            get { return result.HwndContainer; }
+            set { SetHwndContainer(value); }
+          }
+          public Builder SetHwndContainer(long value) {
+            PrepareBuilder();
+            result.hasHwndContainer = true;
+            result.hwndContainer_ = value;
+            return this;
+          }
+          public Builder ClearHwndContainer() {
+            PrepareBuilder();
+            result.hasHwndContainer = false;
+            result.hwndContainer_ = 0;
+            return this;
+          }
+
+          public bool HasHwndPreviews {
+            get { return result.hasHwndPreviews; }
+          }
+          public long HwndPreviews {
+            get { return result.HwndPreviews; }
+            set { SetHwndPreviews(value); }
+          }
+          public Builder SetHwndPreviews(long value) {
+            PrepareBuilder();
+            result.hasHwndPreviews = true;
+            result.hwndPreviews_ = value;
+            return this;
+          }
+          public Builder ClearHwndPreviews() {
+            PrepareBuilder();
+            result.hasHwndPreviews = false;
+            result.hwndPreviews_ = 0;
+            return this;
+          }
+        }
       }
     }
     #endregion

@@ -4,7 +4,6 @@ using scg = global::System.Collections.Generic;
 
 namespace FrameWork.Data.Switcher
 {
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public sealed partial class display_settings : pb::GeneratedMessageLite<display_settings, display_settings.Builder> {
       /// <summary>
       /// The shared empty message. Its lists are frozen so that no caller can mutate the value
@@ -718,9 +717,7 @@ namespace FrameWork.Data.Switcher
         }
       }
       #region Nested types
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public static partial class Types {
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public sealed partial class video_source_type : pb::GeneratedMessageLite<video_source_type, video_source_type.Builder> {
           private static readonly video_source_type defaultInstance = new video_source_type().MakeReadOnly();
           /// <summary>

@@ -13,7 +13,6 @@ namespace FrameWork.Data.Switcher {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
     #region Messages
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class color_type : pb::GeneratedMessageLite<color_type, color_type.Builder> {
         public static color_type ParseFrom(byte[] data, pb::ExtensionRegistry extensionRegistry) {
           return ((Builder) CreateBuilder().MergeFrom(data, extensionRegistry)).BuildParsed();

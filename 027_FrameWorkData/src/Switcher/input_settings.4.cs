@@ -4,11 +4,8 @@ using pb = global::Google.ProtocolBuffers;
 namespace FrameWork.Data.Switcher {
   
   #region Messages
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class input_settings : pb::GeneratedMessageLite<input_settings, input_settings.Builder> {
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class procamp_type : pb::GeneratedMessageLite<procamp_type, procamp_type.Builder> {
 
         /// <summary>

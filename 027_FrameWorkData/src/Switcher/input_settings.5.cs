@@ -6,11 +6,8 @@ using pbc = global::Google.ProtocolBuffers.Collections;
 using pbd = global::Google.ProtocolBuffers.Descriptors;
 using scg = global::System.Collections.Generic;
 namespace FrameWork.Data.Switcher {
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class input_settings : pb::GeneratedMessageLite<input_settings, input_settings.Builder> {
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class matte_type : pb::GeneratedMessageLite<matte_type, matte_type.Builder> {
         public override bool Equals(object obj) {
           matte_type other = obj as matte_type;

@@ -7,7 +7,6 @@ using pbd = global::Google.ProtocolBuffers.Descriptors;
 using scg = global::System.Collections.Generic;
 namespace FrameWork.Data.Switcher {
   #region Messages
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class input_settings : pb::GeneratedMessageLite<input_settings, input_settings.Builder> {
     /// <summary>
     /// This shared empty instance is frozen once, and builders start from it without copying.
@@ -458,7 +457,6 @@ namespace FrameWork.Data.Switcher {
       }
     }
     #region Nested types
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public static partial class Types {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public sealed partial class limit_type : pb::GeneratedMessageLite<limit_type, limit_type.Builder> {

@@ -8,16 +8,11 @@ using pbc = global::Google.ProtocolBuffers.Collections;
 using pbd = global::Google.ProtocolBuffers.Descriptors;
 using scg = global::System.Collections.Generic;
 namespace FrameWork.Data.Switcher {
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public sealed partial class input_settings : pb::GeneratedMessageLite<input_settings, input_settings.Builder> {
 
-  [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
   public static partial class Types {
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public sealed partial class physical_input_type : pb::GeneratedMessageLite<physical_input_type, physical_input_type.Builder> {
-      [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       public static partial class Types {
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public sealed partial class object_tracking_type : pb::GeneratedMessageLite<object_tracking_type, object_tracking_type.Builder> {
           [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
           public static partial class Types {

@@ -90,6 +90,86 @@ namespace FrameWork.Data.Switcher {
               public override object_tracking_type.Builder MergeFrom(pb::ICodedInputStream input) {
                 return MergeFrom(input, pb::ExtensionRegistry.Empty);
               }
+
+              public override object_tracking_type.Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+                PrepareBuilder();
+                uint tag;
+                string field_name;
+                while (input.ReadTag(out tag, out field_name)) {
+                  if(tag == 0 && field_name != null) {
+                    int field_ordinal = global::System.Array.BinarySearch(_objectTrackingTypeFieldNames, field_name, global::System.StringComparer.Ordinal);
+                    if(field_ordinal >= 0)
+                      tag = _objectTrackingTypeFieldTags[field_ordinal];
+                    else {
+                      ParseUnknownField(input, extensionRegistry, tag, field_name);
+                      continue;
+                    }
+                  }
+                  switch (tag) {
+                    case 0: {
+                      throw pb::InvalidProtocolBufferException.InvalidTag();
+                    }
+                    default: {
+                      if (pb::WireFormat.IsEndGroupTag(tag)) {
+                        return this;
+                      }
+                      ParseUnknownField(input, extensionRegistry, tag, field_name);
+                      break;
+                    }
+                    case 800: {
+                      result.hasEnabled = input.ReadBool(ref result.enabled_);
+                      break;
+                    }
+                    case 882: {
+                      global::FrameWork.Data.Switcher.input_settings.Types.color_type.Builder subBuilder = global::FrameWork.Data.Switcher.input_settings.Types.color_type.CreateBuilder();
+                      if (result.hasColor) {
+                        subBuilder.MergeFrom(Color);
+                      }
+                      input.ReadMessage(subBuilder, extensionRegistry);
+                      Color = subBuilder.BuildPartial();
+                      break;
+                    }
+                    case 962: {
+                      global::FrameWork.Data.Switcher.input_settings.Types.limit_type.Builder subBuilder = global::FrameWork.Data.Switcher.input_settings.Types.limit_type.CreateBuilder();
+                      if (result.hasLimit) {
+                        subBuilder.MergeFrom(Limit);
+                      }
+                      input.ReadMessage(subBuilder, extensionRegistry);
+                      Limit = subBuilder.BuildPartial();
+                      break;
+                    }
+                    case 1125: {
+                      result.hasToleranceC = input.ReadFloat(ref result.toleranceC_);
+                      break;
+                    }
+                    case 1133: {
+                      result.hasSmoothness = input.ReadFloat(ref result.smoothness_);
+                      break;
+                    }
+                    case 1202: {
+                      global::FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types.constraints_type.Builder subBuilder = global::FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types.constraints_type.CreateBuilder();
+                      if (result.hasConstraints) {
+                        subBuilder.MergeFrom(Constraints);
+                      }
+                      input.ReadMessage(subBuilder, extensionRegistry);
+                      Constraints = subBuilder.BuildPartial();
+                      break;
+                    }
+                    case 1285: {
+                      result.hasMinimumSize = input.ReadFloat(ref result.minimumSize_);
+                      break;
+                    }
+                    case 1360: {
+                      object unknown;
+                      if(input.ReadEnum(ref result.preview_, out unknown)) {
+                        result.hasPreview = true;
+                      }
+                      break;
+                    }
+                  }
+                }
+                return this;
+              }
               
               public bool HasEnabled {
                 get { return result.hasEnabled; }
@@ -339,9 +419,7 @@ namespace FrameWork.Data.Switcher {
                 return this;
               }
             }
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public static partial class Types {
-              [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
               public sealed partial class constraints_type : global::Google.ProtocolBuffers.GeneratedMessageLite<constraints_type, constraints_type.Builder> {
                 private static readonly constraints_type defaultInstance = new constraints_type().MakeReadOnly();
                 /// <summary>
@@ -593,7 +671,6 @@ namespace FrameWork.Data.Switcher {
                   object.ReferenceEquals(global::FrameWork.Data.Switcher.SwitcherInputSettings.Descriptor, null);
                 }
                 
-                [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
                 public sealed partial class Builder : Google.ProtocolBuffers.GeneratedBuilderLite<constraints_type, Builder> {
                   private bool resultIsReadOnly;
                   private constraints_type result;

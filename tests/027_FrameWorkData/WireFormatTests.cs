@@ -1,0 +1,74 @@
+using System.IO;
+using FrameWork.Data.AudioMixer;
+using Google.ProtocolBuffers;
+using Xunit;
+using input_stream = FrameWork.Data.AudioMixer.ui_configuration.Types.input_stream;
+using input_type = FrameWork.Data.AudioMixer.ui_configuration.Types.input_type;
+
+namespace FrameWork.Data.Tests
+{
+    public class WireFormatTests
+    {
+        private static input_stream Sample()
+        {
+            return input_stream.CreateBuilder()
+                .SetId("mic-1")
+                .SetDisplayName("Host mic")
+                .SetInputType(input_type.talkback)
+                .SetCompressor(ui_configuration.Types.compressor_type.CreateBuilder().SetThreshold(-12f).SetRatio(4f))
+                .AddGain(0.5).AddGain(-3.25)
+                .AddSupportedTypes(input_type.internal_only).AddSupportedTypes(input_type.talkback)
+                .AddRoutingMasks(ulong.MaxValue)
+                .SetFaderLevelDb(-6f)
+                .Build();
+        }
+
+        [Fact]
+        public void MessageWrittenToBytesParsesBackEqual()
+        {
+            input_stream sent = Sample();
+            byte[] bytes = sent.ToByteArray();
+            Assert.Equal(sent.SerializedSize, bytes.Length);
+
+            input_stream read = input_stream.ParseFrom(bytes);
+
+            Assert.Equal(sent, read);
+            Assert.Equal("Host mic", read.DisplayName);
+            Assert.Equal(input_type.talkback, read.InputType);
+            Assert.Equal(4f, read.Compressor.Ratio);
+            Assert.Equal(new[] { 0.5, -3.25 }, read.GainList);
+            Assert.Equal(new[] { input_type.internal_only, input_type.talkback }, read.SupportedTypesList);
+            Assert.Equal(ulong.MaxValue, read.GetRoutingMasks(0));
+            Assert.False(read.HasMute);
+        }
+
+        [Fact]
+        public void UnknownFieldsAndGroupsAreSkipped()
+        {
+            using (MemoryStream data = new MemoryStream())
+            {
+                data.Write(new byte[] { 0xF8, 0x3E, 0x07 }, 0, 3);               // field 1007, varint 7: unknown
+                data.Write(new byte[] { 0x83, 0x3F, 0xF8, 0x3E, 0x01, 0x84, 0x3F }, 0, 7); // group 1008 holding a varint: unknown
+                byte[] known = input_stream.CreateBuilder().SetId("cam").SetInputType(input_type.internal_external).Build().ToByteArray();
+                data.Write(known, 0, known.Length);
+                data.Write(new byte[] { 0xF0, 0x01, 0x63 }, 0, 3);               // input_type (field 30) 99: not declared
+
+                input_stream read = input_stream.ParseFrom(data.ToArray());
+
+                Assert.Equal("cam", read.Id);
+                Assert.Equal(input_type.internal_external, read.InputType);
+            }
+        }
+
+        [Fact]
+        public void TruncatedBytesFailToParse()
+        {
+            byte[] bytes = Sample().ToByteArray();
+            byte[] cut = new byte[bytes.Length - 3];
+            System.Array.Copy(bytes, cut, cut.Length);
+
+            Assert.Throws<InvalidProtocolBufferException>(() => input_stream.ParseFrom(cut));
+            Assert.Throws<InvalidProtocolBufferException>(() => input_stream.ParseFrom(new byte[] { 0x00, 0x01 }));
+        }
+    }
+}
