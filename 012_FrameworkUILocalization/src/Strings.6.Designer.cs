@@ -1332,5 +1332,11 @@ namespace Framework.UI.Localization {
                 return ResourceManager.GetString("ReturnMonitor", resourceCulture);
             }
         }
+        
+        public static string Snapshot {
+            get {
+                return ResourceManager.GetString("Snapshot", resourceCulture);
+            }
+        }
     }
 }
