@@ -200,7 +200,7 @@ namespace FrameWork.Communication3.CLR
     {
     }
 
-    public class Server : IDisposable
+    public partial class Server : IDisposable
     {
         unsafe private receive* m_pUnmanagedServer;
 
@@ -273,7 +273,7 @@ namespace FrameWork.Communication3.CLR
     /// <summary>
     /// Base for servers that receive XML. Derived classes supply ProcessXml.
     /// </summary>
-    public abstract class CommunicationsServerInterface : IDisposable
+    public abstract partial class CommunicationsServerInterface : IDisposable
     {
         unsafe public unmanagedXmlInterface* m_uxi;
 
@@ -327,7 +327,7 @@ namespace FrameWork.Communication3.CLR
     }
 
 
-    public class XmlTree : IDisposable
+    public partial class XmlTree : IDisposable
     {
         private unsafe tree* m_pUnmanagedXmlTree;
         /// <summary>

@@ -6,7 +6,7 @@ using FrameWork.Communication3.raw;
 
 namespace FrameWork.Communication4.CLR
 {
-    public class Pull<ValueType> : IDisposable where ValueType : IBuilderLite
+    public partial class Pull<ValueType> : IDisposable where ValueType : IBuilderLite
     {
         private IBuilderLite _data;
 

@@ -13,7 +13,7 @@ namespace FrameWork.Communication4.CLR
         public abstract void Changed<ValueType>(Receive<ValueType> data)  where ValueType : IBuilderLite;
     }
 
-    public class Receive<ValueType> : IHasReceiveChanged, IDisposable where ValueType : IBuilderLite
+    public partial class Receive<ValueType> : IHasReceiveChanged, IDisposable where ValueType : IBuilderLite
     {
         ReceiveCallback _callback;
         IBuilderLite _data;
