@@ -26,8 +26,15 @@ namespace Framework.UI
     {
         public bool? DialogResult { get; set; }
 
+        // Held as object so that the model loads without PresentationFramework.
+        private object _templatedDialog;
+
         /// <summary>The dialog that shows this model while it is open.</summary>
-        public TemplatedDialog TemplatedDialog { get; set; }
+        public TemplatedDialog TemplatedDialog
+        {
+            get { return (TemplatedDialog)_templatedDialog; }
+            set { _templatedDialog = value; }
+        }
 
         public abstract object Clone();
 
@@ -52,12 +59,14 @@ namespace Framework.UI
         /// <summary>
         /// Shows the model in a TemplatedDialog over the owner (a window, or else a native window
         /// handle), at the given screen position if one is given, and returns the model with its
-        /// DialogResult. A modeless dialog returns at once.
+        /// DialogResult; a modal dialog that is not accepted returns a copy of the model as it was
+        /// before the dialog edited it. A modeless dialog returns at once.
         /// </summary>
         public static DialogModel OpenDialog(DialogModel dialogModel, Window owner, ClickAwayMode clickAwayMode = ClickAwayMode.NotAllowed,
                                              Point? position = null, bool tabToFirstItem = true, IntPtr hwndOwner = default(IntPtr),
                                              bool modal = true, bool fixedPosition = false)
         {
+            var before = (DialogModel)dialogModel.Clone();
             var dialog = new TemplatedDialog(clickAwayMode, tabToFirstItem) { DialogModel = dialogModel };
             dialogModel.TemplatedDialog = dialog;
             if (owner != null && owner.IsLoaded)
@@ -80,6 +89,11 @@ namespace Framework.UI
                 bool? result = dialog.ShowDialog();
                 if (dialogModel.DialogResult == null)
                     dialogModel.DialogResult = result;
+                if (dialogModel.DialogResult != true)
+                {
+                    before.DialogResult = dialogModel.DialogResult;
+                    return before;
+                }
             }
             else
             {

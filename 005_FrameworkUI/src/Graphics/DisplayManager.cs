@@ -16,6 +16,11 @@ namespace Framework.UI.Graphics
         }
 
         public Drawing.Rectangle Bounds { get; private set; }
+
+        public int Left { get { return Bounds.Left; } }
+        public int Top { get { return Bounds.Top; } }
+        public int Width { get { return Bounds.Width; } }
+        public int Height { get { return Bounds.Height; } }
     }
 
     /// <summary>
@@ -40,6 +45,12 @@ namespace Framework.UI.Graphics
         public static Drawing.Rectangle DesktopRect
         {
             get { return Forms.SystemInformation.VirtualScreen; }
+        }
+
+        /// <summary>The monitor that holds the taskbar and the desktop's origin.</summary>
+        public static Display PrimaryDisplay
+        {
+            get { return new Display(Forms.Screen.PrimaryScreen); }
         }
 
         public static Display GetDisplayFromPoint(Drawing.Point point)
