@@ -19,6 +19,22 @@ namespace Processing.QuickTime.CLR
 
 		private string m_filename;
 
+		unsafe public RecordingFileInfo(string filename)
+		{
+			this.m_filename = filename;
+			recording_file_info* allocated = (recording_file_info*)NativeMethods.@new((ulong)sizeof(recording_file_info));
+			this.m_fileinfo = allocated != null ? NativeMethods.RecordingFileInfoConstruct(allocated, filename) : null;
+		}
+
+		/// <summary>
+		/// Writes the icon of the given frame as a PNG file; false when the frame is outside the file.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		unsafe public bool RenderIcon(string filename, int frame)
+		{
+			return NativeMethods.RecordingRenderIcon((recording_file_info*)this.m_fileinfo, filename, frame);
+		}
+
 		private void DestroyManaged()
 		{
 			DestroyUnmanaged();

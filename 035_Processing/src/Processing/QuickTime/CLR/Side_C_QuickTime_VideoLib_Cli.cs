@@ -19,6 +19,22 @@ namespace Processing.QuickTime.CLR
 		unsafe private void* m_wrapper;
 
 		/// <summary>
+		/// A still at the in point.
+		/// </summary>
+		public Wrapper(string filename, long inpoint) : this(filename, inpoint, -1L)
+		{
+		}
+
+		/// <summary>
+		/// The frames from the in point to the out point of the file.
+		/// </summary>
+		unsafe public Wrapper(string filename, long inpoint, long outpoint)
+		{
+			wrapper* allocated = (wrapper*)NativeMethods.@new((ulong)sizeof(wrapper));
+			this.m_wrapper = allocated != null ? NativeMethods.WrapperConstruct(allocated, filename, inpoint, outpoint) : null;
+		}
+
+		/// <summary>
 		/// Both dispose paths end in the same native teardown, so calling Dispose or the finalizer
 		/// path twice only releases the handle once.
 		/// </summary>

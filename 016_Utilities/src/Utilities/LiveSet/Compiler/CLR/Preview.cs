@@ -2,6 +2,8 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Media.Imaging;
 using Utilities.LiveSet.Hologram;
 using DWORD = System.UInt32;
 using preview = Utilities.LiveSet.Hologram.preview;
@@ -64,6 +66,75 @@ public unsafe class Preview: IDisposable
         }
     }
 
+
+    public Preview(string filename) : this()
+    {
+        m_filename = filename;
+        error = !ModuleImports.PreviewLoad((preview*)native_preview, filename);
+    }
+
+    /// <summary>
+    /// Renders the view (offset x, y at the given scale) into the state's bitmap, copies it into the
+    /// WriteableBitmap and keeps which directions the view can still pan.
+    /// </summary>
+    public void Update(float scale, float x, float y, OutputState state, WriteableBitmap wb, [MarshalAs(UnmanagedType.U1)] bool antialias)
+    {
+        BitmapHandle* bitmap = (BitmapHandle*)state.FrameBitmap;
+        clamp_query = ModuleImports.PreviewRender((preview*)native_preview, scale, x, y, bitmap);
+        int width = Math.Min(bitmap->xres, wb.PixelWidth), height = Math.Min(bitmap->yres, wb.PixelHeight);
+        wb.WritePixels(new Int32Rect(0, 0, width, height), (IntPtr)bitmap->bits, bitmap->stride * bitmap->yres, bitmap->stride);
+    }
+
+    public void SetVideoLayerImage(int index, string path)
+    {
+        ModuleImports.VideoStateSetImage(ModuleImports.PreviewGetFile((preview*)native_preview, index), ModuleImports.ImageLoad(path, null, false));
+    }
+
+    public void SetVideoLayerImage(int index, IntPtr src, int width, int height)
+    {
+        ModuleImports.VideoStateSetImage(ModuleImports.PreviewGetFile((preview*)native_preview, index), ModuleImports.ImageCreate(width, height, src.ToPointer(), width * 4));
+    }
+
+    public void SetVideoLayerPosition(int index, float scale, float xangle, float yangle, float zangle)
+    {
+        ModuleImports.VideoStateSetPosition(ModuleImports.PreviewGetFile((preview*)native_preview, index), scale, xangle, yangle, zangle);
+    }
+
+    /// <summary>
+    /// Loads a cube map image, and its alpha from a second image, into a state for SetCubeMapImage.
+    /// Returns zero when the image can't be read; otherwise the caller releases it with ReleaseCubeMapState.
+    /// </summary>
+    public IntPtr LoadCubeMapImage(string path, string alpha, [MarshalAs(UnmanagedType.U1)] bool maskInverted)
+    {
+        return CubeMapState(ModuleImports.ImageLoad(path, alpha, maskInverted));
+    }
+
+    /// <summary>Copies a BGRA image of width by height pixels into a state for SetCubeMapImage.</summary>
+    public IntPtr LoadCubeMapImage(IntPtr src, int width, int height)
+    {
+        return CubeMapState(ModuleImports.ImageCreate(width, height, src.ToPointer(), width * 4));
+    }
+
+    static IntPtr CubeMapState(cube_map_image* image)
+    {
+        if (image == null)
+            return IntPtr.Zero;
+        _cube_map_state* state = (_cube_map_state*)ModuleImports.@new((ulong)sizeof(_cube_map_state));
+        state->_state = image;
+        return new IntPtr(state);
+    }
+
+    public void SetPreset(int index, double pan, double tilt, double zoom)
+    {
+        ModuleImports.PreviewSetPreset((preview*)native_preview, index, pan, tilt, zoom);
+    }
+
+    /// <summary>Writes the LiveSet file with the thumbnail's pan, tilt and zoom; false when it can't.</summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public Boolean Compile(string path, double thumbnailPan, double thumbnailTilt, double thumbnailZoom)
+    {
+        return ModuleImports.PreviewCompile((preview*)native_preview, path, thumbnailPan, thumbnailTilt, thumbnailZoom);
+    }
 
     void Destroy()
     {

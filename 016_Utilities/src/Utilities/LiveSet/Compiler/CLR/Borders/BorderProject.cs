@@ -74,6 +74,15 @@ public partial class BorderProject : INotifyPropertyChanged, IDisposable
         };
     }
 
+    /// <summary>
+    /// Reads the border's Photoshop file; false when it is missing or not a PSD. The stand-in engine
+    /// doesn't decode the layers, so the underlay, matte and overlay images stay as they are.
+    /// </summary>
+    bool load_psd(String path)
+    {
+        return ModuleImports.PsdRead(path);
+    }
+
     [XmlAttribute]
     public String PSDFile
     {
