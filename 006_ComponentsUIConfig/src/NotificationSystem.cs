@@ -237,7 +237,7 @@ namespace Components.UI.Config
 			var logMessage = string.IsNullOrEmpty(msg) ? null : GenerateLogMessage(msg, el);
 
 			if (!string.IsNullOrEmpty(logMessage))
-				Utilities.FrameworkDebugOutput(logMessage, "EFLSH");
+				FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(logMessage, "EFLSH");
 		}
 
 		private string GenerateLogMessage(string msg, PriorityLevel el)

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using System.Xml.Linq;
+using Components.UI.Config;
+using Components.UI.Config.Config2;
+using Xunit;
+
+namespace Components.UI.Config.Tests
+{
+    public class ConfigTests
+    {
+        static string NewDirectory()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "config_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void SessionIsSavedAndLoadedBackFromDisk()
+        {
+            string sessions = NewDirectory();
+            SessionHandler session = SessionHandler.GetSessionHandler();
+            session.InitSessionHandler(sessions, "Show1", "tag1");
+            session.SetAttribute("scopes_brightness", "0.5", false);
+            session.SetAttribute("Delay", "3", "VideoLatencySetting_0", TCPSave: true);
+            session.SetXmlElement(new XElement("datalink_defaults", new XElement("key", "v")), true);
+
+            session.InitSessionHandler(sessions, "Show1", "tag1");
+
+            Assert.True(File.Exists(Path.Combine(sessions, "Show1", "Show1.session")));
+            Assert.Equal(Path.Combine(sessions, "Show1") + Path.DirectorySeparatorChar, session.GetDirectory());
+            Assert.Equal("0.5", session.GetAttribute("scopes_brightness"));
+            Assert.Equal("3", session.GetAttribute("Delay", "VideoLatencySetting_0"));
+            Assert.Equal("v", session.GetXmlElement("datalink_defaults").Element("key").Value);
+            string error = null;
+            session.AddTabElement("ddr1", 2, "", false);
+            Assert.Equal(2, session.LoadTabElement("ddr1", ref error, ""));
+            Assert.Equal(0, session.LoadTabElement("ddr2", ref error, ""));
+            Assert.NotNull(error);
+        }
+
+        [Fact]
+        public void DamagedSessionStartsEmptyAndSuppressedSavingWritesNothing()
+        {
+            string sessions = NewDirectory();
+            string file = Path.Combine(sessions, "Show2", "Show2.session");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "not xml");
+            SessionHandler session = SessionHandler.GetSessionHandler();
+            session.InitSessionHandler(sessions, "Show2", "");
+
+            Assert.True(session.SessionIsLoadable());
+            Assert.Equal("", session.GetAttribute("scopes_brightness"));
+
+            session.SuppressSaving = true;
+            session.SetAttribute("scopes_brightness", "1", true);
+            Assert.Equal("not xml", File.ReadAllText(file));
+            session.SuppressSaving = false;
+            session.SaveSession();
+            Assert.Equal("1", XElement.Load(file).Attribute("scopes_brightness").Value);
+        }
+
+        [Fact]
+        public void UserSettingIsWrittenAndReadBackAndDamagedFileIsReplaced()
+        {
+            Environment.SetEnvironmentVariable("username", "tester");
+            string users = NewDirectory();
+            UserHandler user = UserHandler.GetUserHandler();
+            user.InitUserHandler(users);
+            user.SetAttribute("MediaLocationCount", "2", "file_browser", true);
+            user.InitUserHandler(users);
+            Assert.Equal("2", user.GetAttribute("MediaLocationCount", "file_browser"));
+
+            File.WriteAllText(users + "tester.TCUser", "<settings />");
+            user.InitUserHandler(users);
+            Assert.Equal("tester", user.GetAttribute("name"));
+            Assert.Equal("", user.GetAttribute("MediaLocationCount", "file_browser"));
+        }
+
+        [Fact]
+        public void LauncherFoldersGiveShowMediaPathsThatSurviveSerializing()
+        {
+            string root = NewDirectory();
+            Assert.Equal(DirectoryProperties.ShortcutType.SessionDir, DirectoryProperties.GetShortcutType("sessions"));
+            Assert.Equal(DirectoryProperties.ShortcutType.sUnknown, DirectoryProperties.GetShortcutType("no_such_tag"));
+            DirectoryProperties.SetProperties(DirectoryProperties.GetShortcutType("clips"), root + "clips", "");
+            Assert.Equal(root + "clips" + Path.DirectorySeparatorChar, DirectoryProperties.GetDirectory(DirectoryProperties.ShortcutType.Video));
+
+            string sessions = root + "sessions";
+            Show.New(sessions, "Show3", new List<ShowDrive>(), "", false);
+            Show show = Show.Load(sessions, "Show3");
+            string clip = Path.Combine(root, "clips", "show3", "a.mov");
+            string serialized = show.ToSerializePath(clip);
+
+            Assert.Equal("*0*a.mov", serialized);
+            Assert.Equal(clip, show.ToNativePath(serialized));
+            Assert.Null(Show.Load(sessions, "Missing"));
+        }
+
+        [Fact]
+        public void ExtensionsConfigIsReadAndMissingOrMalformedFilesAreHandled()
+        {
+            string dir = NewDirectory();
+            string file = dir + "extensions.xml";
+            File.WriteAllText(file, "<extensions><extension suffix=\"mov\" type=\"video\" /><extension suffix=\".psd\" type=\"still\" hide_extension=\"true\" /><extension type=\"audio\" /></extensions>");
+            ExtensionHandler handler = ExtensionHandler.GetExtensionHandler();
+            handler.ParseExtensionsXML(file);
+            handler.ParseExtensionsXML(dir + "missing.xml");
+
+            Assert.Equal(ExtensionHandler.FilterType.Video, handler.GetExtensionType(".MOV"));
+            Assert.Equal(ExtensionHandler.FilterType.Stills, handler.GetExtensionType(".psd"));
+            Assert.True(handler.GetExtensions(ExtensionHandler.FilterType.Borders).Contains(".psd"));
+            Assert.True(handler.IsExtensionHidden(".psd"));
+
+            File.WriteAllText(file, "<extensions>");
+            Assert.Throws<XmlException>(() => handler.ParseExtensionsXML(file));
+        }
+    }
+}
