@@ -16,6 +16,7 @@ namespace Framework.Publishing
 		/// number.
 		/// </summary>
 		Complete                    = 0x00000000,
+		Success                     = 0x00000000,
 		Initialization              = 0x00000001,
 		ArgsNotFormated             = 0x00000002,
 		

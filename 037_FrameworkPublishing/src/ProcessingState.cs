@@ -19,6 +19,7 @@ namespace Framework.Publishing
         Uploading,
         Complete,
         Failed,
-        Canceled
+        Canceled,
+        Pending
     }
 }

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using Components.UI.Config;
+using Framework.Publishing;
+using Framework.Publishing.Descriptors;
+using Xunit;
+
+namespace Framework.Publishing.Tests
+{
+    // One class: the managers are static, so these tests must not run side by side.
+    public class PublishingTests : IDisposable
+    {
+        static readonly Guid TranscodeSite = new Guid("abf11f03-d5b5-4b85-bcb7-ea4451d95579");
+        readonly string folder = Path.Combine(Path.GetTempPath(), "publishing-" + Guid.NewGuid().ToString("N"));
+
+        public PublishingTests()
+        {
+            Directory.CreateDirectory(folder);
+            DirectoryProperties.SetProperties(DirectoryProperties.ShortcutType.eAppData_local_dir, folder);
+            PublishingServices.Initialize();
+        }
+
+        public void Dispose()
+        {
+            PublishingServices.IsProcessing = false;
+            Directory.Delete(folder, true);
+        }
+
+        Account AddExportAccount(string destination)
+        {
+            Account account = PublishingServices.AddNewAccount(SiteManager.Find(TranscodeSite));
+            account.RemoteMediaLocation = destination;
+            account.SelectedEncodingGroup = PublishingServices.RenderPresets.First(group => group.Name == "Same as Source");
+            return account;
+        }
+
+        [Fact]
+        public void AccountIsSavedEncryptedAndLoadedBack()
+        {
+            Account account = AddExportAccount(Path.Combine(folder, "out"));
+            account.UserName = "producer";
+            account.Auth = "s3cret-pass";
+            Assert.True(PublishingServices.Save());
+
+            string saved = File.ReadAllText(Path.Combine(folder, "Publishing.xml"));
+            Assert.DoesNotContain("producer", saved);
+            Assert.DoesNotContain("s3cret-pass", saved);
+
+            PublishingServices.Initialize();
+            Account loaded = AccountManager.Find(account.ID);
+            Assert.NotSame(account, loaded);
+            Assert.Equal("producer", loaded.UserName);
+            Assert.Equal("s3cret-pass", loaded.Auth);
+            Assert.Equal("Transcode Preset", loaded.PresetName);
+            Assert.Equal("Same as Source", loaded.SelectedEncoding.Name);
+        }
+
+        // The queue's items (QueueItem, MediaInfo) hold WPF images and can't load under Mono: the
+        // processor's step for one selected account of an item is what is run here.
+        [Fact]
+        public void QueuedFileIsCopiedToTheExportFolder()
+        {
+            string source = Path.Combine(folder, "clip.mov");
+            File.WriteAllBytes(source, new byte[] { 1, 2, 3, 4, 5 });
+            string destination = Path.Combine(folder, "exported");
+            var info = new AccountInfo { ID = AddExportAccount(destination).ID, IsSelected = true };
+            double transcoded = 0;
+
+            Assert.True(PublishingServices.Publish(info, source, "clip", "", progress => transcoded = progress));
+
+            Assert.Equal(ProcessingState.Complete, info.State);
+            Assert.Equal(1.0, transcoded);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(Path.Combine(destination, "clip.mov")));
+        }
+
+        [Fact]
+        public void UploadFailsWhenTheSitePluginIsMissing()
+        {
+            string source = Path.Combine(folder, "clip.mov");
+            File.WriteAllBytes(source, new byte[] { 1 });
+            var site = new Site("Share", "Share/missing-plugin.exe");
+            SiteManager.Sites.Add(site);
+            Account account = PublishingServices.AddNewAccount(site);
+            var info = new AccountInfo { ID = account.ID, IsSelected = true };
+
+            Assert.False(PublishingServices.Publish(info, source, "clip", "", progress => { }));
+            Assert.Equal(ProcessingState.Failed, info.State);
+            Assert.True(info.HasError);
+        }
+    }
+}
