@@ -220,7 +220,7 @@ namespace Modules2.ListMedia {
              }
             // Starts as an error so that the result counts only if ToNativePath clears the flag.
             bool bErr = true;
-            string result = m_show.ToNativePath(path, ref bErr);
+            string result = m_show.ToNativePath(path, out bErr);
             if (bErr ) {
                 result = null;
             }
