@@ -22,7 +22,7 @@ namespace Framework.UI
     /// Content of a TemplatedDialog: the dialog shows the model through its data template, and the
     /// model reads back the result.
     /// </summary>
-    public abstract class DialogModel : ICloneable
+    public abstract class DialogModel : DependencyObject, ICloneable
     {
         public bool? DialogResult { get; set; }
 

@@ -4,12 +4,12 @@ using System.Windows.Media;
 
 namespace Framework.UI
 {
-    public static class WpfUtilities
+    public static partial class WpfUtilities
     {
         /// <summary>
         /// Every descendant of the given type in the visual tree, depth first.
         /// </summary>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject parent) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject parent) where T : DependencyObject
         {
             if (parent == null)
                 yield break;

@@ -103,11 +103,16 @@ namespace Components.UI.Config
     /// </summary>
     public enum PriorityLevel
     {
+        // Below None: a logged exception is queued, but never raises HighestPriorityLevel.
+        Monitor = 0,
         None = 100,
         Custom = 200,
         Low = 300,
         Medium = 400,
         High = 500,
+        // A reply to something the user asked for, and a failure: above High, in the same steps.
+        User = 600,
+        Error = 700,
     }
 
     /// <summary>

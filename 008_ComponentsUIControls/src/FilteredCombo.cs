@@ -328,7 +328,7 @@ namespace Components.UI.Controls
                 }
                 catch(Exception exc)
                 {
-                    Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
+                    FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
                 }
 
                 // Any existing filter is kept so FilterPredicate can apply it and it can be
@@ -361,7 +361,7 @@ namespace Components.UI.Controls
                     }
                     catch(Exception exc)
                     {
-                        Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
+                        FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
                     }
 
                     try
@@ -373,7 +373,7 @@ namespace Components.UI.Controls
                     }
                     catch(Exception exc)
                     {
-                        Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
+                        FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
                     }
         
                     try
@@ -382,7 +382,7 @@ namespace Components.UI.Controls
                     }
                     catch(Exception exc)
                     {
-                        Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
+                        FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(ControlsHelper.FlattenException(exc), "WPF");
                     }
         
                     Text = oldText;
@@ -422,7 +422,7 @@ namespace Components.UI.Controls
             {
                 _LastSelectedItem = SelectedItem;
                 TrueSelectedItem = SelectedItem;
-                Utilities.FrameworkDebugOutput("True Selected Item Changed", "FILT");
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("True Selected Item Changed", "FILT");
             }            
         }
 
@@ -433,7 +433,7 @@ namespace Components.UI.Controls
             if (BlockChanges != newBlockChanges)
             {
                 BlockChanges = newBlockChanges;
-                Utilities.FrameworkDebugOutput("BlockChanges == " + BlockChanges.ToString(), "FILT");
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("BlockChanges == " + BlockChanges.ToString(), "FILT");
             }
         }
 

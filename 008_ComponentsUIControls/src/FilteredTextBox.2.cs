@@ -36,6 +36,18 @@ namespace Components.UI.Controls
             ownerType: typeof(FilteredTextBox),
             typeMetadata: new PropertyMetadata((sender, e) => ((FilteredTextBox)sender).FormatString = string.IsNullOrEmpty((string)e.NewValue) ? "{0}" : (string)e.NewValue));
 
+        /// <summary>
+        /// The template part named "caret", shown while a numeric box has focus; a template
+        /// without one leaves a detached element.
+        /// </summary>
+        private UIElement caret = new UIElement();
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            caret = GetTemplateChild("caret") as UIElement ?? caret;
+        }
+
         public int Value
         {
             get { return (int)GetValue(ValueProperty); }
@@ -74,10 +86,8 @@ namespace Components.UI.Controls
             set { SetValue(FormatStringProperty, value); }
         }
 
-        protected override void OnPreviewTextInput(TextCompositionEventArgs e)
+        private void OnPreviewValueInput(TextCompositionEventArgs e)
         {
-            base.OnPreviewTextInput(e);
-
             int defaultval = Value;
 
             string currenttext = Text;
@@ -111,12 +121,16 @@ namespace Components.UI.Controls
         protected override void OnGotFocus(RoutedEventArgs e)
         {
             base.OnGotFocus(e);
+            if (FormatString == null)
+                return;
             caret.Visibility = Visibility.Visible;
         }
 
         protected override void OnLostFocus(RoutedEventArgs e)
         {
             base.OnLostFocus(e);
+            if (FormatString == null)
+                return;
             caret.Visibility = Visibility.Hidden;
             // Focus loss is the only point where typed text is written back into Value.
             Value = Int32.Parse(Text.TrimStart(FormatString.ToCharArray()).TrimEnd(FormatString.ToCharArray()));

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Components.UI.Controls
 {
-    public class FilteredTextBox : TextBox
+    public partial class FilteredTextBox : TextBox
     {
         static FilteredTextBox()
         {
@@ -40,6 +40,9 @@ namespace Components.UI.Controls
             {
                 e.Handled = true;
             }
+            // A box given a FormatString also takes only numbers from MinValue to MaxValue.
+            if (FormatString != null)
+                OnPreviewValueInput(e);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using Framework.UI;
-using Framework.UI.AlternateStreams;
+using static Framework.UI.AlternateStreams;
 using System;
 using System.ComponentModel;
 using System.Globalization;

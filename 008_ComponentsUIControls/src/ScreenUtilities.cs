@@ -39,7 +39,7 @@ namespace Components.UI.Controls
 
             int xResCurrent = (int)display.CurrentDisplayMode.Bounds.Width;
             int yResCurrent = (int)display.CurrentDisplayMode.Bounds.Height;
-            int freqCurrent = Utilities.GetMonitorFrequency(DeviceName);
+            int freqCurrent = FrameWork.Win32Utilities.Utilities.GetMonitorFrequency(DeviceName);
 
             bool millislowpleaseworkRanSetMonitorResolution = false;
             bool worked = false;
@@ -50,36 +50,36 @@ namespace Components.UI.Controls
                 switch (loop)
                 {
                     case 0:
-                        worked = Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, freqRequested);
+                        worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, freqRequested);
                         millislowpleaseworkRanSetMonitorResolution = worked;
                         break;
                     case 1:
                         // A 59 Hz request is retried at 60 Hz.
                         if (freqRequested == 59)
                         {
-                            worked = Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, 60);
+                            worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, 60);
                             millislowpleaseworkRanSetMonitorResolution = worked;
                         }
                         break;
                     case 2:
-                        worked = Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, freqCurrent);
+                        worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, freqCurrent);
                         millislowpleaseworkRanSetMonitorResolution = worked;
                         break;
                     case 3:
-                        worked = Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, -1);
+                        worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResRequested, yResRequested, bpp, -1);
                         millislowpleaseworkRanSetMonitorResolution = worked;
                         break;
                     case 4:
-                        worked = Utilities.SetMonitorResolution(display.DisplayName, xResCurrent, yResCurrent, bpp, freqRequested);
+                        worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResCurrent, yResCurrent, bpp, freqRequested);
                         break;
                     case 5:
                         if (freqRequested == 59)
                         {
-                            worked = Utilities.SetMonitorResolution(display.DisplayName, xResCurrent, yResCurrent, bpp, 60);
+                            worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResCurrent, yResCurrent, bpp, 60);
                         }
                         break;
                     case 6:
-                        worked = Utilities.SetMonitorResolution(display.DisplayName, xResCurrent, yResCurrent, bpp, freqCurrent);
+                        worked = FrameWork.Win32Utilities.Utilities.SetMonitorResolution(display.DisplayName, xResCurrent, yResCurrent, bpp, freqCurrent);
                         doneTesting = true;
                         break;
                 }
@@ -96,12 +96,12 @@ namespace Components.UI.Controls
         {
             string deviceName = display.DisplayName;
 
-            int freqCur = Utilities.GetMonitorFrequency(deviceName);
+            int freqCur = FrameWork.Win32Utilities.Utilities.GetMonitorFrequency(deviceName);
 
-            if (Utilities.SetMonitorResolution(deviceName, -1,-1, -1, freq) == false)
+            if (FrameWork.Win32Utilities.Utilities.SetMonitorResolution(deviceName, -1,-1, -1, freq) == false)
             {
-                if(freq != 59 || Utilities.SetMonitorResolution(deviceName, -1, -1, -1, 60) == false)
-                    return Utilities.SetMonitorResolution(deviceName, -1, -1, -1, freqCur);
+                if(freq != 59 || FrameWork.Win32Utilities.Utilities.SetMonitorResolution(deviceName, -1, -1, -1, 60) == false)
+                    return FrameWork.Win32Utilities.Utilities.SetMonitorResolution(deviceName, -1, -1, -1, freqCur);
             }
 
             return true;

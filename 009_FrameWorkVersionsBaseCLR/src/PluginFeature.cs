@@ -1,9 +1,9 @@
 namespace FrameWork.Versions.Base.CLR
 {
     /// <summary>
-    /// Empty marker type with no members; nothing here to configure.
+    /// A feature licensed apart from the product (its members in PluginFeature.Licence.cs).
     /// </summary>
-    public class PluginFeature
+    public partial class PluginFeature
     {
     }
 }

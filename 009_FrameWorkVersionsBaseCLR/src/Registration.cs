@@ -4,7 +4,7 @@ using System.Reflection;
 
 namespace FrameWork.Versions.Base.CLR
 {
-    public class Registration : IDisposable
+    public partial class Registration : IDisposable
     {
         private static Registration               m_RegistrationSingleton = null;
         private unsafe native.product_info*       m_productInfo;

@@ -265,6 +265,9 @@ namespace Framework.UI.Admin
                 }
             }
 
+            // The lists follow the file: a feature removed from it is no longer installed.
+            CurrentlyInstalledFeatures.Clear();
+            CurrentlyInstalledFeatureIds.Clear();
             foreach (KeyValuePair<string, JToken> item in _jsonObject)
             {
                 string feature = (string)item.Value["display_name"];

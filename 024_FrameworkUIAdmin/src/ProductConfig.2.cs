@@ -5,7 +5,7 @@ using System.Windows;
 namespace Framework.UI.Admin {
 	// Helper class to isolate UI from version classes.
 	// Also, helps keep the classes neat :)
-	internal abstract class ProductConfig {
+	abstract partial class ProductConfig {
 		
 		/// <summary>
 		/// Switching over every product type pulls in every config class, which is why the
@@ -31,50 +31,5 @@ namespace Framework.UI.Admin {
 			// missing config.
 			return null;
 		}
-
-		public abstract string Name { get; }
-		public abstract ProductType ProductType { get; }
-		public abstract string VerboseName { get; }
-		public abstract string GenericName { get; }
-
-		/// <summary>
-		/// The flags below only report what a product offers; each subclass must answer every one,
-		/// since all are abstract.
-		/// </summary>
-		public abstract bool UsesTimecodePanel { get; }
-		public abstract bool UsesExportMedia { get; }
-		public abstract bool UsesImportMedia { get; }
-		public abstract bool UsesSocialMedia { get; }
-		public abstract bool RequiresLatestSessionType { get; }
-		public abstract bool UsesAnimationStoreCreator { get; }
-
-		public abstract bool Supports4kp60 { get; }
-		public abstract bool Supports4kp30 { get; }
-
-		public abstract bool Supports1080_60p { get; }
-		public abstract bool Supports1080_30p { get; }
-		public abstract bool Supports1080_24p { get; }
-
-		public abstract bool Supports720_30p { get; }
-		public abstract bool Supports720_24p { get; }
-
-		public abstract bool SupportsProgressiveSd { get; }
-		public abstract bool SupportsInterlacedSd { get; }
-
-		public abstract bool SupportsNtscJ { get; }
-
-		public abstract string ProductID { get; }
-		public abstract string UpdateVersion { get; }
-		public abstract string UpdateLevel { get; }
-		/// <summary>
-		/// Every shown product asks for at least 1600 by 1050.
-		/// </summary>
-		public abstract int MinimumResX { get; }
-		public abstract int MinimumResY { get; }
-
-		public abstract bool SupportsKvm { get; }
-		public abstract string LauncherScriptPath { get; }
-		public abstract string AppSplashPath { get; }
-		public abstract string BrandingPath { get; }
 	}
 }

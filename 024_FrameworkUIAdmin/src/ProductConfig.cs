@@ -149,7 +149,7 @@ namespace Framework.UI.Admin
     /// Per-product settings. Subclasses supply the values, and the session and launcher hooks
     /// default to no-ops.
     /// </summary>
-    public abstract class ProductConfig
+    public abstract partial class ProductConfig
     {
         public abstract string Name
         {

@@ -176,7 +176,7 @@ namespace Framework.UI.Admin
                 try
                 {
                     if (EnteredSerial.StartsWith("AVTS", StringComparison.OrdinalIgnoreCase) &&
-                        (EnteredSerial.Contains("NC1IO") || IsSwOnlyProduct || Utilities.HasZennoNiaHardware()))
+                        (EnteredSerial.Contains("NC1IO") || IsSwOnlyProduct || FrameWork.Win32Utilities.Utilities.HasZennoNiaHardware()))
                         _Registration.SetSerialNumber(EnteredSerial);
                     else if (EnteredSerial.StartsWith("AVTS", StringComparison.OrdinalIgnoreCase))
                     {

@@ -455,7 +455,7 @@ namespace Components.UI.Shortcuts
                         defaultValueForInitialState = -1;
                     else if (ourValue is string)
                         defaultValueForInitialState = "";
-                    ms_shortcuts.SetState(delegatedShortcutPrefix, theyAreAllTheSame ? ourValue : defaultValueForInitialState, forced: sp != null ? sp.IsForcedUpdate : false);
+                    ms_shortcuts.SetState(delegatedShortcutPrefix, theyAreAllTheSame ? ourValue : defaultValueForInitialState, null, sp != null ? sp.IsForcedUpdate : false);
                 }
             }
         }

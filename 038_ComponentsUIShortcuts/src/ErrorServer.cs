@@ -26,11 +26,11 @@ namespace Components.UI.Shortcuts
             {
                 if (e.ShortcutName == MESSAGE_SHORTCUT)
                 {
-                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.Benign);
+                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.Low);
                 }
                 else
                 {
-                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.Important);
+                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.High);
                 }
             }
         }

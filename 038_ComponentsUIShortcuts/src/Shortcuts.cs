@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using FrameWork.Win32Utilities;
+using Utilities = FrameWork.Win32Utilities.Utilities;
 using FrameWork.Communication3.CLR;
 using Framework.UI;
 
@@ -31,7 +32,14 @@ namespace Components.UI.Shortcuts
 	
 	    #region Public Variables
 	
-	    public string LogFilePath { get; set; }
+	    /// <summary>
+	    /// The file that logged shortcuts and the pauses between them are written to; null or empty stops the logging.
+	    /// </summary>
+	    public string LogFilePath
+	    {
+	        get { return m_Logger != null ? m_Logger.LogFilePath : null; }
+	        set { m_Logger = string.IsNullOrEmpty(value) ? null : new ShortcutsLogger(value); }
+	    }
 
         /// <summary>
         /// The time of the last logged shortcut

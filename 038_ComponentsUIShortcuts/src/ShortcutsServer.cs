@@ -15,6 +15,7 @@ using System.Xml.Linq;
 using FrameWork.Communication3.CLR;
 using FrameWork.Versions.CLR;
 using FrameWork.Win32Utilities;
+using Utilities = FrameWork.Win32Utilities.Utilities;
 
 using Components.UI.Config;
 using Components.UI.Controls;
@@ -171,7 +172,7 @@ namespace Components.UI.Shortcuts
 
             if (strSurfaceName != null)
             {
-                NotificationSystem.Instance.AddMessage("Surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + " connected.", PriorityLevel.TCHD_OPERATION_INFORMATIONAL_UPDATE);
+                NotificationSystem.Instance.AddMessage("Surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + " connected.", PriorityLevel.Low);
 
                 if (strSurfaceName.ToLower().Contains("tw") || strSurfaceName.ToLower().Contains("replay"))
                 {
@@ -195,7 +196,7 @@ namespace Components.UI.Shortcuts
 
             if (strSurfaceName != null)
             {
-                NotificationSystem.Instance.AddMessage("Lost connection with surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + ", please reconnect to continue use.", PriorityLevel.TCHD_OPERATION_ERROR);
+                NotificationSystem.Instance.AddMessage("Lost connection with surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + ", please reconnect to continue use.", PriorityLevel.High);
 
                 if (strSurfaceName.ToLower().Contains("tw") || strSurfaceName.ToLower().Contains("replay"))
                 {
@@ -311,7 +312,7 @@ namespace Components.UI.Shortcuts
             for (int i = 0; i < m_ShortcutsStringList.Count; i++)
             {
                 string strShortcut = m_ShortcutsStringList[i];
-                ICollection values = m_Shortcuts.GetStates(strShortcut);
+                IEnumerable values = m_Shortcuts.GetStates(strShortcut);
 
                 foreach (object value in values)
                 {
@@ -335,7 +336,7 @@ namespace Components.UI.Shortcuts
                 for (int i = 0; i < m_ShortcutsStringList.Count; i++)
                 {
                     string strShortcut = m_ShortcutsStringList[i];
-                    ICollection values = m_Shortcuts.GetStates(strShortcut);
+                    IEnumerable values = m_Shortcuts.GetStates(strShortcut);
 
                     foreach (object value in values)
                     {
@@ -786,7 +787,7 @@ namespace Components.UI.Shortcuts
             }
             catch (Exception ex)
             {
-                NotificationSystem.Instance.AddMessage("ShortcutServer Exception in SendNetworkMessage: " + ex.Message, PriorityLevel.HIGH);
+                NotificationSystem.Instance.AddMessage("ShortcutServer Exception in SendNetworkMessage: " + ex.Message, PriorityLevel.High);
             }
         }
 

@@ -1,6 +1,8 @@
 // Stand-in for the engine's native registration library (the `native` functions that
 // FrameWork.Versions.Base.CLR.Registration calls): it keeps a product_info block in unmanaged
-// memory, and it always answers not registered, not developer mode, time limited and expired.
+// memory, and it always answers not registered, not developer mode, time limited and expired;
+// it refuses every serial number, registration code and feature unlock code, and gives feature
+// hardware ids from the network adapters.
 using System;
 using System.Runtime.InteropServices;
 
@@ -93,6 +95,12 @@ public static unsafe class native
     public static char* ABF_NR_get_hardware_id(product_info* info) { return info->hardware_id; }
     public static uint ABG_NR_get_hardware_id_dword(product_info* info) { return info->hardware_id_dword; }
 
+    /// <summary>No serial number is valid here: refused, nothing is kept.</summary>
+    public static bool ABB_NR_set_serial_number(product_info* info, char* serialNumber) { return false; }
+
+    /// <summary>No registration code unlocks a serial number here: refused, nothing is kept.</summary>
+    public static bool ABD_NR_set_registration_code(product_info* info, char* registrationCode) { return false; }
+
     /// <summary>The trial period is the engine's to change: refused.</summary>
     public static bool ABE_NR_set_registration_timeout(product_info* info, int newNumberOfDays) { return false; }
 
@@ -110,6 +118,42 @@ public static unsafe class native
     public static bool AAX_NR_is_time_limited_system(product_info* info) { return true; }
     public static bool AAZ_NR_time_limited_has_expired(product_info* info) { return true; }
     public static int AAY_NR_time_limited_hours_left(product_info* info) { return 0; }
+
+    /// <summary>
+    /// Feature hardware id number index: the physical address of the machine's network adapter
+    /// number index (the machine name where there is none), hashed into the library's 19-character
+    /// form (XXXX-XXXX-XXXX-XXXX); empty when there is no such adapter.
+    /// </summary>
+    public static string PF_hardware_id(int index)
+    {
+        var addresses = new System.Collections.Generic.List<string>();
+        foreach (var adapter in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+        {
+            string address = adapter.GetPhysicalAddress().ToString();
+            if (address.Length > 0 && address.Trim('0').Length > 0)
+            {
+                addresses.Add(address);
+            }
+        }
+        if (addresses.Count == 0)
+        {
+            addresses.Add(Environment.MachineName);
+        }
+        if (index < 0 || index >= addresses.Count)
+        {
+            return string.Empty;
+        }
+        ulong hash = 14695981039346656037;
+        foreach (char c in addresses[index])
+        {
+            hash = (hash ^ c) * 1099511628211;
+        }
+        string hex = hash.ToString("X16");
+        return hex.Substring(0, 4) + "-" + hex.Substring(4, 4) + "-" + hex.Substring(8, 4) + "-" + hex.Substring(12, 4);
+    }
+
+    /// <summary>Feature unlocking is the engine's: refused, no code is made.</summary>
+    public static string PF_unlock_code(string featureId, string hardwareId) { return string.Empty; }
 
     private static uint MachineHash()
     {

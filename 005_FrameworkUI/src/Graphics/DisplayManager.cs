@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Interop;
 using Drawing = System.Drawing;
@@ -21,6 +22,8 @@ namespace Framework.UI.Graphics
         public int Top { get { return Bounds.Top; } }
         public int Width { get { return Bounds.Width; } }
         public int Height { get { return Bounds.Height; } }
+        public int Right { get { return Bounds.Right; } }
+        public int Bottom { get { return Bounds.Bottom; } }
     }
 
     /// <summary>
@@ -28,12 +31,33 @@ namespace Framework.UI.Graphics
     /// </summary>
     public class Display
     {
+        private readonly Forms.Screen _screen;
+
         public Display(Forms.Screen screen)
         {
+            _screen = screen;
             CurrentDisplayMode = new DisplayMode(screen.Bounds);
         }
 
         public DisplayMode CurrentDisplayMode { get; private set; }
+
+        /// <summary>The monitor's device name, such as "\\.\DISPLAY1".</summary>
+        public string DisplayName { get { return _screen.DeviceName; } }
+
+        /// <summary>The monitor's bounds less the taskbar and docked bars, in pixels.</summary>
+        public Drawing.Rectangle WorkingArea { get { return _screen.WorkingArea; } }
+
+        /// <summary>
+        /// The primary display's scaling in percent of 96 dots per inch: 100, 125, 150...
+        /// </summary>
+        public static int PrimaryDpi
+        {
+            get
+            {
+                using (Drawing.Graphics desktop = Drawing.Graphics.FromHwnd(IntPtr.Zero))
+                    return (int)Math.Round(desktop.DpiX * 100 / 96);
+            }
+        }
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 
-namespace Modules2.Replay.WPF
+namespace Framework.UI
 {
     /// <summary>
     /// Defer execution of an action.

@@ -1,0 +1,65 @@
+using System;
+using System.Windows.Threading;
+
+namespace Framework.UI
+{
+    /// <summary>
+    /// Defers an action taking arguments: each Defer restarts the delay and replaces the
+    /// arguments, so only the last call runs, once, on the dispatcher of the thread that made it.
+    /// </summary>
+    public class DeferAction<T>
+    {
+        private readonly Action<T> _action;
+        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+        private readonly System.Threading.Timer _timer;
+        private T _arg;
+
+        public DeferAction(Action<T> action)
+        {
+            if (action == null)
+                throw new ArgumentNullException("action");
+            _action = action;
+            _timer = new System.Threading.Timer(a => _dispatcher.BeginInvoke((Action)(() => _action(_arg))));
+        }
+
+        public void Defer(TimeSpan delay, T arg)
+        {
+            _arg = arg;
+            _timer.Change(delay, TimeSpan.FromMilliseconds(-1));
+        }
+    }
+
+    public class DeferAction<T1, T2>
+    {
+        private readonly DeferAction<Tuple<T1, T2>> _deferred;
+
+        public DeferAction(Action<T1, T2> action)
+        {
+            if (action == null)
+                throw new ArgumentNullException("action");
+            _deferred = new DeferAction<Tuple<T1, T2>>(args => action(args.Item1, args.Item2));
+        }
+
+        public void Defer(TimeSpan delay, T1 arg1, T2 arg2)
+        {
+            _deferred.Defer(delay, Tuple.Create(arg1, arg2));
+        }
+    }
+
+    public class DeferAction<T1, T2, T3>
+    {
+        private readonly DeferAction<Tuple<T1, T2, T3>> _deferred;
+
+        public DeferAction(Action<T1, T2, T3> action)
+        {
+            if (action == null)
+                throw new ArgumentNullException("action");
+            _deferred = new DeferAction<Tuple<T1, T2, T3>>(args => action(args.Item1, args.Item2, args.Item3));
+        }
+
+        public void Defer(TimeSpan delay, T1 arg1, T2 arg2, T3 arg3)
+        {
+            _deferred.Defer(delay, Tuple.Create(arg1, arg2, arg3));
+        }
+    }
+}

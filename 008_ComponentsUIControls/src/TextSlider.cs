@@ -1,0 +1,103 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace Components.UI.Controls
+{
+    /// <summary>
+    /// Raised when the user has finished changing a TextSlider's value.
+    /// </summary>
+    public class TextSliderFinishedEditingEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>
+    /// A number shown as text that the user changes by dragging across it: each pixel of
+    /// horizontal movement is one SmallChange. Drag steps go out through DeltaChanged and the end
+    /// of the drag through FinishedEditing.
+    /// </summary>
+    public class TextSlider : RangeBase
+    {
+        public static readonly DependencyProperty DefaultValueProperty =
+            DependencyProperty.Register("DefaultValue", typeof(double), typeof(TextSlider), new PropertyMetadata(0.0));
+
+        private Point? m_DragStart;
+
+        public event EventHandler<DeltaEventArgs> DeltaChanged;
+        public event EventHandler<TextSliderFinishedEditingEventArgs> FinishedEditing;
+
+        public TextSlider()
+        {
+            Maximum = 100;
+            SmallChange = 1;
+            Background = Brushes.Transparent;
+            Foreground = Brushes.White;
+            Cursor = Cursors.SizeWE;
+        }
+
+        public double DefaultValue
+        {
+            get { return (double)GetValue(DefaultValueProperty); }
+            set { SetValue(DefaultValueProperty, value); }
+        }
+
+        public void SetDefault()
+        {
+            Value = DefaultValue;
+        }
+
+        protected override void OnValueChanged(double oldValue, double newValue)
+        {
+            base.OnValueChanged(oldValue, newValue);
+            InvalidateVisual();
+        }
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            m_DragStart = e.GetPosition(this);
+            CaptureMouse();
+            e.Handled = true;
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (m_DragStart == null)
+                return;
+            Point position = e.GetPosition(this);
+            double oldValue = Value;
+            Value = oldValue + (position.X - m_DragStart.Value.X) * SmallChange;
+            m_DragStart = position;
+            if (Value != oldValue && DeltaChanged != null)
+                DeltaChanged(this, new DeltaEventArgs { Delta = Value - oldValue });
+        }
+
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonUp(e);
+            if (m_DragStart == null)
+                return;
+            m_DragStart = null;
+            ReleaseMouseCapture();
+            if (FinishedEditing != null)
+                FinishedEditing(this, new TextSliderFinishedEditingEventArgs());
+        }
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            return new Size(40, 18);
+        }
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Background, null, new Rect(RenderSize));
+            var text = new FormattedText(Value.ToString("0.##", CultureInfo.CurrentCulture), CultureInfo.CurrentCulture,
+                FlowDirection.LeftToRight, new Typeface(FontFamily, FontStyle, FontWeight, FontStretch), FontSize, Foreground);
+            drawingContext.DrawText(text, new Point((RenderSize.Width - text.Width) / 2, (RenderSize.Height - text.Height) / 2));
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Framework.UI.Admin
+{
+    /// <summary>
+    /// Where UserInfoDialogModel.OpenDialogAndSendUserInfo sends the user's details.
+    /// </summary>
+    public enum UserInfoDestination
+    {
+        ZennoNia,
+        Wowza,
+        All
+    }
+}

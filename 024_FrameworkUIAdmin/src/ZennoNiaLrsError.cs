@@ -1,0 +1,21 @@
+namespace Framework.UI.Admin
+{
+    /// <summary>
+    /// Answers of the licensing service (ZennoNiaSubscriptionCheck.ErrorLookup), and InvalidSerial
+    /// for a feature stored without a serial.
+    /// </summary>
+    public enum ZennoNiaLrsError
+    {
+        OK,
+        ServerUnavailable,
+        RequiresLegacyRegistration,
+        NoActiveLicenseForSerial,
+        GracePeriod,
+        LicenseNotValidForDevice,
+        UnknownError,
+        SubscriptionExpired,
+        RegAndLicCreated,
+        InvalidRegistrationData,
+        InvalidSerial
+    }
+}
