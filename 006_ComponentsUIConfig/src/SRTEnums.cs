@@ -94,6 +94,8 @@ namespace Components.UI.Config
         NTSC_480_4_3_MultiYC,
         // Misc
         Alpha,
+        FT_RESERVED,
+        FT_VOLATILE,
         Count
     }
 

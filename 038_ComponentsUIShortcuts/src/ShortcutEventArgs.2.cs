@@ -26,7 +26,11 @@ namespace Components.UI.Shortcuts
 		NotSpecified,
 		Immediate,
 		ThreadedAndInvoke,
-		Threaded
+		Threaded,
+		/// <summary>
+		/// Delegate is queued and run as Threaded is.
+		/// </summary>
+		Delegate
 	}
 
 	/// <summary>

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using ICommand = Components.UI.Services.Interfaces.Entities.ICommand;
 
 namespace Components.UI.Services.Services
 {
