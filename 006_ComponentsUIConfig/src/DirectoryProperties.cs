@@ -209,6 +209,10 @@ namespace Components.UI.Config
             eMyVideos = (1UL << 63) | 125,
             home = (1UL << 63) | 126,
             sUnknown = (1UL << 63) | 127,
+            MediaLocations = (1UL << 63) | 128,
+            MyMedia = (1UL << 63) | 129,
+            VIDEOS = (1UL << 63) | 130,
+            RECENT = (1UL << 63) | 131,
         }
 
         private static readonly object m_Lock = new object();

@@ -34,7 +34,18 @@ namespace Components.UI.Config
 			Borders = 10,
             LiveGraphicsEffects = 11,
 			LensFlares = 12,
-			Count = 13
+			Count = 13,
+			// Kinds the file browsers name, after the sentinel; they hold no list here.
+			Spotlight = 14,
+			Plugins = 15,
+			Still = 16,
+			Sounds = 17,
+			Session = 18,
+			Music = 19,
+			Logo = 20,
+			ISO = 21,
+			HTML = 22,
+			GFX = 23
 		}
 
 		private ArrayList m_VideoExtensions;

@@ -115,6 +115,7 @@ namespace Components.UI.Config
         // A reply to something the user asked for, and a failure: above High, in the same steps.
         User = 600,
         Error = 700,
+        Critical = 800,
     }
 
     /// <summary>

@@ -168,7 +168,7 @@ public static class ControlsHelper
     /// <param name="obj">specify the root of the Logical Tree</param>
     /// <param name="action">Callback that gets invoked after/when the control of type T is found</param>
     [DebuggerStepThrough]
-    public static void FindAllCntrlsOfTypeTAndDoAction<T>(object obj, Action<T> action) where T : DependencyObject
+    public static void FindAllCntrlsOfTypeTAndDoAction<T>(this object obj, Action<T> action) where T : DependencyObject
     {
         if (!(obj is DependencyObject))
         {
@@ -222,7 +222,7 @@ public static class ControlsHelper
     /// <param name="childName">Name of the child.</param>
     /// <returns></returns>
     [DebuggerStepThrough]
-    public static T FindChild<T>(DependencyObject depObj, string childName) where T : DependencyObject
+    public static T FindChild<T>(this DependencyObject depObj, string childName) where T : DependencyObject
     {
         // Confirm obj is valid. 
         if (depObj == null)
@@ -254,7 +254,7 @@ public static class ControlsHelper
     /// <param name="obj">The obj.</param>
     /// <param name="action">Specify the action to taken on the resultant parent object</param>
     [DebuggerStepThrough]
-    public static void FindSpecificParentAndDoAction<T>(DependencyObject obj, Action<T> action) where T : DependencyObject
+    public static void FindSpecificParentAndDoAction<T>(this DependencyObject obj, Action<T> action) where T : DependencyObject
     {
         if (obj != null)
         {
@@ -380,7 +380,7 @@ public static class ControlsHelper
     /// <param name="Name">The name.</param>
     /// <param name="action">The action.</param>
     [DebuggerStepThrough]
-    public static void FindSpecificParentByNameAndDoAction<T>(DependencyObject obj, string Name, Action<T> action) where T : DependencyObject
+    public static void FindSpecificParentByNameAndDoAction<T>(this DependencyObject obj, string Name, Action<T> action) where T : DependencyObject
     {
         // This walk starts at obj itself, so obj may be the match.
         do
@@ -749,7 +749,7 @@ public static class ControlsHelper
     /// <param name="obj">The obj.</param>
     /// <param name="action">The action.</param>
     [DebuggerStepThrough]
-    public static void FindSpecificParentOrTemplatedParentAndDoAction<T>(FrameworkElement obj, Action<T> action) where T : DependencyObject
+    public static void FindSpecificParentOrTemplatedParentAndDoAction<T>(this FrameworkElement obj, Action<T> action) where T : DependencyObject
     {
         if (obj == null)
             return;
@@ -843,7 +843,7 @@ public static class ControlsHelper
     /// <param name="obj">Source object from where the retrieal of the parent begins</param>
     /// <param name="action">Action to take by specifying a Action DELEGATE</param>
     [DebuggerStepThrough]
-    public static void FindSpecificParentOrTemplatedParentUsingVisualTreeAndDoAction<T>(FrameworkElement obj
+    public static void FindSpecificParentOrTemplatedParentUsingVisualTreeAndDoAction<T>(this FrameworkElement obj
                                         , Action<T> action) where T : DependencyObject
     {
 
@@ -1133,7 +1133,7 @@ public static class ControlsHelper
     /// Invokes the call on the dispatcher of the control when called from another thread.
     /// </summary>
     [DebuggerStepThrough]
-    public static void InvokeIfRequired(this DispatcherObject control, Action methodcall, DispatcherPriority priorityForCall)
+    public static void InvokeIfRequired(this DispatcherObject control, Action methodcall, DispatcherPriority priorityForCall = DispatcherPriority.Normal)
     {
         try
         {
@@ -1764,7 +1764,7 @@ public static class ControlsHelper
     }
 
     [DebuggerStepThrough]
-    public static Window GetParentWindow(FrameworkElement current)
+    public static Window GetParentWindow(this FrameworkElement current)
     {
         if (current is Window)
             return current as Window;
@@ -2370,7 +2370,7 @@ public static class ControlsHelper
     /// <returns>
     ///   <c>true</c> if [is user control partially visible] [the specified element]; otherwise, <c>false</c>.
     /// </returns>
-    public static bool IsUserControlPartiallyVisible(FrameworkElement element, FrameworkElement container)
+    public static bool IsUserControlPartiallyVisible(this FrameworkElement element, FrameworkElement container)
     {
         Rect bounds = element.TransformToAncestor(container).TransformBounds(new Rect(0.0, 0.0, element.ActualWidth, element.ActualHeight));
         Rect rect = new Rect(new Point(0.0, 0.0), container.RenderSize);
@@ -2983,6 +2983,15 @@ public static class ControlsHelper
             return value;
 
         return value.Substring(0, value.Length - suffix.Length);
+    }
+
+    /// <summary>
+    /// True when the string is null or empty, called on the string itself.
+    /// </summary>
+    [DebuggerStepThrough]
+    public static bool IsNullOrEmpty(this string value)
+    {
+        return string.IsNullOrEmpty(value);
     }
 
 

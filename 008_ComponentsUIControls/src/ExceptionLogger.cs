@@ -6,7 +6,7 @@ using WriteDebugOutput = FrameWork.Win32Utilities.Utilities;
 
 namespace Components.UI.Controls
 {
-    public class ExceptionLogger
+    public static class ExceptionLogger
     {
         /// <summary>
         /// Performs an action and logs exceptions onto the output window
@@ -33,7 +33,7 @@ namespace Components.UI.Controls
         /// all the way to the top (and which may or may not cause your UI to become unresponsive)
         /// but where you want to notify of an exception and are happy to continue.
         /// </summary>
-        public static void LogException(Exception e)
+        public static void LogException(this Exception e)
         {
             // Passing true asks for file information. Line numbers exist only where symbol files
             // are available; otherwise every frame reports 0.

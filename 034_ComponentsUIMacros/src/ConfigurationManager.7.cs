@@ -262,7 +262,7 @@ namespace Components.UI.Macros
 
 			foreach (var modifierKey in modifierList)
 			{
-				NonbindableGestures.Add(new Gesture(Macros.GestureType.Keyboard, GetKeyboardString(modifierKey, key)));
+				NonbindableGestures.Add(new Gesture(GestureType.Keyboard, GetKeyboardString(modifierKey, key)));
 			}
 		}
 
@@ -295,8 +295,8 @@ namespace Components.UI.Macros
 				TimeCode = 0
 			});
 
-			macroItem.DefaultGesture.SetGesture(Macros.GestureType.Keyboard, mapping.GetKeyboardShortcut());
-			macroItem.PrimaryGesture.SetGesture(Macros.GestureType.Keyboard, mapping.GetKeyboardShortcut());
+			macroItem.DefaultGesture.SetGesture(GestureType.Keyboard, mapping.GetKeyboardShortcut());
+			macroItem.PrimaryGesture.SetGesture(GestureType.Keyboard, mapping.GetKeyboardShortcut());
 
 			return macroItem;
 		}

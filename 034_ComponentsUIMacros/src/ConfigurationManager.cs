@@ -332,7 +332,7 @@ namespace Components.UI.Macros
 
             // Binds the named shortcuts to the remote play, stop, record and query handlers, so
             // those commands work before any configuration is loaded.
-            Shortcuts shortcuts = Shortcuts.GetShortcuts();
+            Components.UI.Shortcuts.Shortcuts shortcuts = Components.UI.Shortcuts.Shortcuts.GetShortcuts();
             shortcuts.AttachToShortcut("play_macro_byname", OnMacroPlayShortcutTriggered);
             shortcuts.AttachToShortcut("play_macro_byid", OnMacroPlayShortcutTriggered);
             shortcuts.AttachToShortcut("play_normalized_macro", OnMacroPlayShortcutTriggered);

@@ -286,7 +286,7 @@ namespace Components.UI.Macros
 
         public Dispatcher Dispatcher
         {
-            get { return _Dispatcher; }
+            get { return UIDispatcher; }
         }
 
         #endregion Properties 

@@ -21,6 +21,14 @@ namespace Components.UI.Macros
             /// <summary>
             /// Macro controller
             /// </summary>
-        Macro
+        Macro,
+            /// <summary>
+            /// Common folder, exported as a plain folder
+            /// </summary>
+        Common,
+            /// <summary>
+            /// List header, never enabled or disabled
+            /// </summary>
+        Header
     }
 }

@@ -8,5 +8,9 @@ namespace Components.UI.Macros
         None,
         Minimum,
         Full,
+        // Read by ConfigurationManager: Load picks one of the explorer profiles and Save skips Disabled.
+        Disabled,
+        MacroExplorer,
+        OSC_With_MacroExplorer,
     }
 }

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Timers;

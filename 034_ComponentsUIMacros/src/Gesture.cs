@@ -64,10 +64,10 @@ namespace Components.UI.Macros
                         // Handlers always run on the dispatcher thread: directly when already on
                         // it, otherwise through a synchronous Invoke that blocks the caller until
                         // they finish.
-                        if (_Dispatcher.CheckAccess())
+                        if (UIDispatcher.CheckAccess())
                             ConflictedChanged(this, eventArgs);
                         else
-                            _Dispatcher.Invoke(ConflictedChanged, this, eventArgs);
+                            UIDispatcher.Invoke(ConflictedChanged, this, eventArgs);
                     }
                 }
             }
@@ -248,10 +248,10 @@ namespace Components.UI.Macros
             {
                 EventArgs empty = EventArgs.Empty;
 
-                if (_Dispatcher.CheckAccess())
+                if (UIDispatcher.CheckAccess())
                     Triggered(this, empty);
                 else
-                    _Dispatcher.Invoke(Triggered, this, empty);
+                    UIDispatcher.Invoke(Triggered, this, empty);
             }
         }
 
@@ -399,7 +399,7 @@ namespace Components.UI.Macros
                         }
                     }
                     // The comparer returns -1 for a pair already in CTRL, ALT, SHIFT, WIN order
-                    // and 0 for every other pair.
+                    // and 1 for a pair in the other order, so "Shift+Control" sorts to CTRL+SHIFT.
                     modifiers.Sort((left, right) =>
                     {
                         if (left == "CTRL" && right == "ALT")
@@ -415,7 +415,7 @@ namespace Components.UI.Macros
                         else if (left == "SHIFT" && right == "WIN")
                             return -1;
 
-                        return 0;
+                        return left == right ? 0 : 1;
                     });
                     for (int i = 0; i < modifiers.Count; i++)
                     {

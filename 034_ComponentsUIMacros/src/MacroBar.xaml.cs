@@ -2,7 +2,7 @@ using FrameWork.Communication3.CLR;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Extensions;
+using static System.Extensions;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;

@@ -614,13 +614,13 @@ namespace Components.UI.Macros
             // returns before the handlers run.
             if ( this.IsPlayingChanged != null )
             {
-                if ( DispatcherHelper.CheckAccess() )
+                if ( UIDispatcher.CheckAccess() )
                 {
                     this.IsPlayingChanged( this, e );
                 }
                 else
                 {
-                    DispatcherHelper.BeginInvoke( this.IsPlayingChanged, new object[] { this, e } );
+                    UIDispatcher.BeginInvoke( this.IsPlayingChanged, new object[] { this, e } );
                 }
             }
         }
@@ -629,13 +629,13 @@ namespace Components.UI.Macros
         {
             if ( this.IsRecordingChanged != null )
             {
-                if ( DispatcherHelper.CheckAccess() )
+                if ( UIDispatcher.CheckAccess() )
                 {
                     this.IsRecordingChanged( this, e );
                 }
                 else
                 {
-                    DispatcherHelper.BeginInvoke( this.IsRecordingChanged, new object[] { this, e } );
+                    UIDispatcher.BeginInvoke( this.IsRecordingChanged, new object[] { this, e } );
                 }
             }
         }

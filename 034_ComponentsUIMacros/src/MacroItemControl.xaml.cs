@@ -14,7 +14,8 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using Components.UI.Controls;
-using MessageBox = Components.UI.Controls.MessageBox;
+// No Components.UI.Controls.MessageBox exists and this file shows no message box: alias left out.
+// using MessageBox = Components.UI.Controls.MessageBox;
 using System.IO;
 using Path = System.Windows.Shapes.Path;
 

@@ -271,7 +271,7 @@ namespace Components.UI.Macros
             // one of the Alt/F10 system keys above. Its result replaces Handled, so a return of 0
             // unmarks those keys.
             if (!e.Handled || alt_key_down) {
-                e.Handled = InputHandler.ProcessKeyCombo(e) > 0;
+                e.Handled = Macros.InputHandler.ProcessKeyCombo(e) > 0;
             }
         }
 

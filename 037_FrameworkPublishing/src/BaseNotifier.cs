@@ -27,15 +27,15 @@ namespace Framework.Publishing
 
         protected virtual void NotifyPropertyChanged(string propertyName)
         {
-            if (PropertyChanged != null && !IgnoreNotifications)
+            if (_PropertyChanged != null && !IgnoreNotifications)
             {
                 if (!string.IsNullOrEmpty(propertyName))
                 {
                     PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
                     if (Dispatcher.CheckAccess())
-                        PropertyChanged(this, e);
+                        _PropertyChanged(this, e);
                     else
-                        Dispatcher.BeginInvoke(PropertyChanged, this, e);
+                        Dispatcher.BeginInvoke(_PropertyChanged, this, e);
                 }
             }
         }
@@ -59,8 +59,8 @@ namespace Framework.Publishing
             RemoveNotificationHandlers();
         }
 
-        private PropertyChangedEventHandler PropertyChanged;
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        private PropertyChangedEventHandler _PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add
             {
@@ -69,7 +69,7 @@ namespace Framework.Publishing
                     if (!Handlers.Contains(value))
                     {
                         Handlers.Add(value);
-                        PropertyChanged += value;
+                        _PropertyChanged += value;
                     }
                 }
             }
@@ -78,7 +78,7 @@ namespace Framework.Publishing
                 lock (SyncContext)
                 {
                     if (Handlers.Remove(value))
-                        PropertyChanged -= value;
+                        _PropertyChanged -= value;
                 }
             }
         }

@@ -20,6 +20,12 @@ namespace Framework.Publishing
         Complete,
         Failed,
         Canceled,
-        Pending
+        Pending,
+        Parsed,
+        AwaitingConversion,
+        Previewing,
+        // The publishing window's names for Failed and Canceled.
+        Error = Failed,
+        Cancelled = Canceled
     }
 }

@@ -44,6 +44,40 @@ namespace Framework.UI.Graphics
         /// <summary>The monitor's device name, such as "\\.\DISPLAY1".</summary>
         public string DisplayName { get { return _screen.DeviceName; } }
 
+        /// <summary>
+        /// The name of the display adapter (video card) that drives this monitor, or an empty
+        /// string when Windows does not list it.
+        /// </summary>
+        public string AdapterName
+        {
+            get
+            {
+                DISPLAY_DEVICE device = new DISPLAY_DEVICE();
+                device.cb = System.Runtime.InteropServices.Marshal.SizeOf(device);
+                for (uint i = 0; EnumDisplayDevices(null, i, ref device, 0); i++)
+                {
+                    if (device.DeviceName == _screen.DeviceName)
+                        return device.DeviceString;
+                    device.cb = System.Runtime.InteropServices.Marshal.SizeOf(device);
+                }
+                return string.Empty;
+            }
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private struct DISPLAY_DEVICE
+        {
+            public int cb;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 32)] public string DeviceName;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 128)] public string DeviceString;
+            public int StateFlags;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 128)] public string DeviceID;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 128)] public string DeviceKey;
+        }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern bool EnumDisplayDevices(string lpDevice, uint iDevNum, ref DISPLAY_DEVICE lpDisplayDevice, uint dwFlags);
+
         /// <summary>The monitor's bounds less the taskbar and docked bars, in pixels.</summary>
         public Drawing.Rectangle WorkingArea { get { return _screen.WorkingArea; } }
 

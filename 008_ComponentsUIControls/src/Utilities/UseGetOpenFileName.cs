@@ -21,6 +21,20 @@ namespace Components.UI.Controls.Utilities
     }
 
     /// <summary>
+    /// The same Win32 open-file dialog flags under their OFN_* names.
+    /// </summary>
+    [Flags]
+    public enum OpenFileDialogFlags
+    {
+        OFN_ALLOWMULTISELECT = 0x200,
+        OFN_PATHMUSTEXIST = 0x800,
+        OFN_FILEMUSTEXIST = 0x1000,
+        OFN_EXPLORER = 0x80000,
+        OFN_NODEREFERENCELINKS = 0x100000,
+        OFN_ENABLESIZING = 0x800000
+    }
+
+    /// <summary>
     /// Shows the Win32 open-file dialog (GetOpenFileName) and hands the chosen files on.
     /// </summary>
     public static class UseGetOpenFileName

@@ -442,6 +442,7 @@ namespace FrameWork.Data.RemoteSource {
             source_ext_audio = 109,
             source_nas = 9,
             source_ndi_routing_server = 10,
+            NDI_SOURCE = source_ndi,
           }
           
           #endregion

@@ -103,7 +103,7 @@ namespace Components.UI.Macros.Input
         {
             mappings = null;
 
-            string[] directories = Components.UI.Config.DirectoryProperties.GetDirectories(Components.UI.Config.DirectoryProperties.ShortcutType.IMT);
+            IEnumerable<string> directories = Components.UI.Config.DirectoryProperties.GetDirectories(Components.UI.Config.DirectoryProperties.ShortcutType.IMT);
 
             foreach (string directory in directories)
             {

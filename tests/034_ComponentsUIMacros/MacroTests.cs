@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Components.UI.Shortcuts;
+using Xunit;
+
+namespace Components.UI.Macros.Tests
+{
+    // ConfigurationManager needs PresentationFramework (Application.Current), which Mono lacks:
+    // these tests follow the jobs through the classes it drives, joined the way MacroController
+    // joins them in Record() (recorder -> its private OnShortcutRecorded handler).
+    public class MacroTests
+    {
+        static ShortcutRecorder StartRecording(MacroController macro)
+        {
+            ShortcutRecorder recorder = new ShortcutRecorder();
+            recorder.ShortcutRecorded += (ShortcutRecorderEventHandler)System.Delegate.CreateDelegate(
+                typeof(ShortcutRecorderEventHandler), macro, "OnShortcutRecorded");
+            recorder.Record();
+            return recorder;
+        }
+
+        static MacroController SaveAndLoad(MacroController macro)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xdm");
+            try
+            {
+                new XElement("Header", macro.GetObjectData()).Save(file);
+                return MacroController.Parse(XElement.Load(file).Element("Element"), true);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void RecordedShortcutsAreSavedLoadedAndPlayedBackInOrder()
+        {
+            MacroController macro = new MacroController() { Name = "Opening" };
+            ShortcutRecorder recorder = StartRecording(macro);
+            var sent = new[]
+            {
+                new ShortcutEventArgs("switcher_take", null),
+                new ShortcutEventArgs("ddr_play", "2"),
+                new ShortcutEventArgs("audio_volume", new Dictionary<string, object> { { "channel", "mic1" }, { "level", "-6" } }),
+            };
+            foreach (ShortcutEventArgs shortcut in sent)
+            {
+                recorder.OnRecordShortcut(null, shortcut);
+            }
+            recorder.Stop();
+            recorder.OnRecordShortcut(null, new ShortcutEventArgs("after_stop", null));
+
+            MacroController loaded = SaveAndLoad(macro);
+
+            Assert.Equal("Opening", loaded.Name);
+            Assert.Equal(macro.Identifier, loaded.Identifier);
+            Assert.Equal(new[] { "switcher_take", "ddr_play", "audio_volume" }, loaded.Commands.Select(c => c.Key));
+            Assert.Equal(0, loaded.Commands[0].TimeCode);
+            Assert.Equal(
+                macro.Commands.Select(c => c.GetShortcut("macros")),
+                loaded.Commands.Select(c => c.GetShortcut("macros")));
+            XElement played = XElement.Parse(loaded.Commands[2].GetShortcut("macros"));
+            Assert.Equal("macros", played.Attribute("sender").Value);
+            Assert.Equal(new[] { "channel=mic1", "level=-6" },
+                played.Elements("entry").Select(e => e.Attribute("key").Value + "=" + e.Attribute("value").Value));
+            Assert.Equal("2", XElement.Parse(loaded.Commands[1].GetShortcut("macros")).Attribute("value").Value);
+        }
+
+        [Fact]
+        public void BatchedChangesShareTheBeginTimeAndTheMarkersAreNotKept()
+        {
+            MacroController macro = new MacroController();
+            ShortcutRecorder recorder = StartRecording(macro);
+            recorder.OnRecordShortcut(null, new ShortcutEventArgs("switcher_take", null));
+            System.Threading.Thread.Sleep(20);
+            recorder.OnRecordShortcut(null, new ShortcutEventArgs("switcher_begin_changes", null));
+            recorder.OnRecordShortcut(null, new ShortcutEventArgs("switcher_set_preview", "3"));
+            System.Threading.Thread.Sleep(20);
+            recorder.OnRecordShortcut(null, new ShortcutEventArgs("switcher_set_program", "1"));
+            recorder.OnRecordShortcut(null, new ShortcutEventArgs("switcher_finish_and_send_changes", null));
+            recorder.Stop();
+
+            Assert.Equal(new[] { "switcher_take", "switcher_set_preview", "switcher_set_program" }, macro.Commands.Select(c => c.Key));
+            Assert.True(macro.Commands[1].TimeCode > 0);
+            Assert.Equal(macro.Commands[1].TimeCode, macro.Commands[2].TimeCode);
+        }
+
+        [Fact]
+        public void MacroWithNoEntriesSavesNoCommandsAndPlaysNothing()
+        {
+            MacroController empty = new MacroController() { Name = "Empty" };
+            Assert.Null(empty.GetObjectData().Element("Commands"));
+
+            MacroController loaded = SaveAndLoad(empty);
+            Assert.Empty(loaded.Commands);
+            loaded.Play("macros");
+            Assert.False(loaded.IsPlaying);
+
+            Assert.Null(MacroController.Parse(new XElement("Element", new XAttribute("name", "No id"), new XAttribute("type", "Macro"))));
+            Assert.Null(ShortcutEntry.Create("not xml"));
+        }
+
+        [Fact]
+        public void EqualKeyboardGesturesCompareAsAConflictAndMarkTheirMacro()
+        {
+            MacroController first = new MacroController();
+            MacroController second = new MacroController();
+            first.PrimaryGesture.SetGesture(GestureType.Keyboard, "Control+Shift+A");
+            second.SecondaryGesture.SetGesture(GestureType.Keyboard, "Shift + Control + A");
+
+            // UpdateConflicts groups gestures whose values compare equal ignoring case.
+            Assert.Equal(0, string.Compare(first.PrimaryGesture.Value, second.SecondaryGesture.Value, true));
+            Assert.Equal(first.PrimaryGesture, second.SecondaryGesture);
+            Assert.NotEqual(first.PrimaryGesture, new Gesture(GestureType.Keyboard, "Control+A"));
+
+            second.SecondaryGesture.IsConflicted = true;
+            Assert.True(second.IsSecondaryConflicted);
+            Assert.False(second.IsPrimaryConflicted);
+        }
+    }
+}
