@@ -10,6 +10,7 @@ namespace Launcher
         static readonly Dictionary<string, string> Programs = new Dictionary<string, string>
         {
             { "007", "Modules2.ListMedia.Main, Modules2.ListMedia" },
+            { "028", "Application.UI.NDIRouting.App, Application.UI.NDIRouting" },
         };
 
         static int Main(string[] args)

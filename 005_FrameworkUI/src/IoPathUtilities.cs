@@ -4,7 +4,7 @@ using System.IO;
 
 namespace Framework.UI
 {
-    public static class IoPathUtilities
+    public static partial class IoPathUtilities
     {
         /// <summary>
         /// Compares two paths as Windows does: case and the kind of separator do not matter, nor

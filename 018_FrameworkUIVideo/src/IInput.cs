@@ -1,4 +1,4 @@
-using FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types;
+using static FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types;
 using System.Collections.Generic;
 
 namespace Framework.UI.Video

@@ -1,4 +1,4 @@
-using FrameWork.Data.LCD.configuration;
+using static FrameWork.Data.LCD.configuration;
 
 namespace Framework.UI.Video
 {
@@ -28,7 +28,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.LCD.configuration.Types.e_rotation.er_90_CW)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.LCD.configuration.Types.e_rotation.rotation_90)]
         public Types.e_rotation Rotation
         {
             get { return _Rotation; }

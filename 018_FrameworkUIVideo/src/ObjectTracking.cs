@@ -158,7 +158,7 @@ namespace Framework.UI.Video
             }
         }
 
-        [VmBinding("Preview", typeof(FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Builder)), Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types.preview_enum.Ignored)]
+        [VmBinding("Preview", typeof(FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Builder)), Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types.preview_enum.preview_none)]
         public FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types.preview_enum Preview
         {
             get

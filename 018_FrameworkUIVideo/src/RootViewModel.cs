@@ -39,6 +39,14 @@ namespace Framework.UI.Video
         RestoreDefaults(false);
 
     }
+
+    /// <summary>
+    /// A root over several state data given one by one, such as a store and its UI store.
+    /// </summary>
+    public RootViewModel(params IVmStateData[] vmData) : this((IEnumerable<IVmStateData>)vmData)
+    {
+    }
+
     protected void OnDataChanged(object sender, EventArgs e)
     {
       lock (_ProtoDataLock)

@@ -4,7 +4,7 @@ using System.Linq;
 
 using Framework.UI.Admin;
 
-using FrameWork.Data.Launcher.configuration.Types;
+using static FrameWork.Data.Launcher.configuration.Types;
 using FrameWork.TimeCode.Common.Types;
 
 namespace Framework.UI.Video
@@ -53,7 +53,7 @@ namespace Framework.UI.Video
                         Message.AspectRatio = (Single)Nh / (Single)Nw;
                         // Any colour space naming 601 maps to Rec. 601; every other value maps to
                         // Rec. 709.
-                        Message.ColorSpace = (Format.ColorSpace.Contains("601")) ? video_settings_type.Types.e_color_space.eREC_601 : video_settings_type.Types.e_color_space.eREC_709;
+                        Message.ColorSpace = (Format.ColorSpace.Contains("601")) ? video_settings_type.Types.e_color_space.color_space_601 : video_settings_type.Types.e_color_space.color_space_709;
 
                         Message.FrameRate = new video_settings_type.Types.frame_rate_type.Builder
                         {
@@ -61,7 +61,7 @@ namespace Framework.UI.Video
                             N = Format.FramerateNumerator
                         }.Build();
 
-                        Message.ColorCoding = Format.IsNTSC ? video_settings_type.Types.e_color_coding.eNTSC : video_settings_type.Types.e_color_coding.ePAL;
+                        Message.ColorCoding = Format.IsNTSC ? video_settings_type.Types.e_color_coding.color_coding_ntsc : video_settings_type.Types.e_color_coding.color_coding_pal;
 
                         // Keyed by format name, so a later format with the same name replaces an
                         // earlier one.

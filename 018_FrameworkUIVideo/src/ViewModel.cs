@@ -660,7 +660,7 @@ namespace Framework.UI.Video
             PropertyInfo pi = msg.GetType().GetProperty("ViewModelClass");
             if (pi != null)
             {
-                var func = Delegate.CreateDelegate(typeof(Func<>).MakeGenericType(pi.PropertyType), msg, pi.GetGetMethod());
+                var func = System.Delegate.CreateDelegate(typeof(Func<>).MakeGenericType(pi.PropertyType), msg, pi.GetGetMethod());
                 var str = func.Method.Invoke(msg, new object[] { }) as string;
                 if (!string.IsNullOrEmpty(str))
                 {

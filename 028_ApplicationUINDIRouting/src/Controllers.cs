@@ -10,7 +10,7 @@ namespace Application.UI.NDIRouting
         /// </summary>
         public Controllers(ViewModels vms)
         {
-            VMs = vms;
+            ViewModels = vms;
 
             ReceiversController = new RxController(vms.RxHostTreeItems);
             SendersController = new TxController(vms.TxHostTreeItems);
@@ -21,6 +21,6 @@ namespace Application.UI.NDIRouting
         public TxController SendersController { get; private set; }
 
         //--- View models 
-        public ViewModels VMs { get; private set; }
+        public ViewModels ViewModels { get; private set; }
     }
 }

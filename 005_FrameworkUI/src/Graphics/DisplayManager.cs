@@ -9,7 +9,7 @@ namespace Framework.UI.Graphics
     /// <summary>
     /// A mode of a display: its bounds on the desktop, in pixels.
     /// </summary>
-    public class DisplayMode
+    public partial class DisplayMode
     {
         public DisplayMode(Drawing.Rectangle bounds)
         {
@@ -29,7 +29,7 @@ namespace Framework.UI.Graphics
     /// <summary>
     /// One monitor of the desktop.
     /// </summary>
-    public class Display
+    public partial class Display
     {
         private readonly Forms.Screen _screen;
 
@@ -97,7 +97,7 @@ namespace Framework.UI.Graphics
     /// <summary>
     /// Finds the monitors of the desktop.
     /// </summary>
-    public static class DisplayManager
+    public static partial class DisplayManager
     {
         /// <summary>The rectangle that holds every monitor.</summary>
         public static Drawing.Rectangle DesktopRect

@@ -1,6 +1,6 @@
 using Framework.UI.IdControl;
 using Framework.UI.Switcher;
-using FrameWork.Data.AudioControl.configuration;
+using static FrameWork.Data.AudioControl.configuration;
 using Google.ProtocolBuffers;
 
 namespace Framework.UI.Video.AudioControl

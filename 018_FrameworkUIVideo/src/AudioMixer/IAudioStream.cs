@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using FrameWork.Data.AudioMixer.ui_configuration.Types;
+using static FrameWork.Data.AudioMixer.ui_configuration.Types;
 
 namespace Framework.UI.Video.AudioMixer
 {

@@ -1,4 +1,4 @@
-using FrameWork.Data.AudioMixer.vu_meters;
+using static FrameWork.Data.AudioMixer.vu_meters;
 using Google.ProtocolBuffers;
 
 namespace Framework.UI.Video.AudioMixer

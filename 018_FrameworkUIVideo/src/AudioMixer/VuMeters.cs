@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Dynamic;
-using FrameWork.Data.AudioMixer.vu_meters;
+using static FrameWork.Data.AudioMixer.vu_meters;
 using Framework.UI.IdControl;
 using Google.ProtocolBuffers;
 

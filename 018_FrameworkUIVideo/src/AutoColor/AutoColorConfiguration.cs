@@ -165,8 +165,8 @@ namespace Framework.UI.Video.AutoColor
             }
         }
 
-        FrameWork.Data.AutoColor.configuration.Types.input_enum _InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.NOTHING;
-        FrameWork.Data.AutoColor.configuration.Types.input_enum _InputTypeWhenColorPickingBegan = FrameWork.Data.AutoColor.configuration.Types.input_enum.NOTHING;
+        FrameWork.Data.AutoColor.configuration.Types.input_enum _InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.input_none;
+        FrameWork.Data.AutoColor.configuration.Types.input_enum _InputTypeWhenColorPickingBegan = FrameWork.Data.AutoColor.configuration.Types.input_enum.input_none;
 
         [VmBinding]
         public FrameWork.Data.AutoColor.configuration.Types.input_enum InputType
@@ -194,28 +194,28 @@ namespace Framework.UI.Video.AutoColor
             _listenToDpChanges = false;
             switch (InputType)
             {
-                case FrameWork.Data.AutoColor.configuration.Types.input_enum.NOTHING:
+                case FrameWork.Data.AutoColor.configuration.Types.input_enum.input_none:
                     {
                         IsEnabled = false;
                         Multicam = false;
                         IsListenOnly = false;
                         break;
                     }
-                case FrameWork.Data.AutoColor.configuration.Types.input_enum.SINGLE:
+                case FrameWork.Data.AutoColor.configuration.Types.input_enum.input_local:
                     {
                         IsEnabled = true;
                         Multicam = false;
                         IsListenOnly = false;
                         break;
                     }
-                case FrameWork.Data.AutoColor.configuration.Types.input_enum.MULTICAM:
+                case FrameWork.Data.AutoColor.configuration.Types.input_enum.input_global:
                     {
                         IsEnabled = true;
                         Multicam = true;
                         IsListenOnly = false;
                         break;
                     }
-                case FrameWork.Data.AutoColor.configuration.Types.input_enum.MULTICAM_LISTENONLY:
+                case FrameWork.Data.AutoColor.configuration.Types.input_enum.input_global_read_only:
                     {
                         IsEnabled = true;
                         Multicam = true;
@@ -236,23 +236,23 @@ namespace Framework.UI.Video.AutoColor
                 // ProcessInputTypeChange; IsListenOnly counts only when Multicam is set.
                 if (IsEnabled == false || IsColorPicking)
                 {
-                    this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.NOTHING;
+                    this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.input_none;
                 }
                 else
                 {
                     if (Multicam == false)
                     {
-                        this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.SINGLE;
+                        this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.input_local;
                     }
                     else
                     {
                         if (IsListenOnly == false)
                         {
-                            this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.MULTICAM;
+                            this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.input_global;
                         }
                         else
                         {
-                            this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.MULTICAM_LISTENONLY;
+                            this.InputType = FrameWork.Data.AutoColor.configuration.Types.input_enum.input_global_read_only;
                         }
                     }
                 }

@@ -1,5 +1,5 @@
 using System;
-using FrameWork.Data.RemoteSource.identify_sources.Types.source_type.Types;
+using static FrameWork.Data.RemoteSource.identify_sources.Types.source_type.Types;
 
 namespace Framework.UI.Video.RemoteSource
 {

@@ -35,6 +35,9 @@ namespace Framework.UI.Video.RemoteSource
             }
         }
 
+#if REMOTE_SOURCE_TYPE_CATEGORIES
+        // Left out of the build: these name source categories (Device, SourceServer, KempServer...)
+        // that FrameWork.Data's source_category does not hold, and nothing calls them.
         /// <summary>
         /// Maps each managed type to the category with the matching meaning, and SRVOUT maps to
         /// Device. Any unlisted value falls back to the category enum's default.
@@ -96,6 +99,7 @@ namespace Framework.UI.Video.RemoteSource
                 return RemoteSourceType.UNDEFINED;
             return default(FrameWork.RemoteSource.IdentifySources.CLR.RemoteSourceType);
         }
+#endif
 
     }
 

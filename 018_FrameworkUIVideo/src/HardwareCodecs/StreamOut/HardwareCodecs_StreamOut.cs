@@ -1,5 +1,5 @@
-using FrameWork.Data.HardwareCodecs.stream_out.Types.h264.Types;
-using FrameWork.Data.HardwareCodecs.stream_out.Types.h264.Types.settings.Types;
+using static FrameWork.Data.HardwareCodecs.stream_out.Types.h264.Types;
+using static FrameWork.Data.HardwareCodecs.stream_out.Types.h264.Types.settings.Types;
 
 namespace Framework.UI.Video.HardwareCodecs.StreamOut
 {

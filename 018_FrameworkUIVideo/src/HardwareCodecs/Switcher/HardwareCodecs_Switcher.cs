@@ -1,6 +1,6 @@
-using FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types;
-using FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types;
-using FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.Types;
+using static FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types;
+using static FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types;
+using static FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.Types;
 
 namespace Framework.UI.Video.HardwareCodecs.Switcher
 {

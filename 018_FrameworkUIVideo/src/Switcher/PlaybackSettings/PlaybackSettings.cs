@@ -303,7 +303,7 @@ public class PhysicalInput : ViewModel
 
 	private FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum _EffectStatus;
 	[VmBinding("EffectStatus", typeof(FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Builder))]
-	[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum.success)]
+	[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum.effect_status_ready)]
 	public FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum EffectStatus
 	{
 		get { return _EffectStatus; }
@@ -390,7 +390,7 @@ public class PlaybackSettings : RootViewModel
 	public override bool AddVmData(IVmStateData vmdata)
 	{
 		var newBuilder = vmdata.GetBuilder();
-		foreach (IBuilderLite builder in _buffers)
+		foreach (Google.ProtocolBuffers.IBuilderLite builder in _buffers)
 			if (builder.GetType() == newBuilder.GetType())
 				return false;
 

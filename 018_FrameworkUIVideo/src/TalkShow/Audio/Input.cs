@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using FrameWork.Data.TalkShow.Audio.configuration.Types.stream.Types;
+using static FrameWork.Data.TalkShow.Audio.configuration.Types.stream.Types;
 
 namespace Framework.UI.Video.TalkShow.Audio
 {
@@ -32,7 +32,7 @@ namespace Framework.UI.Video.TalkShow.Audio
             base.Init();
             // Recomputed and announced once after loading so bindings and ConnectionChanged
             // listeners see the loaded connection without waiting for a setter to fire.
-            UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+            UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             NotifyPropertyChanged("Connection");
             if (ConnectionChanged != null)
                 ConnectionChanged(this, EventArgs.Empty);
@@ -53,7 +53,7 @@ namespace Framework.UI.Video.TalkShow.Audio
                 }
                 _Level = value;
                 NotifyPropertyChanged("Level");
-                UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+                UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             }
         }
 
@@ -73,7 +73,7 @@ namespace Framework.UI.Video.TalkShow.Audio
                 // not from the Level setter.
                 if (LevelChanged != null)
                     LevelChanged(this, EventArgs.Empty);
-                UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+                UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             }
         }
 
@@ -89,12 +89,12 @@ namespace Framework.UI.Video.TalkShow.Audio
                 }
                 _Compressor = value;
                 NotifyPropertyChanged("Compressor");
-                UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+                UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             }
         }
 
         [VmBinding("HwConnectionType")]
-        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, connection_enum.embedded)]
+        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, connection_enum.sdi)]
         public connection_enum HwConnection
         {
             get { return _HwConnection; }
@@ -111,12 +111,12 @@ namespace Framework.UI.Video.TalkShow.Audio
                 NotifyPropertyChanged("Connection");
                 if (ConnectionChanged != null)
                     ConnectionChanged(this, EventArgs.Empty);
-                UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+                UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             }
         }
 
         [VmBinding("NetConnectionType")]
-        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, connection_enum.embedded)]
+        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, connection_enum.sdi)]
         public connection_enum NetConnection
         {
             get { return _NetConnection; }
@@ -131,7 +131,7 @@ namespace Framework.UI.Video.TalkShow.Audio
                 NotifyPropertyChanged("Connection");
                 if (ConnectionChanged != null)
                     ConnectionChanged(this, EventArgs.Empty);
-                UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+                UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             }
         }
 
@@ -181,7 +181,7 @@ namespace Framework.UI.Video.TalkShow.Audio
             set
             {
                 _IsNetworkInput = value;
-                UseInputBackChannels = Connection == connection_enum.embedded_3_4;
+                UseInputBackChannels = Connection == connection_enum.sdi_3_4;
                 NotifyPropertyChanged("Connection");
                 if (ConnectionChanged != null)
                     ConnectionChanged(this, EventArgs.Empty);
@@ -212,9 +212,9 @@ namespace Framework.UI.Video.TalkShow.Audio
             {
                 return new System.Collections.Generic.Dictionary<connection_enum, string>
                 {
-                    {connection_enum.embedded, "SDI Embedded"},
-                    {connection_enum.embedded_3_4, "SDI Embedded 3, 4"},
-                    {connection_enum.analog, "Line"},
+                    {connection_enum.sdi, "SDI Embedded"},
+                    {connection_enum.sdi_3_4, "SDI Embedded 3, 4"},
+                    {connection_enum.line, "Line"},
                     {connection_enum.dante, "Dante DVS Receive"}
                 };
             }
@@ -229,8 +229,8 @@ namespace Framework.UI.Video.TalkShow.Audio
             {
                 return new System.Collections.Generic.Dictionary<connection_enum, string>
                 {
-                    {connection_enum.embedded, "Net Input"},
-                    {connection_enum.embedded_3_4, "Net Input 3, 4"},
+                    {connection_enum.sdi, "Net Input"},
+                    {connection_enum.sdi_3_4, "Net Input 3, 4"},
                     {connection_enum.dante, "Dante DVS Receive"}
                 };
             }
@@ -246,9 +246,9 @@ namespace Framework.UI.Video.TalkShow.Audio
             {
                 return new System.Collections.Generic.Dictionary<connection_enum, string>
                 {
-                    {connection_enum.embedded, "sdi"},
-                    {connection_enum.embedded_3_4, "sdi"},
-                    {connection_enum.analog, "analog"},
+                    {connection_enum.sdi, "sdi"},
+                    {connection_enum.sdi_3_4, "sdi"},
+                    {connection_enum.line, "analog"},
                     {connection_enum.dante, "dante"}
                 };
             }

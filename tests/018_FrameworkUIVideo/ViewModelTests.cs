@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using FrameWork.Communication4.CLR;
+using Xunit;
+using display_settings_ui = FrameWork.Data.Switcher.display_settings_ui;
+
+namespace Framework.UI.Video.Tests
+{
+    // DisplaySettings, MasterTimecode and the input tally macros need WPF (Fc4Binding's
+    // DependencyPropertyDescriptor, Application, the macro configuration) to be built, which Mono
+    // lacks: these tests follow the data and the lists those view models rest on.
+    public class ViewModelTests
+    {
+        [Fact]
+        public void DisplaySettingsUiStoreCarriesScopesOutputBetweenClients()
+        {
+            string name = "test.display_ui" + Guid.NewGuid().ToString("N");
+            using (StateData<display_settings_ui.Builder> ui = new StateData<display_settings_ui.Builder>(name, display_settings_ui.CreateBuilder()))
+            using (StateData<display_settings_ui.Builder> other = new StateData<display_settings_ui.Builder>(name, display_settings_ui.CreateBuilder()))
+            {
+                ui.GetData().Scopes = display_settings_ui.Types.scopes_visual_type.CreateBuilder().SetOutputNum(2).Build();
+                Assert.True(ui.ChangedAndSync());
+
+                Assert.True(other.Sync());
+                Assert.Equal(2, other.GetData().Scopes.OutputNum);
+                other.GetData().Scopes = other.GetData().Scopes.ToBuilder().SetOutputNum(-1).Build();
+                Assert.True(other.ChangedAndSync());
+
+                Assert.True(ui.Sync());
+                Assert.Equal(-1, ui.GetData().Scopes.OutputNum);
+            }
+        }
+
+        [Fact]
+        public void ThreadSafeListFilledAsViewModelDoesAndEnumeratedWhileChanging()
+        {
+            // ViewModel makes a list of the bound property's generic type and fills it through IList.
+            Type listType = typeof(ThreadSafeList<int>).GetGenericTypeDefinition().MakeGenericType(typeof(float));
+            IList list = (IList)Activator.CreateInstance(listType);
+            Assert.Equal(0, list.Add(1f));
+            list.Add(2f);
+            list[1] = 3f;
+            Assert.Equal(new[] { 1f, 3f }, (IEnumerable<float>)list);
+
+            foreach (float level in (IEnumerable<float>)list)
+                list.Add(level);
+            Assert.Equal(4, list.Count);
+            Assert.Throws<InvalidCastException>(() => list.Add("loud"));
+        }
+    }
+}
