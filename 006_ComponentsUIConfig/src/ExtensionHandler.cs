@@ -45,7 +45,17 @@ namespace Components.UI.Config
 			Logo = 20,
 			ISO = 21,
 			HTML = 22,
-			GFX = 23
+			GFX = 23,
+			Archives = 24,
+			Camera = 25,
+			Clips = 26,
+			Cg = 27,
+			Event = 28,
+			Export = 29,
+			Graphics = 30,
+			OriginalMedia = 31,
+			Shows = 32,
+			All = 33
 		}
 
 		private ArrayList m_VideoExtensions;

@@ -96,7 +96,10 @@ namespace Components.UI.Config
         Alpha,
         FT_RESERVED,
         FT_VOLATILE,
-        Count
+        Count,
+        // Kinds the procamp and live matte panels test for, after the sentinel.
+        KEYER,
+        f_RetroAllChannels
     }
 
     /// <summary>
@@ -116,6 +119,15 @@ namespace Components.UI.Config
         User = 600,
         Error = 700,
         Critical = 800,
+        // Other names the callers use for the same levels.
+        Failure = Error,
+        PriorityHigh = High,
+        Normal = Medium,
+        Moderate = Medium,
+        medium = Medium,
+        WARNING_PRIORITY = High,
+        // A failure of a change the user asked for.
+        Northstar = User,
     }
 
     /// <summary>

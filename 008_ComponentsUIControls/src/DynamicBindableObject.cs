@@ -12,7 +12,7 @@ namespace Components.UI.Controls
     /// Property bag for binding. Values live in a name-keyed dictionary, reachable through
     /// Get/SetPropertyValue or dynamic member access, and changes raise PropertyChanged.
     /// </summary>
-    public abstract class DynamicBindableObject : DynamicObject, INotifyPropertyChanged
+    public abstract partial class DynamicBindableObject : DynamicObject, INotifyPropertyChanged
     {
         public object SyncContext { get; }
 
@@ -117,7 +117,7 @@ namespace Components.UI.Controls
             return returnValue;
         }
 
-        public T GetPropertyValue<T>(string propertyName)
+        public T GetPropertyValue<T>([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             T returnValue;
 
@@ -131,6 +131,7 @@ namespace Components.UI.Controls
             return returnValue;
         }
 
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         public void SetPropertyValue(string propertyName, object value)
         {
             object oldValue = null;

@@ -12,6 +12,8 @@ namespace Components.UI.Controls
     /// </summary>
     public class TextSliderFinishedEditingEventArgs : EventArgs
     {
+        /// <summary>Whether the drag left the value other than it found it.</summary>
+        public bool ValueChanged { get; set; }
     }
 
     /// <summary>
@@ -25,6 +27,7 @@ namespace Components.UI.Controls
             DependencyProperty.Register("DefaultValue", typeof(double), typeof(TextSlider), new PropertyMetadata(0.0));
 
         private Point? m_DragStart;
+        private double m_StartValue;
 
         public event EventHandler<DeltaEventArgs> DeltaChanged;
         public event EventHandler<TextSliderFinishedEditingEventArgs> FinishedEditing;
@@ -59,6 +62,7 @@ namespace Components.UI.Controls
         {
             base.OnMouseLeftButtonDown(e);
             m_DragStart = e.GetPosition(this);
+            m_StartValue = Value;
             CaptureMouse();
             e.Handled = true;
         }
@@ -84,7 +88,7 @@ namespace Components.UI.Controls
             m_DragStart = null;
             ReleaseMouseCapture();
             if (FinishedEditing != null)
-                FinishedEditing(this, new TextSliderFinishedEditingEventArgs());
+                FinishedEditing(this, new TextSliderFinishedEditingEventArgs { ValueChanged = Value != m_StartValue });
         }
 
         protected override Size MeasureOverride(Size constraint)

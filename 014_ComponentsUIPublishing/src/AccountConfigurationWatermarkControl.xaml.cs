@@ -1,5 +1,6 @@
 using Components.UI.Config;
 using Components.UI.FileBrowsers;
+using FileBrowserHelper = Components.UI.FileBrowsers.FileBrowserHelper;
 using Framework.UI.Localization;
 using System;
 using System.Collections.ObjectModel;

@@ -17,7 +17,7 @@ using Components.UI.Config.BackGroundConfig;
 using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 using ListBox = System.Windows.Controls.ListBox;
 using Path = System.IO.Path;
-using Components.UI.Config.DirectoryProperties;
+using static Components.UI.Config.DirectoryProperties;
 using Framework.UI.Localization;
 using Components.UI.Config.PathsAndXML.UserXML;
 using MessageBox = Classes.MessageBox;
@@ -486,7 +486,7 @@ namespace Components.UI.FileBrowsers {
             var source = e.OriginalSource as FrameworkElement;
             // An item whose data context is not recording has its menu suppressed. Items with no
             // such data context fall through, and their menu opens.
-            if (source != null && source.DataContext is WriteableBitmapUriSource && !((WriteableBitmapUriSource)source.DataContext).IsRecording){
+            if (source != null && source.DataContext is WriteableBitmapUriSource && ((WriteableBitmapUriSource)source.DataContext).IsRecording != Visibility.Visible){
                 e.Handled = true;
                 return;
             }

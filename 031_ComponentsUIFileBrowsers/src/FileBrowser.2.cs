@@ -18,6 +18,7 @@ using System.Text;
 using Components.UI.Controls;
 using Components.UI.Controls.Input;
 using Components.UI.Controls.Utilities;
+using Path = System.IO.Path;
 using Components.UI.FileBrowsers.Functions_Files;
 using Components.UI.Favorites;
 using Components.UI.WindowedControls;
@@ -214,7 +215,7 @@ namespace Components.UI.FileBrowsers {
 				// Blocks clicks on the main window while the native dialog is open; if the call
 				// throws, hit testing is not restored.
 				Application.Current.MainWindow.IsHitTestVisible = false;
-				Utilities.UseGetOpenFileName.ShowOpenFileDialog(new WindowInteropHelper(this).Handle, OpenFileDialogTitle, dir, "Media Files\0" + sbExt.ToString(), dwFlags, ActionIfOpenOrSaveIsClicked, ActionIfCancelIsClicked, System.Windows.Forms.Screen.PrimaryScreen);
+				UseGetOpenFileName.ShowOpenFileDialog(new WindowInteropHelper(this).Handle, OpenFileDialogTitle, dir, "Media Files\0" + sbExt.ToString(), dwFlags, ActionIfOpenOrSaveIsClicked, ActionIfCancelIsClicked, System.Windows.Forms.Screen.PrimaryScreen);
 				Application.Current.MainWindow.IsHitTestVisible = true;
 			}
 			catch {

@@ -2,6 +2,7 @@ using Components.UI.Config;
 using Components.UI.Controls;
 using Components.UI.Controls.BindableTreeView;
 using Components.UI.Controls.Utilities;
+using Path = System.IO.Path;
 using Components.UI.FileBrowsers.WaitSpinners;
 using Components.UI.Services;
 using Components.UI.WindowedControls;

@@ -26,6 +26,7 @@ using Components.UI.Config;
 using Components.UI.Controls;
 using Framework.UI.Graphics;
 using Components.UI.Controls.Utilities;
+using Path = System.IO.Path;
 
 namespace Components.UI.FileBrowsers
 {

@@ -17,6 +17,7 @@ using WindowsInput.Native;
 
 using Components.UI.Controls;
 using Components.UI.Controls.Utilities;
+using Path = System.IO.Path;
 using Components.UI.Config;
 using Components.UI.WindowedControls;
 using Components.UI.Services;

@@ -12,12 +12,9 @@ using Framework.UI.InputControl;
 using Framework.UI.Services;
 using Framework.Win32Utilities;
 using Framework.Win32Utilities.Enums;
-using Components.UI.Components.Services;
 using Components.UI.ViewModels.Configuration;
 using Components.UI.Controls.Services;
-using Components.UI.Components.Controls;
 using Components.UI.DropControls.ViewModels;
-using Components.UI.Components.UI;
 using Components.UI.Controls;
 using Components.UI.WindowedControls;
 

@@ -123,40 +123,6 @@ namespace Components.UI.FileBrowsers
         private DeferAction<CatTVINameFilesPerExpander, DirectoryProperties.ShortcutType, string> DeferEventFBNewlyReceived;
         private DeferAction<object> deferMediaBrowserClose;
 
-        internal FileBrowser TheFileBrowser;
-        internal Border BG_border3;
-        internal Rectangle BG_rect3;
-        internal Border Bottom_Header_BG;
-        internal Border Top_Header_BG;
-        internal WindowDragger TheWindowDragger;
-        internal StackPanel Bottom_Buttons;
-        internal OnyxButton Ok_Button;
-        internal OnyxButton Cancel_Button;
-        internal Grid Window_Content;
-        internal Rectangle Left_Pane_bkg;
-        internal Grid Left_Pane;
-        internal TreeViewWithRoot treeView1;
-        internal OnyxButton AddLocation_Button;
-        internal Path Cross_Off;
-        internal Grid FileBrowserButton_grid;
-        internal OnyxButton OpenFileBrowser;
-        internal Grid Right_Pane;
-        internal Rectangle Right_Pane_bkg;
-        internal Grid Filter_Grid;
-        internal Border textbox_bkg;
-        internal TextBox txtFilter;
-        internal Grid Magnifying_Glass;
-        internal Path glint;
-        internal Grid X_icon;
-        internal OnyxToggleButton Multi_Select_Toggle;
-        public ScrollViewer scrollViewer1;
-        internal StackPanel stackPanel1;
-        internal Grid Grip_Grid;
-        internal Rectangle grip_1;
-        internal Rectangle grip_2;
-        internal Rectangle grip_3;
-        internal Rectangle ResizeRectangle;
-
         /// <summary>
         /// This returns true for UNC paths and paths on mapped network drives.
         /// </summary>

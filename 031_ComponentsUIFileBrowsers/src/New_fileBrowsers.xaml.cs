@@ -21,6 +21,7 @@ using System.IO;
 using Components.UI.Config;
 using Components.UI.Controls;
 using Components.UI.Controls.Utilities;
+using Path = System.IO.Path;
 using Components.UI.Styles;
 using Components.UI.WindowedControls;
 using Framework.UI;
@@ -387,7 +388,6 @@ namespace Components.UI.FileBrowsers
             _fileBrowserUnLoading = true;
 
             LetGoOfRCntrl(this, true);
-            RemoveHandler(this.ButtonContentChangeEvent, new RoutedPropertyChangedEventHandler<string>(ButtonThatTellsDirectory_ContentChangeHandler));
 
             if (fb != null)
             {

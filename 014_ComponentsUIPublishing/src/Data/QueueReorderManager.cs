@@ -105,17 +105,14 @@ namespace Components.UI.Publishing.Data
 
         static void AddCollectionAboveItem(QueueItem item, List<QueueItem> collection)
         {
-            int index = QueueManager.QueueItems.IndexOf(item) - 1;
-
-            if (index < 0)
-                index = 0;
-
             collection.Reverse(); // Iterate the item list in reverse to maintain the origin collection order
 
             foreach (var draggedItem in collection)
             {
                 int fromIndex = QueueManager.QueueItems.IndexOf(draggedItem);
-                QueueManager.QueueItems.Move(fromIndex, index);
+                // Just above the item: its index once the dragged item is taken out.
+                int index = QueueManager.QueueItems.IndexOf(item);
+                QueueManager.QueueItems.Move(fromIndex, fromIndex < index ? index - 1 : index);
             }
 
             PublishingServices.Save();
@@ -123,13 +120,14 @@ namespace Components.UI.Publishing.Data
 
         static void AddCollectionBelowItem(QueueItem item, List<QueueItem> collection)
         {
-            int index = QueueManager.QueueItems.IndexOf(item);
             collection.Reverse(); // Iterate the item list in reverse to maintain the origin collection order
 
             foreach (var draggedItem in collection)
             {
                 int fromIndex = QueueManager.QueueItems.IndexOf(draggedItem);
-                QueueManager.QueueItems.Move(fromIndex, index);
+                // Just below the item, wherever the dragged item came from.
+                int index = QueueManager.QueueItems.IndexOf(item);
+                QueueManager.QueueItems.Move(fromIndex, fromIndex <= index ? index : index + 1);
             }
 
             PublishingServices.Save();

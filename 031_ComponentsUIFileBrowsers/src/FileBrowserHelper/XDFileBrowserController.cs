@@ -14,6 +14,7 @@ using Components.UI.Config;
 using Components.UI.Config.ProductConfig;
 using Components.UI.Controls;
 using Components.UI.Controls.Utilities;
+using Path = System.IO.Path;
 using Components.UI.FileBrowsers.XDCategories;
 using Components.UI.FileBrowsers.XDItems;
 using Components.UI.Management.Preview;
@@ -768,7 +769,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             var ListOfFileTypes = new List<FileType>();
             if (FileBrowserHandler.GetFileBrowserHandler() != null && FileBrowserHandler.GetFileBrowserHandler().FileTypes() != null)
             {
-                foreach (var ft in FileBrowserHandler.GetFileBrowserHandler().FileTypes())
+                foreach (Components.UI.Config.FileType ft in FileBrowserHandler.GetFileBrowserHandler().FileTypes())
                 {
                     if (ft != null)
                         ListOfFileTypes.Add(new FileType(ft.suffix, ft.directoryname, ft.pngicon, ft.suffix.Equals(".liveset")));
@@ -1222,7 +1223,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             var ListOfFileTypes = new List<FileType>();
             if (FileBrowserHandler.GetFileBrowserHandler() != null && FileBrowserHandler.GetFileBrowserHandler().FileTypes() != null)
             {
-                foreach (var ft in FileBrowserHandler.GetFileBrowserHandler().FileTypes())
+                foreach (Components.UI.Config.FileType ft in FileBrowserHandler.GetFileBrowserHandler().FileTypes())
                 {
                     if (ft != null)
                         ListOfFileTypes.Add(new FileType(ft.suffix, ft.directoryname, ft.pngicon, ft.suffix.Equals(".liveset")));
