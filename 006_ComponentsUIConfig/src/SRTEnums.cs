@@ -128,6 +128,10 @@ namespace Components.UI.Config
         WARNING_PRIORITY = High,
         // A failure of a change the user asked for.
         Northstar = User,
+        Priority400 = Medium,
+        Priority500 = High,
+        MEDIUM = Medium,
+        Priority_CRITICAL = Critical,
     }
 
     /// <summary>

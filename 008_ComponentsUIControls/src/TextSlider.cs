@@ -21,7 +21,7 @@ namespace Components.UI.Controls
     /// horizontal movement is one SmallChange. Drag steps go out through DeltaChanged and the end
     /// of the drag through FinishedEditing.
     /// </summary>
-    public class TextSlider : RangeBase
+    public partial class TextSlider : RangeBase
     {
         public static readonly DependencyProperty DefaultValueProperty =
             DependencyProperty.Register("DefaultValue", typeof(double), typeof(TextSlider), new PropertyMetadata(0.0));
@@ -55,6 +55,7 @@ namespace Components.UI.Controls
         protected override void OnValueChanged(double oldValue, double newValue)
         {
             base.OnValueChanged(oldValue, newValue);
+            RaiseEvent(new TextSliderValueChangedEventArgs(ValueChangedEvent, oldValue, newValue));
             InvalidateVisual();
         }
 

@@ -236,7 +236,7 @@ namespace Components.UI.CG
                 }
             };
 
-            controller.OpenFileBrowser(fe, System.Windows.Controls.SelectionMode.Single, DirectoryProperties.ShortcutType.Load_CG);
+            controller.OpenFileBrowser(fe, System.Windows.Controls.SelectionMode.Single, DirectoryProperties.ShortcutType.Load_CG, DirectoryProperties.ShortcutType.Load_CG);
         }
 
         public void SetFillMode(Image.fill_mode mode)

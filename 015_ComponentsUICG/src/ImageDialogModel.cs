@@ -110,7 +110,7 @@ namespace Components.UI.CG
             TemplatedDialog.ClickAwayMode = ClickAwayMode.Off;
             controller.FileBrowserFinished += (s, ee) => TemplatedDialog.ClickAwayMode = oldMode;
 
-            controller.OpenFileBrowser(fe, System.Windows.Controls.SelectionMode.Single, DirectoryProperties.ShortcutType.Load_CG);
+            controller.OpenFileBrowser(fe, System.Windows.Controls.SelectionMode.Single, DirectoryProperties.ShortcutType.Load_CG, DirectoryProperties.ShortcutType.Load_CG);
         }
 
         public override object Clone()

@@ -30,7 +30,15 @@ namespace Framework.UI.Video
             ME_Row_A,
             ME_Any_Row,
             DSK,
-            KEY
+            KEY,
+            // The names the input's tally macro panel uses for the same triggers.
+            Program_Row = PGM_Row,
+            P_Tally = Program_Tally,
+            Preview_Row = PREV_Row,
+            PV_Tally = Preview_Tally,
+            ME_T_Bar = ME_Row_A,
+            ME_AnyTBar = ME_Any_Row,
+            Key = KEY
         }
         #endregion
 

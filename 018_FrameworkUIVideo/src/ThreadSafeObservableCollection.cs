@@ -10,7 +10,7 @@ namespace Framework.UI.Video
     /// under one lock, and each change handler that belongs to a dispatcher (a bound view) is
     /// called on that dispatcher's thread.
     /// </summary>
-    public class ThreadSafeObservableCollection<T> : ObservableCollection<T>
+    public partial class ThreadSafeObservableCollection<T> : ObservableCollection<T>
     {
         private readonly object _lock = new object();
 

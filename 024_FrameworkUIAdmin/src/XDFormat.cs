@@ -37,6 +37,8 @@ namespace Framework.UI.Admin
         public int FramerateDenominator { get; private set; }
         public bool IsPal { get; private set; }
         public bool IsNTSC { get { return !IsPal; } }
+        /// <summary>Standard definition (480 or 576 lines).</summary>
+        public bool SD { get { return YRes < 720; } }
     }
 
     /// <summary>

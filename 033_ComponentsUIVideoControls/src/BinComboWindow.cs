@@ -5,7 +5,7 @@ using System.Windows;
 using Components.UI.WindowedControls;
 using System.Windows.Input;
 using System.Windows.Interop;
-using Components.UI.Controls.ControlsHelper;
+using static Components.UI.Controls.ControlsHelper;
 using System;
 namespace Components.UI.VideoControls
 {

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Controls;
 using Framework.UI;
-using Framework.UI.AlternateStreams;
+using static Framework.UI.AlternateStreams;
 using System.Windows.Controls.Primitives;
 
 namespace Components.UI.VideoControls

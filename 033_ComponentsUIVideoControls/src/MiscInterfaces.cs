@@ -153,7 +153,9 @@ namespace Components.UI.VideoControls
         NDI_7,
         NDI_8,
         NDI_9,
-        Count
+        Count,
+        NDI_IN = NDI_1,
+        TIA_NONE = None
     }
     /// <summary>
     /// Same layout as the input enum: None is -1, values are 0-based, and Count equals the number
@@ -171,7 +173,8 @@ namespace Components.UI.VideoControls
         AudCtrl_7,
         AudCtrl_8,
         AudCtrl_9,
-        Count
+        Count,
+        SWITCHER_IN = AudCtrl_1
     }
     public enum TeeInID_Video
     {
@@ -185,6 +188,9 @@ namespace Components.UI.VideoControls
         NDI_7,
         NDI_8,
         NDI_9,
-        Count
+        Count,
+        NDI_IN = NDI_1,
+        TI_NONE = None,
+        TEE_VID_INID_NONE = None
     }
 }

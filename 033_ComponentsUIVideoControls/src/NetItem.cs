@@ -18,7 +18,8 @@ namespace Components.UI.VideoControls
             addJVC,
             addLorvolin,
             machine,
-            airplay
+            airplay,
+            generic
         };
 
         bool m_available;

@@ -8,6 +8,7 @@ using Components.UI.Shortcuts;
 
 namespace Components.UI.VideoControls
 {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     public partial class NotificationButtonControl : UserControl
     {
         /// <summary>

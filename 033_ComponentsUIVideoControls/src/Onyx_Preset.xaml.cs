@@ -224,7 +224,7 @@ namespace Components.UI.VideoControls
                                 if (element.Attribute("seconds") != null && !string.IsNullOrEmpty(element.Attribute("seconds").Value))
                                 {
                                     double t = 1.0d;
-                                    if (FixedConvert.ToDoubleTry(element.Attribute("seconds").Value, ref t))
+                                    if (FixedConvert.ToDoubleTry(element.Attribute("seconds").Value, out t))
                                         This.Duration = t;
                                 }
                             }

@@ -7,6 +7,7 @@ using Framework.UI.Video;
 using Components.UI.Controls;
 using Framework.UI;
 using Components.UI.Styles;
+using Color = System.Windows.Media.Color;
 
 namespace Components.UI.VideoControls
 {

@@ -7,8 +7,6 @@ using Components.UI.Config;
 
 namespace Components.UI.VideoControls
 {
-    public enum ProcampType { Input, Output, VirtualInput, Preview, FrameBuffer, Main, Vga };
-
     /// <summary>
     /// Holds the colour-correction settings for one input or output kind and builds the XML update
     /// for whichever entry SelectedIndex picks.

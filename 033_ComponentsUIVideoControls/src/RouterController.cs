@@ -99,7 +99,7 @@ namespace Components.UI.VideoControls
             LoadMappings();
 
             DirectoryProperties.ShortcutType shortcutType = DirectoryProperties.ShortcutType.ProductConfiguration;
-            List<string> paths = DirectoryProperties.GetDirectories(shortcutType);
+            List<string> paths = new List<string>(DirectoryProperties.GetDirectories(shortcutType));
 
             foreach( string str in paths)
             {

@@ -1,5 +1,5 @@
 using System;
-using FrameWork.Data.Router.configuration;
+using static FrameWork.Data.Router.configuration;
 using Framework.UI.Video;
 using Framework.UI;
 

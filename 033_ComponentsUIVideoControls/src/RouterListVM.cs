@@ -1,4 +1,4 @@
-using FrameWork.Data.Router.configuration;
+using static FrameWork.Data.Router.configuration;
 using Framework.UI;
 using Framework.UI.Video;
 

@@ -1,4 +1,4 @@
-using FrameWork.Data.Router.settings;
+using static FrameWork.Data.Router.settings;
 using Framework.UI;
 using Framework.UI.Video;
 

@@ -3,31 +3,6 @@ using System.Xml.Linq;
 
 namespace Components.UI.VideoControls
 {
-    public enum TeeOutID_Video
-    {
-	    /// <summary>
-	    /// Indexes 0..8 are switcher inputs and 9..16 external outputs, all in one video output
-	    /// index range.
-	    /// </summary>
-	    SWITCHER_IN = 0,	//	0..8
-	    EXTERNAL_OUT = 9,	//	9..16
-    };
-
-    public enum TeeInID_Video
-    {
-	    NDI_IN = 0,	//	0..8
-    };
-
-    public enum TeeOutID_Audio
-    {
-	    SWITCHER_IN = 0,	//	0..8
-    };
-
-    public enum TeeInID_Audio
-    {
-	    NDI_IN = 0,	//	0..8
-    };
-
     public struct TeeGroupDefinition
     {
         public bool HasResend;

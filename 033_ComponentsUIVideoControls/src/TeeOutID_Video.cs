@@ -28,6 +28,9 @@ namespace Components.UI.VideoControls
 		/// Count equals the number of real outputs (0 to 16) and is a bound, not an output; it must
 		/// change whenever an output is added.
 		/// </summary>
-		Count = 17
+		Count = 17,
+		// The range starts that TeeConfig names: switcher inputs from 0, external outputs from 9.
+		SWITCHER_IN = Swit_1,
+		EXTERNAL_OUT = ExtHWOut1,
 	}
 }

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Components.UI.Controls;
-using FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types;
+using static FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.object_tracking_type.Types;
 using Framework.UI;
 using Framework.UI.Video;
 

@@ -2029,6 +2029,8 @@ namespace FrameWork.Data.DDR {
                 transition_type_background = 0,
                 transition_type_cut = 1,
                 transition_type_custom = 2,
+                BKGD = transition_type_background,
+                SHOW_ON = transition_type_cut,
               }
             
             }

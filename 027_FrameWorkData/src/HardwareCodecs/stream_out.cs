@@ -109,6 +109,10 @@ namespace FrameWork.Data.HardwareCodecs {
                 codec_profile_h264_main = 110,
                 codec_profile_h264_high = 120,
                 codec_profile_hevc_main = 130,
+                // The names the streaming part uses for the h264 profiles.
+                BASELINE = codec_profile_h264_baseline,
+                MAIN = codec_profile_h264_main,
+                HIGH = codec_profile_h264_high,
               }
               
               [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -36,6 +36,9 @@ namespace FrameWork.Data.HardwareCodecs {
                 codec_status_open = 110,
                 codec_status_error = 120,
                 codec_status_closed = 130,
+                // The names the streaming part uses: a muxer is active while its codec is open.
+                ACTIVE = codec_status_open,
+                INACTIVE = codec_status_closed,
               }
             }
             

@@ -72,6 +72,9 @@ namespace FrameWork.Data.Network {
           public enum e_type {
             type_net = 0,
             type_hw = 1,
+            // The names 041's network input panel uses.
+            NETWORK = type_net,
+            HARDWARE = type_hw,
           }
         }
         #endregion

@@ -443,6 +443,10 @@ namespace FrameWork.Data.RemoteSource {
             source_nas = 9,
             source_ndi_routing_server = 10,
             NDI_SOURCE = source_ndi,
+            NDI = source_ndi,
+            // Categories that 041 tests for: NDI|HX streams and media files.
+            NDI_HX = 11,
+            FILE = 12,
           }
           
           #endregion

@@ -206,6 +206,16 @@ namespace FrameWork.Data.Switcher {
             audio_source_input_ch0123 = 6,
             audio_source_input_ch4567 = 7,
             audio_source_input_ch01234567 = 8,
+            // The names the preview window tests for: inputs (input, slin and the DTMF feeds)
+            // and outputs (monitor, board, line monitor, media player).
+            input = audio_source_input,
+            monitor = audio_source_output,
+            board = 9,
+            linemon = 10,
+            mp = 11,
+            dtmfair = 12,
+            dtmfplayout = 13,
+            slin = 14,
           }
 
           /// <summary>
@@ -224,6 +234,7 @@ namespace FrameWork.Data.Switcher {
             video_source_simulated_clean = 9,
             video_source_waveform = 7,
             video_source_vectorscope = 8,
+            none = video_source_none,
           }
 
         }

@@ -245,6 +245,11 @@ namespace FrameWork.Data.Switcher {
               preview_alpha = 1, 
               preview_outline = 2, 
               preview_all = 3, 
+              // The names the tracker panel uses.
+              OFF_ENUM = preview_none,
+              ALPHA_ENUM = preview_alpha,
+              OUTLINE_ENUM = preview_outline,
+              ALL_ENUM = preview_all,
             }
           }
         }

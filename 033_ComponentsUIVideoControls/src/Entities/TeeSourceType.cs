@@ -42,6 +42,8 @@ namespace Components.UI.VideoControls.Entities
         InputVideo,
         InputAudio,
         OutputVideo,
-        OutputAudio
+        OutputAudio,
+        // The name TeeElement.Parse gives video inputs.
+        Input = InputVideo
     };
 }

@@ -191,5 +191,9 @@ namespace Components.UI.VideoControls
         Sd = 0x400,
         Hd1080psf30 = 0x800,
         Hd1080psf24 = 0x1000,
+        // The names the new session format list uses.
+        Hd1080p30 = Hd1080p,
+        StandardDefinition43 = Sd43,
+        StandardDefinition = Sd,
     }
 }

@@ -11,7 +11,16 @@ namespace Components.UI.VideoControls.Interfaces
 		Select						= 0,
 		Add							= 1,
 		Remove						= 2,
-		ToggleAdd					= 3
+		ToggleAdd					= 3,
+		// The actions that DelegatedEventArgs passes on to whatever handles the event.
+		Cut,
+		CutQueue,
+		CutTake,
+		Fade,
+		// The actions that the LiveSet model asks its delegate for.
+		Default,
+		Set,
+		DelegateEditing,
 	};
 
     /// <summary>

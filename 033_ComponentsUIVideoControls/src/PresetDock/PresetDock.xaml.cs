@@ -620,7 +620,7 @@ namespace Components.UI.VideoControls.PresetDock
         public void OnSelectPresetShortcut(object sender, ShortcutEventArgs e)
         {
             int presetIndex = 0;
-            if (ShortcutEventArgs.GetValueAsInteger(e, ref presetIndex))
+            if (ShortcutEventArgs.GetValueAsInteger(e, out presetIndex))
             {
                 if (presetIndex >= 0 && presetIndex < this.m_presetList.Count && this.m_presetList[presetIndex] != null)
                 {

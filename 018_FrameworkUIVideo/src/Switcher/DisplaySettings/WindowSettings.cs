@@ -20,7 +20,11 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
         {
             None = 0,
             Input,
-            Output
+            Output,
+            // The names the preview window uses.
+            notSupported = None,
+            lineInSupported = Input,
+            lineOutSupported = Output
         }
 
         /// <summary>
