@@ -9,6 +9,7 @@ namespace Components.UI.RemoteStreaming
     using System.Xml.Linq;
     using FrameWork.Communication3.CLR;
     using FrameWork.Win32Utilities;
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     using Framework.UI;
     using Framework.UI.Localization;
     using Components.UI.Config;

@@ -252,7 +252,7 @@ namespace Components.UI.RemoteStreaming
                 // against half-copied values. They are turned back on after the last field.
                 controller.CurrentFormat.IgnoreNotificationChanges = true;
                 controller.CurrentFormat.IsInterlaced = !selectedProfile.IsProgressive;
-                controller.CurrentFormat.BroadcastFormat = selectedProfile.BroadcastFormat;
+                controller.CurrentFormat.BroadcastFormat = (BroadcastFormatType)selectedProfile.BroadcastFormat;
                 // Falls back to the default when the profile's bitrate is not in the offered list.
                 controller.CurrentFormat.SelectedAudioBitrate = audioBitrates.Where(item => item.Value == selectedProfile.AudioBitrate).FirstOrDefault() ?? defaultAudioBitrate;
                 // Framerates match on numerator and denominator. If none matches, the default is
@@ -278,7 +278,7 @@ namespace Components.UI.RemoteStreaming
                 if (configDialog.DialogResult == true)
                 {
                     currentController.SelectedProfile.AudioBitrate = configDialog.Controller.CurrentFormat.SelectedAudioBitrate.Value;
-                    currentController.SelectedProfile.BroadcastFormat = configDialog.Controller.CurrentFormat.BroadcastFormat;
+                    currentController.SelectedProfile.BroadcastFormat = (BroadcastFormat)configDialog.Controller.CurrentFormat.BroadcastFormat;
                     // A new framerate and framesize are built instead of keeping the dialog's
                     // objects.
                     currentController.SelectedProfile.Framerate = new VideoFramerate(configDialog.Controller.CurrentFormat.Framerate.Numerator, configDialog.Controller.CurrentFormat.Framerate.Denominator);

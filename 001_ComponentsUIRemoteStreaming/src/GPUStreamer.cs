@@ -12,6 +12,7 @@ using System.Xml.Linq;
 
 using FrameWork.Communication3.CLR;
 using FrameWork.Win32Utilities;
+using Utilities = FrameWork.Win32Utilities.Utilities;
 using Framework.UI.Localization;
 using Framework.UI.Video;
 using Framework.UI.Video.HardwareCodecs.Switcher;

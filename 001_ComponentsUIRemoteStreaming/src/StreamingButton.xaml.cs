@@ -19,7 +19,7 @@ namespace Components.UI.RemoteStreaming
     using Framework.UI.Video;
     using Framework.UI.Video.HardwareCodecs.Switcher;
     using FrameWork.Win32Utilities.CLR;
-    using Components.UI.Controls.ControlsHelper;
+    using static Components.UI.Controls.ControlsHelper;
     using Components.UI.Controls;
     using Components.UI.Services.Interfaces.Entities;
     using Components.UI.Services.Interfaces;

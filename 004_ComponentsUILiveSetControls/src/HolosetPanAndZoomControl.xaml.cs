@@ -128,13 +128,13 @@ namespace Components.UI.LiveSetControls
                 m_mouseDown = e.ChangedButton;
 
                 //grab the cursor position on the desktop
-                m_cursorPosition = Cursor.Position;
+                m_cursorPosition = System.Windows.Forms.Cursor.Position;
 
                 //captrue the mouse so moves outside of the canvas dont lose mouseover events
                 holosetPreviewImage.CaptureMouse();
 
                 //hide the cursor
-                Cursor.Hide();
+                System.Windows.Forms.Cursor.Hide();
 
                 //store timestamp
                 m_lastRender = DateTime.Now;
@@ -186,7 +186,7 @@ namespace Components.UI.LiveSetControls
                 holosetPreviewImage.ReleaseMouseCapture();
 
                 //show cursor
-                Cursor.Show();
+                System.Windows.Forms.Cursor.Show();
 
                 //destroy timer
                 m_previewTimer = null;

@@ -22,6 +22,7 @@ using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Services.Interfaces.Services;
 using Components.UI.VideoControls;
 using Keys = System.Windows.Input.Key;
+using Point = System.Windows.Point;
 
 namespace Components.UI.LiveSetControls {
 	public class LiveSetModel : FrameworkElement, IPreviewModeSupport, IShortcutProvider {

@@ -24,6 +24,7 @@ using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Controls;
 using System.IO;
 using System.Xml.Linq;
+using Point = System.Windows.Point;
 
 namespace Components.UI.LiveSetControls
 {

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Components.UI.VideoControls.Interfaces;
 using Framework.UI;
+using Point = System.Windows.Point;
 
 namespace Components.UI.LiveSetControls
 {

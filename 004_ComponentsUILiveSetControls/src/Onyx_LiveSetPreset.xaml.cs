@@ -11,6 +11,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Utilities.LiveSet.Compiler;
 using System.Windows.Media.Animation;
+using Point = System.Windows.Point;
 
 namespace Components.UI.LiveSetControls
 {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Components.UI.RemoteStreaming.Items;
+using Components.UI.RemoteStreaming.ViewModels;
 
 #endregion
 

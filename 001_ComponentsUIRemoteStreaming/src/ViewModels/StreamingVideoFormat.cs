@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Components.UI.VideoControls;
 using Framework.UI.Commands;
+using Components.UI.Controls;
 
 namespace Components.UI.RemoteStreaming.ViewModels
 {
@@ -461,5 +462,7 @@ namespace Components.UI.RemoteStreaming.ViewModels
 		public static readonly VideoResolution QHD = new VideoResolution(2560, 1440, false, true, true);
 		public static readonly VideoResolution UQHD = new VideoResolution(3840, 2160, false, true, true);
 		#endregion
+
+		public VideoResolutionCollection() : base(new[] { SD, SDPAL, HD, FHD, QHD, UQHD }) { }
 	}
 }

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using System.Xml.Linq;
+using Components.UI.RemoteStreaming;
+using Components.UI.RemoteStreaming.ViewModels;
+using FrameWork.Communication3.CLR;
+using Xunit;
+
+namespace Components.UI.RemoteStreaming.Tests
+{
+    public class StreamingTests
+    {
+        class Handler : CommunicationsServerInterface
+        {
+            public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
+            public override void ProcessXml(Xml p_msg) { Received.Add(p_msg.GetDataString()); }
+        }
+
+        // A connection preset can't be made under Mono: the lambdas of StreamConnectionPreset share
+        // one cache class that also holds a WPF delegate type. The start and stop messages with a
+        // connection are built by StreamController.GenerateStreamXML on Windows only.
+        [Fact]
+        public void StreamCommandWithoutASelectedConnectionSendsNothingToTheEngine()
+        {
+            StreamingConfiguration.ConnectionPresetCollection.Clear();
+            StreamController controller = new StreamController(0);
+            Assert.False(controller.CanStream);
+            using (Handler engine = new Handler())
+            using (new Server("streaming|0:command", engine))
+            {
+                controller.StreamCommand.Execute(null);
+                Assert.False(controller.IsStreaming);
+                Assert.False(StreamingConfiguration.ToggleStreaming(controller, true, EncoderType.ePipe));
+                string text;
+                Assert.False(engine.Received.TryTake(out text, 500));
+            }
+        }
+
+        [Fact]
+        public void ProfileSavedLoadsBackWithItsSettings()
+        {
+            StreamingProfile profile = new StreamingProfile();
+            XElement stock = ReadStockProfiles().Elements("profile").First();
+            Assert.True(profile.TryLoad(stock));
+            profile.DisplayName = "My profile";
+            profile.Identifier = Guid.NewGuid();
+            profile.VideoBitrate = 4500;
+            profile.Level = "5.0";
+
+            StreamingProfile loaded = new StreamingProfile();
+            Assert.True(loaded.TryLoad(profile.Save()));
+            Assert.Equal("My profile", loaded.DisplayName);
+            Assert.Equal(profile.Identifier, loaded.Identifier);
+            Assert.Equal(4500, loaded.VideoBitrate);
+            Assert.Equal(profile.Framesize.FrameWidth, loaded.Framesize.FrameWidth);
+            Assert.Equal(profile.Profile, loaded.Profile);
+            // A level outside the H.264 levels the encoder takes is saved as 3.1.
+            Assert.Equal("3.1", loaded.Level);
+        }
+
+        [Fact]
+        public void EveryStockProfileLoads()
+        {
+            XElement stock = ReadStockProfiles();
+            Assert.NotEmpty(stock.Elements("profile"));
+            Assert.All(stock.Elements("profile"), element => Assert.True(new StreamingProfile().TryLoad(element)));
+        }
+
+        // The default.nspc that StreamingConfiguration reads from the assembly's resources.
+        static XElement ReadStockProfiles()
+        {
+            var assembly = typeof(StreamingConfiguration).Assembly;
+            using (Stream resources = assembly.GetManifestResourceStream("Components.UI.RemoteStreaming.g.resources"))
+            using (var reader = new ResourceReader(resources))
+            {
+                string type;
+                byte[] data;
+                reader.GetResourceData("default.nspc", out type, out data);
+                // A stream resource is stored with its length first.
+                using (var stream = new MemoryStream(data, 4, data.Length - 4))
+                    return XElement.Load(stream);
+            }
+        }
+    }
+}
