@@ -1562,7 +1562,7 @@ namespace Components.UI.Holoset
 
                 file = new XElement("file", new XAttribute("path", path));
                 recents.Add(file);
-                var mi = new MenuItem { Header = Path.GetFileNameWithoutExtension(path), Tag = new RecentFile(path) };
+                var mi = new MenuItem { Header = Path.GetFileNameWithoutExtension(path), Tag = path };
                 mi.Click += RecentProjectClick;
                 recentFilesMenuItem.Items.Add(mi);
             }
