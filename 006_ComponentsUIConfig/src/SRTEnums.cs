@@ -132,6 +132,11 @@ namespace Components.UI.Config
         Priority500 = High,
         MEDIUM = Medium,
         Priority_CRITICAL = Critical,
+        HIGH = High,
+        Important = High,
+        Benign = Low,
+        TCHD_OPERATION_ERROR = High,
+        TCHD_OPERATION_INFORMATIONAL_UPDATE = Low,
     }
 
     /// <summary>

@@ -26,11 +26,11 @@ namespace Components.UI.Shortcuts
             {
                 if (e.ShortcutName == MESSAGE_SHORTCUT)
                 {
-                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.Low);
+                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.Benign);
                 }
                 else
                 {
-                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.High);
+                    NotificationSystem.Instance.AddMessage((string)e.Value, PriorityLevel.Important);
                 }
             }
         }

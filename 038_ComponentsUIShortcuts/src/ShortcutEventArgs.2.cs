@@ -30,7 +30,16 @@ namespace Components.UI.Shortcuts
 		/// <summary>
 		/// Delegate is queued and run as Threaded is.
 		/// </summary>
-		Delegate
+		Delegate,
+		Synchron,
+		SynchronousSuppressive,
+		Asynchronous,
+		AppThread,
+		Post,
+		MacroRoller,
+		Local,
+		Standard,
+		Discard
 	}
 
 	/// <summary>

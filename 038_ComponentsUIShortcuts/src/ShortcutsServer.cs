@@ -172,7 +172,7 @@ namespace Components.UI.Shortcuts
 
             if (strSurfaceName != null)
             {
-                NotificationSystem.Instance.AddMessage("Surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + " connected.", PriorityLevel.Low);
+                NotificationSystem.Instance.AddMessage("Surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + " connected.", PriorityLevel.TCHD_OPERATION_INFORMATIONAL_UPDATE);
 
                 if (strSurfaceName.ToLower().Contains("tw") || strSurfaceName.ToLower().Contains("replay"))
                 {
@@ -196,7 +196,7 @@ namespace Components.UI.Shortcuts
 
             if (strSurfaceName != null)
             {
-                NotificationSystem.Instance.AddMessage("Lost connection with surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + ", please reconnect to continue use.", PriorityLevel.High);
+                NotificationSystem.Instance.AddMessage("Lost connection with surface: " + SurfaceLookupTable.GetHumanReadable(strSurfaceName) + ", please reconnect to continue use.", PriorityLevel.TCHD_OPERATION_ERROR);
 
                 if (strSurfaceName.ToLower().Contains("tw") || strSurfaceName.ToLower().Contains("replay"))
                 {
@@ -787,7 +787,7 @@ namespace Components.UI.Shortcuts
             }
             catch (Exception ex)
             {
-                NotificationSystem.Instance.AddMessage("ShortcutServer Exception in SendNetworkMessage: " + ex.Message, PriorityLevel.High);
+                NotificationSystem.Instance.AddMessage("ShortcutServer Exception in SendNetworkMessage: " + ex.Message, PriorityLevel.HIGH);
             }
         }
 
