@@ -7,8 +7,9 @@ namespace Framework.UI
     /// Defers an action taking arguments: each Defer restarts the delay and replaces the
     /// arguments, so only the last call runs, once, on the dispatcher of the thread that made it.
     /// </summary>
-    public class DeferAction<T>
+    public class DeferAction<T> : IDisposable
     {
+        private bool _deferring;
         private readonly Action<T> _action;
         private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
         private readonly System.Threading.Timer _timer;
@@ -19,13 +20,31 @@ namespace Framework.UI
             if (action == null)
                 throw new ArgumentNullException("action");
             _action = action;
-            _timer = new System.Threading.Timer(a => _dispatcher.BeginInvoke((Action)(() => _action(_arg))));
+            _timer = new System.Threading.Timer(a => _dispatcher.BeginInvoke((Action)(() => { _deferring = false; _action(_arg); })));
         }
 
         public void Defer(TimeSpan delay, T arg)
         {
             _arg = arg;
+            _deferring = true;
             _timer.Change(delay, TimeSpan.FromMilliseconds(-1));
+        }
+
+        /// <summary>
+        /// True from a Defer until its action has run.
+        /// </summary>
+        public bool IsCurrentlyDeferring()
+        {
+            return _deferring;
+        }
+
+        /// <summary>
+        /// Drops a pending action and stops the timer.
+        /// </summary>
+        public void Dispose()
+        {
+            _deferring = false;
+            _timer.Dispose();
         }
     }
 

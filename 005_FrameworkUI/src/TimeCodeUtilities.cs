@@ -72,5 +72,13 @@ namespace Framework.UI
 
             return direction == 0 ? total : currentSeconds + direction * total;
         }
+
+        /// <summary>
+        /// A frame count as seconds at the given rate; a rate of zero or less gives 0.
+        /// </summary>
+        public static double ConvertFramesToSeconds(long frames, double frameRate)
+        {
+            return frameRate > 0 ? frames / frameRate : 0;
+        }
     }
 }

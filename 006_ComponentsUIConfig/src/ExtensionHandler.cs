@@ -55,7 +55,11 @@ namespace Components.UI.Config
 			Graphics = 30,
 			OriginalMedia = 31,
 			Shows = 32,
-			All = 33
+			All = 33,
+			// Names the frame buffer items use.
+			OUTPUT = 34,
+			TITLE = Titles,
+			MEDIA = Video
 		}
 
 		private ArrayList m_VideoExtensions;

@@ -137,6 +137,19 @@ namespace Components.UI.Config
         Benign = Low,
         TCHD_OPERATION_ERROR = High,
         TCHD_OPERATION_INFORMATIONAL_UPDATE = Low,
+        CRITICAL = Critical,
+        Warning = High,
+        Urgent = Critical,
+        Exception = Error,
+        Action = User,
+        ALERT = High,
+        Fault = Error,
+        GeneralProgress = Low,
+        Notify = Low,
+        PRIORITY_NORMAL = Medium,
+        kLow = Low,
+        kMediumLow = Low,
+        kMedium = Medium,
     }
 
     /// <summary>

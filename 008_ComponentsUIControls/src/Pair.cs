@@ -13,8 +13,8 @@ namespace Components.UI.Controls
             Update(first, second);
         }
 
-        public TFirst First { get; private set; }
-        public TSecond Second { get; private set; }
+        public TFirst First { get; set; }
+        public TSecond Second { get; set; }
 
         public void Update(TFirst first, TSecond second)
         {

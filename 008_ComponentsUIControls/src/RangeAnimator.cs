@@ -9,7 +9,7 @@ namespace Components.UI.Controls
     /// A slider whose FinishedEditing tells when the user lets go of it: at the end of a thumb
     /// drag, or when a click on the track has moved the value.
     /// </summary>
-    public class RangeAnimator : Slider
+    public partial class RangeAnimator : Slider
     {
         public event EventHandler FinishedEditing;
 

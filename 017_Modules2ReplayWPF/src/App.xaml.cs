@@ -41,7 +41,7 @@ namespace Modules2.Replay.WPF
                 Exception e = (Exception)args.ExceptionObject;
                 if (e != null)
                 {
-                    Utilities.FrameworkDebugOutput("Bad exception caught : " + e.Message + "\nStack Trace: " + e.StackTrace, "ReUI");
+                    FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("Bad exception caught : " + e.Message + "\nStack Trace: " + e.StackTrace, "ReUI");
                 }
                 Process.GetCurrentProcess().Kill();
             }
@@ -489,7 +489,7 @@ namespace Modules2.Replay.WPF
 			}
 			catch (System.Exception exception)
 			{
-				Utilities.FrameworkDebugOutput(string.Format("Failed to share {0} at {1} due to exception: {2}", shareName, Path, exception.Message), "SHARE");
+				FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format("Failed to share {0} at {1} due to exception: {2}", shareName, Path, exception.Message), "SHARE");
 				return;
 			}
 

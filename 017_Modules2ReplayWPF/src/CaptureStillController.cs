@@ -17,7 +17,7 @@ namespace Modules2.Replay.WPF {
         private int m_NumInputs;
         private int m_NumOutputs;
         private String[] m_Names;
-        private Communication.CLR.XmlCommunicationServer m_XmlServer;
+        private XmlCommunicationServer m_XmlServer;
 
         const string CaptureStillServer = "capture_still:command";
 
@@ -26,7 +26,7 @@ namespace Modules2.Replay.WPF {
             m_Model = model;
             m_NumInputs = numInputs;
             m_NumOutputs = numOutputs;
-            m_XmlServer = new Communication.CLR.XmlCommunicationServer(this, xmlServerName, false);
+            m_XmlServer = new XmlCommunicationServer(this, xmlServerName, false);
         }
 
         /// <summary>
@@ -186,11 +186,11 @@ namespace Modules2.Replay.WPF {
 
             String warning = (string)xml.Attribute("warning");
             if (!String.IsNullOrEmpty(warning)) {
-                Utilities.FrameworkDebugOutput("CaptureStill warning: " + warning);
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("CaptureStill warning: " + warning);
             }
             String error = (string)xml.Attribute("error");
             if (!String.IsNullOrEmpty(error)) {
-                Utilities.FrameworkDebugOutput("CaptureStill error: " + error);
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("CaptureStill error: " + error);
                 return;
             }
             String fileName = (String)xml.Attribute("filename");

@@ -9,6 +9,7 @@ using Components.UI.Config;
 using Components.UI.Config.Config2;
 using Components.UI.Ext;
 using Components.UI.FileBrowsers;
+using FileBrowserHelper = Components.UI.FileBrowsers.FileBrowserHelper;
 using Components.UI.WindowedControls;
 
 using Framework.Publishing;

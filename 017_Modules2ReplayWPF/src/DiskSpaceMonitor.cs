@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Utilities.ReplayItem;
 using Components.UI.Config;
+using Config2 = Components.UI.Config.Config2;
 
 namespace Modules2.Replay.WPF {
     /// <summary>

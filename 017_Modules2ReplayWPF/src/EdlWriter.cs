@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using Components.UI.Config;
+using Config2 = Components.UI.Config.Config2;
 using Utilities.ReplayItem;
 using Framework.UI;
 

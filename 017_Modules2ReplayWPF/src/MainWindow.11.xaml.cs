@@ -737,7 +737,7 @@ namespace Modules2.Replay.WPF
 
         #region IHasSwitcherHwnd Members
 
-        IntPtr ControlsHelper.IHasSwitcherHwnd.GetHwnd()
+        IntPtr ControlsHelper.IHasSwitcherHwnd.GetSwitcherHandle()
         {
             // The handle is zero until the window's source has been created.
             WindowInteropHelper helper = new WindowInteropHelper(this);   // Using WindowInteropHelper class instead of ComponentDispatcher because it appears to work better with multi-monitor setups.

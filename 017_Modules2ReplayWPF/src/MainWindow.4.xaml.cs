@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -449,7 +450,7 @@ namespace Modules2.Replay.WPF
         {
             m_ConfiguredEvent = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "WELLEDEX_UI_CONFIGURED");
             bool ret = NativeMethods.SetEvent(m_ConfiguredEvent);
-            Utilities.FrameworkDebugOutput("WELLEDEX_UI_CONFIGURED SetEvent returned " + ret.ToString());
+            FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("WELLEDEX_UI_CONFIGURED SetEvent returned " + ret.ToString());
         }
 
         /// <summary>

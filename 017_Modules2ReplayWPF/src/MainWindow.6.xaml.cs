@@ -35,7 +35,6 @@ using Modules2.Replay;
 using Modules2.Replay.Media;
 using Components.UI.MediaStrings;
 using System.Windows.Markup;
-using Modules2.Replay.Shortcuts;
 using System.Windows.Interop;
 
 
@@ -75,7 +74,7 @@ namespace Modules2.Replay.WPF
     /// <summary>
     /// MainWindow.xaml 的互動邏輯
     /// </summary>
-    public partial class MainWindow : Window, INotifyPropertyChanged, Components.UI.Controls.ControlsHelper.IHasSwitcherHwnd, IComponentConnector, IStyleConnector
+    public partial class MainWindow : Window, INotifyPropertyChanged, Components.UI.Controls.ControlsHelper.IHasSwitcherHwnd, IComponentConnector
     {
         private void OnTransitionAudioLevelSetByUser_Playlist(object sender, EventArgs e)
         {

@@ -38,7 +38,6 @@ namespace Modules2.Replay.WPF
     using Components.UI.Macros;
     using Components.UI.Shortcuts;
 
-    using Interop.Shell32;
 
     using FileBrowsers;
     using System.Security.Cryptography;

@@ -37,6 +37,7 @@ using Components.UI.Ext;
 using Components.UI.Ext.Controls;
 using Components.Win32;
 using Framework.Data;
+using Framework.UI;
 using Framework.Messaging.Messages;
 using Framework.Messaging.MessageData;
 using Framework.Publishing;
@@ -59,10 +60,8 @@ using Utilities.ProtocolBuffers;
 using DataGrid = System.Windows.Controls.DataGrid;
 using Grid = System.Windows.Controls.Grid;
 using Size = System.Windows.Size;
-using DesktopEvents = Components.UI.Commands.DesktopEvents;
 using DrawingSize = System.Drawing.Size;
 using DrawingSizeConverter = System.Drawing.SizeConverter;
-using DiscGeneratorBridge = Components.UI.Publishing.DiscGeneratorBridge;
 
 namespace Modules2.Replay.WPF
 {

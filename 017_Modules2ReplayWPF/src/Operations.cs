@@ -2330,7 +2330,7 @@ public partial class Operations
             }
             catch (Exception e)
             {
-                Utilities.FrameworkDebugOutput(string.Format("FindPropertyInfo exception caught: {0}\nStack Trace: {1}", e.Message, e.StackTrace));
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format("FindPropertyInfo exception caught: {0}\nStack Trace: {1}", e.Message, e.StackTrace));
                 return false;
             }
 
@@ -2362,7 +2362,7 @@ public partial class Operations
                 {
                     if (!(value is IConvertible))
                     {
-                        Utilities.FrameworkDebugOutput(string.Format("SetProperty value is not of IConvertible type: {0}={1} ({2})", propertyName, value.ToString(), value.GetType().ToString()));
+                        FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format("SetProperty value is not of IConvertible type: {0}={1} ({2})", propertyName, value.ToString(), value.GetType().ToString()));
                     }
                     value = Convert.ChangeType(value, propertyType);
                 }
@@ -2370,7 +2370,7 @@ public partial class Operations
             }
             catch (Exception e)
             {
-                Utilities.FrameworkDebugOutput(string.Format("SetProperty exception caught: {0}\nStack Trace: {1}", e.Message, e.StackTrace));
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format("SetProperty exception caught: {0}\nStack Trace: {1}", e.Message, e.StackTrace));
                 return false;
             }
 
@@ -2402,7 +2402,7 @@ public partial class Operations
             }
             catch (Exception e)
             {
-                Utilities.FrameworkDebugOutput(string.Format("SetProperty exception caught: {0}\nStack Trace: {1}", e.Message, e.StackTrace));
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format("SetProperty exception caught: {0}\nStack Trace: {1}", e.Message, e.StackTrace));
                 return false;
             }
 

@@ -6,7 +6,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Components.UI.Config;
+using Config2 = Components.UI.Config.Config2;
 using Components.UI.FileBrowsers;
+using FileBrowserHelper = Components.UI.FileBrowsers.FileBrowserHelper;
 using Modules2.ListMedia;
 
 namespace Modules2.Replay.WPF

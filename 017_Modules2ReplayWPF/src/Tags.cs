@@ -8,6 +8,7 @@ using Components.UI.Config;
 using Components.UI.Controls;
 using System.Collections.ObjectModel;
 using System.IO;
+using Stream = System.IO.Stream;
 using Microsoft.VisualBasic.FileIO;
 using System.Text;
 

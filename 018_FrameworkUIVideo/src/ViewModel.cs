@@ -1341,7 +1341,8 @@ namespace Framework.UI.Video
             {
                 // don't restore default for repeated fields.
             }
-            else if (defaultType == Fc4Default.DefaultType.UseCustomDefault)
+            else if (defaultType == Fc4Default.DefaultType.UseCustomDefault
+                || (defaultType == Fc4Default.DefaultType.ManualReset && !isNewViewModel))
             {
                 PropertySet(normalProp, this, customDefault);
             }

@@ -107,7 +107,7 @@ namespace Framework.UI.Video
         }
 
 		//Defines how the default value of a property is chosen
-         public enum DefaultType { UseProtoDefault, UseCustomDefault, None, NoSerialize, Name, Value = UseCustomDefault }
+         public enum DefaultType { UseProtoDefault, UseCustomDefault, None, NoSerialize, Name, ManualReset, Value = UseCustomDefault }
         
 		//Defines a type property as well as a custom default object property using the enumeration above
         public DefaultType  Value { get; set; }

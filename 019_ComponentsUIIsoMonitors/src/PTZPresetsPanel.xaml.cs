@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Components.UI.Controls;
-using FrameWork.Data.PTZ.config;
+using static FrameWork.Data.PTZ.config;
 using Components.UI.PTZ.Models;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;

@@ -12,6 +12,7 @@ using Framework.UI.Video.Switcher.DisplaySettings;
 using Components.UI.Config;
 using Framework.UI.Video;
 using Framework.UI.Video.Switcher;
+using Color = System.Windows.Media.Color;
 
 namespace Components.UI.IsoMonitors
 {

@@ -28,6 +28,7 @@ using XName = System.Xml.Linq.XName;
 using System.IO;
 using System.Windows.Threading;
 using System.Threading.Tasks;
+using Path = System.IO.Path;
 
 namespace Components.UI.Switcher
 {

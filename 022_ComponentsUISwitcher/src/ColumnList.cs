@@ -22,6 +22,7 @@ using Components.UI.Shortcuts;
 
 using Components.UI.Service.Automation;
 using Components.UI.Switcher.Interfaces.Constants;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.Switcher.ShorctutService;
 
 using Components.UI.Config.LiveSetConfig;

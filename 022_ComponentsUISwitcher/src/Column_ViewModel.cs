@@ -24,6 +24,9 @@ namespace Components.UI.Switcher
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Input;
+    using ICommand = System.Windows.Input.ICommand;
+    using DelegateCommand = Framework.UI.Commands.DelegateCommand;
+    using InputTallyMacros = Framework.UI.Video.InputTallyMacros;
 
     using Framework.UI.Video;
     /// <summary>

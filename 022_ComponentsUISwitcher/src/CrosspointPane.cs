@@ -13,6 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Framework.UI.Localization;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 
 namespace Components.UI.Switcher
 {
@@ -115,7 +116,7 @@ namespace Components.UI.Switcher
 
             string RowSelection = Selection;
             Column col = ColumnList.GetColumnList().GetColumnById(RowSelection);
-            if ((col != null) && (col.Type == Constants.DataSourceType.IpVideoReceiver) && (!string.IsNullOrEmpty(col.CurrentIpSourceAddress))) {
+            if ((col != null) && (col.Type == Constants.ColumnType.IpVideoReceiver) && (!string.IsNullOrEmpty(col.CurrentIpSourceAddress))) {
                 ndiMappingStr = col.CurrentIpSourceFullName;
                 if (string.Equals(ndiMappingStr, "BLACK", StringComparison.OrdinalIgnoreCase)) {
                     NdiRoutingInterop.NDI_routing_clear(_NdiMapping);
@@ -183,7 +184,7 @@ namespace Components.UI.Switcher
 
                     string RowSelection = Selection;
                     Column col = ColumnList.GetColumnList().GetColumnById(RowSelection);
-                    if ((col != null) && (col.Type == Constants.DataSourceType.IpVideoReceiver) ) {
+                    if ((col != null) && (col.Type == Constants.ColumnType.IpVideoReceiver) ) {
                         // Each selection of an IP receiver adds another handler to it. Handlers
                         // are never removed, so earlier columns also keep re-running
                         // SetNdiMapping.

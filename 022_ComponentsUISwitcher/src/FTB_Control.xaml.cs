@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Controls;
+using UserControl = System.Windows.Controls.UserControl;
 using Components.UI.Switcher.Interfaces.Models;
 using Components.UI.Switcher.Interfaces.Views;
 using Components.UI.Services.Interfaces.Entities;

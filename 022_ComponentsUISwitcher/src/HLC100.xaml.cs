@@ -15,6 +15,7 @@ using Components.UI.Config;
 using Components.UI.Controls;
 using Components.UI.Controls.Utilities;
 using Components.UI.LiveSetControls;
+using Versioning = Components.UI.Switcher.Entities.Versioning;
 using Components.UI.LiveSetControls.Entities;
 using Components.UI.Services.Views;
 using Components.UI.Shortcuts;
@@ -23,7 +24,6 @@ using Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.Switcher.Interfaces.Models;
 using Components.UI.Switcher.Microviewers;
 using Components.UI.Switcher.Models;
-using Components.UI.Switcher.Models.Shortcuts;
 using Components.UI.VideoControls;
 using Components.UI.VideoControls.Interfaces;
 using Components.UI.VideoControls.PresetDock;
@@ -35,6 +35,7 @@ using Components.UI.Switcher.Interfaces.Views;
 using System.Windows.Controls.Primitives;
 using Components.UI.Styles;
 using Framework.UI.Localization;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace Components.UI.Switcher
 {
@@ -234,6 +235,21 @@ namespace Components.UI.Switcher
         }
         public IVirtualInputsContainer VirtualInputsContainer {get; set; }
         public string Title { get; set; }
+
+        public IDsk GetDskByIndex(int layerIndex)
+        {
+            throw new NotSupportedException();
+        }
+
+        public XElement GetXML(int SimInpNum)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void SetTBar(bool holdAtBottom, params KeyValuePair<string, double>[] plist)
+        {
+            m_ViewModel.SetTBar(holdAtBottom, plist);
+        }
         public SwitcherViewType TheSwitcherViewType { get; set; }
         static HLC100()
         {
@@ -698,9 +714,9 @@ namespace Components.UI.Switcher
                     // clearing it sends nothing.
                     if (m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad)
                     {
-                        this.SwitcherOutXmlMsg.BeginChanges();
+                        SwitcherOutXmlMsg.BeginChanges();
                         m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad = false;
-                        this.SwitcherOutXmlMsg.FinishChangesSilently();
+                        SwitcherOutXmlMsg.FinishChangesSilently();
                     }
                 }
             }
@@ -1569,9 +1585,9 @@ namespace Components.UI.Switcher
             if (m_ViewModel.TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(Index) == 0)
             {
                 m_ViewModel.ForcedDSKIndex = Index;
-                this.SwitcherOutXmlMsg.BeginChanges();
+                SwitcherOutXmlMsg.BeginChanges();
                 m_ViewModel.TheSwitcherPaneData.OutSimInpData.SetupLookAheadPreview4DskKey(LayerPrefix, Index, true, false);
-                this.SwitcherOutXmlMsg.FinishChanges();
+                SwitcherOutXmlMsg.FinishChanges();
             }
         }
 
@@ -1588,10 +1604,10 @@ namespace Components.UI.Switcher
             }
             var value = Shortcuts.Shortcuts.GetShortcuts().GetState(this.SwitcherName + "_delegate");
 
-            this.SwitcherOutXmlMsg.BeginChanges();
+            SwitcherOutXmlMsg.BeginChanges();
             m_ViewModel.TheSwitcherPaneData.OutSimInpData.SetupLookAheadPreview4DskKey(LayerPrefix, Index, false, 
                                                             !(m_ViewModel.ForcedDSKIndex == -1));
-            this.SwitcherOutXmlMsg.FinishChanges();
+            SwitcherOutXmlMsg.FinishChanges();
             m_ViewModel.ForcedDSKIndex = -1;
         }
 
@@ -1599,9 +1615,9 @@ namespace Components.UI.Switcher
         {
             if (TBarSpeed != 0 && Value.Equals("0.000000"))
             {
-                this.SwitcherOutXmlMsg.BeginChanges();
+                SwitcherOutXmlMsg.BeginChanges();
                 TBarSpeed = 0;
-                this.SwitcherOutXmlMsg.FinishChangesSilently();
+                SwitcherOutXmlMsg.FinishChangesSilently();
             }
         }
 
@@ -2322,7 +2338,7 @@ namespace Components.UI.Switcher
         {
             // The mode update is wrapped in begin and finish changes so the outgoing XML goes out
             // as one message. IsModeChanging blocks saves until it is finished.
-            this.SwitcherOutXmlMsg.BeginChanges();
+            SwitcherOutXmlMsg.BeginChanges();
             m_ViewModel.TheSwitcherPaneData.IsModeChanging = true;
             m_ViewModel.UpdateMode();
             m_ViewModel.TheSwitcherPaneData.OutSimInpData.SetupLookAheadPreview();
@@ -2336,7 +2352,7 @@ namespace Components.UI.Switcher
                 DisableSourceCandD();
             }
             m_ViewModel.LockHiddenSourceCAndOrD();
-            this.SwitcherOutXmlMsg.FinishChanges();
+            SwitcherOutXmlMsg.FinishChanges();
             DisableTakeAndTransitionWhileInEFFECTMode();
             m_ViewModel.TheSwitcherPaneData.IsModeChanging = false;
         }
@@ -2466,7 +2482,7 @@ namespace Components.UI.Switcher
             {
                 // Minimal XML output is paused for the rebind and restarted at the end of this
                 // method, so the intermediate state of the swap is not sent out.
-                this.SwitcherOutXmlMsg.IgnMinXml();
+                SwitcherOutXmlMsg.IgnMinXml();
             }
             if (Switcher.ListOfTheSwitcherViewModels.Count() > 0 && iMEIndex <= Switcher.ListOfTheSwitcherViewModels.Count())
             {
@@ -2552,7 +2568,7 @@ namespace Components.UI.Switcher
                 Switcher.bMETabOpenedFirstTime = true;
             }
             if (Switcher.bFinishedLoading)
-                this.SwitcherOutXmlMsg.StartMinXml();
+                SwitcherOutXmlMsg.StartMinXml();
         }
         #region RowControlsPositioning
         private void RowOptions_DSK_PositioningOpened(object sender, System.EventArgs e)
@@ -2669,11 +2685,11 @@ namespace Components.UI.Switcher
             // applied once.
             if (m_ViewModel.xeUndoRedoPreset != null && m_ViewModel.xeUndoRedoPreset.HasElements)
             {
-                this.SwitcherOutXmlMsg.IgnMinXml();
+                SwitcherOutXmlMsg.IgnMinXml();
                 LoadSwitcherXML(SwitcherViewModel.LoadSwitcherXml.FromUndoRedo, m_ViewModel.xeUndoRedoPreset, true);
                 m_ViewModel.ProcessLookAheadCurrentDelegate();
                 m_ViewModel.xeUndoRedoPreset = null;
-                this.SwitcherOutXmlMsg.StartMinXml();
+                SwitcherOutXmlMsg.StartMinXml();
             }
         }
 

@@ -376,7 +376,8 @@ namespace Components.UI.Switcher
         DSK3,
         DSK4,
         Main,
-        Preview
+        Preview,
+        None
     }
 
     /// <summary>
@@ -392,7 +393,10 @@ namespace Components.UI.Switcher
         /// The key state flags are separate bits from the main and preview flags.
         /// </summary>
         NotActiveKeyON = 0x04,
-        NotActiveKeyOFF = 0x08
+        NotActiveKeyOFF = 0x08,
+        ActiveOnMainKeyON = ActiveOnMain | NotActiveKeyON,
+        ActiveOnMainKeyOFF = ActiveOnMain | NotActiveKeyOFF,
+        ActiveOnNeither = NotActive
     }
 
     /// <summary>
@@ -405,7 +409,9 @@ namespace Components.UI.Switcher
         HELD_IN_MIDDLE,
         GOING_UP,
         GOING_DOWN,
-        NOT_SET
+        NOT_SET,
+        HELD_AT_TOP,
+        NONE
     }
 
     /// <summary>

@@ -36,6 +36,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Point = System.Windows.Point;
 
 namespace Components.UI.Switcher
 {

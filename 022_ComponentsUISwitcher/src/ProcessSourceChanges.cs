@@ -112,6 +112,8 @@ namespace Components.UI.Switcher
         {
             Incoming = 0,
             Outgoing = 1,
+            NoDirection,
+            normal_direction,
         }
 
         private ConcurrentDictionary<eAllSwitcherSources, Pair<int, SourceActive>>

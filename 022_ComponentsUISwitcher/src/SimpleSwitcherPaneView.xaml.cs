@@ -17,6 +17,7 @@ using Components.UI.Controls;
 using Components.UI.Controls.Utilities;
 using Components.UI.Interfaces;
 using Components.UI.LiveSetControls;
+using Versioning = Components.UI.Switcher.Entities.Versioning;
 using Components.UI.LiveSetControls.Entities;
 using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Services.Services;
@@ -40,7 +41,8 @@ using FrameWork.Versions.Base.CLR;
 using FrameWork.Versions.CLR;
 using Thumbnail = Framework.UI.Video.Switcher.Thumbnail.Thumbnail;
 using InputSimulator = WindowsInput.InputSimulator;
-using VirtualKeyCode = WindowsInput.VirtualKeyCode;
+using VirtualKeyCode = WindowsInput.Native.VirtualKeyCode;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace Components.UI.Switcher
 {

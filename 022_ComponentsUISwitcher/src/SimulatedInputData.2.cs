@@ -28,7 +28,6 @@ namespace Components.UI.Switcher
         #region assigned private variables
 
         #region always zero based index
-        public int iDSKCount;
         #endregion
 
         #endregion
@@ -207,18 +206,6 @@ namespace Components.UI.Switcher
         #region Methods
 
         #region public
-
-        public enum SaveSourceAsInputName
-        {
-            Yes,
-            No
-        }
-
-        public enum SimulatedInputType
-        {
-            Main,
-            ME
-        }
 
         /// <summary>
         /// Builds default XML without an instance. Main ignores col, and ME needs

@@ -31,6 +31,9 @@ namespace Components.UI.Switcher
             /// Incremental output embedded in set timeline-state in animation track
             /// </summary>
             ChangesOnly = 2,
+            Changed,
+            Incremental,
+            Tags,
         }
 
         public enum SimulatedInputType

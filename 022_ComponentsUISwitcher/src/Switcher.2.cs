@@ -553,7 +553,10 @@ namespace Components.UI.Switcher
 			gpu_cache,			//gpu cache effect - so no gpu upload - emit all signals for the ready state, and don't call upload
 			mem_cache,			//mem cache - so no gpu upload - emit all signals for the ready state, and don't call upload
 			mem_upload,			//ready from memory, and has been uploaded from mem to GPU
-			error				//Failed to do all of the above
+			error,				//Failed to do all of the above
+			fs_copy,
+			localDisk,
+			mem_off
 		};
 
 		public enum previewIncTBarAttrMsg

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using FrameWork.Versions.Base.CLR;
 using FrameWork.Versions.CLR;
 using Components.UI.Switcher.Entities;
-using TextSearchBox = Components.UI.Controls.TextSearchBox;
 using System.Linq;
 
 namespace Components.UI.Switcher

@@ -440,7 +440,7 @@ namespace Components.UI.Switcher
             // change notifications.
             if (e.Direction == Switcher.eXmlDirection.Incomming && m_ViewModel != null && m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad)
             {
-                this.SwitcherOutXmlMsg.BeginChanges();
+                SwitcherOutXmlMsg.BeginChanges();
                 m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad = false;
                 SwitcherOutXmlMsg.FinishChangesSilently();
             }

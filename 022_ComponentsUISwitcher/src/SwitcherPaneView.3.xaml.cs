@@ -10,7 +10,6 @@ using Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.Switcher.Interfaces.Models;
 using Components.UI.Switcher.Interfaces.Views;
 using Components.UI.Switcher.Models;
-using Components.UI.Switcher.Models.Interfaces;
 
 namespace Components.UI.Switcher
 {

@@ -21,12 +21,11 @@ using static Components.UI.LiveSetControls.Views.LiveSetKeyerSettingsView;
 using Components.UI.Switcher.Interfaces.Constants;
 using Framework.Debug;
 using Components.UI.Controls.Utilities;
-using static Components.UI.Switcher.Models.SimulatedInputData;
+using static Components.UI.Switcher.SimulatedInputData;
 using Components.UI.Services;
 using Utilities.ProtocolBuffers;
 using Components.UI.CG.Views;
 using Components.UI.LiveSetControls.Views;
-using Components.UI.VideoControls.Interfaces.Constants;
 using Framework.UI.Video.Interfaces;
 using Components.UI.Styles;
 

@@ -22,6 +22,7 @@ using Components.UI.VideoControls.Interfaces;
 
 namespace Components.UI.Switcher
 {
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     public class SwitcherServer : CommunicationsServerInterface
     {
         /// <summary>

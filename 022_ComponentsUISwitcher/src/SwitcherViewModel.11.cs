@@ -20,7 +20,7 @@ using Components.UI.Shortcuts;
 
 namespace Components.UI.Switcher
 {
-    public sealed partial class SwitcherViewModel : ViewModelBase, Components.UI.Switcher.Interfaces.ISwitcherViewModel, Components.UI.Services.Interfaces.Entities.IPreviewModeSupport, Components.UI.Services.Interfaces.Entities.IShortcutProvider, Components.UI.Services.Interfaces.Entities.ISwitcherPane
+    public sealed partial class SwitcherViewModel : ViewModelBase, ISwitcherViewModel, Components.UI.Services.Interfaces.Entities.IPreviewModeSupport, Components.UI.Services.Interfaces.Entities.IShortcutProvider, Components.UI.Services.Interfaces.Entities.ISwitcherPane
     {
         #region DSK State restoration and initialization
 

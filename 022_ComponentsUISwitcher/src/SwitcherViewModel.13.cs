@@ -1,6 +1,5 @@
 using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Shortcuts;
-using Components.UI.Switcher.Constants;
 using Components.UI.Switcher.Entities;
 using Components.UI.Switcher.Interfaces;
 using Components.UI.VideoControls.Helpers;

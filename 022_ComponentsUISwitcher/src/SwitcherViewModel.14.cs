@@ -26,8 +26,6 @@ using Framework.Communication.Protocol.Message;
 using Framework.UI;
 using Framework.UI.Localization;
 using Framework.UI.Video;
-using PI = Framework.Communication.ProtocolInformationNames;
-using PM = Framework.UI.Misc.ProtocolMessages;
 using Components.UI.Switcher.Interfaces.Models;
 using Components.UI.Switcher.Misc.Extensions;
 using Components.UI.VideoControls.Interfaces;

@@ -615,7 +615,7 @@ namespace Components.UI.Switcher
             {
                 // The changes are grouped between BeginChanges and FinishChanges, so position and
                 // speed are sent together.
-                this.SwitcherOutXmlMsg.BeginChanges();
+                SwitcherOutXmlMsg.BeginChanges();
 
                 // An infinite or zero speed snaps the bar to its end and stops it. A bar going up
                 // lands at 0, and a bar going down lands at 1.
@@ -632,7 +632,7 @@ namespace Components.UI.Switcher
                         Speed *= -1d;
                     TheSwitcherPaneData.OutSimInpData.FTBTBarSpeed = 1d / Speed;
                 }
-                this.SwitcherOutXmlMsg.FinishChanges();
+                SwitcherOutXmlMsg.FinishChanges();
             }
         }
         #endregion ISwitcherPane

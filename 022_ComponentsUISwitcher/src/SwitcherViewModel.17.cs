@@ -17,7 +17,7 @@ namespace Components.UI.Switcher {
 		[Flags]
 		public enum BkgdDskDelegateFlag { _background = 1 << 0, _dsk1 = 1 << 1, _dsk2 = 1 << 2, _dsk3 = 1 << 3, _dsk4 = 1 << 4 }
 
-		internal enum SaveOriginatingFrom { MainSourceA, MainPresetLoad, Other, None }
+		internal enum SaveOriginatingFrom { MainSourceA, MainPresetLoad, Other, None, Undo_Redo }
 
 		public enum LoadSwitcherXml { // Loading Reasons
 

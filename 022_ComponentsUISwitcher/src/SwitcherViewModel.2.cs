@@ -10,6 +10,7 @@ using Components.UI.CG;
 using Components.UI.Config;
 using Components.UI.FileBrowsers.Models;
 using Components.UI.LiveSetControls;
+using Versioning = Components.UI.Switcher.Entities.Versioning;
 using Components.UI.Services;
 using Components.UI.Services.Interfaces;
 using Components.UI.Services.Interfaces.Entities;
@@ -34,7 +35,6 @@ using FrameWork.Communication.CLR.x64;
 using Components.UI.FileBrowsers;
 using Components.UI.Styles.Components.Switcher;
 using Components.UI.Services.PromptPopMessageBox;
-using Components.UI.Switcher.Services;
 using Components.UI.UndoRedoSaveStates;
 
 namespace Components.UI.Switcher

@@ -18,7 +18,6 @@ using Framework.UI;
 using Components.UI.Switcher.VMV4;
 using System.Collections.Concurrent;
 using Components.UI.Switcher.Palettes;
-using Components.UI.Version;
 using System.Windows;
 using Components.UI.LiveSetControls;
 
@@ -235,7 +234,7 @@ namespace Components.UI.Switcher
             // All field writes for every key in the list are grouped between BeginChanges and
             // FinishChanges, so they go out as one change. Any new branch must not return before
             // FinishChanges.
-            this.SwitcherOutXmlMsg.BeginChanges();
+            SwitcherOutXmlMsg.BeginChanges();
 
             foreach (var PList in plist)
             {
@@ -342,7 +341,7 @@ namespace Components.UI.Switcher
                 }
             }
 
-            this.SwitcherOutXmlMsg.FinishChanges();
+            SwitcherOutXmlMsg.FinishChanges();
         }
 
         private void OnShortcutTBarValueChanged(object sender, ShortcutEventArgs e)
@@ -355,7 +354,7 @@ namespace Components.UI.Switcher
                 // is sent and no save is scheduled.
                 if (Components.UI.Controls.ControlsHelper.IsNOTNullOrEmptyOrEmptySpace(ShortcutName))
                 {
-                    this.SwitcherOutXmlMsg.BeginChanges();
+                    SwitcherOutXmlMsg.BeginChanges();
 
                     SimulatedInputData inpData_ = null;
                     Boolean changed = false;
@@ -503,7 +502,7 @@ namespace Components.UI.Switcher
 
                     // The change group is closed and a preset save deferred for every non-blank
                     // shortcut name, including names that matched no branch.
-                    this.SwitcherOutXmlMsg.FinishChanges();
+                    SwitcherOutXmlMsg.FinishChanges();
 
                     this.DeferSaveToPreset();
                 }

@@ -13,6 +13,7 @@ using Components.UI.Controls;
 using Components.UI.FileBrowsers;
 using Components.UI.FileBrowsers.AudioFileBrowser;
 using Components.UI.LiveSetControls;
+using Versioning = Components.UI.Switcher.Entities.Versioning;
 using Components.UI.Logger;
 using Components.UI.Services;
 using Components.UI.Services.Events;
@@ -84,7 +85,7 @@ namespace Components.UI.Switcher
                         // Lighting follows only the first piped delegate row, and only on the main
                         // pane.
                         if (IsMain && (arrDelegateRows[0].Contains("background"))) // m/e 1 tbar 1 only
-                            this.SetTbarLighting("tbar1", strDelegateRows.ToString(), TBarValue, 0);
+                            SetTbarLighting("tbar1", strDelegateRows.ToString(), TBarValue, 0);
                     }
 
                     // While an auto is running, the progress bar is updated only when the
@@ -138,13 +139,13 @@ namespace Components.UI.Switcher
             {
                 string[] arrDelegateRows = strDelegateRows.ToString().Split('|');
                 if (IsMain && (arrDelegateRows[0].Contains("dsk1")) && eDsk == TheSwitcherPaneData.eDSK_DSK1) // m/e 1 tbar 1 only
-                    this.SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
+                    SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
                 else if (IsMain && (arrDelegateRows[0].Contains("dsk2")) && eDsk == TheSwitcherPaneData.eDSK_DSK2) // m/e 1 tbar 1 only
-                    this.SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
+                    SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
                 else if (IsMain && (arrDelegateRows[0].Contains("dsk3")) && eDsk == TheSwitcherPaneData.eDSK_DSK3) // m/e 1 tbar 1 only
-                    this.SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
+                    SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
                 else if (IsMain && (arrDelegateRows[0].Contains("dsk4")) && eDsk == TheSwitcherPaneData.eDSK_DSK4) // m/e 1 tbar 1 only
-                    this.SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
+                    SetTbarLighting("tbar1", strDelegateRows.ToString(), dNewValue, 0);
             }
 
             if (dNewValue == 0 || dNewValue == 1)

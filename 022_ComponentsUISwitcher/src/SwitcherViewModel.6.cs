@@ -29,7 +29,6 @@ using Components.UI.Switcher.Views;
 using Components.UI.Switcher.Views.Keyer;
 using Components.UI.Switcher.Views.Mixer;
 using Components.UI.Switcher.Views.UM;
-using Components.UI.Version;
 using Components.UI.VideoControls.Interfaces;
 using Framework.Debug;
 using Framework.LiveSetCommon.Interfaces;

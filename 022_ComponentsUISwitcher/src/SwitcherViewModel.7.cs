@@ -6,6 +6,7 @@ using System.Windows;
 using System.Xml.Linq;
 using Components.UI.Controls;
 using Components.UI.LiveSetControls;
+using Versioning = Components.UI.Switcher.Entities.Versioning;
 using Components.UI.LiveSetControls.Entities;
 using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Shortcuts;
@@ -14,6 +15,7 @@ using Components.UI.Switcher.Interfaces;
 using Components.UI.Switcher.Interfaces.Models;
 using Components.UI.Switcher.Interfaces.Views;
 using Components.UI.Switcher.Models;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 
 namespace Components.UI.Switcher
 {

@@ -2,6 +2,7 @@ namespace Components.UI.Switcher
 {
   using Components.UI.Controls;
   using Components.UI.LiveSetControls;
+  using Versioning = Components.UI.Switcher.Entities.Versioning;
   using Components.UI.Services.Interfaces.Entities;
   using Components.UI.Shortcuts;
   using Components.UI.Switcher.Entities;

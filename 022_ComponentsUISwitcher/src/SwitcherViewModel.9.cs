@@ -13,9 +13,9 @@ using System.IO;
 
 using Components.UI.Styles;
 using Components.UI.Config;
-using Components.UI.Switcher.Controls;
 
 using Components.UI.Switcher.Interfaces;
+using Components.UI.Switcher.Interfaces.Constants;
 
 
 using Components.UI.VideoControls;

@@ -28,12 +28,14 @@ using Framework.UI.Controls.Views;
 using Components.UI.VideoControls.PresetDock;
 using System.Collections.Concurrent;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 
 using Framework.Contexts.Interfaces.Events;
 using Components.UI.Services.Interfaces.Models.EventArgs;
 
 namespace Components.UI.Switcher
 {
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     public sealed partial class
         SwitcherViewModel : ViewModelBase, ISwitcherViewModel, IPreviewModeSupport, IShortcutProvider, ISwitcherPane, INotifyPropertyChanged, IDisposable
     {

@@ -35,21 +35,17 @@ using Interfaces = Components.UI.Switcher.Interfaces;
 		using Framework.UI.Services;
 	using System.Windows.Controls.Primitives;
 
-	using TMB = Components.UI.VideoControls.Interfaces.TransitionMouseButton;
-	using TransitionMouseListener = Components.UI.VideoControls.Interfaces.TransitionMouseListener;
 
 #endregion
 
 #region NAMESPACE ALIASES
 
 	using TP = Components.UI.Switcher.Models.DskModel.TransitionPreset;
-	using SWR = Components.UI.LiveSetControls.Controls.SettingsWindow.Rows;
 
 #endregion
 
 
 using Components.UI.CG.Interfaces;
-using Components.UI.Switcher.Controls;
 using Components.UI.LiveSetControls.Interfaces;
 using Components.UI.Services.Interfaces.Entities;
 

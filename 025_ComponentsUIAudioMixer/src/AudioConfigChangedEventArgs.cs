@@ -11,7 +11,7 @@ namespace Components.UI.AudioMixer
         { }
 
         public enum StreamType { Output, Input, Unknown };
-        public enum ChangedType { AdvancedAudio, Delay, Levels, All };
+        public enum ChangedType { AdvancedAudio, Delay, Levels, All, AdvancedSettings = AdvancedAudio };
 
         private StreamType _Stream = StreamType.Unknown;
 

@@ -34,6 +34,7 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using FrameWork.Versions.CLR;
 using vu_level = FrameWork.Data.AudioMixer.vu_meters.Types.vu_level;
+using Color = System.Drawing.Color;
 
 namespace Components.UI.AudioMixer
 {

@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using FrameWork.Data.AudioMixer.ui_configuration;
+using static FrameWork.Data.AudioMixer.ui_configuration;
 using Framework.UI;
 using Framework.UI.Video;
 

@@ -7,7 +7,7 @@ namespace Components.UI.AudioMixer
     /// <summary>
     /// Mixer-wide operations over all inputs and outputs, on top of output audio configuration.
     /// </summary>
-    public interface IAudioMixer : IConfiguresAudioOutputs
+    public partial interface IAudioMixer : IConfiguresAudioOutputs
     {
         #region properties
 
@@ -34,8 +34,6 @@ namespace Components.UI.AudioMixer
         /// Sets the overall mixer volume.
         /// </summary>
         void SetMasterVolume( double v );
-
-        void SetVisibleSources( Dictionary<int, SourceFollowInfo> followInfo );
 
         /// <summary>
         /// Takes the number of the input to switch.

@@ -6,10 +6,9 @@ namespace Components.UI.AudioMixer
     /// <summary>
     /// Shared audio mixer operations used by other switcher components.
     /// </summary>
-    public interface IAudioMixer
+    public partial interface IAudioMixer
     {
         #region Methods
-        void SetMasterVolume(double v);
         /// <summary>
         /// Set which audio inputs are visible
         /// </summary>
@@ -22,7 +21,6 @@ namespace Components.UI.AudioMixer
         /// </summary>
         void SetToDefaults(bool preservePersistenceFile);
         void StartWatchingInputChanges();
-        int NumInputs { get; }
         XElement GetAudioList();
         #endregion
     }

@@ -16,7 +16,7 @@ using System.Text;
 using System.Timers;
 using System.Windows.Input;
 using FrameWork.Win32Utilities;
-using FrameWork.Data.AudioMixer.ui_configuration;
+using static FrameWork.Data.AudioMixer.ui_configuration;
 
 namespace Components.UI.AudioMixer
 {
@@ -69,7 +69,7 @@ namespace Components.UI.AudioMixer
         private bool _UnmutingForFollow;
         private Dictionary<int, SourceFollowInfo> _FollowInfo = new Dictionary<int, SourceFollowInfo>();
 
-        public event EventHandler<ClearSoloEventArgs> ClearAllSolosButThis;
+        public EventHandler<ClearSoloEventArgs> ClearAllSolosButThis;
 
         public event EventHandler<AudioConfigRequestEventArgs> RequestAudioConfig;
 
@@ -869,7 +869,7 @@ namespace Components.UI.AudioMixer
                     SkypeTalkback = false;
                 }
                 ProcessInputChanged();
-                Utilities.FrameworkDebugOutput(string.Format(DisplayName + " talkshow index: {0}", value), "STX");
+                FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format(DisplayName + " talkshow index: {0}", value), "STX");
             }
         }
 

@@ -10,7 +10,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using Framework.UI.Converters;
 using Framework.UI.Graphics;
-using Modules.UI.Extensions.Resources;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;

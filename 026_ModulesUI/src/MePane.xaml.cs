@@ -17,6 +17,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using Components.UI.Services.Views;
+using UserControl = System.Windows.Controls.UserControl;
 using FrameWork.Versions.CLR;
 
 namespace Modules.UI

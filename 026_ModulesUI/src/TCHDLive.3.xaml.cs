@@ -51,7 +51,6 @@ using FrameWork.Versions.Base.CLR;
 using Microsoft.Win32;
 using Modules.UI.Importing;
 using Utilities.ProtocolBuffers.CLR;
-using Screen=Framework.UI.Graphics.Screen;
 
 namespace Modules.UI
 {

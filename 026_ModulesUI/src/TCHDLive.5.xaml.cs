@@ -56,7 +56,6 @@ using Components.UI.CG;
 using Components.UI.Macros;
 using Components.UI.Record;
 
-using ButtonState = Components.UI.VisualShortcuts.ButtonState;
 
 using Components.UI.Services.Interfaces;
 using Components.UI.Services.Interfaces.Entities;
@@ -65,7 +64,6 @@ using Components.UI.CG.CGStateManagement;
 
 using Components.UI.Switcher.Interfaces.Constants;
 
-using TeeManagerFormat = FrameWork.Data.Data.Types.Generic.TeeAudioConfigFormat<FrameWork.Data.AudioMixer.MainTeeOutputConfig>;
 
 namespace Modules.UI
 {

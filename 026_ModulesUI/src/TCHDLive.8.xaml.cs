@@ -33,6 +33,7 @@ using Components.UI.Services.Views;
 using Components.UI.IsoMonitors;
 using Components.UI.CG;
 using Components.UI.Ext;
+using ICommand = Components.UI.Services.Interfaces.Entities.ICommand;
 
 namespace Modules.UI
 {

@@ -39,7 +39,6 @@ using Utilities.ProtocolBuffers;
 using Modules.Subspace.Switcher;
 using Modules.FileReader;
 using Modules.UI.ConfiguratorConfiguration;
-using Modules.UI.Display;
 using Modules.UI.InputAdvancedSetup;
 using Modules.UI.IsoMonitors;
 using Framework.Publishing;
@@ -493,27 +492,6 @@ namespace Modules.UI
         private IntPtr m_ConfiguredEvent = IntPtr.Zero;
 
         #region NT WINDOW MESSAGE SUPPORT
-
-        /// <summary>
-        /// This adapter forwards window messages to the parent's WndProc and converts msg from int
-        /// to uint. A reference is kept in _TcWndProc so the delegate created from WndProc stays
-        /// reachable while it is hooked.
-        /// </summary>
-        private class TcWndproc
-        {
-            private TCHDLive ParentWindow = null;
-
-            public TcWndproc(TCHDLive window)
-            {
-                ParentWindow = window;
-            }
-
-            public IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
-            {
-                return ParentWindow.WndProc(hwnd, (uint)msg, (IntPtr)wParam, (IntPtr)lParam, ref handled);
-            }
-
-        }
 
         private TcWndproc _TcWndProc;
 

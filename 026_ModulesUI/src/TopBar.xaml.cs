@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -35,7 +36,24 @@ namespace Modules.UI
         {
             // The default is zero dB, so non-native clips get no gain boost.
             get { return 0.0; }
+            set { }
         }
+
+        public virtual TcMenuController MenuController { get { return null; } }
+        public virtual RecordConfiguration RecordConfig { get { return null; } }
+        public virtual MenuItem WorkspacesMenu { get { return null; } }
+        public virtual OnyxToggleButton RecordButton { get { return null; } }
+        public virtual StreamingButton StreamingButton { get { return null; } }
+        public virtual ProcessAutoPlay ProcAutoPlay { get { return null; } set { } }
+        public virtual SwitcherEventsServer SwitEventServer { get { return null; } set { } }
+        public virtual IAudioMixer Audiomixer { get { return null; } set { } }
+        public virtual void AddValueChangedToBoostNonNative(object sender, EventHandler handler) { }
+        public virtual bool GetOption(MenuOption option) { return false; }
+
+        /// <summary>
+        /// Asked before the main window closes. The base bar has nothing open, so closing may go on.
+        /// </summary>
+        public virtual bool RequestExit() { return true; }
 
         /// <summary>
         /// Does nothing by default. Derived bars decide what turning this on does.

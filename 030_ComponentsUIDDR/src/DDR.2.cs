@@ -27,12 +27,9 @@ using Components.UI.Styles.Controls;
 using Components.UI.VideoControls;
 using Framework.UI;
 using Processing.FileReader;
-using FolderNode = Components.UI.FileBrowsers.Models.FolderNode;
-using FileNode = Components.UI.FileBrowsers.Models.FileNode;
-using OverlayRoutableArgs = Components.UI.Macros.MacroManager.OverlayRoutableArgs;
-using TransitionRoutableArgs = Components.UI.Macros.MacroManager.TransitionRoutableArgs;
-using Timecode = Framework.Data.Timecode;
 using Components.UI.DDR.Interfaces;
+using Components.UI.Controls;
+using Components.UI.VideoControls.PresetDock;
 using Components.UI.WindowedControls;
 using CondorDataObjects;
 using Components.UI.Services.Interfaces.Services;
@@ -46,6 +43,7 @@ using Framework.Data;
 
 namespace Components.UI.DDR
 {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     public partial class DDR : UserControl, IHasDeck, I_TabWithPresets, INotifyPropertyChanged, IDDRSwitchedOnOffMain
     {
         void DDRMouseMove(object sender, MouseEventArgs e)

@@ -29,6 +29,7 @@ using autoplay_transition_type_enum = FrameWork.Data.DDR.all_ddrs.Types.ddr_type
 
 namespace Components.UI.DDR
 {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     /// <summary>
     ///     DDR user control. 
     /// </summary>

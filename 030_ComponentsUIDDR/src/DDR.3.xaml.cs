@@ -29,7 +29,7 @@ using Components.UI.DDR.Interfaces;
 using Components.UI.DDR.Models;
 using Framework.Communication.CLR;
 using Framework.UI;
-using Framework.UI.AlternateStreams;
+using static Framework.UI.AlternateStreams;
 using Framework.UI.Localization;
 using Framework.UI.Models;
 using Framework.UI.Models.Version2;
@@ -38,6 +38,7 @@ using Components.UI.FileBrowsers;
 using FrameWork.Versions.CLR;
 using Components.UI.DDR.Playlist;
 using Components.UI.WindowedControls;
+using RenameDialog = Components.UI.DDR.Playlist.RenameDialog;
 using Processing.FileReader.Main.CLR;
 using Processing.FileReader.Plugins.CLR;
 

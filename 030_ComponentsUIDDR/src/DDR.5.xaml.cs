@@ -26,7 +26,6 @@ using Components.UI.Controls;
 using Components.UI.DDR.Commands;
 using Components.UI.DDR.Interfaces;
 using Components.UI.DDR.Models;
-using VideoClipPlayer = Components.UI.VideoControls.VideoClipPlayer;
 using Preset = Components.UI.VideoControls.PresetDock.Preset;
 using PresetDock = Components.UI.VideoControls.PresetDock.PresetDock;
 using Components.UI.VideoControls.Helpers;
@@ -41,9 +40,6 @@ using WindowedControls;
 using Components.UI.Macros.Service;
 using Components.UI.VideoControls.Interfaces;
 using Components.UI.Controls.Automation.Peers;
-using Syncronization = Framework.UI.CLR.Input.Syncronization;
-using SwitcherSource = Components.UI.Sync.SwitcherSource;
-using VectorValue = Framework.Data.CLR.VectorValue;
 
 namespace Components.UI.DDR
 {

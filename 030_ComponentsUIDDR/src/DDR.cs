@@ -132,8 +132,6 @@ namespace Components.UI.DDR
 
     private string _contentTypes;
 
-    private bool scrubButtonMouseDown;
-    private DateTime scrubButtonMouseDownTime;
     private bool _userDraggingScrollbar;
     private FrameworkElement _bgPanel;
     private ClipPanel _bgPanelClip;
@@ -141,7 +139,6 @@ namespace Components.UI.DDR
     private MenuItem addToBuffersMenuItem;
     private bool _canSetPresetBinThumbnail;
     private bool _sendSelectionToMacroDisabled;
-    private ClipModel[] _cachedItems;
     private DDRModel _Model;
     private bool _canAutoPlay;
     private DateTime _lastOffMainHandled;

@@ -566,7 +566,7 @@ namespace Components.UI.DDR
 				}
 			});
 			Model.AttachToShortcut(prefix + "_autoplay_mode_toggle", (sender, e) => { if (Model != null) if (Model.CurrentPreset != null) Model.CurrentPreset.AutoPlayEnabled = !ParseBool(e.GetValue("value"), Model.CurrentPreset.AutoPlayEnabled); });
-			Model.AttachToShortcut(prefix + "_loop_mode_toggle", (sender, e) => { if (Model != null) if (Model.CurrentPreset != null) Model.CurrentPreset.PlaylistLoopEnabled = !ParseBool(e.GetValue("value"), Model.CurrentPreset.PlaylistLoopEnabled); });
+			Model.AttachToShortcut(prefix + "_loop_mode_toggle", (sender, e) => { if (Model != null) if (Model.CurrentPreset != null) Model.CurrentPreset.LoopEnabled = !ParseBool(e.GetValue("value"), Model.CurrentPreset.LoopEnabled); });
 
 			Model.AttachToShortcut(prefix + "_copy_preset", (sender, e) => { if (Model != null) Model.TransactionCopyPreset(); });
 			Model.AttachToShortcut(prefix + "_paste_preset", (sender, e) => { if (Model != null) Model.TransactionPastePreset(); });

@@ -30,6 +30,7 @@ namespace Components.UI.DDR
     using Components.UI.Presets;
     using Components.UI.FileBrowsers;
     using Components.UI.FileBrowsers.FileBrowserHelper;
+    using static Components.UI.DDR.DDR;
     using Components.UI.Services.Wrappers;
     using Components.UI.Services.Wrappers.Interfaces;
     using Components.UI.Shortcuts;
@@ -1313,7 +1314,7 @@ namespace Components.UI.DDR
         /// selected. Exceptions are swallowed so a failure here does not take down the browser
         /// callback.
         /// </summary>
-        private void AddFileBrowser_Changed(object browser, FileBrowserHelper.XDFileBrowserController.FileBrowserChangedEventArgs args)
+        private void AddFileBrowser_Changed(object browser, XDFileBrowserController.FileBrowserChangedEventArgs args)
         {
             try
             {

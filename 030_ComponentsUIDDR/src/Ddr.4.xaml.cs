@@ -42,6 +42,7 @@ using FrameWork.Utilities;
 using FrameWork.Time;
 
 namespace Components.UI.DDR {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     public partial class DDR : UserControl, IHasDeck, I_TabWithPresets, INotifyPropertyChanged, Interfaces.IDDRSwitchedOnOffMain {
         #region events
 

@@ -26,7 +26,7 @@ namespace Components.UI.Shortcuts
             // New events are logged unless the sender turns it off.
             IsLogged = true;
         }
-        public ShortcutEventArgs(string shortcutName, object value)
+        public ShortcutEventArgs(string shortcutName, object value = null)
         {
             CreatedByDelegate = false;
             Delegated = false;

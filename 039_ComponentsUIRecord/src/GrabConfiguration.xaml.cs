@@ -92,7 +92,7 @@ namespace Components.UI.Record
       // resolves to a real entry.
       for (int index = 0; index < Components.UI.VideoControls.Interfaces.Constants.NumberOfNetworkOutputs; index++)
       {
-        MenuItem item = grabSourcesCombobox.Combo.AddMenuItem("MIX " + (index + 1), null, value: index);
+        MenuItem item = grabSourcesCombobox.Combo.AddMenuItem("MIX " + (index + 1), (MenuItem)null, value: index);
         OutputList.Instance.GrowToIndex(index);
         item.SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("")
         {
@@ -145,8 +145,8 @@ namespace Components.UI.Record
 
       startCount = grabSourcesCombobox.Combo.ItemsCount;
       // Program and Preview always sit last, after the four separators.
-      grabSourcesCombobox.Combo.AddMenuItem("Program", null, value: startCount + 0);
-      grabSourcesCombobox.Combo.AddMenuItem("Preview", null, value: startCount + 1);
+      grabSourcesCombobox.Combo.AddMenuItem("Program", (MenuItem)null, value: startCount + 0);
+      grabSourcesCombobox.Combo.AddMenuItem("Preview", (MenuItem)null, value: startCount + 1);
       // GrabSources is matched to menu items by position, separators included; entries beyond the
       // array length get no initial check state or sync.
       for (int i = 0; i < grabSourcesCombobox.Combo.ItemsCount; i++)

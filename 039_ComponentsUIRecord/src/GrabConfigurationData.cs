@@ -683,7 +683,7 @@ namespace Components.UI.Record
 
                     object obj = null;
                     GrabSourceTypeEnum srcType = default(GrabSourceTypeEnum);
-                    srv.OutputConfigPanel.GetOutputVideoSource(tempSrcItem.OutputIndex.Value, ref srcType, ref obj);
+                    srv.OutputConfigPanel.GetOutputVideoSource(tempSrcItem.OutputIndex.Value, out srcType, out obj);
 
                     tempSrcItem = new GrabSourceItem(srcType);
 

@@ -1,3 +1,4 @@
+extern alias QuickTime;
 using System;
 using System.Xaml;
 using System.Windows;
@@ -26,7 +27,7 @@ using Net_Out=FrameWork.Data.Network.Output;
 using PRESETDOCK=Components.UI.VideoControls.PresetDock.PresetDock;
 using FrameWork;
 using System.Linq;
-using Processing.QuickTime.CLR;
+using QuickTime::Processing.QuickTime.CLR;
 using Components.UI.DDR;
 using System.Threading.Tasks;
 using Components.UI.Services.Interfaces.Services;

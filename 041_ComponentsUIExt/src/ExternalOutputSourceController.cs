@@ -3,6 +3,7 @@ using Framework.UI;
 using Framework.UI.Localization;
 using Framework.UI.Video;
 using Framework.UI.Video.External;
+using External = Framework.UI.Video.External;
 using FrameWork.Versions.CLR;
 using Components.UI.Config;
 using Components.UI.Switcher;

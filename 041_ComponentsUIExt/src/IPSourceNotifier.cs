@@ -2,7 +2,7 @@ using Components.UI.Config;
 using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Services.Interfaces.Services;
 using Components.UI.Switcher;
-using FrameWork.Data.RemoteSource.identify_sources.Types;
+using static FrameWork.Data.RemoteSource.identify_sources.Types;
 using Framework.UI.Video;
 using Framework.UI.Video.RemoteSource;
 using System;
@@ -138,7 +138,7 @@ namespace Components.UI.Ext
                 SourceChanged(this, new SourceChangedEventArgs(input.SwitcherIn, source));
             if (!InputRedundancy) return;
 
-            if (input.ModelType != ModelType.Input) 
+            if (input.ModelType != ExternalInputSourceController.ExtInModelType.Video) 
                 return; // Don't set redundancy on non-external input source.
             if (input.SwitcherIn < 0)
                 return; // Switcher input is invalid, can't set redundancy

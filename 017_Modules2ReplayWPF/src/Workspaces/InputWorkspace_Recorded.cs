@@ -17,7 +17,7 @@ namespace Modules2.Replay.WPF.Workspaces
     /// </summary>
     public partial class InputWorkspace_Recorded : Modules2.Replay.WPF.Workspaces.WorkspaceBase
     {
-        public InputWorkspace_Recorded(Modules2.Replay.WPF.Workspaces.MainWindow parentWindow, string textName)
+        public InputWorkspace_Recorded(Modules2.Replay.WPF.MainWindow parentWindow, string textName)
             : base(parentWindow, textName)
         {
             InitializeComponent();

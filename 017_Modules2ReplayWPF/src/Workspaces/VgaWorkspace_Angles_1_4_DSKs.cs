@@ -17,7 +17,7 @@ namespace Modules2.Replay.WPF.Workspaces
     /// </summary>
     public partial class VgaWorkspace_Angles_1_4_DSKs : Modules2.Replay.WPF.Workspaces.WorkspaceBase
     {
-        public VgaWorkspace_Angles_1_4_DSKs(Modules2.Replay.WPF.Workspaces.MainWindow parentWindow, string textName)
+        public VgaWorkspace_Angles_1_4_DSKs(Modules2.Replay.WPF.MainWindow parentWindow, string textName)
             : base(parentWindow, textName)
         {
             InitializeComponent();

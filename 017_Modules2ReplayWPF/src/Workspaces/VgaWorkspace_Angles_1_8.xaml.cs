@@ -14,7 +14,6 @@ using Framework.UI.Providers.Global;
 using Framework.UI.Providers.Settings;
 using Framework.UI.Publishing.ComponentModel;
 using Framework.UI.Workspaces;
-using Modules2.Replay.WPF.Components;
 using Modules2.Replay.WPF.Monitors;
 using Replay.Controls;
 using Replay.DataModels.Disks;

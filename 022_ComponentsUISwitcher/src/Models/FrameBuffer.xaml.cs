@@ -26,6 +26,7 @@ using Components.UI.VideoControls.CG;
 using Processing.Text.CLR;
 
 namespace Components.UI.Switcher.Models {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     class StaticFrameBuffer : ITitleHost, INotifyPropertyChanged {
         #region Persistence
         private const int XMLVER = 31;
@@ -213,7 +214,7 @@ namespace Components.UI.Switcher.Models {
                 // the saved state.
                 dskElm.SetAttributeValue("selected_preset_index", saveState.Attribute("selected_preset_index").Value);
                 dskElm.SetAttributeValue("last_selected_preset", saveState.Attribute("last_selected_preset").Value);
-                dskElm.Elements().Add(saveState.Element("presets"));
+                ControlsHelper.Add(dskElm.Elements(), saveState.Element("presets"));
 
                 if (saveState.Element("positioning") != null) {
                     var positioningElement = saveState.Element("positioning");

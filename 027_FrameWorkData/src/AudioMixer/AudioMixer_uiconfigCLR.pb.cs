@@ -118,6 +118,10 @@ namespace FrameWork.Data.AudioMixer
 				internal_only = 100,
 				internal_external = 101,
 				talkback = 102,
+				AUDIO_AUDIOMIXER_THIS = internal_only,
+				AUDIO_B_NORMAL = internal_external,
+				AUDIO_B_TALKBACK = talkback,
+				talkback_source = talkback,
 			}
 
 			/// <summary>

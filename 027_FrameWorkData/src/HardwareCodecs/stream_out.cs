@@ -113,6 +113,11 @@ namespace FrameWork.Data.HardwareCodecs {
                 BASELINE = codec_profile_h264_baseline,
                 MAIN = codec_profile_h264_main,
                 HIGH = codec_profile_h264_high,
+                // The names the GPU recorder uses.
+                E_PROFILE_BASE = codec_profile_h264_baseline,
+                E_PROFILE_MAIN = codec_profile_h264_main,
+                E_PROFILE_HIGH = codec_profile_h264_high,
+                E_PROFILE_HEVC_MAIN = codec_profile_hevc_main,
               }
               
               [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

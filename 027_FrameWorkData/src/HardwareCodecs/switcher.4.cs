@@ -39,6 +39,8 @@ namespace FrameWork.Data.HardwareCodecs {
                 // The names the streaming part uses: a muxer is active while its codec is open.
                 ACTIVE = codec_status_open,
                 INACTIVE = codec_status_closed,
+                // The name the GPU recorder uses: recording while the codec is open.
+                E_CODEC_STATUS_START = codec_status_open,
               }
             }
             

@@ -373,9 +373,9 @@ namespace Components.UI.DDR.Models
         }
 
         /// <summary>
-        /// Empty names are ignored. With serialize set, the change also goes up the parent chain.
+        /// Empty names are ignored. With pcd (persist the change) set, the change also goes up the parent chain.
         /// </summary>
-        protected void NotifyPropertyChanged(string prop, bool serialize = false)
+        protected void NotifyPropertyChanged(string prop, bool pcd = false)
         {
             if (String.IsNullOrEmpty(prop))
             {
@@ -385,7 +385,7 @@ namespace Components.UI.DDR.Models
             {
                 this.PropertyChanged(this, new PropertyChangedEventArgs(prop));
             }
-            if (serialize)
+            if (pcd)
             {
                 this.Changed();
             }

@@ -38,6 +38,8 @@ using ShortcutType = Components.UI.Config.DirectoryProperties.ShortcutType;
 
 namespace Components.UI.DDR.Models
 {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     public class ClipModel : ViewModel
     {
         private static int _globalIndex = 1;
@@ -170,6 +172,23 @@ namespace Components.UI.DDR.Models
             }
             set
             {
+            }
+        }
+
+        private bool _isSelected;
+        /// <summary>
+        /// Whether the clip is selected in the playlist; DDR's list binds its items' selection to it.
+        /// </summary>
+        [Fc4Default(Fc4Default.DefaultType.NoSerialize)]
+        public bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                if (value == _isSelected)
+                    return;
+                _isSelected = value;
+                NotifyPropertyChanged("IsSelected");
             }
         }
 
@@ -1036,7 +1055,7 @@ namespace Components.UI.DDR.Models
         /// session folder, so the clip owns its own copy. If the link fails, the original path is
         /// used directly.
         /// </summary>
-        public void SetThumbnail(string path, bool createHardlink)
+        public void SetThumbnail(string path, bool createHardlink = false)
         {
             string thumbToSave = path;
             if (!String.IsNullOrEmpty(path) && createHardlink)

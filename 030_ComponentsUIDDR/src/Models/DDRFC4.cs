@@ -3,8 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using FrameWork.Communication4.CLR;
-using FrameWork.Data.DDR.all_ddrs;
-using FrameWork.Data.DDR.all_ddrs.Types.ddr_type.Types.preset_type;
+using FrameWork.Data.DDR;
+using static FrameWork.Data.DDR.all_ddrs.Types.ddr_type.Types;
 using Google.ProtocolBuffers;
 
 namespace Components.UI.DDR.Models

@@ -1,7 +1,7 @@
 using Components.UI.Switcher;
 using Framework.UI;
 using Framework.UI.Video;
-using FrameWork.Data.DDR.all_ddrs.Types.ddr_type.Types;
+using static FrameWork.Data.DDR.all_ddrs.Types.ddr_type.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,14 +11,14 @@ using ShortcutType = Components.UI.Config.DirectoryProperties.ShortcutType;
 
 namespace Components.UI.DDR.Models
 {
-    public partial class DDRModel : Framework.UI.Video.ViewModel
+    public partial class DDRModel : ViewModel
     {
         #region constructor
         /// <summary>
         /// Registers the two preset collections with the base view model, then picks the first
         /// switcher pane as the main pane as soon as the pane collection service becomes available.
         /// </summary>
-        public DDRModel(Framework.UI.Video.RootViewModel owner, ViewModel parent)
+        public DDRModel(RootViewModel owner, ViewModel parent)
             : base(owner, parent)
         {
             RegisterList(ref _presets);
@@ -637,7 +637,7 @@ namespace Components.UI.DDR.Models
             IsPerformingExtendedPlay = false;
             NLEPause();
         }
-        public void Seek(PresetModel preset, double time, bool mute)
+        public void Seek(PresetModel preset, double time, bool mute = false)
         {
             // Seeking is ignored for any preset that is not playing or has no playing clip.
             if (preset != PlayingPreset || preset == null || preset.PlayingClip == null)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using FrameWork.Data.DDR.all_ddrs.Types.ddr_type.Types.preset_type.Types;
+using static FrameWork.Data.DDR.all_ddrs.Types.ddr_type.Types.preset_type.Types;
 using Framework.UI;
 using Framework.UI.Video;
 using Components.UI.Shortcuts;

@@ -32,13 +32,13 @@ namespace Components.UI.DDR.Playlist
             if (e.Key == Key.Enter)
             {
                 e.Handled = true;
-                var popup = Controls.ControlsHelper.FindSpecificParent<System.Windows.Controls.Primitives.Popup>(this);
+                var popup = Components.UI.Controls.ControlsHelper.FindSpecificParent<System.Windows.Controls.Primitives.Popup>(this);
                 popup.IsOpen = false;
             }
             if(e.Key == Key.Escape)
             {
                 e.Handled = true;
-                var popup = Controls.ControlsHelper.FindSpecificParent<System.Windows.Controls.Primitives.Popup>(this);
+                var popup = Components.UI.Controls.ControlsHelper.FindSpecificParent<System.Windows.Controls.Primitives.Popup>(this);
                 TheTextBox.Text = m_UndoString;
                 popup.IsOpen = false;
             }

@@ -30,7 +30,11 @@ namespace Components.UI.VideoControls.Entities
         ext_output_audio_ddr,
         ext_output_audio_sound,
         ext_output_audio_effects,
-        black
+        black,
+        Microphone,
+        // The names the MP4 recorder uses: an output fed to a record sink.
+        OutputTee = output,
+        MP4Record = record
     };
 
     public enum TeeElementType

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using Components.UI.Config;
+using Framework.UI.Admin;
 using System.Diagnostics;
 
 namespace Components.UI.Record.Drives

@@ -9,6 +9,7 @@ namespace Components.UI.Record.Interfaces
 		MP4,
 		MP3,
 		GPU,
-        NDI
+        NDI,
+        CONTROL
     }
 }

@@ -26,6 +26,7 @@ namespace Components.UI.Record.Models
     using Framework.UI;
     using Framework.UI.Video.Network.Input;
     using Framework.UI.Video.Network.Output;
+    using Record = Framework.UI.Video.Network.Input.Record;
     using Google.ProtocolBuffers;
 
     public partial class SwitcherRecorder : IRecorder, INotifyPropertyChanged, IAnglesSupporter, IRemoteRecordSupporter

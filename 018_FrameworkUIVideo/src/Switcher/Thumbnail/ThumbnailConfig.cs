@@ -48,6 +48,20 @@ public class Thumbnail : ViewModel<FrameWork.Data.Switcher.thumbnail_settings.Ty
 			video_source_physical = 5,
 	        video_source_simulated = 6,
 	        video_source_simulated_clean = 9,
+			WholePort,
+			ET_Processed,
+			Composite,
+			ME,
+			CompIso,
+			EFM,
+			MP,
+			VideoSourceType_Main,
+			// The names the grab configuration uses.
+			Program = video_source_main,
+			Preview = video_source_preview,
+			Clean = video_source_clean,
+			Input = video_source_physical,
+			Me = ME,
 		}
 
 	private VideoSourceType _videoType;

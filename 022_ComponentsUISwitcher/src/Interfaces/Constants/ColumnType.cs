@@ -24,6 +24,11 @@ namespace Components.UI.Switcher.Interfaces.Constants
         /// <summary>
         /// Count is a bit above all the other flags rather than a number of members.
         /// </summary>
-        Count = 0x200
+        Count = 0x200,
+        Black = 0x400,
+        InOut = 0x800,
+        PhysicalInput = 0x1000,
+        // An IP video receiver is a network input.
+        IpVideoReceiver = Network
     }
 }

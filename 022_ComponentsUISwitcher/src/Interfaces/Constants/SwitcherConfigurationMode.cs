@@ -14,6 +14,10 @@ namespace Components.UI.Switcher.Interfaces.Constants
 		/// </summary>
 		None = 0x00,
 		Dsk = 0x02,
-		LiveSet = 0x04
+		LiveSet = 0x04,
+		Aux = 0x08,
+		Background = 0x10,
+		InputX2 = 0x20,
+		Preset = 0x40
 	}
 }

@@ -14,5 +14,8 @@ namespace Components.UI.Switcher.Interfaces.Views
         ME = 1,
         Simple = 2,
         HLC100 = 3,
+        Standard,
+        Program,
+        Preview,
     }
 }

@@ -9,6 +9,7 @@ namespace Components.UI.Services.Interfaces.Constants
         MatchSource,
         Master,
         Aux,
-        Input
+        Input,
+        InputContent = Input
     }
 }

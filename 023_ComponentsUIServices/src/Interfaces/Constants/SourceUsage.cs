@@ -14,6 +14,10 @@ namespace Components.UI.Services.Interfaces.Constants
         Output = 0x1 << 1,
         HWConnection = 0x1 << 2,
         SWConnection = 0x1 << 3,
+        Monitor = 0x1 << 4,
+        RealtimeVideoSource = 0x1 << 5,
+        VirtualLiveSource = 0x1 << 6,
+        BlackSource = 0x1 << 7,
 
         /// <summary>
         /// SecondPartShift is a shift count, not a flag; as a flag value it equals SWConnection.

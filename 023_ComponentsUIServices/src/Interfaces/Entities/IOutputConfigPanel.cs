@@ -8,7 +8,14 @@ namespace Components.UI.Services.Interfaces.Entities
         Column,
         Program,
         Preview,
-        Clean
+        Clean,
+        // The names the grab configuration uses; SingleNetwork is a network output, resolved
+        // through GetOutputVideoSource.
+        SingleNetwork,
+        SingleTeeable = Column,
+        SingleProgram = Program,
+        SinglePreview = Preview,
+        SingleClean = Clean
     }
 
     public interface IOutputConfigPanel

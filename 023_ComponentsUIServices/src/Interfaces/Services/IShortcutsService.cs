@@ -17,12 +17,12 @@ namespace Components.UI.Services.Interfaces.Services
         /// macro defaults to true, so triggered commands also go to macros unless a caller opts
         /// out.
         /// </summary>
-        void TriggerCommand(IShortcutProvider shortcutProvider, string commandName, object value, bool macro = true);
+        void TriggerCommand(IShortcutProvider shortcutProvider, string commandName, object value = null, bool macro = true);
         void TriggerCommand(string commandName, object value, bool macro = true);
         /// <summary>
         /// Sends to macros only, without performing the command.
         /// </summary>
-        void SentToMacros(IShortcutProvider shortcutProvider, string commandName, object value);
+        void SentToMacros(IShortcutProvider shortcutProvider, string commandName, object value = null);
         /// <summary>
         /// Overloads without a provider address the command by name alone, as with PerformCommand.
         /// </summary>

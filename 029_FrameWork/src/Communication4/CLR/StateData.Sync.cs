@@ -77,6 +77,19 @@ namespace FrameWork.Communication4.CLR
             Sync(true);
             return false;
         }
+
+        /// <summary>
+        /// Writes the data as the shared state unless another writer came first; then false is
+        /// returned and nothing is re-read: the caller syncs (SyncNeeded, Sync) and tries again.
+        /// </summary>
+        public unsafe bool Changed()
+        {
+            long version;
+            if (!m_p_model_view->write(m_p_state_data->m_version, _data.WeakBuildPartial().ToByteArray(), out version))
+                return false;
+            m_p_state_data->m_version = version;
+            return true;
+        }
     }
 
     public partial class Pull<ValueType>
