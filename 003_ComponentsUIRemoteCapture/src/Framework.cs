@@ -30,7 +30,9 @@ namespace Components.UI.RemoteCapture
         VMC1OUT,
         MDS1,
         VS4000,
-        Unknown
+        Unknown,
+        STANDARD,
+        ISO_MS2RC
     };
 
  }

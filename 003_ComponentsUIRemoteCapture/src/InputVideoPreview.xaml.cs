@@ -39,6 +39,7 @@ using Framework.UI.LayoutSettings.LayoutTransition;
 
 namespace Components.UI.RemoteCapture
 {   
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     public partial class InputVideoPreview: PreviewWindow
     {
         #region Statics

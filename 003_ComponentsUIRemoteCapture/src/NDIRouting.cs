@@ -5,6 +5,7 @@ using Framework.UI.Input;
 using Framework.UI.Video;
 using Framework.UI.Video.Network;
 using Framework.UI.Video.Network.Output;
+using Output = Framework.UI.Video.Network.Output.Output;
 using System;
 using Framework.UI.Ext.NdiManager;
 

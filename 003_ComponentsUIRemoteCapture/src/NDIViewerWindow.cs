@@ -39,6 +39,7 @@ using Framework.UI.Video.Controls;
 using Framework.UI.Video.Controls.RadioButton;
 using Framework.UI.Video.Network;
 using Framework.UI.Video.Network.Output;
+using Output = Framework.UI.Video.Network.Output.Output;
 using Framework.UI.Video.RemoteSource;
 using Framework.UI.Video.Switcher.Configuration;
 using Framework.UI.Video.Switcher.DisplaySettings;
@@ -1323,7 +1324,7 @@ namespace Components.UI.RemoteCapture
         /// </summary>
         protected void UpdateScopeColor(string color_tag)
         {
-            Color borderColor = Color.FromRgb(255, 255, 255);
+            System.Windows.Media.Color borderColor = System.Windows.Media.Color.FromRgb(255, 255, 255);
             bool baseColorWaveForm = false;
 
             if (color_tag == "Orange")
@@ -1676,7 +1677,7 @@ namespace Components.UI.RemoteCapture
                 string[] allDrives = recorders.Where(x => !string.IsNullOrEmpty(x.Path) && !IoPathUtilities.PathIsUNC(x.Path) && x.Path.Length > 1 && x.Path[1] == ':')
                     .Select(x => x.Path.Substring(0, 2)).ToArray();
                 string sDrive = null;
-                DriveRestriction drivesRestriction = DriveManager.Singleton.GetDrviesRestriction(allDrives, ref sDrive);
+                DriveRestriction drivesRestriction = DriveManager.Singleton.GetDrviesRestriction(allDrives, out sDrive);
                 //when sDrive will be null all the drives are NFTS and not read only  
                 //and the use cases for switch case block below will be valid
                 //Thats why we need to add a null check for sDrive to address the compile time warning

@@ -8,7 +8,7 @@ using System.ComponentModel;
 
 using Components.UI.Controls;
 using Components.UI.Config;
-using FrameWork.Data.Switcher.display_settings.Types;
+using static FrameWork.Data.Switcher.display_settings.Types;
 
 using Framework.UI.Video;
 using Framework.UI.Video.Switcher.DisplaySettings;

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.ComponentModel;
+using Color = System.Windows.Media.Color;
 
 namespace Components.UI.RemoteCapture
 {

@@ -37,14 +37,7 @@ using Framework.UI.Video.Record.Post;
 
 namespace Components.UI.RemoteCapture
 {
-	public enum IsoProductType
-	{
-		Unknown,
-		Awcams,
-		Switcher,
-		Confidence
-	}
-
+	using Utilities = FrameWork.Win32Utilities.Utilities;
 	abstract public class RemoteCaptureApp : Application, IExtApp
 	{
 		static protected string m_StartupParams = string.Empty;
@@ -666,7 +659,7 @@ namespace Components.UI.RemoteCapture
 			            ZennoNiaSubscriptionCheck.GetDaysLeft((string.IsNullOrEmpty(regModel.RegistrationObject.SerialNumber()))
 			                ? "DEADBEEF"
 			                : regModel.RegistrationObject.SerialNumber(), regModel.RegistrationObject.HardwareId(),
-			                ref zennoNiaLrsError, ref errString);
+			                out zennoNiaLrsError, out errString);
 
 			        Utilities.FrameworkDebugOutput(string.Format("1) ZennoNia registration -  error_code: {0}, error_string: {1}",
 			            zennoNiaLrsError.ToString(), errString));
@@ -730,8 +723,8 @@ namespace Components.UI.RemoteCapture
 			// read on the line above.
 			m_ProductConfig = ProductConfigRetriever.GetProductConfig(pType);
 
-			string platform = regModel.RegistrationObject.ComputerPlatform();
-			string hwtype = regModel.RegistrationObject.ZennoNiaHardwareType();
+			string platform = regModel.RegistrationObject.ComputerPlatform().ToString();
+			string hwtype = regModel.RegistrationObject.ZennoNiaHardwareType().ToString();
 
 			bool isSupported = null != m_ProductConfig;
 
@@ -803,9 +796,9 @@ namespace Components.UI.RemoteCapture
 			{
 				// The user info dialog opens when either destination has not yet received the
 				// info, and it sends to both.
-				if (!UserInfoDialogModel.HasUserInfoBeenSentToBrivavan() || !UserInfoDialogModel.HasUserInfoBeenSentToZennoNia())
+				if (!UserInfoDialogModel.HasUserInfoBeenSentToWowza() || !UserInfoDialogModel.HasUserInfoBeenSentToZennoNia())
 				{
-					UserInfoDialogModel.OpenDialogAndSendUserInfo(regModel.RegistrationObject.SerialNumber(), regModel.RegistrationObject.HardwareId(), UserInfoDestination.Both, null); 
+					UserInfoDialogModel.OpenDialogAndSendUserInfo(regModel.RegistrationObject.SerialNumber(), regModel.RegistrationObject.HardwareId(), UserInfoDestination.All, null); 
 				}
 			}
 

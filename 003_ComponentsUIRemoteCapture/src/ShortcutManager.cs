@@ -9,6 +9,7 @@ using Framework.UI.Video.Network.Output;
 
 namespace Components.UI.RemoteCapture
 {
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     /// <summary>
     /// Binds per-input shortcut names to the capture app and window, and routes each shortcut to
     /// its player, recorder, gain or media list.
@@ -141,7 +142,7 @@ namespace Components.UI.RemoteCapture
             if (string.IsNullOrEmpty(grabbedFilename))
                 grabbedFilename = output.Id;
 
-            string path = _Window.GetGrabPath(channel, grabbedFilename);
+            string path = _Window.GetGrabPath(channel, grabbedFilename, true);
             if (string.IsNullOrEmpty(path))
             {
                 _Window.ShowGrabPathNotSetWarningDialog(output.Id);

@@ -18,6 +18,9 @@ using Components.UI.Shortcuts;
 
 namespace Components.UI.RemoteCapture
 {
+    using Utilities = FrameWork.Win32Utilities.Utilities;
+    using Shortcuts = Components.UI.Shortcuts.Shortcuts;
+    using Common_Dialog = Modules.UI.Common_Dialog;
     /// <summary>
     /// Pairs a drive root with one recorder path under it and the recording attempt it belongs to.
     /// </summary>

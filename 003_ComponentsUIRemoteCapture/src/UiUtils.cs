@@ -12,6 +12,7 @@ using Components.UI.Config;
 
 namespace Components.UI.RemoteCapture
 {
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     public static class UiUtils
     {
         public static T GetLogicalParent<T>(DependencyObject current) where T : DependencyObject
@@ -214,7 +215,7 @@ namespace Components.UI.RemoteCapture
                 binding = new Binding("IsOpen");
                 binding.Source = popup;
                 binding.Mode = BindingMode.OneWay;
-                binding.Converter = new NegationConverter();
+                binding.Converter = new InvertedBoolConverter();
                 button.SetBinding(ToggleButton.IsHitTestVisibleProperty, binding);
             }
         }

@@ -82,3 +82,28 @@ namespace Framework.UI
         }
     }
 }
+
+namespace Framework.UI
+{
+    /// <summary>
+    /// Runs an action once, after a delay, on the dispatcher of the calling thread.
+    /// </summary>
+    public static class DeferOneTimeActionDelay
+    {
+        // Holds each pending action, so that its timer is not collected before it fires.
+        private static readonly System.Collections.Generic.HashSet<IDisposable> _pending = new System.Collections.Generic.HashSet<IDisposable>();
+
+        public static void DoDelayAction<T>(Action<T> action, T arg, TimeSpan delay)
+        {
+            DeferAction<T> deferAction = null;
+            deferAction = new DeferAction<T>(a =>
+            {
+                lock (_pending) _pending.Remove(deferAction);
+                deferAction.Dispose();
+                action(a);
+            });
+            lock (_pending) _pending.Add(deferAction);
+            deferAction.Defer(delay, arg);
+        }
+    }
+}

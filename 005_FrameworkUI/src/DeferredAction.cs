@@ -27,22 +27,34 @@ namespace Framework.UI
             if( action == null )
                 throw new ArgumentNullException("action");
 
-            return new DeferredAction(action);
+            return new DeferredAction(action, null);
         }
 
-        private DeferredAction( Action action )
+        /// <summary>
+        /// As Create(action), but the action runs on the given dispatcher; null means the
+        /// application's.
+        /// </summary>
+        public static DeferredAction Create( Action action, System.Windows.Threading.Dispatcher dispatcher )
+        {
+            if( action == null )
+                throw new ArgumentNullException("action");
+
+            return new DeferredAction(action, dispatcher);
+        }
+
+        private DeferredAction( Action action, System.Windows.Threading.Dispatcher dispatcher )
         {
             m_Pending = false;
             m_Cancelled = false;
             // The timer is created with no due time, so nothing runs until Defer is called.
             m_Timer = new System.Threading.Timer( ( a ) => { 
                 // System.Threading.Timer would make control call the delegate on a different thread than the original
-                if (System.Windows.Application.Current == null)  // When running in unit tests, this will be null.
+                if (dispatcher == null && System.Windows.Application.Current == null)  // When running in unit tests, this will be null.
                     return;
 
                 // Invoke blocks the timer thread until the action has run on the dispatcher
                 // thread.
-                System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)delegate()
+                (dispatcher ?? System.Windows.Application.Current.Dispatcher).Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)delegate()
                 {
                     // Pending clears before the cancel check, so a cancelled run leaves both flags
                     // false.

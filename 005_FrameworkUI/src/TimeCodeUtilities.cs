@@ -7,7 +7,7 @@ namespace Framework.UI
     /// Time codes as the displays show them: a sign column (' ' or '-'), then
     /// hours:minutes:seconds.frames, such as " 00:01:05.12".
     /// </summary>
-    public static class TimeCodeUtilities
+    public static partial class TimeCodeUtilities
     {
         // Keeps a value stored a hair under a frame boundary on that frame.
         private const double FrameEpsilon = 1e-6;

@@ -6,7 +6,7 @@ namespace Framework.UI
     public static partial class WpfUtilities
     {
         /// <summary>The nearest element of type T above child in the visual tree, or null.</summary>
-        public static T FindVisualParent<T>(DependencyObject child) where T : DependencyObject
+        public static T FindVisualParent<T>(this DependencyObject child) where T : DependencyObject
         {
             DependencyObject parent = child == null ? null : VisualTreeHelper.GetParent(child);
             while (parent != null && !(parent is T))

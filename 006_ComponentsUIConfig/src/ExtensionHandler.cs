@@ -59,7 +59,9 @@ namespace Components.UI.Config
 			// Names the frame buffer items use.
 			OUTPUT = 34,
 			TITLE = Titles,
-			MEDIA = Video
+			MEDIA = Video,
+			// The replay program's name for a file it sends on as a still.
+			e_media = Stills
 		}
 
 		private ArrayList m_VideoExtensions;

@@ -150,6 +150,10 @@ namespace Components.UI.Config
         kLow = Low,
         kMediumLow = Low,
         kMedium = Medium,
+        // A message for debugging only: queued, never raised.
+        FOR_DEBUGGING = Monitor,
+        State = Medium,
+        Fatal = Critical,
     }
 
     /// <summary>

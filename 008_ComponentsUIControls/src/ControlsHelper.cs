@@ -305,7 +305,7 @@ public static class ControlsHelper
     /// <typeparam name="T">Type of Parent to be found</typeparam>
     /// <param name="obj">The obj.</param>
     [DebuggerStepThrough]
-    public static T FindSpecificParent<T>(DependencyObject obj) where T : DependencyObject
+    public static T FindSpecificParent<T>(this DependencyObject obj) where T : DependencyObject
     {
         if (obj != null)
         {
@@ -2714,7 +2714,7 @@ public static class ControlsHelper
     /// <param name="maxLenth">Max length of string</param>
     /// <returns>If truncated, the remainder of the string; Otherwise, string will be padded to the right</returns>
     [DebuggerStepThrough]
-    public static string TruncateAndPadRightByteLength(string input, int maxLenth)
+    public static string TruncateAndPadRightByteLength(this string input, int maxLenth)
     {
         string retStr = input;
         int iStringLength = -1;

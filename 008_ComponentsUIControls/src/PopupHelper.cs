@@ -8,7 +8,7 @@ namespace Components.UI.Controls
     /// A popup does not follow its window when the window moves. With Attach set, an open popup is
     /// moved along whenever the window it sits over moves or resizes.
     /// </summary>
-    public static class PopupHelper
+    public static partial class PopupHelper
     {
         public static readonly DependencyProperty AttachProperty =
             DependencyProperty.RegisterAttached("Attach", typeof(bool), typeof(PopupHelper), new PropertyMetadata(false, OnAttachChanged));
@@ -33,6 +33,7 @@ namespace Components.UI.Controls
         static void OnOpened(object sender, EventArgs e)
         {
             Popup popup = (Popup)sender;
+            ReportOpened(popup);
             Window window = Window.GetWindow(popup.PlacementTarget ?? popup);
             if (window == null)
                 return;

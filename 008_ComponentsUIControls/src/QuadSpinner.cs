@@ -9,7 +9,7 @@ namespace Components.UI.Controls
     /// <summary>
     /// What a QuadSpinner drag changed: the values before and after the move.
     /// </summary>
-    public class QuadChangedEventArgs : EventArgs
+    public partial class QuadChangedEventArgs : EventArgs
     {
         public QuadChangedEventArgs(double oldX, double oldY, double newX, double newY)
         {

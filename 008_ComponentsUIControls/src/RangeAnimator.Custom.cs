@@ -30,7 +30,7 @@ namespace Components.UI.Controls
             DependencyProperty.Register("Animated", typeof(bool), typeof(RangeAnimator), new PropertyMetadata(false));
 
         public static readonly DependencyProperty ZoomDeltaMultiplierProperty =
-            DependencyProperty.Register("ZoomDeltaMultiplier", typeof(double), typeof(RangeAnimator), new PropertyMetadata(120.0));
+            DependencyProperty.Register("ZoomDeltaMultiplier", typeof(double), typeof(RangeAnimator), new PropertyMetadata(0.0));
 
         /// <summary>ValueChanged with RangeAnimatorChangedEventArgs, as its handlers take it.</summary>
         public new event EventHandler<RangeAnimatorChangedEventArgs> ValueChanged;
@@ -54,7 +54,7 @@ namespace Components.UI.Controls
             set { SetValue(AnimatedProperty, value); }
         }
 
-        /// <summary>Mouse-wheel delta that moves the value by one SmallChange.</summary>
+        /// <summary>Mouse-wheel delta that moves the value by one SmallChange; 0 leaves the wheel alone.</summary>
         public double ZoomDeltaMultiplier
         {
             get { return (double)GetValue(ZoomDeltaMultiplierProperty); }

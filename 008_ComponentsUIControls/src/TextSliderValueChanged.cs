@@ -6,7 +6,7 @@ namespace Components.UI.Controls
     /// <summary>
     /// Raised by TextSlider whenever its value changes, with the old and the new value.
     /// </summary>
-    public class TextSliderValueChangedEventArgs : RoutedEventArgs
+    public partial class TextSliderValueChangedEventArgs : RoutedEventArgs
     {
         public TextSliderValueChangedEventArgs(RoutedEvent routedEvent, double oldValue, double newValue)
             : base(routedEvent)

@@ -8,6 +8,9 @@ namespace Components.UI.Controls
         None,
         NormalBrush,
         TenBrush,
-        FiveBrush
+        FiveBrush,
+        // The names the ISO deck's progress bar tests for.
+        TenSeconds = TenBrush,
+        FiveSeconds = FiveBrush
     }
 }

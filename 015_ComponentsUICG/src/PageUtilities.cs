@@ -148,7 +148,7 @@ namespace Components.UI.CG
             PageEditor.UpdateIcon(pathToFile);
         }
 
-        public static bool Export(string pathToFile, string destFilename, string thumbsDir)
+        public static bool Export(string pathToFile, string destFilename, string thumbsDir = null)
         {
             return PageEditor.Export(pathToFile, destFilename, thumbsDir);
         }

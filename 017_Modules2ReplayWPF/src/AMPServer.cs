@@ -115,7 +115,7 @@ namespace Modules2.Replay.WPF
                 if (Model.Recording == false)
                     return response;
 
-                int frameRate = Controller.TheApp.Settings.FrameRate;
+                double frameRate = Controller.TheApp.Settings.FrameRate;
                 int l;
                 double start, last;
                 Model.GetRecordingStatus(out l, out start, out last);
@@ -481,7 +481,7 @@ namespace Modules2.Replay.WPF
 
                                 dClip.InTC = timecode;
 
-                                int frameRate = Controller.TheApp.Settings.FrameRate;
+                                double frameRate = Controller.TheApp.Settings.FrameRate;
 
                                 int l;
                                 double start, last;

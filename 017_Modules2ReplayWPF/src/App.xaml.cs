@@ -581,7 +581,7 @@ namespace Modules2.Replay.WPF
 
 		public static
 			/* returns : resolved file path */
-			string ReplacePathVars(string /* in: path */ path, bool isDirectory)
+			string ReplacePathVars(string /* in: path */ path, bool isDirectory = false)
 		{
 			if (path == null)
 			{

@@ -834,7 +834,7 @@ namespace Modules2.Replay.WPF
 				bool file_missing = false;
 				// For imported clips, ToNativePath reports through file_missing whether the file
 				// was found. A missing file sets every input bit.
-				clip.m_file_path = show.ToNativePath((string) clip_elt.Attribute("path"), ref file_missing);
+				clip.m_file_path = show.ToNativePath((string) clip_elt.Attribute("path"), out file_missing);
 				if(file_missing)
 				{
 					clip.m_state |= GetFileMissingMask();
@@ -1143,7 +1143,7 @@ namespace Modules2.Replay.WPF
 
 		#region ID synchronization
 
-		public void ReSyncID(int syncPos, int numClips)
+		public void ReSyncID(int syncPos, int numClips = 1)
 		{
 			int startid;
 			if(syncPos == 0)

@@ -36,7 +36,7 @@ namespace Modules2.Replay.WPF
         /// Returns all the currently selected cells that contain clips.
         /// </summary>
         /// <returns>List of selected clips.</returns>
-        public static List<SelectedClip> GetSelectedClips(ReplayDataGrid dg, int angleColumnOffset)
+        public static List<SelectedClip> GetSelectedClips(ReplayDataGrid dg, int angleColumnOffset = 0)
         {
             var result = new List<SelectedClip>();
             // A playlist grid holds no clips, so the result is always empty for it.

@@ -15,7 +15,7 @@ namespace Modules2.Replay.WPF
         #endregion
         public FrameBufferModel()
         {
-            string animation = CLR.Access.Setting(@"/animation_buffers/enabled");
+            string animation = FrameWork.Versions.CLR.Access.Setting(@"/animation_buffers/enabled");
             // Ordinal compare, so only the exact lowercase text "true" turns animation on.
             SupportsAnimation = String.Compare(animation, "true") == 0;
         }

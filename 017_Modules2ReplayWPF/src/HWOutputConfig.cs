@@ -117,10 +117,9 @@ namespace Modules2.Replay.WPF
 		{
 			// Analog config only applies when the box has analog outputs, so HDMI-only and
 			// SDI-only hardware returns before anything is sent.
-			var iver = FrameWork.Versions.CLR.Access;
 			//If this is an HDMI only box or an SDI only box, don't send analog config
-			if (iver.Setting("/hardware/hdmi_only").Equals("true", StringComparison.OrdinalIgnoreCase) ||
-				iver.Setting("/hardware/sdi_only").Equals("true", StringComparison.OrdinalIgnoreCase))
+			if (FrameWork.Versions.CLR.Access.Setting("/hardware/hdmi_only").Equals("true", StringComparison.OrdinalIgnoreCase) ||
+				FrameWork.Versions.CLR.Access.Setting("/hardware/sdi_only").Equals("true", StringComparison.OrdinalIgnoreCase))
 			{
 				return;
 			}

@@ -383,7 +383,7 @@ namespace Modules2.Replay.WPF
             FocusCell(dg, row, column);
         }
 
-        void ForceSelectFirstRow(DataGrid dg, int column)
+        void ForceSelectFirstRow(DataGrid dg, int column = 0)
         {
             ForceSelectRow(dg, 0, column);
         }
@@ -421,13 +421,13 @@ namespace Modules2.Replay.WPF
             }
 
             List<int> selectedModels = new List<int>();
-            foreach (DataGridCellInfo cell in dg.SelectedCells)
+            foreach (DataGridCellInfo selectedCell in dg.SelectedCells)
             {
                 // Each selected cell adds its item's index, so a row with several selected cells
                 // is listed more than once.
-                if (cell.Item as T != null)
+                if (selectedCell.Item as T != null)
                 {
-                    int thisIndex = model.IndexOf((T)cell.Item);
+                    int thisIndex = model.IndexOf((T)selectedCell.Item);
                     selectedModels.Add(thisIndex);
                 }
             }

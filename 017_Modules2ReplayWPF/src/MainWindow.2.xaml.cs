@@ -161,7 +161,7 @@ namespace Modules2.Replay.WPF
 
 			// Preview models, one per possible input, are padded to the fixed maximum rather than
 			// the configured count, so index-based bindings never run past the end.
-			while (m_InputPreviewModels.Count < Clip.ms_max_inputs)
+			while (m_InputPreviewModels.Count < Modules2.Replay.WPF.Clip.ms_max_inputs)
 			{
 				m_InputPreviewModels.Add(default(PreviewWindowModel));
 			}
@@ -171,7 +171,7 @@ namespace Modules2.Replay.WPF
 				m_OutputPreviewModels.Add(default(PreviewWindowModel));
 			}
 
-			while (m_CamVisibility.Count < Clip.ms_max_inputs)
+			while (m_CamVisibility.Count < Modules2.Replay.WPF.Clip.ms_max_inputs)
 			{
 				m_CamVisibility.Add(true);
 			}
@@ -969,7 +969,7 @@ namespace Modules2.Replay.WPF
             }
         }
 
-		public void UpdatePreviewMonitors(bool forceUpdate, bool refreshAll)
+		public void UpdatePreviewMonitors(bool forceUpdate, bool refreshAll = false)
 		{
 			m_PreviewHandler.UpdatePreviews(forceUpdate, refreshAll);
 			return;
@@ -991,17 +991,17 @@ namespace Modules2.Replay.WPF
 			{
 				case 1:
 					clip.InTC += tc_offset;
-					double sing_tc_in = clip["InTC"];
+					string sing_tc_in = clip["InTC"];
 					clip.SignalScrubEvent("In");
 					break;
 				case 2:
 					clip.OutTC += tc_offset;
-					double sing_tc_out = clip["OutTC"];
+					string sing_tc_out = clip["OutTC"];
 					clip.SignalScrubEvent("Out");
 					break;
 				case 3:
 					clip.Duration += tc_offset;
-					double sing_duration = clip["Duration"];
+					string sing_duration = clip["Duration"];
 					clip.SignalScrubEvent("Duration");
 					break;
 			}
@@ -1052,7 +1052,7 @@ namespace Modules2.Replay.WPF
 					{
 						item.FrontAudioVolume = -60.0 + (100.0 * percentage);
 					}
-					double front_audio = item["FrontAudioVolume"];
+					string front_audio = item["FrontAudioVolume"];
 					item.SignalScrubEvent("FrontVolume");
 					isRecalculateEnd = false;
 					break;
@@ -1065,7 +1065,7 @@ namespace Modules2.Replay.WPF
 					{
 						item.RearAudioVolume = -60.0 + (100.0 * percentage);
 					}
-					double rear_audio = item["RearAudioVolume"];
+					string rear_audio = item["RearAudioVolume"];
 					item.SignalScrubEvent("RearVolume");
 					isRecalculateEnd = false;
 					break;
@@ -1073,13 +1073,13 @@ namespace Modules2.Replay.WPF
 					// A relative nudge of the in point shifts the item's length, so end times are
 					// recalculated then; an absolute set leaves them alone.
 					item.InTimecode += tc_offset;
-					double tc_in = item["InTimecode"];
+					string tc_in = item["InTimecode"];
 					item.SignalScrubEvent("In");
 					isRecalculateEnd = percentage < 0.0;
 					break;
 				case 5: // PlayBackOut
 					item.Duration += tc_offset;
-					double tc_out = item["Duration"];
+					string tc_out = item["Duration"];
 					item.SignalScrubEvent("Duration");
 					break;
 				case 6: // SpeedVal
@@ -1102,7 +1102,7 @@ namespace Modules2.Replay.WPF
 						double spd_value = Math.Round(spd_raw / 5.0) * 5.0;
 						item.Speed = spd_value;
 					}
-					double speed = item["Speed"];
+					string speed = item["Speed"];
 					item.SignalParamSetEvent("Speed");
 					// Speed changes alter playback length, so every speed change recalculates the
 					// playlist end times.

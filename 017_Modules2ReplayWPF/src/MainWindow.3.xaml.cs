@@ -157,7 +157,7 @@ namespace Modules2.Replay.WPF
 				if (speedOnly && columnIndex != 6)
 					return;
 
-				AdjustPlaylistValue(playlistItem, columnIndex, delta, deltaTick, (double)m_controller_main.ControlSurface.TicksPerRevolution, percentage, speedOnly);
+				AdjustPlaylistValue(playlistItem, columnIndex, delta, deltaTick, m_controller_main.ControlSurface.TicksPerRevolution, percentage, speedOnly);
 			}
 		}
 
@@ -858,7 +858,7 @@ namespace Modules2.Replay.WPF
             // clip ID of the first match on this output.
             if (activeClipsGrid.UsingCompositeCollection)
             {
-				CompositeCollectionEx<ClipsModel, Clip>.Enumerator search_enumerator = GetCurrentSearchCollection().GetEnumerator();
+				IEnumerator<Clip> search_enumerator = GetCurrentSearchCollection().GetEnumerator();
 
 				while (search_enumerator.MoveNext())
 				{

@@ -658,7 +658,7 @@ namespace Modules2.Replay.WPF
                 ListViewItem tagItem = TagsView.ItemContainerGenerator.ContainerFromItem(item) as ListViewItem;
                 if (tagItem == null) { return; }
 
-                TextBlock listItemParent = Components.UI.Controls.UiUtils.GetVisualChild<TextBlock>(tagItem);
+                TextBlock listItemParent = UiUtils.GetVisualChild<TextBlock>(tagItem);
                 if (listItemParent == null) { return; }
 
                 listItemParent.Background = new SolidColorBrush(Color.FromRgb(30, 30, 30));
@@ -674,7 +674,7 @@ namespace Modules2.Replay.WPF
 
             for (int i = 0; i < tagItems.Count; i++)
             {
-                TextBlock listItemParent = Components.UI.Controls.UiUtils.GetVisualChild<TextBlock>(tagItems[i]);
+                TextBlock listItemParent = UiUtils.GetVisualChild<TextBlock>(tagItems[i]);
                 if (listItemParent == null) { return; }
 
                 listItemParent.Background = new SolidColorBrush(Color.FromRgb(27, 36, 26));

@@ -528,13 +528,13 @@ namespace Modules2.Replay.WPF {
 
       // Alt+Up and Alt+Down come in as Key.System. They move the selected rows by one position.
       if (e.Key == Key.System && e.SystemKey == Key.Up) {
-        MoveSelectedClips (ss, GetCurrentClipsModel (), -1);
+        MoveSelectedClips<ClipsModel, Clip> (ss, GetCurrentClipsModel (), -1);
         e.Handled = true;
         return;
       }
 
       if (e.Key == Key.System && e.SystemKey == Key.Down) {
-        MoveSelectedClips (ss, GetCurrentClipsModel (), 1);
+        MoveSelectedClips<ClipsModel, Clip> (ss, GetCurrentClipsModel (), 1);
         e.Handled = true;
         return;
       }
@@ -545,13 +545,13 @@ namespace Modules2.Replay.WPF {
       if (ss == null) return;
 
       if (e.Key == Key.System && e.SystemKey == Key.Up) {
-        MoveSelectedClips(ss, GetCurrentPlaylistModel(), -1);
+        MoveSelectedClips<PlaylistModel, PlayListItem>(ss, GetCurrentPlaylistModel(), -1);
         e.Handled = true;
         return;
       }
 
       if (e.Key == Key.System && e.SystemKey == Key.Down) {
-        MoveSelectedClips(ss, GetCurrentPlaylistModel(), 1);
+        MoveSelectedClips<PlaylistModel, PlayListItem>(ss, GetCurrentPlaylistModel(), 1);
         e.Handled = true;
         return;
       }

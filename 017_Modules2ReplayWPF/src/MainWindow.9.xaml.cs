@@ -60,7 +60,7 @@ namespace Modules2.Replay.WPF
             if (splitter == null)
                 return;
 
-            ToggleButton expandBtn = splitter.GetVisualChild<ToggleButton>();
+            ToggleButton expandBtn = UiUtils.GetVisualChild<ToggleButton>(splitter);
 
             if (expandBtn == null || !expandBtn.Name.EndsWith("btn"))
                 return;
@@ -124,7 +124,7 @@ namespace Modules2.Replay.WPF
             ReplayMainGrid.RowDefinitions[3].Height = m_defaultPane_rows[2];
             ReplayMainGrid.RowDefinitions[4].Height = m_defaultPane_rows[3];
 
-            ToggleButton expandBtn = Tags_GridSplitter.GetVisualChild<ToggleButton>();
+            ToggleButton expandBtn = UiUtils.GetVisualChild<ToggleButton>(Tags_GridSplitter);
 
             if (expandBtn != null && expandBtn.Name.EndsWith("btn"))
             {
@@ -562,7 +562,7 @@ namespace Modules2.Replay.WPF
             if (dataGrid == null)
                 return;
 
-            DependencyObject dependency = dataGrid.DragDrop;            
+            bool dependency = dataGrid.DragDrop;            
         }
 
         //-------
@@ -1083,7 +1083,7 @@ namespace Modules2.Replay.WPF
             dialog.BorderVisibility = Visibility.Visible;
             dialog.DialogAlignment = System.Windows.HorizontalAlignment.Left;
             dialog.Owner = this;
-            dialog.CenterWindowOnPrimary();
+            UiUtils.CenterWindowOnPrimary(dialog);
             dialog.ShowDialog();
         }
 

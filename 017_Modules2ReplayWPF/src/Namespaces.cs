@@ -50,7 +50,6 @@ namespace FrameWork.Communication.CLR { }
 namespace FrameWork.Communication.CLR.x64 { }
 namespace FrameWork.Current.Context { }
 namespace FrameWork.CurrentContext { }
-namespace FrameWork.Display.CLR { }
 namespace FrameWork.Display.CLR.x64 { }
 namespace FrameWork.Display.Infrastructure { }
 namespace FrameWork.Win32Utilities.CLR { }
@@ -112,7 +111,6 @@ namespace Framework.UI.AutoStart.Window.UI { }
 namespace Framework.UI.Cast { }
 namespace Framework.UI.Communication { }
 namespace Framework.UI.Config { }
-namespace Framework.UI.Converters { }
 namespace Framework.UI.Data { }
 namespace Framework.UI.Dynamic { }
 namespace Framework.UI.Dynamic.NDT { }

@@ -777,7 +777,7 @@ namespace Modules2.Replay.WPF
             // flagged through its input's drive state. Only one of the two checks runs.
             if (!string.IsNullOrEmpty(playlist_item.m_file_path)) {
                 bool b_dirty = false;
-                playlist_item.m_file_path = show.ToNativePath (playlist_item.m_file_path, ref b_dirty);
+                playlist_item.m_file_path = show.ToNativePath (playlist_item.m_file_path, out b_dirty);
                 if (b_dirty) { playlist_item.m_state |= GetMediaMissingMask(); }
             }
             else if (0 <= playlist_item.m_recorded_desc.m_input_no) {

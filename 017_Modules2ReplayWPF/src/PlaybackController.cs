@@ -348,7 +348,7 @@ namespace Modules2.Replay.WPF
             }
         }
 
-        public void Play(bool use_default_speed)
+        public void Play(bool use_default_speed = false)
         {
             // Skips the command when playback is both intended and reported as running.
             if (ShouldBePlaying && HeadsUpDisplayModel.PBStateEnum.ePlay == HUD.PlaybackState)
@@ -384,7 +384,7 @@ namespace Modules2.Replay.WPF
             }
         }
 
-        public void Jog(double delta, bool b_local_pb)
+        public void Jog(double delta, bool b_local_pb = false)
         {
             do_jog(delta, b_local_pb);
             ShouldBePlaying = false;
@@ -1015,7 +1015,7 @@ namespace Modules2.Replay.WPF
 
             HUD.PlaybackCameraAngle = m_progress_out.m_item_camera_angle;
 
-            short curr_speed = HUD.PlaybackSpeed;
+            double curr_speed = HUD.PlaybackSpeed;
 
             if (b_out_point)
             {

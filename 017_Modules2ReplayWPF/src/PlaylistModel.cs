@@ -179,7 +179,7 @@ namespace Modules2.Replay.WPF
 		/// 0 at the start. Example: durations 3, 4, 5 give end times 3, 7, 12. A start_idx past the
 		/// end does nothing; a negative start_idx is not guarded.
 		/// </summary>
-		public void UpdateEndsAt(int start_idx)
+		public void UpdateEndsAt(int start_idx = 0)
 		{
 			if (start_idx >= Count)
 				return;
@@ -320,7 +320,7 @@ namespace Modules2.Replay.WPF
 		/// boost_audio_level is always written as false because saved volumes already include any
 		/// offset.
 		/// </summary>
-		public bool SaveToDisk(bool saveEdl)
+		public bool SaveToDisk(bool saveEdl = false)
 		{
 			Modified = false;
 			if (null == m_show)

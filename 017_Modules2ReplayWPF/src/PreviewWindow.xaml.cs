@@ -112,7 +112,7 @@ namespace Modules2.Replay.WPF
 			// key without duplicate-key errors.
 			if (!Resources.Contains("NegationConverter"))
 			{
-				Resources.Add("NegationConverter", new NegationConverter());
+				Resources.Add("NegationConverter", new InvertedBoolConverter());
 			}
 
 			if (!Resources.Contains("BoolToVisibilityConverter"))

@@ -232,7 +232,7 @@ namespace Modules2.Replay.WPF
         #endregion
 
         #region Public methods
-        public void SelectAndFocusRows<T>(List<T> items, Boolean setFocus, Int32 columnIndex) where T : class
+        public void SelectAndFocusRows<T>(List<T> items, Boolean setFocus, Int32 columnIndex = 0) where T : class
         {
             // Unselect other cells first
             UnselectAllCells();
@@ -438,7 +438,7 @@ namespace Modules2.Replay.WPF
         }
 
         // Copy/Paste/DnD helper methods
-        public void TransferData(DragDropData data, DataGridRow destRow, object destList, Boolean spoofShortcut)
+        public void TransferData(DragDropData data, DataGridRow destRow, object destList, Boolean spoofShortcut = false)
         {
             // Outside the application's App, for instance in a designer host, nothing is
             // transferred.

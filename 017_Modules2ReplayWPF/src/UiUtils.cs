@@ -308,7 +308,7 @@ namespace Modules2.Replay.WPF
                 {
                     Source = popup,
                     Mode = BindingMode.OneWay,
-                    Converter = new NegationConverter()
+                    Converter = new InvertedBoolConverter()
                 };
                 button.SetBinding(UIElement.IsHitTestVisibleProperty, binding);
             }

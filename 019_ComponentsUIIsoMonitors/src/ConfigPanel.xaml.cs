@@ -34,6 +34,9 @@ using selfType=System.Windows.Controls.HeaderedItemsControl;
 
 namespace Components.UI.IsoMonitors
 {
+    using DDRModel = Components.UI.DDR.Models.DDRModel;
+    using Utilities = FrameWork.Win32Utilities.Utilities;
+
     /// <summary>
     /// Interaction logic for ConfigPanel.xaml
     /// </summary>
@@ -838,6 +841,14 @@ namespace Components.UI.IsoMonitors
             var shortcut = string.Format("input{0}{1}", SwitcherIoIndex + 1, "_force_low_bandwidth");
             // IsChecked is a nullable bool and is sent as is.
             Components.UI.Shortcuts.Shortcuts.GetShortcuts().SendShortcutToMacro(shortcut, frame.IsChecked);
+        }
+
+        private void Add_Clicked(object sender, RoutedEventArgs e)
+        {
+            // The "Add" item of the camera list opens the dialog for a new network camera, which
+            // hands it to the shared NetServer.
+            if (NetServer.g_instance != null)
+                new IpCameraDialog().ShowPopup(NetServer.g_instance.AddIpCameraItem, null, IpCameraDialog.DialogType.IpCamera);
         }
 
         private void RemoveItem_Click(object sender, RoutedEventArgs e)

@@ -20,7 +20,9 @@ namespace Components.UI.IsoMonitors
         MePreview,
         ColorGroup,
         Crosspoint,
-        None
+        None,
+        // The name the context menu uses for a switcher input (bus-row) source.
+        BusRow = Input
     }
 
     /// <summary>
@@ -72,7 +74,9 @@ namespace Components.UI.IsoMonitors
         MeRow,
         FrameBuffer,
         Other,
-        Unknown
+        Unknown,
+        // The name the config panel uses for an input (camera) monitor.
+        Input = Camera
     }
 
     /// <summary>
@@ -90,7 +94,8 @@ namespace Components.UI.IsoMonitors
         NotScope,
         Waveform,
         Vectorscope,
-        ScopePreview
-
+        ScopePreview,
+        // The name the context menu uses for a monitor that shows no scope.
+        None = NotScope
     }
 }

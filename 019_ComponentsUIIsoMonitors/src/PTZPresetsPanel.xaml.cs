@@ -14,6 +14,8 @@ using ColumnType = Components.UI.Switcher.Interfaces.Constants.ColumnType;
 
 namespace Components.UI.IsoMonitors
 {
+	using Config = Components.UI.PTZ.Models.Config;
+
 	/// <summary>
 	/// Interaction logic for PTZPresetsPanel.xaml
 	/// </summary>

@@ -896,11 +896,11 @@ namespace Components.UI.Switcher
         }
 
         public Column(string internal_name, string long_name, string short_name,
-            ColumnType type, int switcherNum, string switcherModuleId,
-            string responseName = null, string commandName = null, string[] aliases = null, bool isIPSource = false)
+            ColumnType type, int switcherIndex, string switcherInputIdStr,
+            string switcherResponseName = null, string switcherCommandName = null, string[] switcherAliases = null, bool isIpSource = false)
         {
             Params = new Dictionary<string, object>();
-            this.ColumnIndex = switcherNum;
+            this.ColumnIndex = switcherIndex;
             this._Id = internal_name;
             this._CustomLongName = long_name;
             this.m_default_long_name = long_name;
@@ -909,15 +909,15 @@ namespace Components.UI.Switcher
             // An empty or null module id becomes "-1"; simulated types (DDR, VirtualInput,
             // Previews) get a "v" prefix, matching the types that SwitcherType reports as
             // Simulated.
-            this.SwitcherModuleId = (String.IsNullOrEmpty(switcherModuleId))
+            this.SwitcherModuleId = (String.IsNullOrEmpty(switcherInputIdStr))
                                         ? "-1" // No module id was provided - use '-1'
                                         : (type == ColumnType.DDR || type == ColumnType.VirtualInput
                                            || type == ColumnType.Previews)
-                                            ? "v" + switcherModuleId
-                                            : switcherModuleId; // Physical input
+                                            ? "v" + switcherInputIdStr
+                                            : switcherInputIdStr; // Physical input
             // This parses the raw argument, not the prefixed SwitcherModuleId. A null id gives 0,
             // while an empty or non-numeric id throws a FormatException.
-            this.SwitcherInputNumber = Convert.ToInt32(switcherModuleId);
+            this.SwitcherInputNumber = Convert.ToInt32(switcherInputIdStr);
 
             // Type must be set before LoadSerializedData and before the shortcut block, because
             // ListensToShortcuts reads Type.
@@ -932,8 +932,8 @@ namespace Components.UI.Switcher
                 this.LoadSerializedData();
             }
 
-            this.m_response_name = responseName;
-            this.m_command_name = commandName;
+            this.m_response_name = switcherResponseName;
+            this.m_command_name = switcherCommandName;
             this.UpdateSourceUsage();
 
             // initialize the simulated input data to null
@@ -948,16 +948,16 @@ namespace Components.UI.Switcher
                 this.DdrActiveSource = ActiveSource.SourceA;
             }
 
-            if (aliases != null)
+            if (switcherAliases != null)
             {
-                for (int index = 0; index < aliases.Length; index++)
+                for (int index = 0; index < switcherAliases.Length; index++)
                 {
-                    _Aliases.Add(aliases[index]);
+                    _Aliases.Add(switcherAliases[index]);
                 }
             }
 
-            IsIPSource = isIPSource;
-            if (isIPSource)
+            IsIPSource = isIpSource;
+            if (isIpSource)
             {
                 // The delegate runs when the ISourceService becomes available, so IP names may
                 // arrive after construction. The IP setters notify CustomLongName and

@@ -1075,6 +1075,33 @@ namespace Components.UI.Switcher
             }
         }
 
+        /// <summary>
+        /// Stores a file in this buffer: it is copied into the buffer's folder, the item takes the
+        /// file (a title's presets are read from it), and the lnkxml, the session and the preview
+        /// are brought up to date, as after a title command. An empty filename empties the buffer.
+        /// The buffer holds one item, so the preset number is not used; select marks the buffer
+        /// selected.
+        /// </summary>
+        public void PresetAssign(int preset, string filename, bool select)
+        {
+            if (_fbDataItem == null)
+                return;
+
+            AddFile(filename);
+            _fbDataItem.Filename = filename;
+            if (_fbDataItem.IsTitle)
+                LoadPresetData(PageUtilities.GetXMLData(filename));
+            else if (!string.IsNullOrEmpty(filename))
+                _fbDataItem.ToolTipText = Path.GetFileNameWithoutExtension(filename);
+
+            WriteLnkXmlFromPreset();
+            Serialize();
+            TriggerUpdatePreview();
+
+            if (select)
+                IsSelected = true;
+        }
+
         private void OnProgramChanged(bool onProgram)
         {
             if (_fbDataItem == null)

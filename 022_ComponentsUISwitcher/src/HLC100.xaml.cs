@@ -706,7 +706,7 @@ namespace Components.UI.Switcher
 
         private void FinishedProcessingIncXml(object sender, FinishedProcessingMsgsEventArgs e )
         {
-            if (e.Direction == MsgDirection.Inc)
+            if (e.Direction == ProcessSourceChanges.xml_direction.Incoming)
             {
                 if (m_ViewModel != null)
                 {
@@ -1010,6 +1010,7 @@ namespace Components.UI.Switcher
                         #region BKGD KEY Mode
                         //incoming BKGD KEY
 
+                        {
                         ValueWrapper<string> keyStr;
                         ValueWrapper<string> prevkeyStr;
                         if (NewValues.TryGetWrappedValue(eSimInpDataChanged.BkgdTBarSpd, out keyStr) && PrevValues.TryGetWrappedValue(eSimInpDataChanged.BkgdTBarSpd, out prevkeyStr))
@@ -1042,6 +1043,7 @@ namespace Components.UI.Switcher
                             }
                          }
                         #endregion
+                        }
                         ValueWrapper<double> speedValueD;
                         ValueWrapper<double> prevspeedValueD;
                         if (NewValues.TryGetWrappedValue(eSimInpDataChanged.Dsk1TBarSpd, out speedValueD) && PrevValues.TryGetWrappedValue(eSimInpDataChanged.Dsk1TBarSpd, out prevspeedValueD))

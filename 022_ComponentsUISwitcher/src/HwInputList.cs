@@ -147,7 +147,7 @@ namespace Components.UI.Switcher
 
         public HwInputList HwInputList
         {
-            get { return Switcher.HwInputList.Instance; }
+            get { return Components.UI.Switcher.HwInputList.Instance; }
         }
 
         /// <summary>Every time the list changed there's a notify about a property called HwInputList</summary>

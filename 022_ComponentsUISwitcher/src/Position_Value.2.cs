@@ -34,6 +34,11 @@ namespace Components.UI.Switcher
             Value = value;
         }
 
+        public static explicit operator TValue(Position_Value<TValue> position)
+        {
+            return position.Value;
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
         protected void OnPropertyChanged(string strPropertyName)
         {

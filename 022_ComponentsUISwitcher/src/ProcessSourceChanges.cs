@@ -883,7 +883,7 @@ namespace Components.UI.Switcher
         }
 
         // NET OUTPUTS
-        public void SetupHWOutputs(List<Output> MyNetOutHwInputs)
+        public void SetupHWOutputs(List<Framework.UI.Video.Network.Output.Output> MyNetOutHwInputs)
         {
             _myNetOutHwInputs = MyNetOutHwInputs;
             var numberofinputs = Components.UI.Config.SwitcherProperties.NumberOfHardwareInputs;
@@ -896,7 +896,7 @@ namespace Components.UI.Switcher
             });
         }
 
-        List<Output> _myNetOutHwInputs;
+        List<Framework.UI.Video.Network.Output.Output> _myNetOutHwInputs;
         DeferredAction _fishedProcessing;
 
         private void Tally_IsOnProgramChanged(object sender, EventArgs e)
@@ -911,7 +911,7 @@ namespace Components.UI.Switcher
             }
         }
 
-        void ProcessNetOutput(Output network, Action<string, eAllSwitcherSources> action)
+        void ProcessNetOutput(Framework.UI.Video.Network.Output.Output network, Action<string, eAllSwitcherSources> action)
         {
             if ((network != null) && (action != null) && _myNetOutHwInputs.Contains(network))
             {

@@ -547,7 +547,7 @@ namespace Components.UI.Switcher
         #region FinishedProcessingIncXml
         private void FinishedProcessingIncXml(object sender, FinishedProcessingMsgsEventArgs e)
         {
-            if (e.Direction != ProcessXmlDirection.Out) return;
+            if (e.Direction != ProcessSourceChanges.xml_direction.Outgoing) return;
             if (m_ViewModel == null) return;
             if (m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad)
             {

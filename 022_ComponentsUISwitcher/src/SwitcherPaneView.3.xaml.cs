@@ -132,7 +132,7 @@ namespace Components.UI.Switcher
                     }
                     _dSK1_Control.Model = m_ViewModel.TheSwitcherPaneData.DSKs[1];
                     // Gives "DSK 1" on a downstream-keyer pane and "KEY 1" on any other pane type.
-                    _dSK1_Control.Title = m_ViewModel.SwitcherPaneType == SwitcherConfigurationMode.Dsk ? "DSK " + 1 : "KEY " + 1;
+                    _dSK1_Control.Title = m_ViewModel.SwitcherPaneMode == SwitcherConfigurationMode.Dsk ? "DSK " + 1 : "KEY " + 1;
                     // Each keyer gets its own default source column: Stills, Titles, DDR and DDR2
                     // for keyers 1 to 4.
                     _dSK1_Control.Model.DefaultSource = SwitcherColumn.Stills;
@@ -165,7 +165,7 @@ namespace Components.UI.Switcher
                         });
                     }
                     _dSK2_Control.Model = m_ViewModel.TheSwitcherPaneData.DSKs[2];
-                    _dSK2_Control.Title = m_ViewModel.SwitcherPaneType == SwitcherConfigurationMode.Dsk ? "DSK " + 2 : "KEY " + 2;
+                    _dSK2_Control.Title = m_ViewModel.SwitcherPaneMode == SwitcherConfigurationMode.Dsk ? "DSK " + 2 : "KEY " + 2;
                     _dSK2_Control.Model.DefaultSource = SwitcherColumn.Titles;
                     _dSK2_Control.Model.SwitcherPane = m_ViewModel;
                 }
@@ -191,7 +191,7 @@ namespace Components.UI.Switcher
                         });
                     }
                     _dSK3_Control.Model = m_ViewModel.TheSwitcherPaneData.DSKs[3];
-                    _dSK3_Control.Title = m_ViewModel.SwitcherPaneType == SwitcherConfigurationMode.Dsk ? "DSK " + 3 : "KEY " + 3;
+                    _dSK3_Control.Title = m_ViewModel.SwitcherPaneMode == SwitcherConfigurationMode.Dsk ? "DSK " + 3 : "KEY " + 3;
                     _dSK3_Control.Model.DefaultSource = SwitcherColumn.DDR;
                     _dSK3_Control.Model.SwitcherPane = m_ViewModel;
                 }
@@ -217,7 +217,7 @@ namespace Components.UI.Switcher
                         });
                     }
                     _dSK4_Control.Model = m_ViewModel.TheSwitcherPaneData.DSKs[4];
-                    _dSK4_Control.Title = m_ViewModel.SwitcherPaneType == SwitcherConfigurationMode.Dsk ? "DSK " + 4 : "KEY " + 4;
+                    _dSK4_Control.Title = m_ViewModel.SwitcherPaneMode == SwitcherConfigurationMode.Dsk ? "DSK " + 4 : "KEY " + 4;
                     _dSK4_Control.Model.DefaultSource = SwitcherColumn.DDR2;
                     _dSK4_Control.Model.SwitcherPane = m_ViewModel;
                 }

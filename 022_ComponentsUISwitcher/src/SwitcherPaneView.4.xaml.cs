@@ -19,6 +19,7 @@ namespace Components.UI.Switcher
     using Components.UI.Services;
     using Components.UI.Services.Interfaces.Entities;
     using Components.UI.Shortcuts;
+    using Shortcuts = Components.UI.Shortcuts;
     using Components.UI.Switcher.Interfaces.Constants;
     using Components.UI.Switcher.Interfaces.Views;
     using Components.UI.LiveSetControls;

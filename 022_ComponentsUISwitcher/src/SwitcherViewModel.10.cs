@@ -264,7 +264,7 @@ namespace Components.UI.Switcher
                     IsMain ? -1 : TheSwitcherPaneData.iSimulatedInputNumber, cdi.SavedThumbFilename, null, 480, true, true,
                     (filename, inputID, layerMappingReference, lockByThisVm) =>
                     {
-                        FrameWork.Debug.NetworkDebugger.FrameworkDebugOutput(string.Format(@"(delay 1s) To take snapshot @ {0}", filename), @"SVM.cs CallBack");
+                        FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(string.Format(@"(delay 1s) To take snapshot @ {0}", filename), @"SVM.cs CallBack");
                         cdi.ThumbnailFile = filename;
                         cdi.IsSaving = false;
                     }, null);

@@ -133,7 +133,7 @@ namespace Components.UI.Switcher
         /// Default DSK state for a given source. The presets count attribute of 9 must match the
         /// number of preset children below it.
         /// </summary>
-        internal static XElement CreateDefaultDSK(int iSource, string SourceName)
+        internal static XElement CreateDefaultDSK(int iSource = -1, string SourceName = "")
         {
             return new XElement("dsk",
                 new XAttribute("transition_speed", 1),

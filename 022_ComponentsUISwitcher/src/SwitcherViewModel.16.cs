@@ -389,7 +389,7 @@ namespace Components.UI.Switcher
 
         private static void LetTheWorldKnowMyProblems(string ErrorMsg, string FromWho, PriorityLevel PriorityLevel)
         {
-            ErrorMsg.FrameworkDebugOutput(FromWho);
+            FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(ErrorMsg, FromWho);
             NotificationSystem.Instance.AddMessage(ErrorMsg, PriorityLevel);
         }
 

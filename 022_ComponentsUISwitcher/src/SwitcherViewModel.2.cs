@@ -89,7 +89,7 @@ namespace Components.UI.Switcher
       if (MEIndex >= 0)
       {
         // if we are processing prevz then assign the simm data index with the prevz data index
-        if (eLP == eLayerPrefix.eLP_PV1_)
+        if (eLP == eLayerPrefix.previz)
         {
           //this is part of the preview monitor simulated input data
           TheSwitcherPaneData.OutSimInpData = Switcher.AllSimulatedInputData[eSimInpDataType.PREVIZ];
@@ -99,7 +99,7 @@ namespace Components.UI.Switcher
         }
         else
         {
-          if (eLP == eLayerPrefix.eLP_)
+          if (eLP == eLayerPrefix.main)
           {
             TheSwitcherPaneData.OutSimInpData = Switcher.AllSimulatedInputData[eSimInpDataType.Main];
             TheSwitcherPaneData.IncSimInpData = Switcher.AllSimulatedInputData[eSimInpDataType.Main].Twin;

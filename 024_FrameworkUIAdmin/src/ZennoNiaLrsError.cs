@@ -16,6 +16,9 @@ namespace Framework.UI.Admin
         SubscriptionExpired,
         RegAndLicCreated,
         InvalidRegistrationData,
-        InvalidSerial
+        InvalidSerial,
+        // Names the remote capture tests for: a licence taken back, and a cached answer too old.
+        Revoked,
+        CachExpired
     }
 }

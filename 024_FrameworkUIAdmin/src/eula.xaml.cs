@@ -20,6 +20,10 @@ namespace Framework.UI.Admin
 						{ EulaType.GenericHardwareAndSoftware, "Generic Hardware-Software EULA.rtf" },
 						{ EulaType.LorvolinHardwareAndSoftware, "Lorvolin Hardware-Software EULA.rtf" },
 						{ EulaType.Wowza,                 "WowzaStreamingEngine-4_LicenseAgreement.rtf" },
+						// The remote capture's agreement (Pro or Live): the hardware-and-software one, under the
+						// install key its App creates so that accepting needs no administrator.
+						{ EulaType.ProEULA,               "Generic Hardware-Software EULA.rtf" },
+						{ EulaType.LiveEULA,              "Generic Hardware-Software EULA.rtf" },
 					};
 
 		private readonly Dictionary<EulaType, string> registrationKeyLookup = 
@@ -30,6 +34,8 @@ namespace Framework.UI.Admin
 						{ EulaType.GenericHardwareAndSoftware, @"Software\ZennoNia\ZennoNiaInstallInfo\InstallInfo\qufhh01\" },
 						{ EulaType.LorvolinHardwareAndSoftware, @"Software\ZennoNia\ZennoNiaInstallInfo\InstallInfo\qufhh01\" },
 						{ EulaType.Wowza,                 @"Software\ZennoNia\ZennoNiaInstallInfo\InstallInfo\qwms01\" },
+						{ EulaType.ProEULA,               @"Software\ZennoNia\ZennoNiaInstallInfo\InstallInfo\qufhh01\" },
+						{ EulaType.LiveEULA,              @"Software\ZennoNia\ZennoNiaInstallInfo\InstallInfo\qufhh01\" },
 					};
 
 		protected string RegistrationKey = String.Empty;

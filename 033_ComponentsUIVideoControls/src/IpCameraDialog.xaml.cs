@@ -34,7 +34,11 @@ namespace Components.UI.VideoControls
         {
             IpCamera,
             JvcCamera,
-            LorvolinCamera
+            LorvolinCamera,
+            // The names the ISO monitor's network list uses for the same dialogs.
+            InputIp = IpCamera,
+            InputWindow = JvcCamera,
+            Media = LorvolinCamera
         }
 
         static IpCameraDialog()

@@ -19,7 +19,11 @@ namespace Components.UI.VideoControls
             addLorvolin,
             machine,
             airplay,
-            generic
+            generic,
+            // The names the ISO monitor's network list uses for the "add" items.
+            EditBox = addIP,
+            EditBigBox = addJVC,
+            EditFileMediaBox = addLorvolin
         };
 
         bool m_available;

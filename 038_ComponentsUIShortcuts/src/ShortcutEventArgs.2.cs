@@ -39,7 +39,14 @@ namespace Components.UI.Shortcuts
 		MacroRoller,
 		Local,
 		Standard,
-		Discard
+		Discard,
+		TriggeredFromAnother,
+		/// <summary>
+		/// GroupSequential, Normal and Streaming are queued and run in turn, as Threaded is.
+		/// </summary>
+		GroupSequential,
+		Normal,
+		Streaming
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ namespace Components.UI.Shortcuts
     /// it more dynamic than the original EventArgs.
     /// </summary>
     [System.Serializable]
-    public class ShortcutEventArgs : System.EventArgs
+    public partial class ShortcutEventArgs : System.EventArgs
     {
         #region public methods and properties
 

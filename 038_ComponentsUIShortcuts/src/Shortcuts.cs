@@ -18,7 +18,7 @@ using Framework.UI;
 
 namespace Components.UI.Shortcuts
 {
-    public class Shortcuts
+    public partial class Shortcuts
     {
 	    #region Event Defintions
 
@@ -1190,7 +1190,7 @@ namespace Components.UI.Shortcuts
         /// </summary>
         /// <param name="shortcut">the shortcut</param>
         /// <param name="val">the attribute</param>
-		public bool SendShortcutToMacro(string shortcut, object val)
+		public bool SendShortcutToMacro(string shortcut, object val = null)
 		{
             ShortcutEventArgs e = new ShortcutEventArgs();
             e.ShortcutName = shortcut;

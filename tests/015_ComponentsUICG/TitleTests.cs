@@ -98,5 +98,26 @@ namespace Components.UI.CG.Tests
                 Assert.Equal(value, title.Logo);
             }
         }
+
+        // As a player's title host applies a remote title shortcut to the title clip's file.
+        [Fact]
+        public void TitleShortcutEditsTheTitleFileAndNamesTheNewAlias()
+        {
+            string page = Path.Combine(NewFolder(), "title.cgxml");
+            new XElement("page", new XElement("data",
+                new XElement("line", new XAttribute("text", "Old")), new XElement("line", new XAttribute("text", "Name")))).Save(page);
+            var handler = new CGShortcutHandler2();
+            var e = new Components.UI.Shortcuts.ShortcutEventArgs("ddr1_title_set_line_property");
+            e.SetValue("line_number", 0);
+            e.SetValue("property", "Text");
+            e.SetValue("value", "Breaking News");
+
+            Assert.True(handler.DoShortcut(e, page));
+            Assert.Equal("Breaking News", handler.NewAlias);
+            Assert.Equal(new[] { "Breaking News", "Name" }, Texts(PageUtilities.GetXMLData(page)));
+
+            e.SetValue("line_number", 5);
+            Assert.False(handler.DoShortcut(e, page));
+        }
     }
 }

@@ -198,8 +198,8 @@ namespace Modules2.Replay.WPF.UndoRedo
         public void AddToUndoCollectionMove<T>(ReplayDataGrid dg
                                              , List<T> items
                                              , T model
-                                             , int changeColumn
-                                             , bool IsPlaylist)
+                                             , int changeColumn = -1
+                                             , bool IsPlaylist = false)
         {
             IsClipsData = !IsPlaylist;
             // The move record receives the shared row index lists, which callers fill before this

@@ -951,7 +951,7 @@ namespace Components.UI.Switcher.Models
 
         internal ISwitcherViewModel SwitcherPane { get; set; }
 
-        internal void Delegate(DelegateAction action = /*TMP22*/default)
+        internal void Delegate(DelegateAction action = DelegateAction.None)
         {
             if (DelegateRequested != null)
             {

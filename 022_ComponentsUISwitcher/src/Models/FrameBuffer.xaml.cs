@@ -1276,6 +1276,26 @@ namespace Components.UI.Switcher.Models {
             }
         }
 
+        /// <summary>
+        /// Stores a file in this buffer: it is copied into the watch folder, the item is filled
+        /// from it as from an lnkxml naming it (a title's presets come from the file), and the
+        /// lnkxml is written so the assignment is picked up again. An empty filename empties the
+        /// buffer. The buffer holds one item, so the preset number is not used; select marks the
+        /// buffer selected.
+        /// </summary>
+        public void PresetAssign(int preset, string filename, bool select) {
+            if (_fbDataItem == null)
+                return;
+
+            AddFile(filename);
+            ApplyXml(new XElement("lnkxml", new XAttribute("filename", filename ?? string.Empty)), ShortcutsPrefix, _fbDataItem);
+            WriteLnkXmlFromPreset();
+            BinThumbnailGenerator.Instance.Add(_fbDataItem);
+
+            if (select)
+                IsSelected = true;
+        }
+
         public void ClearSelectedPreset() {
             if(_fbDataItem == null)
                 return;

@@ -2000,6 +2000,10 @@ namespace FrameWork.Data.Launcher {
           public enum e_color_coding {
             color_coding_ntsc = 0,
             color_coding_pal = 1,
+            // The codings the remote capture names: its video format, and the colour spaces it keys for.
+            _1080p_60 = 2,
+            CC_CSC_709 = 3,
+            CC_CSC_HYBRID_LOG_GAMMA = 4,
           }
           
         }

@@ -10,6 +10,10 @@ namespace FrameWork.Data.PTZ
                 connection_type_none = 0,
                 connection_type_serial = 1,
                 connection_type_ip = 2,
+                // The names the PTZ camera model (032) uses for the same values.
+                CONNECTION_NONE = connection_type_none,
+                CONNECTION_RS232 = connection_type_serial,
+                CONNECTION_TCP = connection_type_ip,
             }
 
             public enum command_enum
@@ -25,6 +29,17 @@ namespace FrameWork.Data.PTZ
                 command_osd_visibility = 8,
                 command_osd_move = 9,
                 command_osd_select = 10,
+                // The names the PTZ camera model (032) uses for the same values.
+                CMD_SET_AUTO_FOCUS = command_set_focus_mode,
+                CMD_SET_FOCUS = command_set_focus_value,
+                CMD_SET_AUTO_EXPOSURE = command_set_iris_mode,
+                CMD_SET_EXPOSURE = command_set_iris_value,
+                CMD_SET_WB = command_set_white_balance,
+                CMD_RECALL_HW_MEM = command_play_hardware_preset,
+                CMD_STORE_HW_MEM = command_save_to_hardware_preset,
+                CMD_PTZ_LORVOLIN_OSD = command_osd_visibility,
+                CMD_PTZ_LORVOLIN_OSD_CURSOR_MOVE = command_osd_move,
+                CMD_PTZ_LORVOLIN_OSD_CURSOR_SELECT = command_osd_select,
             }
             public enum white_balance_enum
             {
@@ -38,6 +53,10 @@ namespace FrameWork.Data.PTZ
                 /// </summary>
                 white_balance_lorvolin_awb_a = 1000,
                 white_balance_lorvolin_awb_b = 1001,
+                /// <summary>
+                /// No camera: a value outside the wire values, which selects no mode.
+                /// </summary>
+                white_balance_off = -1,
             }
             public sealed partial class command_message : Google.ProtocolBuffers.GeneratedMessageLite<command_message, command_message.Builder>
             {

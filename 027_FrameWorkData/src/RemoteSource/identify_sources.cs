@@ -447,6 +447,7 @@ namespace FrameWork.Data.RemoteSource {
             // Categories that 041 tests for: NDI|HX streams and media files.
             NDI_HX = 11,
             FILE = 12,
+            NAS = source_nas,
           }
           
           #endregion

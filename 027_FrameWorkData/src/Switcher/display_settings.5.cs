@@ -216,6 +216,24 @@ namespace FrameWork.Data.Switcher {
             dtmfair = 12,
             dtmfplayout = 13,
             slin = 14,
+            // The names the ISO monitors use: the input's ("osc") or the output's audio, on the
+            // main channels (0-3), the extra ones (4-7) or both.
+            enum_none = audio_source_none,
+            enum_osc_main = audio_source_input_ch0123,
+            enum_osc_extra = audio_source_input_ch4567,
+            enum_osc_both = audio_source_input_ch01234567,
+            enum_output_main = audio_source_output_ch0123,
+            enum_output_extra = audio_source_output_ch4567,
+            enum_output_both = audio_source_output_ch01234567,
+            // The names the remote-capture previews use: an input's own mix, and with its four- or
+            // extra-channel meters the input's channels 0-3, 4-7 or 0-7.
+            AUDIO_SOURCE_INPUT_MIX = audio_source_input,
+            AUDIO_SOURCE_INPUT_EXTENDED_MIX = audio_source_input_ch01234567,
+            AUDIO_SOURCE_INPUT_EXTENDED_MIX_NO_4CH = audio_source_input_ch4567,
+            AUDIO_SOURCE_INPUT_EXTENDED_MIX_NO_EXTRA = audio_source_input_ch0123,
+            // The names the switcher's previews use for no audio.
+            None = audio_source_none,
+            __None = audio_source_none,
           }
 
           /// <summary>
@@ -235,6 +253,14 @@ namespace FrameWork.Data.Switcher {
             video_source_waveform = 7,
             video_source_vectorscope = 8,
             none = video_source_none,
+            // The names the ISO monitors use for a simulated input and its clean feed.
+            enum_simulated_input = video_source_simulated,
+            enum_physical_input_clean = video_source_simulated_clean,
+            // The names the remote-capture previews use: an input's fill, a virtual input's, and the scopes.
+            VIDEO_SOURCE_INPUT_FILL = video_source_physical,
+            VIDEO_SOURCE_MONITOR_FILL_VIRTUAL = video_source_simulated,
+            VIDEO_SOURCE_WAVEFORM = video_source_waveform,
+            VIDEO_SOURCE_VECTORSCOPE = video_source_vectorscope,
           }
 
         }

@@ -510,6 +510,16 @@ namespace FrameWork.Data.Switcher {
             scopes_source_physical = 5,
             scopes_source_simulated = 6,
             scopes_source_simulated_clean = 7,
+            // The names the ISO monitors use: program, its clean feed, preview, a physical input,
+            // and a simulated (DDR or M/E) input.
+            enum_scope_program = scopes_source_output,
+            enum_scope_program_clean = scopes_source_clean,
+            enum_scope_preview = scopes_source_preview,
+            enum_scope_input = scopes_source_physical,
+            enum_scope_ddr = scopes_source_simulated,
+            // The names the remote-capture scopes use: an input's fill and a virtual input's.
+            SCOPES_SOURCE_INPUT_FILL = scopes_source_physical,
+            SCOPES_SOURCE_MONITOR_FILL_VIRTUAL = scopes_source_simulated,
           }
           #endregion
         }

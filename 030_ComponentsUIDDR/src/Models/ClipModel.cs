@@ -40,7 +40,7 @@ namespace Components.UI.DDR.Models
 {
     using Shortcuts = Components.UI.Shortcuts.Shortcuts;
     using Utilities = FrameWork.Win32Utilities.Utilities;
-    public class ClipModel : ViewModel
+    public partial class ClipModel : ViewModel
     {
         private static int _globalIndex = 1;
         private bool _isValid;

@@ -31,7 +31,7 @@ using System.Xml.Linq;
 
 namespace Components.UI.FileBrowsers.FileBrowserHelper
 {
-    public class XDFileBrowserController
+    public partial class XDFileBrowserController
     {
 
         private static FrameworkElement usercontrol;

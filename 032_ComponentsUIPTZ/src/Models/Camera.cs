@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Framework.UI;
 using Framework.UI.Video;
-using FrameWork.Data.PTZ.config.Types;
+using static FrameWork.Data.PTZ.config.Types;
 using Components.UI.Switcher.Interfaces;
 using FrameWork.Types;
 using Google.ProtocolBuffers;

@@ -14,7 +14,7 @@ namespace Components.UI.PTZ.Models
     /// One preset slot of a camera. The thumbnail is a jpg, and its alias and comment are stored
     /// next to it in a ".xml" file.
     /// </summary>
-    public class MemPreset : PresetDock.MemPreset
+    public class MemPreset : VideoControls.PresetDock.MemPreset
     {
         private string _title;
         private string _alias;
@@ -175,6 +175,8 @@ namespace Components.UI.PTZ.Models
 
             DefaultThumbUri = string.Format("file://{0}", thumbnailPath);
             RefreshThumbnail(true);
+            // The alias and comment saved beside the thumbnail are read back with it.
+            LoadMetadata();
 
             // A preset counts as empty when no thumbnail file exists on disk.
             IsEmpty = string.IsNullOrEmpty(thumbnailPath) || !File.Exists(thumbnailPath);

@@ -34,7 +34,13 @@ namespace Components.UI.VideoControls.Entities
         Microphone,
         // The names the MP4 recorder uses: an output fed to a record sink.
         OutputTee = output,
-        MP4Record = record
+        MP4Record = record,
+        // The names the switcher's column list uses.
+        None = undefined,
+        HardWareInput = hardware_input,
+        DDR = ddr,
+        NetworkInput = net,
+        FrameBuffer = frmbr
     };
 
     public enum TeeElementType

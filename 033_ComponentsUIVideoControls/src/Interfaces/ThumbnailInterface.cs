@@ -21,6 +21,18 @@ namespace Components.UI.VideoControls.Interfaces
 		Default,
 		Set,
 		DelegateEditing,
+		// The actions the switcher's DSK views ask for and the requests its view model handles.
+		None,
+		Take,
+		Cancel,
+		Transition,
+		Delegate,
+		BOTH,
+		NONE_NO_TRANS,
+		Req_Hide,
+		Req_Show,
+		Req_Toggle,
+		Req_Cycle,
 	};
 
     /// <summary>
@@ -130,7 +142,12 @@ namespace Components.UI.VideoControls.Interfaces
         /// NADA marks "no layer" and sits after all real layers, so its value equals the number of
         /// real layers.
         /// </summary>
-        NADA          //Sentinel
+        NADA,          //Sentinel
+        // The switcher's names: none and Unknown are no layer; ME and SPGM are its views' defaults.
+        none = NADA,
+        Unknown = NADA,
+        ME,
+        SPGM
     };
 
     /// <summary>
@@ -147,6 +164,24 @@ namespace Components.UI.VideoControls.Interfaces
         DSK,
         FTB,
         VI_OVERLAY,
-        BACKGROUND_AND_ANIMATION
+        BACKGROUND_AND_ANIMATION,
+        Overlay,
+        Playlist,
+        // The switcher's names: the first six are the same resources under other spellings.
+        BKGD = BACKGROUND,
+        Bkgd = BACKGROUND,
+        Bg = BACKGROUND,
+        Background = BACKGROUND,
+        Dsk = DSK,
+        TransitionType_DSK = DSK,
+        Bin,
+        Delegated,
+        Dissolve,
+        EFFECT,
+        Fade,
+        LiveSet,
+        OFF,
+        TRANSITION,
+        Wipe
     };
 }

@@ -72,6 +72,11 @@ namespace Components.UI.VideoControls.PresetDock
 		/// Logged when a preset's name is changed.
 		/// </summary>
 		[Description("renamed")]
-		Renamed = 3
+		Renamed = 3,
+
+		// The names the switcher uses: clearing a preset is logged as a removal.
+		Deleted = Removed,
+		MemPresetCleared = Removed,
+		MemPresetAliasChanged = Renamed
 	}
 }

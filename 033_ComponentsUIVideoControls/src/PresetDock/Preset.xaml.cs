@@ -57,7 +57,7 @@ namespace Components.UI.VideoControls.PresetDock
         public ImageSource ThumbnailImageSource
         {
             get { return (ImageSource)GetValue(ThumbnailImageSourceProperty); }
-            private set { SetValue(ThumbnailImageSourceProperty, value); }
+            set { SetValue(ThumbnailImageSourceProperty, value); }
         }
 
         /// <summary>True while DeletePreset runs, so the dock raises no preview switch for it.</summary>
@@ -74,7 +74,7 @@ namespace Components.UI.VideoControls.PresetDock
         public PresetDock Dock { get { return FindAncestor<PresetDock>(this); } }
 
         /// <summary>The nearest element above the dock that saves into and loads from presets.</summary>
-        public I_TabWithPresets AncestorTab { get { return FindAncestor<I_TabWithPresets>(this); } }
+        public I_TabWithPresets AncestorTab { get { return ancestorTab ?? FindAncestor<I_TabWithPresets>(this); } }
 
         /// <summary>The name of AncestorTab's element: the folder of its presets and its session key.</summary>
         public string AncestorTabElement
@@ -171,6 +171,8 @@ namespace Components.UI.VideoControls.PresetDock
                 Nametag = "";
 
                 PresetDock dock = Dock;
+                if (Deleted != null)
+                    Deleted(this, EventArgs.Empty);
                 if (dock != null)
                 {
                     dock.NotifyPresetDeleted(this);
@@ -201,12 +203,16 @@ namespace Components.UI.VideoControls.PresetDock
                 Nametag = Path.GetFileNameWithoutExtension(path);
             LoadFromDisk();
             Reload();
+            if (Imported != null)
+                Imported(this, EventArgs.Empty);
         }
 
         /// <summary>Writes the preset file (and its thumbnail beside it) to path.</summary>
         public void ExportToPath(string path)
         {
             string file = Filename;
+            if (PreviewExport != null)
+                PreviewExport(this, EventArgs.Empty);
             if (file == null || string.IsNullOrEmpty(path) || !File.Exists(file))
                 return;
             File.Copy(file, path, true);

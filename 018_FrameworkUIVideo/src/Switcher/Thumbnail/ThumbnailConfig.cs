@@ -62,6 +62,8 @@ public class Thumbnail : ViewModel<FrameWork.Data.Switcher.thumbnail_settings.Ty
 			Clean = video_source_clean,
 			Input = video_source_physical,
 			Me = ME,
+			// The name the PTZ presets (032) use for a virtual input.
+			VirtualClip = video_source_simulated,
 		}
 
 	private VideoSourceType _videoType;

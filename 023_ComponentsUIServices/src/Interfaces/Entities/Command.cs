@@ -4,7 +4,7 @@ namespace Components.UI.Services.Interfaces.Entities
 {
     public class Command : ICommand
     {
-        public Command(IShortcutProvider shortcutsProvider, string name, CommandHandler handler, bool isAsync) : this(shortcutsProvider, name, handler, null, isAsync)
+        public Command(IShortcutProvider shortcutsProvider, string name, CommandHandler handler, bool isAsync = false) : this(shortcutsProvider, name, handler, null, isAsync)
         {
         }
 
