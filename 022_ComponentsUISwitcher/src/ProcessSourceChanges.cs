@@ -114,6 +114,7 @@ namespace Components.UI.Switcher
             Outgoing = 1,
             NoDirection,
             normal_direction,
+            BothServerAndClient,
         }
 
         private ConcurrentDictionary<eAllSwitcherSources, Pair<int, SourceActive>>

@@ -11,6 +11,7 @@ namespace Components.UI.Switcher {
     using System.Linq;
     using System.Text;
     using System.Xml.Linq;
+    using FinishedProcessingMsgsheDirection = ProcessSourceChanges.xml_direction;
 
     /// <summary>
     /// Keeps one XML tally with a column element for each source column and pushes it to every

@@ -147,6 +147,15 @@ namespace Components.UI.Switcher
 			_positioningCommangs = _positioning.GetCommands();
         }
 
+        /// <summary>
+        /// Hangs the row under its owning view model in the shortcut tree, once
+        /// TheSwitcherViewModel is set (the view model lists the rows as its shortcut children).
+        /// </summary>
+        internal void InitRow()
+        {
+            ParentShortcutsProvider = TheSwitcherViewModel as IShortcutProvider;
+        }
+
 
         /// <summary>
         ///  Gets or sets the actual color group index for combobox. 0 is empty, 1 is first group in list, 2 is second group, ...

@@ -1145,7 +1145,7 @@ namespace Components.UI.Switcher
             if ((Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift)) &&
                 e.LeftButton == MouseButtonState.Pressed && e.ClickCount == 2)
             {
-                m_ViewModel.LiveSetTBarCut(m_ViewModel.TheSwitcherPaneData.OutSimInpData, 0);
+                m_ViewModel.LiveSetTBarCut(m_ViewModel.TheSwitcherPaneData.OutSimInpData, 0, 0, 0);
             }
         }
 

@@ -281,7 +281,7 @@ namespace Components.UI.Switcher {
             else Switcher.DebuggerBreak();
         }
 
-        internal void LoadSimulatedInput(XElement xeLoad, bool bSendWithRegular = false, bool IgnoreCertainData = false) {
+        internal void LoadSimulatedInput(XElement xeLoad, bool bSendWithRegular = false, bool IgnoreCertainData = false, bool IsUTorCompLoading = false) {
             CopySimulatedInputData(xeLoad, IgnoreCertainData);
         }
 

@@ -357,8 +357,19 @@ namespace Components.UI.Switcher.Models
             return rect;
         }
 
-        public void Reset(bool ExcludeResettingSource = false)
+        /// <summary>
+        /// With notify false the reset runs with changes locked (SuspendChanges), so it is not
+        /// echoed into presets or macros.
+        /// </summary>
+        public void Reset(bool ExcludeResettingSource = false, bool notify = true)
         {
+            if (!notify)
+            {
+                SuspendChanges();
+                try { Reset(ExcludeResettingSource); }
+                finally { ResumeChanges(); }
+                return;
+            }
             var presets = Components.UI.VideoControls.Onyx_TransitionCombo.GetDefaultTransitions(IsBackground).Take(PRESETS_COUNT).ToArray();
             for (int i = 0; i < Math.Min(presets.Length, CompPresets.Length); i++)
             {
