@@ -2,6 +2,7 @@ using Components.UI.PTZ.Constants;
 using Components.UI.Shortcuts;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces.Constants;
+using Commands = Components.UI.PTZ.Constants.Commands;
 using FrameWork.Versions.CLR;
 using Framework.UI;
 using Framework.UI.Video;

@@ -29,6 +29,19 @@ namespace Components.UI.Switcher.Interfaces.Constants
         InOut = 0x800,
         PhysicalInput = 0x1000,
         // An IP video receiver is a network input.
-        IpVideoReceiver = Network
+        IpVideoReceiver = Network,
+        // The names the PTZ part uses: a camera is a hardware input, a virtual camera a virtual
+        // input, CT_DDR a DDR column; AUTO and CT_CLEAN_FEED have no column of their own yet.
+        CAM = HardwareInput,
+        VCAM = VirtualInput,
+        CT_DDR = DDR,
+        AUTO = 0x2000,
+        CT_CLEAN_FEED = 0x4000,
+        // The names the DDR part uses: a normal column is a hardware input, an "Inc" DDR column a DDR column.
+        Normal = HardwareInput,
+        Inc = DDR,
+        // The names the audio mixer uses: no column is a delay buffer yet.
+        kFrameBuffer = FrameBuffer,
+        kDelayBuffer = 0x8000
     }
 }
