@@ -815,7 +815,11 @@ namespace Components.UI.Switcher
         {
             SourceA,
             SourceB,
-            None
+            None,
+            // The DDR part's status: the DDR is on air, on preview, or shows the live source.
+            OnAir,
+            Preview,
+            LiveSource
         };
 
 

@@ -328,7 +328,9 @@ namespace Components.UI.Switcher
         Dsk2TBarSpd,
         Dsk3TBarSpd,
         Dsk4TBarSpd,
-        FtbTBarSpd
+        FtbTBarSpd,
+        // The DDR part reads it: the first field below 0.5 is on air, else preview.
+        SourceIndex
     }
 
     /// <summary>

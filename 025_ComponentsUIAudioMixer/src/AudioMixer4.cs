@@ -35,6 +35,7 @@ using System.Xml.Linq;
 using FrameWork.Versions.CLR;
 using vu_level = FrameWork.Data.AudioMixer.vu_meters.Types.vu_level;
 using Color = System.Drawing.Color;
+using AudioInput = Framework.UI.Video.External.AudioInput;
 
 namespace Components.UI.AudioMixer
 {

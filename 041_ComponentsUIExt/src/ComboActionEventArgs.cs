@@ -7,7 +7,15 @@ namespace Components.UI.Ext
     public enum ComboAction : int
     {
         AddMedia,
-        AddIpCamera
+        AddIpCamera,
+        // Opens the NDI source manager (remote capture's and the ISO monitors' source menus).
+        OPEN_SOURCE_MANAGER,
+        ProcessNDISources = OPEN_SOURCE_MANAGER,
+        // Remote capture's names: browsing for a clip or still adds media; the actions it supports
+        // are gated by the media-playback and IP-camera features.
+        BROWSE_IMG = AddMedia,
+        PlayPause = AddMedia,
+        TitansPan = AddIpCamera
     }
 
 
@@ -21,7 +29,14 @@ namespace Components.UI.Ext
         HWFormatType,
         NDIType,
         MediaType,
-        None
+        None,
+        // Remote capture's icon names: crystal for an external input, heart for NDI hardware,
+        // diamond for other NDI sources, media for a file, disabled for none.
+        Crystal = ExtFormatType,
+        Heart = HWFormatType,
+        Diamond = NDIType,
+        Media = MediaType,
+        Disabled = None
     }
 
 

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 
 using Framework.UI.Video.Network;
 using Framework.UI.Video.Network.Output;
+using Output = Framework.UI.Video.Network.Output.Output;
 using System.Reflection;
 using Framework.UI.Video.AudioMixer;
 using System.Collections.ObjectModel;

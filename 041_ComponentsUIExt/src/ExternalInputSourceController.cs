@@ -67,7 +67,9 @@ namespace Components.UI.Ext
         public enum ExtInModelType
         {
             Video,
-            Audio
+            Audio,
+            EXT_IN_VIDEO = Video,
+            EXT_IN_AUDIO = Audio
         }
 
         private NetworkInputControl m_NetworkInputControl;

@@ -27,7 +27,9 @@ namespace Components.UI.Ext {
 
 		public enum ExtOutModelType {
 			Video,
-			Audio
+			Audio,
+			EXT_OUT_VIDEO = Video,
+			EXT_OUT_AUDIO = Audio
 		}
 
 		#endregion

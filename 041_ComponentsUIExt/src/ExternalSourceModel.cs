@@ -15,7 +15,13 @@ namespace Components.UI.Ext
             Network,
             Hardware,
             Disconnect,
-            Silence
+            Silence,
+            // Remote capture's names: a standard or software NDI source is a network source, a
+            // local NDI hardware source a hardware one.
+            Standard = Network,
+            NDISoftwareSource = Network,
+            NDIHardwareSourceAg = Hardware,
+            Local = Hardware
         }
 
         #region Fields

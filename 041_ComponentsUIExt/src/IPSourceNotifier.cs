@@ -5,6 +5,7 @@ using Components.UI.Switcher;
 using static FrameWork.Data.RemoteSource.identify_sources.Types;
 using Framework.UI.Video;
 using Framework.UI.Video.RemoteSource;
+using Source = Framework.UI.Video.RemoteSource.Source;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -11,7 +11,18 @@ namespace Components.UI.Ext
             ExtSource,
             MediaSource,
             FollowSource,
-            Separator
+            Separator,
+            // The names the audio mixer and remote-capture parts use: an audio follow source is an
+            // external input, a network source an NDI source, a file a media source.
+            AudioSource = ExtSource,
+            Undefined = None,
+            NDI = NDISource,
+            Network = NDISource,
+            ExtInput = ExtSource,
+            Media = MediaSource,
+            File = MediaSource,
+            FileIn = MediaSource,
+            Follow = FollowSource
         }
 
 }
