@@ -104,7 +104,7 @@ namespace Components.UI.DDR
                                         // Polls in 50 ms steps; the file counts as loaded once the
                                         // state reports this path with a known media type.
                                         var result = stateChanged.WaitOne(50);
-                                        if (state.FileName == path && state.MediaType != Providers.NativeVideo.MediaType.unknown)
+                                        if (state.FileName == path && state.MediaType != FrameWork.Data.Playback.configuration.Types.player_type.Types.state_type.Types.e_media_type.media_type_unknown)
                                         {
                                             break;
                                         }

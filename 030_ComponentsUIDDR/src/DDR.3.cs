@@ -105,7 +105,7 @@ namespace Components.UI.DDR
                                     {
                                         // These path-valued names are unescaped before they reach
                                         // the setter.
-                                        setter(clip, Utils.UnescapeExternalPath(values[1]));
+                                        setter(clip, Uri.UnescapeDataString(values[1]));
                                     }
                                     else
                                     {
@@ -136,7 +136,7 @@ namespace Components.UI.DDR
                                         }
                                         catch
                                         {
-                                            Log.Exception("Invalid setting \"" + values[0] + "\"");
+                                            FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("Invalid setting \"" + values[0] + "\"");
                                         }
                                     }
                                 }
@@ -165,7 +165,7 @@ namespace Components.UI.DDR
                     }
 
                     int index = 0;
-                    if (ShortcutEventArgs.GetValueAsInteger(e, ref index)
+                    if (ShortcutEventArgs.GetValueAsInteger(e, out index)
                         && index >= 0 && index < Model.CurrentPreset.Clips.Count)
                     {
                         Model.CurrentPreset.SelectedClipIndex = index;
@@ -282,7 +282,7 @@ namespace Components.UI.DDR
                 int index = 0;
                 // Any negative index means the last clip of the playing preset. The clip is
                 // selected in that preset and then played at once.
-                if (ShortcutEventArgs.GetValueAsInteger(e, ref index)
+                if (ShortcutEventArgs.GetValueAsInteger(e, out index)
                     && index < Model.PlayingPreset.Clips.Count
                     && Model.PlayingPreset.Clips.Count > 0)
                 {

@@ -22,6 +22,7 @@ using Components.UI.Controls.Utilities;
 using Components.UI.Shortcuts;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.VideoControls;
 using Components.UI.VideoControls.PresetDock;
 using Components.UI.DDR.Interfaces;
@@ -60,8 +61,8 @@ namespace Components.UI.DDR
     internal int? _dropIndex;
 
     private bool _onLeftSide = true;
-    private readonly int SkinnyPresetDockMouseHitWidth = 95;
-    private readonly int WidePresetDockMouseHitWidth = 140;
+    private const int SkinnyPresetDockMouseHitWidth = 95;
+    private const int WidePresetDockMouseHitWidth = 140;
 
     private int _presetDockHitWidth = 200;
     private string _shortcutsPrefix;

@@ -102,7 +102,7 @@ namespace Components.UI.DDR
 
         public bool ShowEmbeddedTimecode
         {
-            get { return Model != null && ((Model.ContentTypes & ClipContentType.EmbeddedTimecode) == ClipContentType.EmbeddedTimecode); }
+            get { return Model != null && ((Model.ContentTypes & DirectoryProperties.ShortcutType.Clips) == DirectoryProperties.ShortcutType.Clips); }
         }
 
         private void Model_SelectionChanged(object sender, DDRModel.SelectionChangedEventArgs e)

@@ -1286,9 +1286,8 @@ namespace Components.UI.DDR
 
         void OpenTransitionFilebrowser(Onyx_TransitionPreset preset)
         {
-            var controller = new PlaylistTransitionFileBrowserController("", this);
-            plugin_FileBrowser ipc = new plugin_FileBrowser();
-            controller.BrowserChangedEvent += (s, ee) =>
+            var controller = new XDFileBrowserController();
+            controller.FileBrowserFinished += (s, ee) =>
             {
                 if (!String.IsNullOrEmpty(ee.Error))
                     NotificationSystem.Instance.AddMessage("Unhandled Filebrowser Exception: " + ee.Error, PriorityLevel.Critical);
@@ -1301,7 +1300,7 @@ namespace Components.UI.DDR
                         clip.Path = (string)ee.ListOfAssets[0].Uri.LocalPath;
                 }
             };
-            ipc.Browse(controller);
+            controller.OpenFileBrowser(this, SelectionMode.Single, DirectoryProperties.ShortcutType.Transitions, DirectoryProperties.ShortcutType.Transitions);
         }
 
 
@@ -1495,7 +1494,7 @@ namespace Components.UI.DDR
                                                                     Model.CurrentPreset.SelectedClipIndex = Model.CurrentPreset.Clips.Count + (int)e.Value;
                                                                 }
                                                                 int index = 0;
-                                                                if (ShortcutEventArgs.GetValueAsInteger(e, ref index))
+                                                                if (ShortcutEventArgs.GetValueAsInteger(e, out index))
                                                                     if (index >= 0 && index < Model.CurrentPreset.Clips.Count)
                                                                         Model.CurrentPreset.SelectedClipIndex = index;
                                                             });
@@ -1562,7 +1561,7 @@ namespace Components.UI.DDR
                                                                           if (Model == null || Model.PlayingPreset == null)
                                                                               return;
                                                                           int index = 0;
-                                                                          if (ShortcutEventArgs.GetValueAsInteger(e, ref index) && index < Model.PlayingPreset.Clips.Count && Model.PlayingPreset.Clips.Count > 0)
+                                                                          if (ShortcutEventArgs.GetValueAsInteger(e, out index) && index < Model.PlayingPreset.Clips.Count && Model.PlayingPreset.Clips.Count > 0)
                                                                           {
                                                                               if (index < 0)
                                                                                   index = Model.PlayingPreset.Clips.Count - 1;

@@ -925,7 +925,7 @@ namespace Components.UI.DDR.Models
 
             if (column.SwitcherInputNumber.HasValue)
             {
-                VideoControls.TeeManager.SingletonInstance.TakeSnapshot(Framework.UI.Video.Switcher.Thumbnail.Thumbnail.VideoSourceType.vstSwitcherConverter, column.SwitcherInputNumber.Value, path, null, 200, skipDuplicate: false, callDirectlyIfShot: true, cb: (path_, warning, error, data) =>
+                VideoControls.TeeManager.SingletonInstance.TakeSnapshot(new VideoControls.Entities.TeeSource(VideoControls.Entities.TeeSourceType.input, column.SwitcherInputNumber.Value), path, null, 200, false, false, (path_, warning, error, data) =>
                 {
                     if (!string.IsNullOrEmpty(error))
                         return;
@@ -2396,9 +2396,9 @@ namespace Components.UI.DDR.Models
                     // transition Audio Gain
                     new System.Xml.Linq.XAttribute("audfx_vol", transition == null ? 0 : AudioUtilities.RatioToDB(transition.AudioLevel)),
                     // Front Audio Gain
-                    new System.Xml.Linq.XAttribute("front_volume", AudioUtilities.RatioToDB(item.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
+                    new System.Xml.Linq.XAttribute("front_volume", AudioUtilities.RatioToDB(item.AudioLevel) + AudioUtilities.RatioToDB(preset.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
                     // Rear audio gain
-                    new System.Xml.Linq.XAttribute("rear_volume", AudioUtilities.RatioToDB(item.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
+                    new System.Xml.Linq.XAttribute("rear_volume", AudioUtilities.RatioToDB(item.AudioLevel) + AudioUtilities.RatioToDB(preset.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
                     // Player In
                     new System.Xml.Linq.XAttribute("in", item.StartTime + clipin),
                     // Player Out

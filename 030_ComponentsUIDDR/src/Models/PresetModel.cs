@@ -17,7 +17,7 @@ namespace Components.UI.DDR.Models
 {
 	using Shortcuts = Components.UI.Shortcuts.Shortcuts;
 
-	public class PresetModel : ViewModel
+	public partial class PresetModel : ViewModel
 	{
 		public PresetModel(RootViewModel owner, ViewModel parent)
 			: base(owner, parent)
@@ -640,11 +640,11 @@ namespace Components.UI.DDR.Models
 					// only when nothing is playing or the player is paused.
 					if (oldClip != null && oldClip.IsBoundTransition && clip.DisplayIndex == oldClip.DisplayIndex)
 					{
-						DDR.Seek(DDR.PlayingPreset, clip.ClipIn, prefer_realtime: true);
+						DDR.Seek(DDR.PlayingPreset, clip.ClipIn);
 					}
 					else
 					{
-						DDR.Play(clip, autoplayOnly: true);
+						DDR.Play(clip);
 					}
 				}
 			}
@@ -772,7 +772,7 @@ namespace Components.UI.DDR.Models
 												// so the player picks up the now valid clip.
 												if (DDR.PlayingPreset == this && PlayingClip != SelectedClip)
 												{
-													DDR.Play(SelectedClip, autoplayOnly: true);
+													DDR.Play(SelectedClip);
 												}
 											}
 										});
@@ -815,7 +815,7 @@ namespace Components.UI.DDR.Models
 													UpdatePlaylist(clips: batch);
 													if (DDR.PlayingPreset == this && PlayingClip != SelectedClip)
 													{
-														DDR.Play(SelectedClip, autoplayOnly: true);
+														DDR.Play(SelectedClip);
 													}
 												}
 											});

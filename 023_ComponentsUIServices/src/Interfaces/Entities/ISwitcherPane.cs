@@ -9,6 +9,8 @@ namespace Components.UI.Services.Interfaces.Entities
     public interface ISwitcherPane : INotifyPropertyChanged
     {
         bool MixMode { get; }
+        /// <summary>True while the fade-to-black layer shows (its T-bar is off zero).</summary>
+        bool BlackLayerEnabled { get; }
         string[] TransitionPresets { get; }
         int SelectedTransitionIndex { get; }
         double TBarPosition { get; }
