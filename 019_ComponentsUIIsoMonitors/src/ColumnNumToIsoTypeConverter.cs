@@ -15,6 +15,7 @@ using System.Windows;
 using System.Windows.Data;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 
 namespace Components.UI.IsoMonitors
 {

@@ -14,6 +14,7 @@ using Components.UI.Controls;
 using Components.UI.Shortcuts;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.VideoControls;
 using FrameWork.Versions.CLR;
 using Framework.UI;

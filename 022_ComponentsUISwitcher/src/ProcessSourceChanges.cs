@@ -115,6 +115,8 @@ namespace Components.UI.Switcher
             NoDirection,
             normal_direction,
             BothServerAndClient,
+            // The main program's name for the receiving side.
+            receiving = Incoming,
         }
 
         private ConcurrentDictionary<eAllSwitcherSources, Pair<int, SourceActive>>

@@ -42,6 +42,38 @@ namespace Components.UI.Switcher.Interfaces.Constants
         Inc = DDR,
         // The names the audio mixer uses: no column is a delay buffer yet.
         kFrameBuffer = FrameBuffer,
-        kDelayBuffer = 0x8000
+        kDelayBuffer = 0x8000,
+        // The names the record part uses: HW and InputChannel are hardware inputs, ip a network
+        // input, Effects_Level an M/E (virtual input), Switcher_ddr_switcher_column the switcher's
+        // raw DDR; no column is a custom DDR yet.
+        HW = HardwareInput,
+        InputChannel = HardwareInput,
+        ip = Network,
+        Framebuffer = FrameBuffer,
+        Effects_Level = VirtualInput,
+        Switcher_ddr_switcher_column = RawDdr,
+        Custom_ddr_switcher_column = 0x10000,
+        // The names the ISO monitors part uses: a camera, source or input is a hardware input, an
+        // M/E or simulated input a virtual input, a video column a physical DDR; after-M/E and
+        // follow columns are previews, a color picker a frame buffer; generic is other; no column
+        // is an EDL or GPI yet.
+        Camera = HardwareInput,
+        Input = HardwareInput,
+        Source = HardwareInput,
+        InputIsland = PhysicalInput,
+        Me = VirtualInput,
+        MeInput = VirtualInput,
+        SimulatedInput = VirtualInput,
+        Ddr = DDR,
+        DDRInput = DDR,
+        Video = PhysicalDdr,
+        NetworkInput = Network,
+        FrameBufferInput = FrameBuffer,
+        ColorPicker = FrameBuffer,
+        AfterME = Previews,
+        Follow = Previews,
+        Generic = Other,
+        EDL = 0x20000,
+        Gpi = 0x40000
     }
 }

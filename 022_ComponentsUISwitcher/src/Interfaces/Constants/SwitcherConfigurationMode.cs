@@ -18,6 +18,8 @@ namespace Components.UI.Switcher.Interfaces.Constants
 		Aux = 0x08,
 		Background = 0x10,
 		InputX2 = 0x20,
-		Preset = 0x40
+		Preset = 0x40,
+		// The name the ISO monitors' composition preset panel uses for the LiveSet pane mode.
+		PresetLiveSet = LiveSet
 	}
 }

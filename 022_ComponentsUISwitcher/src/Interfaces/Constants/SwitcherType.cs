@@ -6,6 +6,10 @@ namespace Components.UI.Switcher.Interfaces.Constants
 	public enum SwitcherType
 	{
 		Physical,
-		Simulated
+		Simulated,
+		// The names the ISO monitors part uses: switcher 0 is the simulated one (its inputs show
+		// the simulated video), switcher 1 the physical one.
+		Switcher0 = Simulated,
+		Switcher1 = Physical
 	}
 }
