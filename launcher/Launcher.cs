@@ -10,6 +10,8 @@ namespace Launcher
         static readonly Dictionary<string, string> Programs = new Dictionary<string, string>
         {
             { "007", "Modules2.ListMedia.Main, Modules2.ListMedia" },
+            { "011", "RemoteCapture.App, RemoteCapture" },
+            { "017", "Modules2.Replay.WPF.App, Modules2.Replay.WPF" },
             { "028", "Application.UI.NDIRouting.App, Application.UI.NDIRouting" },
         };
 

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using Framework.UI.Converters;
+using Components.UI.IsoMonitors;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 

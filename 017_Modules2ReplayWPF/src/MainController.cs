@@ -527,18 +527,14 @@ namespace Modules2.Replay.WPF
             {
                 m_ExtInputVideoSourceControllerList.
                     Add(new ExternalInputSourceController(this, (int)i,
-                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo,
-                                                          supportsRefreshButton: true,
-                                                          hideLastSourceChoice: false));
+                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo));
             }
 
             for (int i = 0; i < NumInputs; ++i)
             {
                 m_ExtInputAudioSourceControllerList.
                     Add(new ExternalInputSourceController(this, (int)i,
-                                                          "Audio", ExternalInputSourceController.ExtInModelType.iAudio,
-                                                          supportsRefreshButton: true,
-                                                          hideLastSourceChoice: false));
+                                                          "Audio", ExternalInputSourceController.ExtInModelType.iAudio));
             }
 
             var overlayIndexStart = Model.Constants.GetConstantIntValue("#PHY_DSK01");
@@ -548,9 +544,7 @@ namespace Modules2.Replay.WPF
             {
                 m_ExtDDRInputVideoSourceControllerList.
                     Add(new ExternalInputSourceController(this, overlayIndexStart + i,
-                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo,
-                                                          supportsRefreshButton: false,
-                                                          hideLastSourceChoice: true, dropdownTitle: string.Format("Overlay {0}", i)));
+                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo));
             }
         }
 

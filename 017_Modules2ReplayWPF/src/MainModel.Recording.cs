@@ -24,6 +24,7 @@ namespace Modules2.Replay.WPF
                 m_Tracks[track_no] = new[] { seconds, seconds };
             m_RecordedSeconds = seconds;
             TrackNo = track_no;
+            m_TracksChanged = true;
         }
 
         /// <summary>The start and last time code of a track; false, with both 0, for a track never reported.</summary>

@@ -128,13 +128,15 @@ namespace Modules2.Replay.WPF
         /// <summary>Adds an empty clip list named "Clips n", n one more than the lists there are.</summary>
         public void AddNewClipsList()
         {
-            Clips.Add(new ClipsModel("Clips " + (Clips.Count + 1), NextId(Clips.Select(c => c.ID))));
+            int id = NextId(Clips.Select(c => c.ID));
+            Clips.Add(new ClipsModel("Clips " + (Clips.Count + 1), id, m_Show, ClipsEntity(id)));
         }
 
         /// <summary>Adds an empty playlist named "Playlist n".</summary>
         public void AddNewPlaylist()
         {
-            Playlists.Add(new PlaylistModel("Playlist " + (Playlists.Count + 1), NextId(Playlists.Select(p => p.ID))));
+            int id = NextId(Playlists.Select(p => p.ID));
+            Playlists.Add(new PlaylistModel("Playlist " + (Playlists.Count + 1), id, m_Show, PlaylistEntity(id)));
         }
 
         /// <summary>Adds an empty tag list named "Tags n".</summary>

@@ -18,7 +18,10 @@ namespace Framework.UI.Video
         public enum InputTallyMacrosTrigger
         {
             TriggerOnEvent,
-            TriggerOffEvent
+            TriggerOffEvent,
+            // The names the switcher events server uses.
+            TriggerOn = TriggerOnEvent,
+            TriggerOff = TriggerOffEvent
         }
 
         public enum InputTallyMacrosTriggers
@@ -38,7 +41,16 @@ namespace Framework.UI.Video
             PV_Tally = Preview_Tally,
             ME_T_Bar = ME_Row_A,
             ME_AnyTBar = ME_Any_Row,
-            Key = KEY
+            Key = KEY,
+            // The names the switcher events server uses.
+            TallyPreviewProgram = PGM_Row,
+            TallyProgram = Program_Tally,
+            TallyProgramPreview = PREV_Row,
+            TallyPreview = Preview_Tally,
+            AnyMEPreview = ME_Row_A,
+            AnyMEProgram = ME_Any_Row,
+            DSKState = DSK,
+            KeyState = KEY
         }
         #endregion
 

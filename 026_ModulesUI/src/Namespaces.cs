@@ -9,7 +9,6 @@ namespace Component.Connect.Command { }
 namespace Components.UI.CG.CGStateManagement { }
 namespace Components.UI.CG.Modules.Pages { }
 namespace Components.UI.ChromaKey.Controls { }
-namespace Components.UI.Controls.ControlsHelper { }
 namespace Components.UI.Controls.Switcher.Adapters { }
 namespace Components.UI.Controls.Transcript { }
 namespace Components.UI.Controls.TrialTimeRemaining { }
@@ -60,7 +59,6 @@ namespace Components.UI.Windows { }
 namespace FrameMsg { }
 namespace FrameWork.Data.Data.Types { }
 namespace FrameWork.Data.Domain { }
-namespace FrameWork.Data.Launcher.configuration.Types { }
 namespace FrameWork.Data.WebServer.dictionary { }
 namespace FrameWork.Datum { }
 namespace FrameWork.Display.CLR.Access { }
@@ -115,7 +113,6 @@ namespace Framework.UI.Video.Adorners { }
 namespace Framework.UI.Video.Color { }
 namespace Framework.UI.Video.DBAccess { }
 namespace Framework.UI.Video.EditingPlatform { }
-namespace Framework.UI.Video.InputTallyMacros { }
 namespace Framework.UI.Video.Local { }
 namespace Framework.UI.Video.LocalPanner { }
 namespace Framework.UI.Video.Logging { }
@@ -173,3 +170,8 @@ namespace Utilities.ProtocolBuffers.PropertyDictionaryProtocol { }
 namespace FrameWork.Communication.CLR { }
 namespace Framework.UI.Data { }
 namespace Components.UI.Config.MetaData { }
+namespace Framework.UI.Config { }
+namespace Framework.UI.FileBrowser { }
+namespace Framework.UI.Utilities { }
+namespace Framework.UI.Video.Controls { }
+namespace Framework.Versions.Base { }

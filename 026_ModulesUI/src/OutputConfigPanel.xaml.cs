@@ -38,6 +38,7 @@ using Components.UI.Switcher.Meters.FrameBuffer;
 using Components.UI.Switcher.Meters.MediaPlayer;
 using Framework.UI.Localization;
 using System.Text.RegularExpressions;
+using Output = Framework.UI.Video.Network.Output.Output;
 
 namespace Modules.UI
 {

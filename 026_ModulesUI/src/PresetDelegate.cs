@@ -39,6 +39,23 @@ namespace Modules.UI
         {
         }
 
+        /// <summary>
+        /// The components keep their own data; the preset file itself is written by the dock.
+        /// </summary>
+        public void SaveToPreset(Preset pli)
+        {
+        }
+
+        /// <summary>
+        /// Marks the load so that the components' change notifications are not saved back.
+        /// </summary>
+        public bool LoadFromPreset(Preset pli)
+        {
+            m_isLoading = true;
+            try { return pli != null; }
+            finally { m_isLoading = false; }
+        }
+
         public string[] AcceptableTags
         {
             // Null rather than an empty array; callers must handle null.

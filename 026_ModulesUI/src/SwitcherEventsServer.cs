@@ -8,7 +8,7 @@ using FrameWork.Versions.CLR;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
 using Components.UI.Controls;
-using Framework.UI.Video.InputTallyMacros;
+using static Framework.UI.Video.InputTallyMacros;
 
 namespace Modules.UI
 {

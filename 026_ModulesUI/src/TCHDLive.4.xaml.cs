@@ -54,11 +54,7 @@ using Utilities.ProtocolBuffers.PropertyDictionaryProtocol;
 using Components.UI.Ext;
 using Components.UI.Publishing;
 using Framework.Publishing.PropertyServices.Persistent;
-using Interval = Framework.UI.LiveSetControls.Interval;
-using Caption = Framework.UI.LiveSetControls.Caption;
-using Audio = Framework.UI.LiveSetControls.Audio;
 using Components.UI.Services.Interfaces;
-using Video = Framework.UI.LiveSetControls.Video;
 using Components.UI.AudioMixer;
 
 namespace Modules.UI
@@ -178,6 +174,16 @@ namespace Modules.UI
         private void OpenInputConfig(Column col, FrameworkElement target)
         {
             OpenConfigPanel(target, col, false);
+        }
+
+        /// <summary>
+        /// Opens the input config panel for a DSK's or a row's gear button, with the positioning its model edits.
+        /// </summary>
+        public void ShowConfigPanel(FrameworkElement target, object data, object column = null)
+        {
+            OpenConfigPanel(target, column as Column, false);
+            if (TheConfigPopup.IsOpen)
+                TheConfigPanel.Positioning = data is Components.UI.Switcher.Interfaces.Views.IDsk dsk ? dsk.Positioning : (data as RowOptionsModel)?.Positioning;
         }
 
         private void OpenConfigPanel(FrameworkElement target, Column col, bool eatFirstMouseUp)

@@ -36,8 +36,6 @@ using Framework.UI.MediaLibrary;
 using Framework.UI.Localization;
 using Framework.UI.Video.Switcher;
 using Framework.UI.Video;
-using Bundle = Components.UI.Switcher.Output.Configuration.OutputConfigBundle;
-using FWUIDataAudioMixer = Framework.UI.Video.Switcher.AudioMixer;
 
 using Components.UI.Ext;
 using Components.UI.LiveSetControls;

@@ -28,7 +28,7 @@ using Components.UI.VideoControls;
 using Framework.UI;
 using Framework.UI.Localization;
 using FrameWork.Communication3.CLR;
-using FrameWork.Data.Launcher.configuration.Types;
+using static FrameWork.Data.Launcher.configuration.Types;
 using Modules.UI.Common;
 using Modules.UI.OutputConfig;
 

@@ -40,7 +40,6 @@ using Components.UI.Switcher.Interfaces.Views;
 using Components.UI.Switcher.Input;
 using Components.UI.Switcher.Interfaces.Constants.SwitcherDataConstants;
 using System.Xml.Linq;
-using Command = Components.UI.Switcher.Command;
 using ShortcutEventArgs = Components.UI.Shortcuts.ShortcutEventArgs;
 
 namespace Modules.UI

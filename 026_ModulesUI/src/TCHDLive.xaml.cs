@@ -86,7 +86,7 @@ using Components.UI.Switcher.Policy;
 using Modules.UI.ConfiguratorConfiguration.DataTransfer;
 using Modules.UI.HLC100;
 using System.Windows.Threading;
-using Components.UI.Controls.ControlsHelper;
+using static Components.UI.Controls.ControlsHelper;
 using Components.UI.Controls.TrialTimeRemaining;
 using Components.UI.DDR;
 using Components.UI.DDR.Streaming;
@@ -565,7 +565,6 @@ namespace Modules.UI
         #endregion
 
         #region LEFT OVER STUFF
-        private Components.UI.RemoteStreaming.ImageViewer m_Receiver;
 
         private List<ExternalInputSourceController> m_ExtInputVideoSourceControllerList;
         private List<ExternalInputSourceController> m_ExtInputAudioSourceControllerList;

@@ -110,7 +110,7 @@ namespace Components.UI.Record
       for (int i = 0; i < columns.Count; ++i)
       {
         var col = columns[i];
-        grabSourcesCombobox.Combo.AddMenuItem(col.DefaultName, null, value: i + startCount).SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("ColumnList[" + col.Id + "].CustomLongName")
+        grabSourcesCombobox.Combo.AddMenuItem(col.DefaultName, (MenuItem)null, value: i + startCount).SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("ColumnList[" + col.Id + "].CustomLongName")
         {
           Source = _columnListSource
         });
@@ -124,7 +124,7 @@ namespace Components.UI.Record
       for (int i = 0; i < columns.Count; ++i)
       {
         var col = columns[i];
-        grabSourcesCombobox.Combo.AddMenuItem(col.DefaultName, null, value: i + startCount).SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("ColumnList[" + col.Id + "].CustomLongName")
+        grabSourcesCombobox.Combo.AddMenuItem(col.DefaultName, (MenuItem)null, value: i + startCount).SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("ColumnList[" + col.Id + "].CustomLongName")
         {
           Source = _columnListSource
         });
@@ -136,7 +136,7 @@ namespace Components.UI.Record
       for (int i = 0; i < columns.Count; ++i)
       {
         var col = columns[i];
-        grabSourcesCombobox.Combo.AddMenuItem(col.DefaultName, null, value: i + startCount).SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("ColumnList[" + col.Id + "].CustomLongName")
+        grabSourcesCombobox.Combo.AddMenuItem(col.DefaultName, (MenuItem)null, value: i + startCount).SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("ColumnList[" + col.Id + "].CustomLongName")
         {
           Source = _columnListSource
         });

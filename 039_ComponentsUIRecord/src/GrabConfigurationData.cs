@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using System.IO;
 using Framework.UI.Video.Network;
 using Framework.UI.Video.Network.Output;
+using Output = Framework.UI.Video.Network.Output.Output;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Components.UI.Config;

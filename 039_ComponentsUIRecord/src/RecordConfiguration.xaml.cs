@@ -37,6 +37,7 @@ using System.Xml.Linq;
 using Components.UI.Record.Models;
 using Components.UI.Services.Interfaces.Entities;
 using Components.UI.Record.Transcoding;
+using ThumbnailGenerator = Components.UI.DDR.ThumbnailGenerator;
 
 namespace Components.UI.Record
 {		

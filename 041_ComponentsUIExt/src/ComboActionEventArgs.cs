@@ -36,7 +36,13 @@ namespace Components.UI.Ext
         Heart = HWFormatType,
         Diamond = NDIType,
         Media = MediaType,
-        Disabled = None
+        Disabled = None,
+        // The main program's names, in the same order.
+        NetworkToSwitcher = ExtFormatType,
+        SwitcherToProgram = HWFormatType,
+        InternalToSwitcher = NDIType,
+        TSlate = MediaType,
+        Null = None
     }
 
 

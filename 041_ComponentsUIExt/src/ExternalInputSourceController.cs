@@ -69,7 +69,9 @@ namespace Components.UI.Ext
             Video,
             Audio,
             EXT_IN_VIDEO = Video,
-            EXT_IN_AUDIO = Audio
+            EXT_IN_AUDIO = Audio,
+            iVideo = Video,
+            iAudio = Audio
         }
 
         private NetworkInputControl m_NetworkInputControl;

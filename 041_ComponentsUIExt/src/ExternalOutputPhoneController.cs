@@ -193,7 +193,7 @@ namespace Components.UI.Ext
         }
         #endregion properties
 
-        private void SetExtOutAudioLevels()
+        public void SetExtOutAudioLevels()
         {
             using (var block = new RootViewModel.ChangeBlock(_ExtOutputSettings))
             {

@@ -22,7 +22,11 @@ namespace Components.UI.Ext
             Media = MediaSource,
             File = MediaSource,
             FileIn = MediaSource,
-            Follow = FollowSource
+            Follow = FollowSource,
+            // The main program's names: an external input, a local NDI source, a media file.
+            NetInput = ExtSource,
+            Local = NDISource,
+            TSlate = MediaSource
         }
 
 }

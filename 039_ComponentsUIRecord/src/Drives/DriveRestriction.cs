@@ -9,6 +9,9 @@ namespace Components.UI.Record.Drives
 		Warning, // 1
 		PreFatal, // 2
 		Fatal, //3,
-		NotReady //4
+		NotReady, //4
+		// The names the remote-capture part uses: a drive not ready is recovering, a warning is low level.
+		Recovering = NotReady,
+		LevelLow = Warning
 	}
 }
