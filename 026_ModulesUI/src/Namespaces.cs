@@ -156,7 +156,6 @@ namespace Modules.UI.ConfiguratorConfiguration { }
 namespace Modules.UI.ConfiguratorConfiguration.DataTransfer { }
 namespace Modules.UI.ConfiguratorConfiguration.ProcessConfiguration { }
 namespace Modules.UI.Ext { }
-namespace Modules.UI.HLC100 { }
 namespace Modules.UI.InputAdvancedSetup { }
 namespace Modules.UI.IsoMonitors { }
 namespace NDI.recv { }

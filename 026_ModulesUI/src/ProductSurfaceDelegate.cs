@@ -24,6 +24,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Xml.Linq;
 using System.IO;
+using Path = System.IO.Path;
 using System.Collections;
 
 

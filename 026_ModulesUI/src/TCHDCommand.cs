@@ -21,6 +21,8 @@ using Framework.UI.Video.Network.Output;
 using Framework.UI.Video;
 using Framework.UI;
 using System.Xml.Linq;
+using Extensions = System.Extensions;
+using Output = Framework.UI.Video.Network.Output.Output;
 using Components.UI.Switcher;
 
 namespace Modules.UI

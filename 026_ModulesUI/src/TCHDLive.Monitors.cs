@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using Point = System.Windows.Point;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -37,6 +37,9 @@ namespace Modules.UI
 	using System.Xml.Linq;
 	using Components.UI.DDR;
 	using Components.UI.DDR.Models;
+	using ClipModel = Components.UI.DDR.Models.ClipModel;
+	using DDRModel = Components.UI.DDR.Models.DDRModel;
+	using RootViewModel = Framework.UI.Video.RootViewModel;
 	using Microsoft.Win32;
 	using Components.UI.Services.Interfaces.Entities;
 	using Components.UI.Services.Interfaces.Services;

@@ -84,7 +84,6 @@ using Components.UI.Macros;
 using System.Collections.Concurrent;
 using Components.UI.Switcher.Policy;
 using Modules.UI.ConfiguratorConfiguration.DataTransfer;
-using Modules.UI.HLC100;
 using System.Windows.Threading;
 using static Components.UI.Controls.ControlsHelper;
 using Components.UI.Controls.TrialTimeRemaining;

@@ -14,6 +14,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Components.UI.Config;
