@@ -154,6 +154,12 @@ namespace Components.UI.Config
         FOR_DEBUGGING = Monitor,
         State = Medium,
         Fatal = Critical,
+        // The names 026's main program uses.
+        Alert = ALERT,
+        ERROR = Error,
+        INFO = Low,
+        Information = Low,
+        VeryHigh = Critical,
     }
 
     /// <summary>

@@ -6,7 +6,10 @@ namespace Components.UI.IsoMonitors
     {
         PreviewMonitor,
         Clock,
-        Image
+        Image,
+        // The names 026's workspace manager uses: a video monitor, an image (transition) monitor.
+        None = PreviewMonitor,
+        Transition = Image
     }
 
     public enum IsoSource
@@ -22,7 +25,16 @@ namespace Components.UI.IsoMonitors
         Crosspoint,
         None,
         // The name the context menu uses for a switcher input (bus-row) source.
-        BusRow = Input
+        BusRow = Input,
+        // Sources 026's workspace manager keeps as they were serialized.
+        Imageviewer,
+        Unknown,
+        // The names 026's workspace manager uses.
+        PreviewBus = Preview,
+        PreviewMe = MePreview,
+        ProgramMe = MeFollow,
+        FollowColorGroup = ColorGroup,
+        SwitcherIo = Input
     }
 
     /// <summary>
@@ -46,7 +58,9 @@ namespace Components.UI.IsoMonitors
         FF476F94,
         [Description("RED")]
         FF643030,
-        None = 0
+        None = 0,
+        // The name 026's workspace manager uses.
+        Undefined = None
     }
 
     /// <summary>
@@ -76,7 +90,14 @@ namespace Components.UI.IsoMonitors
         Other,
         Unknown,
         // The name the config panel uses for an input (camera) monitor.
-        Input = Camera
+        Input = Camera,
+        // A stills column's monitor (026 TCHDLive).
+        Still,
+        // The names 026's main window uses.
+        DDR = Ddr,
+        MultiEffect = MeRow,
+        Default = Other,
+        None = Unknown
     }
 
     /// <summary>

@@ -46,7 +46,24 @@ namespace Components.UI.Shortcuts
 		/// </summary>
 		GroupSequential,
 		Normal,
-		Streaming
+		Streaming,
+		/// <summary>
+		/// Modes named by the control-surface delegates (026); like any mode other than Immediate
+		/// and ThreadedAndInvoke they are queued and run as Threaded is.
+		/// </summary>
+		ACTION,
+		ModifySize,
+		ProcessWhilePaused,
+		Unrestricted,
+		// Other spellings of the members above, used by 026's delegates.
+		Full = Immediate,
+		PROCESS_IMMEDIATELY = Immediate,
+		AllHandlersSync = Synchron,
+		LocalControlSystem = Local,
+		Delegation = Delegate,
+		DelegatedFlags = Delegate,
+		DelegatedNoLoggingFlags = Delegate,
+		EnforceDelegateOptions = Delegate
 	}
 
 	/// <summary>

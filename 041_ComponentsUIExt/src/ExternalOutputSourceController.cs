@@ -29,7 +29,8 @@ namespace Components.UI.Ext {
 			Video,
 			Audio,
 			EXT_OUT_VIDEO = Video,
-			EXT_OUT_AUDIO = Audio
+			EXT_OUT_AUDIO = Audio,
+			AUD = Audio
 		}
 
 		#endregion

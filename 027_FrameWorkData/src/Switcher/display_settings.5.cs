@@ -234,6 +234,16 @@ namespace FrameWork.Data.Switcher {
             // The names the switcher's previews use for no audio.
             None = audio_source_none,
             __None = audio_source_none,
+            // The names 026's main window tests for an input's or an output's audio on a preview;
+            // its no-stream and DVE (to bil) variants have no member above, so they get new numbers.
+            inputaudioon = audio_source_input,
+            outputaudioon = audio_source_output,
+            inputaudioonnostream = 15,
+            inputaudioonwithdve = 16,
+            inputaudioonwithdvetobil = 17,
+            outputaudioonnostream = 18,
+            outputaudioonwithdve = 19,
+            outputaudioonwithdvetobil = 20,
           }
 
           /// <summary>

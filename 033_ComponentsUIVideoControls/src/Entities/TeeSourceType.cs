@@ -40,7 +40,30 @@ namespace Components.UI.VideoControls.Entities
         HardWareInput = hardware_input,
         DDR = ddr,
         NetworkInput = net,
-        FrameBuffer = frmbr
+        FrameBuffer = frmbr,
+        // The IxteZo engine's kinds and the router's output (026 IxteZoTeeConfiguration, OutputConfigPanel).
+        PgmOut = Microphone + 1,
+        PvwOut,
+        Transition,
+        Still1,
+        Still1_Out,
+        PresetPendingPvw,
+        TCPIP_ForOutput,
+        AudioBusConfLinear_pipStereoIn,
+        RouterOutput,
+        // The names 026's main window uses.
+        Undefined_pipLayout = undefined,
+        Input = input,
+        ClassicDisplayType = display,
+        TCHD_PROGRAM = output,
+        TCHD_VIDEO = input,
+        TCHD_INPUT5 = ddr,
+        TCHD_INPUT6 = sound,
+        TCHD_INPUT7 = effects,
+        AUDIO_INPUT0 = ext_output_audio,
+        AUDIO_DDR = ext_output_audio_ddr,
+        AUDIO_SOUND = ext_output_audio_sound,
+        AUDIO_EFFECTS = ext_output_audio_effects
     };
 
     public enum TeeElementType

@@ -20,6 +20,9 @@ namespace Components.UI.Switcher.Interfaces.Constants
 		InputX2 = 0x20,
 		Preset = 0x40,
 		// The name the ISO monitors' composition preset panel uses for the LiveSet pane mode.
-		PresetLiveSet = LiveSet
+		PresetLiveSet = LiveSet,
+		// 026's main window: the zoom pane mode, and the main switcher's allowed modes (name changes).
+		Zoom = 0x80,
+		ExpressNameChanges = 0x100
 	}
 }

@@ -18,6 +18,10 @@ namespace Components.UI.Services.Interfaces.Constants
         RealtimeVideoSource = 0x1 << 5,
         VirtualLiveSource = 0x1 << 6,
         BlackSource = 0x1 << 7,
+        // Roles of 026's output and delegate sources (TCHDLive).
+        Routable = 0x1 << 8,
+        Mixer = 0x1 << 9,
+        Keyer = 0x1 << 10,
 
         /// <summary>
         /// SecondPartShift is a shift count, not a flag; as a flag value it equals SWConnection.

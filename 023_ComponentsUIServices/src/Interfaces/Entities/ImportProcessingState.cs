@@ -12,6 +12,12 @@ namespace Components.UI.Services.Interfaces.Entities
         ProcessingComplete,
         Complete,
         Failed,
-        Canceled
+        Canceled,
+        // 026's importer: an item dropped while no import runs, its partial output deleted.
+        PendingRemoval,
+        // Other spellings used by 026's importer.
+        Idle = Waiting,
+        Completed = Complete,
+        Stopped = Canceled
     }
 }
