@@ -415,7 +415,12 @@ namespace Components.UI.Switcher
         ActiveOnNeither = NotActive,
         // Names the main program (026) uses.
         None = NotActive, Program = ActiveOnMain, Preview = ActiveOnPreview,
-        OnProgram = ActiveOnMain, OnPreview = ActiveOnPreview, ONPGM_ONPVW = ActiveOnMain | ActiveOnPreview
+        OnProgram = ActiveOnMain, OnPreview = ActiveOnPreview, ONPGM_ONPVW = ActiveOnMain | ActiveOnPreview,
+        // A source on output (026's TCHDLive: "becomes visible") or active (ProcessAutoPlay mutes the
+        // sources that lack it, such as only prerolled ones) is on the main output. Auto (a key in an
+        // auto transition), Cleared and Preroll are states of their own, which 022 does not report yet.
+        OnOutput = ActiveOnMain, Active = ActiveOnMain,
+        Auto = 0x10, Cleared = 0x20, Preroll = 0x40
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ using Components.UI.DDR.Interfaces;
 using Components.UI.Shortcuts;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -10,6 +10,7 @@ using Components.UI.Config;
 using System.Windows.Interop;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 
 namespace Modules.UI
 {

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using FrameWork.Versions.CLR;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.Controls;
 using static Framework.UI.Video.InputTallyMacros;
 

@@ -30,6 +30,7 @@ using Components.UI.Shortcuts;
 using Components.UI.Styles;
 using Components.UI.Switcher;
 using Components.UI.Switcher.Interfaces;
+using Constants = Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.VideoControls;
 using FrameWork.Display.CLR.Access;
 using FrameWork.Win32Utilities.Delegates;

@@ -1,4 +1,4 @@
-namespace Modules.UI.Constants
+namespace Modules.UI.OutputConfig
 {
 	internal class Commands
 	{

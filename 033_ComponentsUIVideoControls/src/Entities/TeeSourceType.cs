@@ -77,6 +77,12 @@ namespace Components.UI.VideoControls.Entities
         OutputVideo,
         OutputAudio,
         // The name TeeElement.Parse gives video inputs.
-        Input = InputVideo
+        Input = InputVideo,
+        // The names 026's IxteZo engine setup uses: its multizone background and output elements are the
+        // video input and output sides, its mix bus and accumulator the audio input and output sides.
+        Multizone_Background = InputVideo,
+        Output = OutputVideo,
+        Mix_Bus = InputAudio,
+        Accumulator = OutputAudio
     };
 }

@@ -74,6 +74,29 @@ namespace Components.UI.Switcher.Interfaces.Constants
         Follow = Previews,
         Generic = Other,
         EDL = 0x20000,
-        Gpi = 0x40000
+        Gpi = 0x40000,
+        // The names the main module (026) uses: a hardware, digital, live, source or switcher input and a camera
+        // feed are hardware inputs; a virtual column, M/E, mix effect or effect a virtual input; an NDI or net input
+        // or source a network input; frame and 10-bit frame buffers a frame buffer; a player, media and 10-bit DDR a DDR.
+        Hardware = HardwareInput,
+        Digital = HardwareInput,
+        LIVE_INPUT = HardwareInput,
+        INPUT = HardwareInput,
+        SOURCE = HardwareInput,
+        SWITCHER_INPUT = HardwareInput,
+        camerafeed = HardwareInput,
+        Virtual = VirtualInput,
+        ME = VirtualInput,
+        MixEffect = VirtualInput,
+        Effect = VirtualInput,
+        NDI = Network,
+        NetInput = Network,
+        NetSource = Network,
+        Frame = FrameBuffer,
+        FB_10bit = FrameBuffer,
+        Player = DDR,
+        Media = DDR,
+        DDR_10bit = DDR,
+        BLACK = Black
     }
 }
