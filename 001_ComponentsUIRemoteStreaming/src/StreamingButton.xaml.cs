@@ -33,7 +33,7 @@ namespace Components.UI.RemoteStreaming
 
     public partial class StreamingButton : UserControl, INotifyPropertyChanged, IDisposable
     {
-        private const string HlcPluginUrl = "http://plugins.example/HLC100StreamingPluginList";
+        private static readonly string HlcPluginUrl = ServiceAddress.Of("plugin_list") + "/HLC100StreamingPluginList";
         public static readonly DependencyProperty TextProperty;
         public static readonly DependencyProperty SimProperty;
 

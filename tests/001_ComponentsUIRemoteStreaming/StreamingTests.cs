@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Resources;
+using System.Runtime.Serialization;
 using System.Xml.Linq;
 using Components.UI.RemoteStreaming;
+using Components.UI.RemoteStreaming.Plugins;
 using Components.UI.RemoteStreaming.ViewModels;
 using FrameWork.Communication3.CLR;
 using Xunit;
@@ -19,9 +24,6 @@ namespace Components.UI.RemoteStreaming.Tests
             public override void ProcessXml(Xml p_msg) { Received.Add(p_msg.GetDataString()); }
         }
 
-        // A connection preset can't be made under Mono: the lambdas of StreamConnectionPreset share
-        // one cache class that also holds a WPF delegate type. The start and stop messages with a
-        // connection are built by StreamController.GenerateStreamXML on Windows only.
         [Fact]
         public void StreamCommandWithoutASelectedConnectionSendsNothingToTheEngine()
         {
@@ -36,6 +38,39 @@ namespace Components.UI.RemoteStreaming.Tests
                 Assert.False(StreamingConfiguration.ToggleStreaming(controller, true, EncoderType.ePipe));
                 string text;
                 Assert.False(engine.Received.TryTake(out text, 500));
+            }
+        }
+
+        // The constructor of a connection preset can't run under Mono: the lambdas of
+        // StreamConnectionPreset share one cache class that also holds a WPF delegate type. The
+        // preset is made without it, with the plug-in and selection that the program gives it.
+        [Fact]
+        public void ConnectionWithAnEmptyUrlIsRefusedAndOneWithAnRtmpUrlIsSentToTheEngine()
+        {
+            StreamingConfiguration.ConnectionPresetCollection.Clear();
+            var preset = (StreamConnectionPreset)FormatterServices.GetUninitializedObject(typeof(StreamConnectionPreset));
+            typeof(StreamConnectionPreset).BaseType.GetConstructor(Type.EmptyTypes).Invoke(preset, null);
+            preset.Plugin = new CustomPlugin();
+            preset.Identifier = Guid.NewGuid();
+            preset.IsSelected = true;
+            StreamController controller = new StreamController(0);
+            controller.SelectedProfile = new StreamingProfile();
+            Assert.True(controller.SelectedProfile.TryLoad(ReadStockProfiles().Elements("profile").First()));
+            // The channel holds the preset itself, and the configuration's list takes it without a
+            // change notice, on which the channels of other tests would clone it.
+            controller.ConnectionPresetCollection.Add(preset);
+            ((IList<StreamConnectionPreset>)typeof(Collection<StreamConnectionPreset>).GetProperty("Items", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(StreamingConfiguration.ConnectionPresetCollection)).Add(preset);
+
+            Assert.False(controller.StreamArgumentsValid());
+            preset.BroadcastURL = "rtmp://localhost/live";
+            using (Handler engine = new Handler())
+            using (new Server("streaming|0:command", engine))
+            {
+                Assert.True(StreamingConfiguration.ToggleStreaming(controller, true, EncoderType.ePipe));
+                string text;
+                Assert.True(engine.Received.TryTake(out text, 5000));
+                Assert.Equal("rtmp://localhost/live/", (string)XElement.Parse(text).Descendants("url").Single());
             }
         }
 

@@ -94,7 +94,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 
 						string oauth2query =
 							string.Format(
-								@"https://www.facebook.com/v2.9/dialog/oauth?client_id={0}&redirect_uri={1}&scope={2}&response_type=token&display=popup&auth_type=reauthenticate&state={3}",
+								ServiceAddress.Of("facebook") + @"/v2.9/dialog/oauth?client_id={0}&redirect_uri={1}&scope={2}&response_type=token&display=popup&auth_type=reauthenticate&state={3}",
 								FacebookPlugin.ClientID,
 								FacebookPlugin.RedirectUrl,
 								scope,
@@ -477,7 +477,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 					}
 
 					string uri = string.Format(
-						@"https://graph.facebook.com/v2.9/{0}/live_videos?fields=status,stream_url,secure_stream_url,id,creation_time", preset.SelectedChannel.ID);
+						ServiceAddress.Of("facebook_graph") + @"/v2.9/{0}/live_videos?fields=status,stream_url,secure_stream_url,id,creation_time", preset.SelectedChannel.ID);
 
 					string jsonParams = string.Format(@"access_token={0}&privacy={{""value"":{1}}}", 
                         preset.SelectedChannel.AccessToken, (preset.SelectableItem as FacebookSelectableItem)?.Value ?? "");
@@ -562,7 +562,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 				return null;
 
 			// define our endpoint
-			string baseUrl = string.Format(@"https://graph.facebook.com/v2.9/me?access_token={0}", authToken);
+			string baseUrl = string.Format(ServiceAddress.Of("facebook_graph") + @"/v2.9/me?access_token={0}", authToken);
 
 			string mainAccountInfo = null;
 
@@ -607,7 +607,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 				// get the accounts corresponding to the user id
 				// resolves each account access token that we can use for streaming
 				string nextPageUrl = string.Empty;
-				string userAccount = string.Format(@"https://graph.facebook.com/v2.9/me/accounts?access_token={0}", authToken);
+				string userAccount = string.Format(ServiceAddress.Of("facebook_graph") + @"/v2.9/me/accounts?access_token={0}", authToken);
 
 				using (System.Net.WebClient webClient = new System.Net.WebClient())
 				{
@@ -713,7 +713,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 			{
 				System.Net.HttpWebRequest request =
 					(System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(
-						string.Format(@"https://graph.facebook.com/v2.9/{0}", preset.Pin));
+						string.Format(ServiceAddress.Of("facebook_graph") + @"/v2.9/{0}", preset.Pin));
 
 				string postData = string.Format(@"access_token={0}", preset.SelectedChannel.AccessToken);
 				postData += "&end_live_video=true";
