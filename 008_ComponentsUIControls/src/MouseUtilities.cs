@@ -11,7 +11,7 @@ namespace Components.UI.Controls
     /// This class contains methods for manipulating and retrieving information
     /// about the mouse.
     /// </summary>
-    public class MouseUtilities
+    public partial class MouseUtilities
     {
         [StructLayout(LayoutKind.Sequential)]
         private struct Win32Point

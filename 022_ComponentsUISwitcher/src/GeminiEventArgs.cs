@@ -11,6 +11,8 @@ namespace Components.UI.Switcher
         {
             None,
             Connected,
+            // Names 026's surface delegates use for the same two states.
+            IS_CONNECTED = Connected, gemini = Connected, IS_NOT_CONNECTED = None,
         }
         public readonly Geminis GeminiConnected;
 

@@ -5,6 +5,8 @@ using Components.UI.Config;
 
 namespace Modules.UI
 {
+    // The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     /// <summary>
     /// Records the composition state at construction so RestoreDwm can put it back after SetDwm
     /// changes it.

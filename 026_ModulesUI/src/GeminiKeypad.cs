@@ -72,7 +72,7 @@ namespace Modules.UI
 		/// <param name="isNumLockAlwaysOn">if set to <c>true</c> [is num lock always on].</param>
 		public GeminiKeypad(string name, string displayName, bool isNumLockAlwaysOn)
 		{
-			_CS = ControlSurface.Instance;
+			_CS = LazySingleton<ControlSurface>.Instance;
 			_KeypadTimeoutTimer = new System.Windows.Forms.Timer();
             _KeypadTimeoutTimer.Interval = KeypadTimeoutMilliseconds;
             // A Windows Forms timer ticks on the UI thread, so ResetDigits runs there.

@@ -8,6 +8,8 @@ using FrameWork.Win32Utilities;
 
 namespace Modules.UI
 {
+    // The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     internal class LaunchExeAgent
     {
         private StreamWriter logWriter = null;

@@ -4,6 +4,8 @@ using FrameWork.Win32Utilities;
 
 namespace Modules.UI
 {
+    // The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     /// <summary>
     /// Shortcut delegate for controlling transitions on the main and main ME buses
     /// by the selected user profile transition delegate

@@ -6,6 +6,8 @@ using FrameWork.Win32Utilities;
 
 namespace Modules.UI
 {
+    // The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     /// <summary>
     /// Delegate class for Shatner
     /// </summary>

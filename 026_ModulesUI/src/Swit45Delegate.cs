@@ -10,6 +10,8 @@ using FrameWork.Win32Utilities.HelperClasses;
 
 namespace Modules.UI
 {
+    // The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     public class Swit45Delegate : Components.UI.Shortcuts.Delegate
     {
         /// <summary>

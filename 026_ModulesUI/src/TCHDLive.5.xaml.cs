@@ -65,6 +65,8 @@ using Components.UI.Switcher.Interfaces.Constants;
 
 namespace Modules.UI
 {
+    // The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+    using Utilities = FrameWork.Win32Utilities.Utilities;
     /// <summary>
     /// Interaction logic for TCHDLive.xaml
     /// </summary>

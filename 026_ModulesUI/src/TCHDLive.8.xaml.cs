@@ -37,6 +37,8 @@ using ICommand = Components.UI.Services.Interfaces.Entities.ICommand;
 
 namespace Modules.UI
 {
+	// The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+	using Utilities = FrameWork.Win32Utilities.Utilities;
 	public partial class TCHDLive : Window, I_PreviewHandler, ITitleEditOwner, IShortcutProvider, ITCHDLiveService, IExtApp, ControlsHelper.IHasSwitcherHwnd, IDisposable
 	{
 		public double BoostNonNativeClipsDb

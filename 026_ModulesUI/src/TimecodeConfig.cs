@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using Components.UI.LiveSetControls;
 
 using Controls       = System.Windows.Controls;
-using FrameWork      = global::FrameWork;
 using Framework      = global::Framework;
 using Components.UI.Switcher;
 using Color               = System.Windows.Media.Color;
@@ -20,6 +19,8 @@ using Components.UI.Ext;
 
 namespace Modules.UI
 {
+  // Inside the namespace: at the top it clashes with the global namespace FrameWork (CS0576).
+  using FrameWork      = global::FrameWork;
   public partial class TimecodeConfig : Controls.UserControl
   {
     private const string SESSION = "timecode_config" ;

@@ -54,6 +54,8 @@ using Linq = System.Linq;
 
 namespace Modules.UI
 {
+	// The namespace Utilities (020's Utilities.VideoEffect) would hide 002's class.
+	using Utilities = FrameWork.Win32Utilities.Utilities;
 	public partial class ZennoniaTopBar : TopBar
 	{
 		public const string FRAME_BUFFER_SHARE_NAME    = "Frame Buffer";

@@ -226,6 +226,10 @@ namespace FrameWork.xml
             return Copy(a == null ? "" : a.Value);
         }
 
+        /// <summary>The name and the value of the attribute at a position; empty past the last.</summary>
+        public char* parameter_key(int idx) { XAttribute a = Element.Attributes().ElementAtOrDefault(idx); return Copy(a == null ? "" : a.Name.LocalName); }
+        public char* parameter_value(int idx) { XAttribute a = Element.Attributes().ElementAtOrDefault(idx); return Copy(a == null ? "" : a.Value); }
+
         public int no_characters_needed() { return Element.ToString(SaveOptions.DisableFormatting).Length; }
 
         public void to_char_directly(char* p_data)

@@ -97,6 +97,13 @@ namespace Components.UI.Switcher.Interfaces.Constants
         Player = DDR,
         Media = DDR,
         DDR_10bit = DDR,
-        BLACK = Black
+        BLACK = Black,
+        // The Gemini surface's tables (026 GeminiOutCrosspoint): program/preview columns "and the like" are the
+        // previews (a column has one type, so PGMPRV | Like must be one); the mixes from a bank are the M/Es;
+        // "BaM" (backgrounds and mattes) are the frame buffers, listed before Black as the switcher row does.
+        PGMPRV = Previews,
+        Like = Previews,
+        MixFromBank = VirtualInput,
+        MixBaM = FrameBuffer
     }
 }

@@ -59,6 +59,22 @@ namespace FrameWork.Communication3.CLR
             fixed (char* p_name = name)
                 return new String(m_pUnmanagedXmlTree->parameter(p_name));
         }
+
+        /// <summary>
+        /// The name of the parameter (attribute) at this position, in document order; empty past the last.
+        /// </summary>
+        public unsafe string ParameterKey(int idx)
+        {
+            return new String(m_pUnmanagedXmlTree->parameter_key(idx));
+        }
+
+        /// <summary>
+        /// The value of the parameter (attribute) at this position, in document order; empty past the last.
+        /// </summary>
+        public unsafe string ParameterValue(int idx)
+        {
+            return new String(m_pUnmanagedXmlTree->parameter_value(idx));
+        }
     }
 
     public partial class Server
