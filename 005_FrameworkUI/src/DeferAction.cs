@@ -48,7 +48,7 @@ namespace Framework.UI
         }
     }
 
-    public class DeferAction<T1, T2>
+    public class DeferAction<T1, T2> : IDisposable
     {
         private readonly DeferAction<Tuple<T1, T2>> _deferred;
 
@@ -62,6 +62,14 @@ namespace Framework.UI
         public void Defer(TimeSpan delay, T1 arg1, T2 arg2)
         {
             _deferred.Defer(delay, Tuple.Create(arg1, arg2));
+        }
+
+        /// <summary>
+        /// Drops a pending action and stops the timer.
+        /// </summary>
+        public void Dispose()
+        {
+            _deferred.Dispose();
         }
     }
 

@@ -8,6 +8,13 @@ namespace Components.UI.Controls
     /// </summary>
     public class Pair<TFirst, TSecond>
     {
+        /// <summary>
+        /// An empty pair, for an object initializer to fill.
+        /// </summary>
+        public Pair()
+        {
+        }
+
         public Pair(TFirst first, TSecond second)
         {
             Update(first, second);

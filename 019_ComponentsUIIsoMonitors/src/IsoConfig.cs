@@ -117,6 +117,8 @@ namespace Components.UI.IsoMonitors
         Vectorscope,
         ScopePreview,
         // The name the context menu uses for a monitor that shows no scope.
-        None = NotScope
+        None = NotScope,
+        // The name the workspace manager (026) uses for the scope preview.
+        Preview = ScopePreview
     }
 }

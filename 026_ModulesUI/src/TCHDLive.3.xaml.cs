@@ -272,7 +272,7 @@ namespace Modules.UI
 
                     caseDisplayWorkspace = new WorkspaceManager(WorkspaceCaseDisplay, new System.Windows.Controls.MenuItem(), (16.0 / 9.0),
                         "case_display", LocalizedString.GetStringResource("CaseDisplay"),
-                        new Uri("pack://application:,,,/Modules.UI;Component/Workspaces/CaseDisplayWorkspace.xaml"));
+                        new Uri("pack://application:,,,/Modules.UI;Component/Workspaces/CaseDisplayWorkspace.xaml"), null, -1);
                     Workspaces.Add(caseDisplayWorkspace);
                     caseDisplayWorkspace.AllIsosLoaded += OnAllIsosLoaded;
 

@@ -202,7 +202,7 @@ namespace Modules.UI
                             table_layers[i] = dst + TransitionOptions[i];
                         }
 
-                        TransitionDelegate t_del = new TransitionDelegate(dst, table_layers, isStrip: true);
+                        TransitionDelegate t_del = new TransitionDelegate(dst, table_layers, IsStripe: true);
 
                         m_delegateList.Add(t_del);
                         m_transitionDelegateList.Add(t_del);
