@@ -310,6 +310,16 @@ namespace Modules.UI
   {
     public readonly int whatEvent;
 
+    /// <summary>
+    /// The codes the top bars switch on (as LorvolinTopBar's own switch: 2 closes the popup, 4 is
+    /// taken and left alone).
+    /// </summary>
+    public enum Events
+    {
+        Close  = TimecodeConfig.TCC_CLOSE,
+        IsOpen = TimecodeConfig.TCC_SUBTRACT_ONOFF,
+    }
+
     public TcConfigEventArgs(int x)
     {
         whatEvent = x;
