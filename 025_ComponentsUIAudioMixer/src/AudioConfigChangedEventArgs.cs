@@ -11,7 +11,9 @@ namespace Components.UI.AudioMixer
         { }
 
         public enum StreamType { Output, Input, Unknown };
-        public enum ChangedType { AdvancedAudio, Delay, Levels, All, AdvancedSettings = AdvancedAudio };
+        public enum ChangedType { AdvancedAudio, Delay, Levels, All, AdvancedSettings = AdvancedAudio,
+            // The main program's names: a fader move is a level change; an input type change comes with all settings.
+            Fader = Levels, InputType = All };
 
         private StreamType _Stream = StreamType.Unknown;
 

@@ -20,7 +20,7 @@ using CLR = FrameWork.Versions.CLR;
 
 namespace Modules.UI
 {
-    public abstract class LowerTabPane : UserControl
+    public abstract class LowerTabPane : UserControl, Services.Interfaces.Entities.IShortcutProvider
     {
         protected int m_LeftTabIndex = -1;
         protected int m_RightTabIndex = -1;

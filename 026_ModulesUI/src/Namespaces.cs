@@ -59,7 +59,6 @@ namespace Components.UI.Windows { }
 namespace FrameMsg { }
 namespace FrameWork.Data.Data.Types { }
 namespace FrameWork.Data.Domain { }
-namespace FrameWork.Data.WebServer.dictionary { }
 namespace FrameWork.Datum { }
 namespace FrameWork.Display.CLR.Access { }
 namespace FrameWork.Modules.Communication { }

@@ -272,7 +272,7 @@ namespace Modules.UI
 
                     caseDisplayWorkspace = new WorkspaceManager(WorkspaceCaseDisplay, new System.Windows.Controls.MenuItem(), (16.0 / 9.0),
                         "case_display", LocalizedString.GetStringResource("CaseDisplay"),
-                        new Uri("pack://application:,,,/Modules.UI;Component/Workspaces/CaseDisplayWorkspace.xaml"));
+                        new Uri("pack://application:,,,/Modules.UI;Component/Workspaces/CaseDisplayWorkspace.xaml"), null, -1);
                     Workspaces.Add(caseDisplayWorkspace);
                     caseDisplayWorkspace.AllIsosLoaded += OnAllIsosLoaded;
 
@@ -396,8 +396,8 @@ namespace Modules.UI
 				if (fakeCpTabs != null) fakeCpTabs.Visibility = Visibility.Collapsed;
 				if (fakeMeTabs != null) fakeMeTabs.Margin = new Thickness(0);
 			}
-			_CrosspointModel.RequestConfig += (s2,e2) => ShowSwitcherGroupConfig(((Column) s2).SwitcherName);
-			_CrosspointModel.RequestOutputConfig += (s2, e2) => ShowOutputConfigPanel();
+			_CrosspointModel.RequestConfig += (s2,e2) => OnSwitcherRequestInputConfig(s2, e2);
+			_CrosspointModel.RequestOutputConfig += (s2, e2) => OnRequestOutputConfig(s2, e2);
 
 			// Anchor virtual tabs
 			var tabsPanelLeft = MEDIA_Pane_Expander_Button.Template.FindName("LeftAligned_tabs", MEDIA_Pane_Expander_Button) as StackPanel;

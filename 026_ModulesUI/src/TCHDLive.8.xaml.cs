@@ -14,7 +14,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Xml.Linq;
 using FrameWork.Communication4.CLR;
-using FrameWork.Data.WebServer.dictionary;
+using static FrameWork.Data.WebServer.dictionary;
 using FrameWork.Win32Utilities;
 using FrameWork.Versions.CLR;
 using Framework.UI;
@@ -563,12 +563,12 @@ namespace Modules.UI
 			IxteZo_HD.KeyUp += OnIxteZoKeyUp;
 			IxteZo_HD.ContentRendered += OnContentRendered;
 
-			var titleEditOpenBinding = new CommandBinding(TitleEditCommands.Open);
+			var titleEditOpenBinding = new CommandBinding(Components.UI.CG.Commands.TitleEditOpen);
 			titleEditOpenBinding.CanExecute += TitleEditOpenCanExecute;
 			titleEditOpenBinding.Executed += TitleEditOpenExecuted;
 			CommandBindings.Add(titleEditOpenBinding);
 
-			var titleEditCloseBinding = new CommandBinding(TitleEditCommands.Close);
+			var titleEditCloseBinding = new CommandBinding(Components.UI.CG.Commands.TitleEditClose);
 			titleEditCloseBinding.CanExecute += TitleEditCloseCanExecute;
 			titleEditCloseBinding.Executed += TitleEditCloseExecuted;
 			CommandBindings.Add(titleEditCloseBinding);

@@ -457,7 +457,7 @@ namespace Modules.UI
         private bool m_WindowedMode;
 
 
-        private Components.UI.Switcher.ColumnList m_Columns = new Components.UI.Switcher.ColumnList();
+        private Components.UI.Switcher.ColumnList m_Columns = Components.UI.Switcher.ColumnList.GetColumnList();
 
         private WorkspaceManager interfaceWorkspace;
 
@@ -516,7 +516,7 @@ namespace Modules.UI
         /// </summary>
         private readonly BlockingCollection<object> _ShortcutStatesFc4Queue = new BlockingCollection<object>();
         private readonly BlockingCollection<object> _TallyPageQueue = new BlockingCollection<object>();
-        private readonly BlockingCollection<object>[] _tallyCollections;
+        private BlockingCollection<object>[] _tallyCollections;
 
         private IxteZoTeeConfiguration m_TeeConfig;
 

@@ -122,6 +122,10 @@ namespace FrameWork.Data.AudioMixer
 				AUDIO_B_NORMAL = internal_external,
 				AUDIO_B_TALKBACK = talkback,
 				talkback_source = talkback,
+				// The main program's names: a normal input is internal_external; an input sent to an
+				// external output has no value of its own yet.
+				NormalAudioInput = internal_external,
+				InputTypeExtOutput = 103,
 			}
 
 			/// <summary>

@@ -24,7 +24,10 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
             // The names the preview window uses.
             notSupported = None,
             lineInSupported = Input,
-            lineOutSupported = Output
+            lineOutSupported = Output,
+            // The main program's names: an input's fader, an output bus.
+            Fader = Input,
+            Bus = Output
         }
 
         /// <summary>

@@ -17,5 +17,8 @@ namespace Components.UI.Switcher.Interfaces.Views
         Standard,
         Program,
         Preview,
+        // The main program's names for the main switcher view and the simple transition view.
+        MainSwitcher = Main,
+        SimpleTransitionSwitcher = Simple,
     }
 }
