@@ -58,6 +58,15 @@ namespace Modules.UI
 	public partial class TCHDLive : Window, I_PreviewHandler, ITitleEditOwner,
 			IShortcutProvider, ITCHDLiveService, IExtApp, ControlsHelper.IHasSwitcherHwnd, IDisposable
 	{
+		/// <summary>
+		/// A PTZ configuration request from the lower tab pane puts the control surface's menu on its PTZ page.
+		/// </summary>
+		private void OnMainControlSurfacesToConfig(object sender, EventArgs e)
+		{
+			if (DelegateManager != null && DelegateManager.SurfaceMenu != null)
+				DelegateManager.SurfaceMenu.SelectMenu(SurfaceMenu.Mode.Ptz);
+		}
+
 	    private void OnConfigProcessed(DateTime startupTime)
 	    {
 	        Title = FrameWork.Versions.CLR.Access.Setting("/product/verbose_name");

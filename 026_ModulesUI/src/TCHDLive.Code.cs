@@ -574,7 +574,7 @@ namespace Modules.UI
       IntPtr curWindow = NativeMethods.GetActiveWindow();
       if (curWindow != IntPtr.Zero)
       {
-        StringBuilder caption = new StringBuilder();
+        StringBuilder caption = new StringBuilder(256);
         int length = NativeMethods.GetWindowText(curWindow, caption, 255);
       }
 
