@@ -21,7 +21,18 @@ namespace Modules.UI
         }
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct STARTUPINFOEX { public STARTUPINFO StartupInfo; public IntPtr lpAttributeList; }
+        public struct STARTUPINFOEX
+        {
+            public STARTUPINFO StartupInfo; public IntPtr lpAttributeList;
+
+            /// <summary>CreateProcess reads the structure's size from cb.</summary>
+            public STARTUPINFOEX()
+            {
+                StartupInfo = default(STARTUPINFO);
+                StartupInfo.cb = Marshal.SizeOf(typeof(STARTUPINFO));
+                lpAttributeList = IntPtr.Zero;
+            }
+        }
 
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         public static extern bool CreateProcess(string lpApplicationName, string lpCommandLine, IntPtr lpProcessAttributes, IntPtr lpThreadAttributes,
