@@ -58,6 +58,15 @@ namespace Modules.UI
 	public partial class TCHDLive : Window, I_PreviewHandler, ITitleEditOwner,
 			IShortcutProvider, ITCHDLiveService, IExtApp, ControlsHelper.IHasSwitcherHwnd, IDisposable
 	{
+		/// <summary>
+		/// A PTZ configuration request from the lower tab pane puts the control surface's menu on its PTZ page.
+		/// </summary>
+		private void OnMainControlSurfacesToConfig(object sender, EventArgs e)
+		{
+			if (DelegateManager != null && DelegateManager.SurfaceMenu != null)
+				DelegateManager.SurfaceMenu.SelectMenu(SurfaceMenu.Mode.Ptz);
+		}
+
 	    private void OnConfigProcessed(DateTime startupTime)
 	    {
 	        Title = FrameWork.Versions.CLR.Access.Setting("/product/verbose_name");
@@ -396,8 +405,8 @@ namespace Modules.UI
 				if (fakeCpTabs != null) fakeCpTabs.Visibility = Visibility.Collapsed;
 				if (fakeMeTabs != null) fakeMeTabs.Margin = new Thickness(0);
 			}
-			_CrosspointModel.RequestConfig += (s2,e2) => ShowSwitcherGroupConfig(((Column) s2).SwitcherName);
-			_CrosspointModel.RequestOutputConfig += (s2, e2) => ShowOutputConfigPanel();
+			_CrosspointModel.RequestConfig += (s2,e2) => OnSwitcherRequestInputConfig(s2, e2);
+			_CrosspointModel.RequestOutputConfig += (s2, e2) => OnRequestOutputConfig(s2, e2);
 
 			// Anchor virtual tabs
 			var tabsPanelLeft = MEDIA_Pane_Expander_Button.Template.FindName("LeftAligned_tabs", MEDIA_Pane_Expander_Button) as StackPanel;

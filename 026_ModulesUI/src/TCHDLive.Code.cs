@@ -451,7 +451,7 @@ namespace Modules.UI
       // Returns null when the box is unchecked; otherwise at most the first six digits of the
       // formatted time span, with every non-digit removed.
       if (cb.IsChecked != true) return null;
-      string tempSt = Framework.UI.TimeUtilities.ConvertTimeSpanToString(tmspn);
+      string tempSt = Framework.UI.TimeUtilities.ConvertTimeToString(tmspn, "HH:mm:ss");
       StringBuilder stb = new StringBuilder();
       foreach (char c in tempSt)
       {
@@ -574,7 +574,7 @@ namespace Modules.UI
       IntPtr curWindow = NativeMethods.GetActiveWindow();
       if (curWindow != IntPtr.Zero)
       {
-        StringBuilder caption = new StringBuilder();
+        StringBuilder caption = new StringBuilder(256);
         int length = NativeMethods.GetWindowText(curWindow, caption, 255);
       }
 
