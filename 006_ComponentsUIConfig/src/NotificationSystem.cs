@@ -117,6 +117,18 @@ namespace Components.UI.Config
 			set { m_ProductName = value; }
 		}
 
+		// Held as an int so that the class loads without PresentationCore.
+		private int m_Visibility;
+
+		/// <summary>Whether the notifications are shown; a dialog that needs the screen hides them for a while.</summary>
+		public Visibility Visibility
+		{
+			get { return (Visibility)m_Visibility; }
+			set { m_Visibility = (int)value; NotifyPropertyChanged("Visibility"); NotifyPropertyChanged("IsVisible"); }
+		}
+
+		public Visibility IsVisible { get { return Visibility; } }
+
 		public NotificationSystemConfig NotificationSystemConfig
 		{
 			get { return m_NotificationSystemConfig; }

@@ -132,7 +132,7 @@ public static class ControlsHelper
     /// <typeparam name="T"></typeparam>
     /// <param name="obj">The obj.</param>
     /// <returns></returns>
-    public static IEnumerable<T> FindAllChildren<T>(object obj) where T : DependencyObject
+    public static IEnumerable<T> FindAllChildren<T>(this object obj) where T : DependencyObject
     {
         if (!(obj is DependencyObject))
         {

@@ -24,6 +24,9 @@ namespace Components.UI.Controls
         [DllImport("shell32.dll", SetLastError = true)]
         private static extern bool SHCreateShellItem(IntPtr pidlParent, IntPtr psfParent, IntPtr ppidl, out Framework.UI.IShellItem ppsi);        
         #endregion
+        /// <summary>The size of the thumbnails shown beside notifications and clips, in pixels.</summary>
+        public const int ThumbWidth = 210, ThumbHeight = 118;
+
         #region Methods
         /// <summary>
         /// Gets the thumbnail of a media source.        

@@ -17,5 +17,12 @@ namespace Components.UI.WindowedControls
         {
             ((DialogModel)((FrameworkElement)sender).DataContext).Cancel();
         }
+
+        void OnWebViewLoaded(object sender, RoutedEventArgs e)
+        {
+            Window window = Window.GetWindow((DependencyObject)sender);
+            if (window != null && ((WebViewModel)((FrameworkElement)sender).DataContext).NoResizing)
+                window.ResizeMode = ResizeMode.NoResize;
+        }
     }
 }

@@ -104,7 +104,10 @@ namespace Components.UI.Switcher {
 	/// Reports which undo/redo limit was reached, or NoLimit, so listeners can update their state.
 	/// </summary>
 	public class UndoRedoChangedEventArgs : EventArgs {
-		public enum UndoRedoAction { RedoLimit, UndoLimit, NoLimit, UndoLimit1stTime }
+		public enum UndoRedoAction { RedoLimit, UndoLimit, NoLimit, UndoLimit1stTime,
+			// The main module's names, by what is left to do: at the redo limit only undo is left, at the undo
+			// limit only redo; no limit allows both; before the first change neither.
+			UndoOnly = RedoLimit, RedoOnly = UndoLimit, Both = NoLimit, Neither = UndoLimit1stTime }
 		public readonly UndoRedoAction URA;
 
 														public UndoRedoChangedEventArgs(UndoRedoAction ura) {

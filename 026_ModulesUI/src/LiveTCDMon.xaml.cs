@@ -653,7 +653,7 @@ namespace Modules.UI
 						}
 				}
 
-				OpenConfigPanel(thePlacementTarget, theColumn);
+				OpenConfigPanel(thePlacementTarget, theColumn, false);
 			}
 		}
 		#endregion

@@ -1001,7 +1001,7 @@ namespace Modules.UI
             // The main output, systems without output hardware and rows with no known format send
             // only the source. The switcher then keeps its own resolution.
             if (!OutputHardwareExists || row.IsMainOutput || format == null)
-                ConfigVideoOutput(row.OutputIndex.Value, sourceString, currentElement: row.OutputXelement, set: elm => row.OutputXelement = elm);
+                ConfigVideoOutput(row.OutputIndex.Value, sourceString, current_xelement: row.OutputXelement, set_xelement: elm => row.OutputXelement = elm);
             else
             {
                 if (format != null && !string.IsNullOrEmpty(row.SignalType))

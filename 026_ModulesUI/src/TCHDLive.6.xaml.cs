@@ -301,7 +301,7 @@ namespace Modules.UI
             // A missing or non-numeric saved height leaves the media pane at its default height.
             if (!String.IsNullOrEmpty(sMediaPaneHeight))
             {
-                if (Framework.UI.FixedConvert.ToDoubleTry(sMediaPaneHeight, ref d1))
+                if (Framework.UI.FixedConvert.ToDoubleTry(sMediaPaneHeight, out d1))
                 {
                     MediaPane.Height = d1;
                 }
@@ -457,7 +457,7 @@ namespace Modules.UI
 
 
             //2019.12.10: Set initial values for audio output indexes, since the output (Ext.Out1 etc) "setters" will not run at startup.
-            for (var i = 0; i < TheOutputConfigPanel.Rows.Count; ++i)
+            for (var i = 0; i < TheOutputConfigPanel.Rows.Length; ++i)
             {
                 // Output rows map to mixer names by one-based index, so row 0 becomes "output1". A
                 // negative index means the mixer has no physical output for that row, and it is

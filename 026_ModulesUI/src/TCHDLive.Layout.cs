@@ -24,6 +24,7 @@ namespace Modules.UI
         internal Grid Monitors_Grid;
         internal ItemsControl WorkspaceMain;
         internal DockPanel UI_Dockpanel;
+        internal MePane MePane;
         internal Grid MEPane_Tabs_grid;
         internal DraggableButton ME_Pane_Expander_Button;
         internal DraggableButton ME_Pane_Collapser_Button;

@@ -933,7 +933,7 @@ namespace Modules.UI
 							Components.UI.Config.NotificationSystem.Instance.AddMessage(recentFile.FileLocation,
 								recentFile.FileLocation, 
 								Components.UI.Controls.ThumbnailGenerator.GenerateThumbnail(recentFile.FileLocation,
-								(uint)Components.UI.Controls.ThumbnailGenerator.ThumbWidth, (uint)Components.UI.Controls.ThumbnailGenerator.ThumbHeight, 
+								Components.UI.Controls.ThumbnailGenerator.ThumbWidth, Components.UI.Controls.ThumbnailGenerator.ThumbHeight, 
 								false, default(Framework.UI.SIIGBF)), recentFile.IsClip, !recentFile.IsClip);
 							
 							RecentlyChangedFiles.Add(recentFile.FileLocation);
@@ -1268,7 +1268,7 @@ namespace Modules.UI
 			// Holding Ctrl stops the selected row's recording; otherwise it starts and chops.
 			// Value is the row index, so a row not in ReplayRecordRows yields -1.
 			data.ShortcutName = (Keyboard.Modifiers == ModifierKeys.Control) ? "record_stop_index" : "record_start_and_chop";
-			data.Value = RecordConfig.ReplayRecordRows.IndexOf(row);
+			data.Value = Array.IndexOf(RecordConfig.ReplayRecordRows, row);
 			Shortcuts.GetShortcuts().TriggerShortcut(data.ShortcutName, data, true); // don't log
 		}
 
@@ -1402,7 +1402,7 @@ namespace Modules.UI
 						Visibility currentVis = NotificationSystem.Instance.IsVisible;
 						Task.Factory.StartNew(
 								() => Components.UI.Config.NotificationSystem.Instance.Visibility = Visibility.Visible)
-								.ContinueWith(_task => new WebViewModel().OpenDialog(model, Application.Current.MainWindow));
+								.ContinueWith(_task => DialogModel.OpenDialog(model, Application.Current.MainWindow), TaskScheduler.FromCurrentSynchronizationContext());
 						Task.Factory.StartNew(
 								() => Components.UI.Config.NotificationSystem.Instance.Visibility = currentVis);
 

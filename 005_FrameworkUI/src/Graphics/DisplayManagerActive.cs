@@ -56,6 +56,13 @@ namespace Framework.UI.Graphics
             }
         }
 
+        /// <summary>Scans the displays again: the remembered secondary is dropped unless it is still attached.</summary>
+        public static void UpdateDisplays()
+        {
+            ms_LastSecondary = null;
+            ms_LastSecondary = SecondaryDisplay;
+        }
+
         public static int ActiveDisplayCount { get { return ActiveDisplays.Count; } }
 
         public static int AttachedDisplayCount { get { return AttachedDisplays.Count; } }

@@ -24,7 +24,9 @@ namespace Components.UI.Controls.Utilities
             Images,
             AllFiles,
             Everything,
-            EverythingExcludingSystemDrive
+            EverythingExcludingSystemDrive,
+            // The output panel's case display images: the picked path must be an image file.
+            Folder = Images
         }
 
 

@@ -358,7 +358,7 @@ namespace Modules.UI.OutputConfig
 
     private OutputConfigRow() { }
 
-    public OutputConfigRow(int index, IEnumerable<Source> sourcesList, int[] followSourceIndecies, IEnumerable<ConnectionFormat> formats, IEnumerable<string> signalTypes, IConfiguresAudioOutputs audioOutputMgr, Framework.UI.Video.Network.Output.Output netOutput, bool isMain, int? physicalIndex, int? netIndex, int? outputIndex, int? hdmiIndex)
+    public OutputConfigRow(int index, IEnumerable<Source> sourcesList, int[] followSourceIndecies, IEnumerable<ConnectionFormat> formats, IEnumerable<string> signalTypes, IConfiguresAudioOutputs audioOutputMgr, Framework.UI.Video.Network.Output.Output netOutput, bool isMain, int? physicalIndex = null, int? netIndex = null, int? outputIndex = null, int? hdmiIndex = null)
     {
       IsLoading = true;
       RowIndex = index;

@@ -149,6 +149,11 @@ namespace Framework.Publishing.Descriptors
     }
 
     /// <summary>
+    /// The web page where this preset is configured; null when none is known.
+    /// </summary>
+    public string ConfigureURL { get; set; }
+
+    /// <summary>
     /// Site name.
     /// </summary>
     public string SiteName

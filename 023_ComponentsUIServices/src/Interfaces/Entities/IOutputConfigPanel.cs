@@ -15,7 +15,10 @@ namespace Components.UI.Services.Interfaces.Entities
         SingleTeeable = Column,
         SingleProgram = Program,
         SinglePreview = Preview,
-        SingleClean = Clean
+        SingleClean = Clean,
+        // The output config panel's names: the clean program bus, and no source found for an output.
+        ProgramClean = Clean,
+        Invalid = -1
     }
 
     public interface IOutputConfigPanel
