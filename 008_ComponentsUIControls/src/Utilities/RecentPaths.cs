@@ -25,7 +25,8 @@ namespace Components.UI.Controls.Utilities
             AllFiles,
             Everything,
             EverythingExcludingSystemDrive,
-            // The output panel's case display images: the picked path must be an image file.
+            // 026's output config lists the case display's custom images under this name: each is an
+            // image file (the ISO monitor shows only an existing file), so it is picked like Images.
             Folder = Images
         }
 
