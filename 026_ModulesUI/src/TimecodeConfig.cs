@@ -309,9 +309,6 @@ namespace Modules.UI
   {
     public readonly int whatEvent;
 
-    /// <summary>The codes a listener switches on; IsOpen is the next free even code (nothing sends it yet).</summary>
-    public enum Events { Close = TimecodeConfig.TCC_CLOSE, IsOpen = 16 }
-
     public TcConfigEventArgs(int x)
     {
         whatEvent = x;
