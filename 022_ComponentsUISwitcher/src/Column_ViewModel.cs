@@ -725,13 +725,14 @@ namespace Components.UI.Switcher
         private void UpdateSourceUsage()
         {
             // Other gets no usage. Every other type is a Monitor, with a flag added for
-            // FrameBuffer, VirtualInput or Black.
+            // FrameBuffer, VirtualInput, Black or a user DDR (its drive).
             SourceUsage = Type == ColumnType.Other
                 ? SourceUsage.None
                 : SourceUsage.Monitor
                  | (Type == ColumnType.FrameBuffer ? SourceUsage.RealtimeVideoSource : SourceUsage.None)
                  | (Type == ColumnType.VirtualInput ? SourceUsage.VirtualLiveSource : SourceUsage.None)
-                 | (Type == ColumnType.Black ? SourceUsage.BlackSource : SourceUsage.None);
+                 | (Type == ColumnType.Black ? SourceUsage.BlackSource : SourceUsage.None)
+                 | (IsUserDdr ? SourceUsage.UserDrive : SourceUsage.None);
         }
         #endregion
 
@@ -819,7 +820,11 @@ namespace Components.UI.Switcher
             // The DDR part's status: the DDR is on air, on preview, or shows the live source.
             OnAir,
             Preview,
-            LiveSource
+            LiveSource,
+            // The names 026 uses: A and B are the DDR's two sources; Playout is its second slot.
+            A = SourceA,
+            B = SourceB,
+            Playout = SourceB
         };
 
 

@@ -152,7 +152,9 @@ namespace Components.UI.Switcher
         ME5A = V5_InputA, ME5B = V5_InputB, ME5C = V5_InputC, ME5D = V5_InputD, ME5Key1 = V5_Dsk1, ME5Key2 = V5_Dsk2, ME5Key3 = V5_Dsk3, ME5Key4 = V5_Dsk4,
         ME6A = V6_InputA, ME6B = V6_InputB, ME6C = V6_InputC, ME6D = V6_InputD, ME6Key1 = V6_Dsk1, ME6Key2 = V6_Dsk2, ME6Key3 = V6_Dsk3, ME6Key4 = V6_Dsk4,
         ME7A = V7_InputA, ME7B = V7_InputB, ME7C = V7_InputC, ME7D = V7_InputD, ME7Key1 = V7_Dsk1, ME7Key2 = V7_Dsk2, ME7Key3 = V7_Dsk3, ME7Key4 = V7_Dsk4,
-        ME8A = V8_InputA, ME8B = V8_InputB, ME8C = V8_InputC, ME8D = V8_InputD, ME8Key1 = V8_Dsk1, ME8Key2 = V8_Dsk2, ME8Key3 = V8_Dsk3, ME8Key4 = V8_Dsk4
+        ME8A = V8_InputA, ME8B = V8_InputB, ME8C = V8_InputC, ME8D = V8_InputD, ME8Key1 = V8_Dsk1, ME8Key2 = V8_Dsk2, ME8Key3 = V8_Dsk3, ME8Key4 = V8_Dsk4,
+        // The main pane's source A (026's auto-play) is the main bus.
+        SourceA = Main
     }
 
     /// <summary>

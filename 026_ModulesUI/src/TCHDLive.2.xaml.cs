@@ -108,7 +108,7 @@ namespace Modules.UI
 				{ColumnType.Special2, "Media Players"},
 				{ColumnType.Special1, "Media Players"},
 				{ColumnType.Aux, "Mix Effects"},
-				{ColumnType.Virtual, "Buffers"},
+				{ColumnType.Buffers, "Buffers"},
 				{ColumnType.BlackGarden, "Other"},
 			};
 

@@ -1,5 +1,5 @@
 // Stand-in for the engine's media file reader bridge (Processing.FileReader.Main.CLR.x64.dll: the Reader and
-// MediaInfoReader that the programs load by name, over the Base classes they are cast to). A clip's length and
+// MediaInfoReader that the programs load by name, over the Base classes they are cast to). A clip's length, size, codec and
 // frame count come from its QuickTime atoms (read by the Processing.QuickTime.VideoLib stand-in); a still is
 // opened with System.Drawing. No video is decoded, so a clip's thumbnails and frames are blank.
 using System;
@@ -143,10 +143,33 @@ namespace Processing.FileReader.Main.CLR.Base
                 IsClip = !file.IsStill;
                 Duration = file.Duration;
                 Framerate = file.FrameRateN / 1000.0;
+                Width = file.Width;
+                Height = file.Height;
+                string codec = file.Movie.Codec ?? string.Empty;
+                IsMov = file.Movie.Complete && string.Equals(System.IO.Path.GetExtension(path), ".mov", StringComparison.OrdinalIgnoreCase);
+                IsProRes = codec.StartsWith("ap", StringComparison.Ordinal) && codec.Length == 4;
+                IsSHQ = codec.StartsWith("SHQ", StringComparison.Ordinal);
+                HasAlpha = file.IsStill ? Image.IsAlphaPixelFormat(file.Still.PixelFormat) : file.Movie.Depth == 32;
+                IsAudio = file.Movie.Complete && file.Movie.VideoTracks == 0 && file.Movie.Handlers.Contains("soun");
             }
         }
 
+        /// <summary>The importer asks for the full information (second argument true); it is always read here.</summary>
+        protected BaseMediaInfoReader(string path, bool full) : this(path) { }
+
         public bool IsClip { get; private set; }
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        /// <summary>A QuickTime movie (.mov).</summary>
+        public bool IsMov { get; private set; }
+        /// <summary>The video codec's format is a ProRes one ("ap.." four-character code).</summary>
+        public bool IsProRes { get; private set; }
+        /// <summary>The video codec's format is an SHQ one ("SHQ" and a digit).</summary>
+        public bool IsSHQ { get; private set; }
+        /// <summary>A still with an alpha channel, or a clip whose video is 32 bits deep.</summary>
+        public bool HasAlpha { get; private set; }
+        /// <summary>A movie with sound and no video track.</summary>
+        public bool IsAudio { get; private set; }
         public double Framerate { get; private set; }
         public double Duration { get; private set; }
         public bool HasError { get; private set; }
@@ -165,5 +188,6 @@ namespace Processing.FileReader.Main.CLR
     public class MediaInfoReader : BaseMediaInfoReader
     {
         public MediaInfoReader(string path) : base(path) { }
+        public MediaInfoReader(string path, bool full) : base(path, full) { }
     }
 }

@@ -35,6 +35,9 @@ public static unsafe class NativeMethods
         public double Duration;
         public long Frames;
         public int Width, Height;
+        /// <summary>The first video track's codec (its sample description's format) and pixel depth (32: with alpha).</summary>
+        public string Codec;
+        public int Depth;
         public readonly List<string> Handlers = new List<string>();
         public int VideoTracks { get { return Handlers.FindAll(h => h == "vide").Count; } }
     }
@@ -96,8 +99,20 @@ public static unsafe class NativeMethods
                     if (width > 0 && movie.Width == 0) { movie.Width = width; movie.Height = height; }
                     break;
                 case "hdlr":
-                    stream.Position = content + 8;
-                    movie.Handlers.Add(new string(reader.ReadChars(4)));
+                    // A QuickTime data handler ("dhlr", inside minf) names no track type.
+                    stream.Position = content + 4;
+                    if (new string(reader.ReadChars(4)) != "dhlr")
+                        movie.Handlers.Add(new string(reader.ReadChars(4)));
+                    break;
+                case "stsd":
+                    // The first entry of the first video track: format at 4, depth at 82 of the entry.
+                    if (movie.Handlers.Count > 0 && movie.Handlers[movie.Handlers.Count - 1] == "vide" && movie.Codec == null && size >= header + 8 + 86)
+                    {
+                        stream.Position = content + 8 + 4;
+                        movie.Codec = new string(reader.ReadChars(4));
+                        stream.Position = content + 8 + 82;
+                        movie.Depth = (int)BigEndian(reader, 2);
+                    }
                     break;
                 case "stts":
                     // Frames are counted in the first video track's time-to-sample table.

@@ -24,7 +24,10 @@ namespace Components.UI.Controls.Utilities
             Images,
             AllFiles,
             Everything,
-            EverythingExcludingSystemDrive
+            EverythingExcludingSystemDrive,
+            // 026's output config lists the case display's custom images under this name: each is an
+            // image file (the ISO monitor shows only an existing file), so it is picked like Images.
+            Folder = Images
         }
 
 

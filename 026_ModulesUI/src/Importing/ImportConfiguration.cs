@@ -729,7 +729,7 @@ namespace Modules.UI.Importing
                         foreach (XElement drill in drills)
                         {
                             string location = string.Empty;
-                            if (drill.TryGetValueFromAttribute("location", ref location) && !string.IsNullOrEmpty(location))
+                            if (drill.TryGetValueFromAttribute("location", out location) && !string.IsNullOrEmpty(location))
                             {
                                 lock (ImportSyncContext)
                                 {
@@ -751,7 +751,7 @@ namespace Modules.UI.Importing
                         foreach (XElement drill in drills)
                         {
                             string location = string.Empty;
-                            if (drill.TryGetValueFromAttribute("location", ref location) && !string.IsNullOrEmpty(location))
+                            if (drill.TryGetValueFromAttribute("location", out location) && !string.IsNullOrEmpty(location))
                             {
                                 lock (ImportSyncContext)
                                 {

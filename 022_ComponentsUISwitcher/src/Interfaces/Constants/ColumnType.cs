@@ -97,6 +97,45 @@ namespace Components.UI.Switcher.Interfaces.Constants
         Player = DDR,
         Media = DDR,
         DDR_10bit = DDR,
-        BLACK = Black
+        BLACK = Black,
+        // More of 026's names. Hardware inputs: the main switcher's inputs (SDI audio manager), an
+        // "Inputs" source category (the category the ISO config panel lists), a column whose preview
+        // goes out as a tee input. The raw DDR columns are the A/B sources of a DDR column (hot
+        // spots). DDR and physical DDR columns are the media players; a physical DDR opens the
+        // input config panel as a DDR. The Black column's type is Other. Buffers are frame
+        // buffers; net inputs served by the local net server are network inputs. Output config
+        // sources: disk recorders are DDRs, remote graphics M/Es (their "v" id takes the clean feed),
+        // graphics frame buffers.
+        ME_INPUTS = HardwareInput,
+        Program = HardwareInput,
+        PvwOnly = HardwareInput,
+        AUX = RawDdr,
+        DDRSourceA = DDR,
+        Special1 = DDR,
+        Special2 = PhysicalDdr,
+        OUTPUT_SWITCHER = PhysicalDdr,
+        Aux = VirtualInput,
+        BlackGarden = Other,
+        Buffers = FrameBuffer,
+        FileServer = Network,
+        DiskRecorder = DDR,
+        RemoteGraphics = VirtualInput,
+        Graphics = FrameBuffer,
+        // 026's names with no column of their own yet, each its own bit: stills and uncompressed
+        // DDRs (ISO still monitors), program-only sources (program out tee input), output slots
+        // (scheduler outputs), unused columns, remote streaming and streaming recorder sources, and
+        // the control surface's program/preview, "like", mix-bank and mix-from-bank columns
+        // (PGMPRV | Like is looked up as one combined value).
+        STILLS = 0x80000,
+        DDR_UC = 0x100000,
+        PgmOnly = 0x200000,
+        DM_OUTPUT_SLOT = 0x400000,
+        NotInUse = 0x800000,
+        RemoteStreaming = 0x1000000,
+        StreamingRecorder = 0x2000000,
+        PGMPRV = 0x4000000,
+        Like = 0x8000000,
+        MixBaM = 0x10000000,
+        MixFromBank = 0x20000000
     }
 }

@@ -23,6 +23,10 @@ namespace Components.UI.Switcher.Interfaces.Constants
 		PresetLiveSet = LiveSet,
 		// 026's main window: the zoom pane mode, and the main switcher's allowed modes (name changes).
 		Zoom = 0x80,
-		ExpressNameChanges = 0x100
+		ExpressNameChanges = 0x100,
+		// 026's auto-play: a split (A/B mix) pane is the mix mode, whose BKGD auto takes a player's
+		// end of playlist; no pane is in an alpha-key mode yet.
+		Splitter = Dsk,
+		AlphaKey = 0x200
 	}
 }

@@ -22,6 +22,8 @@ namespace Components.UI.Services.Interfaces.Constants
         Routable = 0x1 << 8,
         Mixer = 0x1 << 9,
         Keyer = 0x1 << 10,
+        // A user DDR's media drive: 026's import offers its bin for clips (Switcher columns set it).
+        UserDrive = 0x1 << 11,
 
         /// <summary>
         /// SecondPartShift is a shift count, not a flag; as a flag value it equals SWConnection.
