@@ -16,6 +16,12 @@ namespace FrameWork.Win32Utilities
         [DllImport("user32.dll", SetLastError = true)]
         private static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint uFlags);
 
+        /// <summary>Places and sizes the window; hWndInsertAfter is its z-order place (0: the top), flags are SWP_ flags.</summary>
+        public static bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int x, int y, int cx, int cy, uint flags)
+        {
+            return SetWindowPos(hWnd, new IntPtr(hWndInsertAfter), x, y, cx, cy, flags);
+        }
+
         /// <summary>Puts the window above all windows that are not topmost, where it stays; its place and size are kept.</summary>
         public static bool SetWindowTopmost(IntPtr hWnd)
         {

@@ -41,6 +41,7 @@ using Modules.MajorsComponentsWrapper;
 using System.Windows.Markup;
 using System.Xaml;
 using Color = System.Windows.Media.Color;
+using WindowManager = FrameWork.Win32Utilities.WindowManager;
 using Framework.UI.Video.Network;
 using Components.UI.FileBrowsers;
 using Components.UI.WindowedControls;
