@@ -817,10 +817,11 @@ namespace Components.UI.Switcher
             SourceA,
             SourceB,
             None,
-            // The DDR part's status: the DDR is on air, on preview, or shows the live source.
-            OnAir,
-            Preview,
+            // The DDR part's status: the DDR shows its live source; on air (source index below 0.5)
+            // is its source A, on preview its source B.
             LiveSource,
+            OnAir = SourceA,
+            Preview = SourceB,
             // The names 026 uses: A and B are the DDR's two sources; Playout is its second slot.
             A = SourceA,
             B = SourceB,
