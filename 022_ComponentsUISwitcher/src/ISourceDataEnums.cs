@@ -154,7 +154,9 @@ namespace Components.UI.Switcher
         ME7A = V7_InputA, ME7B = V7_InputB, ME7C = V7_InputC, ME7D = V7_InputD, ME7Key1 = V7_Dsk1, ME7Key2 = V7_Dsk2, ME7Key3 = V7_Dsk3, ME7Key4 = V7_Dsk4,
         ME8A = V8_InputA, ME8B = V8_InputB, ME8C = V8_InputC, ME8D = V8_InputD, ME8Key1 = V8_Dsk1, ME8Key2 = V8_Dsk2, ME8Key3 = V8_Dsk3, ME8Key4 = V8_Dsk4,
         // 026 names the program source when it retriggers source changes after an external input changed.
-        ExternalInput = Main
+        ExternalInput = Main,
+        // The main pane's source A (026's auto-play) is the main bus.
+        SourceA = Main
     }
 
     /// <summary>
