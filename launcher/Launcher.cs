@@ -12,6 +12,7 @@ namespace Launcher
             { "007", "Modules2.ListMedia.Main, Modules2.ListMedia" },
             { "011", "RemoteCapture.App, RemoteCapture" },
             { "017", "Modules2.Replay.WPF.App, Modules2.Replay.WPF" },
+            { "026", "Modules.UI.TApp, Modules.UI" },
             { "028", "Application.UI.NDIRouting.App, Application.UI.NDIRouting" },
         };
 
