@@ -33,24 +33,7 @@ namespace Framework.UI.Video
             ME_Row_A,
             ME_Any_Row,
             DSK,
-            KEY,
-            // The names the input's tally macro panel uses for the same triggers.
-            Program_Row = PGM_Row,
-            P_Tally = Program_Tally,
-            Preview_Row = PREV_Row,
-            PV_Tally = Preview_Tally,
-            ME_T_Bar = ME_Row_A,
-            ME_AnyTBar = ME_Any_Row,
-            Key = KEY,
-            // The names the switcher events server uses.
-            TallyPreviewProgram = PGM_Row,
-            TallyProgram = Program_Tally,
-            TallyProgramPreview = PREV_Row,
-            TallyPreview = Preview_Tally,
-            AnyMEPreview = ME_Row_A,
-            AnyMEProgram = ME_Any_Row,
-            DSKState = DSK,
-            KeyState = KEY
+            KEY
         }
         #endregion
 

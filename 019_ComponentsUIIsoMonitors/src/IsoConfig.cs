@@ -27,7 +27,7 @@ namespace Components.UI.IsoMonitors
         // The name the context menu uses for a switcher input (bus-row) source.
         BusRow = Input,
         // Sources 026's workspace manager keeps as they were serialized.
-        Imageviewer,
+        Imageviewer = None + 1,
         Unknown,
         // The names 026's workspace manager uses.
         PreviewBus = Preview,
@@ -92,7 +92,7 @@ namespace Components.UI.IsoMonitors
         // The name the config panel uses for an input (camera) monitor.
         Input = Camera,
         // A stills column's monitor (026 TCHDLive).
-        Still,
+        Still = Unknown + 1,
         // The names 026's main window uses.
         DDR = Ddr,
         MultiEffect = MeRow,

@@ -142,21 +142,7 @@ namespace Components.UI.Switcher
         // Sources the main program names that this switcher does not report (it ignores their changes).
         ME1Output, ME2Output, ME3Output, ME4Output, ME5Output, ME6Output, ME7Output, ME8Output,
         aux5, aux5_Program, aux6, aux6_Program, aux7, aux7_Program, aux8, aux8_Program,
-        ME1MixBus, ME1MixBusProgram,
-        // Names the main program (026) uses: MEn = Vn, its inputs A-D and its keys = its DSKs.
-        DSK1 = Dsk1, DSK2 = Dsk2, DSK3 = Dsk3, DSK4 = Dsk4,
-        ME1A = V1_InputA, ME1B = V1_InputB, ME1C = V1_InputC, ME1D = V1_InputD, ME1Key1 = V1_Dsk1, ME1Key2 = V1_Dsk2, ME1Key3 = V1_Dsk3, ME1Key4 = V1_Dsk4,
-        ME2A = V2_InputA, ME2B = V2_InputB, ME2C = V2_InputC, ME2D = V2_InputD, ME2Key1 = V2_Dsk1, ME2Key2 = V2_Dsk2, ME2Key3 = V2_Dsk3, ME2Key4 = V2_Dsk4,
-        ME3A = V3_InputA, ME3B = V3_InputB, ME3C = V3_InputC, ME3D = V3_InputD, ME3Key1 = V3_Dsk1, ME3Key2 = V3_Dsk2, ME3Key3 = V3_Dsk3, ME3Key4 = V3_Dsk4,
-        ME4A = V4_InputA, ME4B = V4_InputB, ME4C = V4_InputC, ME4D = V4_InputD, ME4Key1 = V4_Dsk1, ME4Key2 = V4_Dsk2, ME4Key3 = V4_Dsk3, ME4Key4 = V4_Dsk4,
-        ME5A = V5_InputA, ME5B = V5_InputB, ME5C = V5_InputC, ME5D = V5_InputD, ME5Key1 = V5_Dsk1, ME5Key2 = V5_Dsk2, ME5Key3 = V5_Dsk3, ME5Key4 = V5_Dsk4,
-        ME6A = V6_InputA, ME6B = V6_InputB, ME6C = V6_InputC, ME6D = V6_InputD, ME6Key1 = V6_Dsk1, ME6Key2 = V6_Dsk2, ME6Key3 = V6_Dsk3, ME6Key4 = V6_Dsk4,
-        ME7A = V7_InputA, ME7B = V7_InputB, ME7C = V7_InputC, ME7D = V7_InputD, ME7Key1 = V7_Dsk1, ME7Key2 = V7_Dsk2, ME7Key3 = V7_Dsk3, ME7Key4 = V7_Dsk4,
-        ME8A = V8_InputA, ME8B = V8_InputB, ME8C = V8_InputC, ME8D = V8_InputD, ME8Key1 = V8_Dsk1, ME8Key2 = V8_Dsk2, ME8Key3 = V8_Dsk3, ME8Key4 = V8_Dsk4,
-        // 026 names the program source when it retriggers source changes after an external input changed.
-        ExternalInput = Main,
-        // The main pane's source A (026's auto-play) is the main bus.
-        SourceA = Main
+        ME1MixBus, ME1MixBusProgram
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ using Components.UI.Switcher.Interfaces;
 using Constants = Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.Controls;
 using static Framework.UI.Video.InputTallyMacros;
+using static Framework.UI.Video.InputTallyMacrosAliases;
 
 namespace Modules.UI
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using FrameWork.Communication4.CLR;
 using Xunit;
 using display_settings_ui = FrameWork.Data.Switcher.display_settings_ui;
@@ -47,6 +48,15 @@ namespace Framework.UI.Video.Tests
                 list.Add(level);
             Assert.Equal(4, list.Count);
             Assert.Throws<InvalidCastException>(() => list.Add("loud"));
+        }
+
+        [Fact]
+        public void TallyTriggersPrintTheNamesTheirShortcutsAreMadeOf()
+        {
+            // The inputs attach and match "<prefix>_state_change_<trigger>_enabled" (and the on and off
+            // macro shortcuts) by the trigger's printed name: each value must print its own name.
+            Assert.Equal(new[] { "pgm_row", "program_tally", "prev_row", "preview_tally", "me_row_a", "me_any_row", "dsk", "key" },
+                Enum.GetValues(typeof(InputTallyMacros.InputTallyMacrosTriggers)).Cast<InputTallyMacros.InputTallyMacrosTriggers>().Select(t => t.ToString().ToLower()));
         }
     }
 }

@@ -174,7 +174,7 @@ namespace Components.UI.VideoControls.Interfaces
         Background = BACKGROUND,
         Dsk = DSK,
         TransitionType_DSK = DSK,
-        Bin,
+        Bin = Playlist + 1,
         Delegated,
         Dissolve,
         EFFECT,
