@@ -93,8 +93,8 @@ namespace System
             if (type == typeof(Double))
             {
                 double value = 0;
-                if (element.HasAttribute(name))
-                    double.TryParse(element.Attribute(name).Value, out value);
+                if (element.HasAttribute(name) && !double.TryParse(element.Attribute(name).Value, Globalization.NumberStyles.Float, Globalization.CultureInfo.InvariantCulture, out value))
+                    double.TryParse(element.Attribute(name).Value, out value); // 026 writes XML numbers, 037's MediaInfo the operator's own
                 result = value;
             }
             else
