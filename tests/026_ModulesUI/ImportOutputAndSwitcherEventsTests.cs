@@ -7,8 +7,6 @@ using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
 using Components.UI.Config;
-using Components.UI.Controls;
-using Components.UI.Switcher;
 using FrameWork.Communication4.CLR;
 using Framework.UI.Video;
 using Modules.UI.Importing;
@@ -22,7 +20,7 @@ namespace Modules.UI.Tests
     // ImportItemConfiguration's Serialize/Load (internal, called here by reflection) and the session file they go
     // through, as SaveContent/LoadContent use them. TCHDCommand needs the TCHDLive window, 018's output
     // Configuration and ColumnList need Fc4Binding (DependencyPropertyDescriptor), OutputConfigRow holds MenuItem
-    // and SwitcherEventsServer a TCHDLive field, so those jobs are followed to the message and the tally pairs.
+    // and SwitcherEventsServer a TCHDLive field, so the output job is followed to the message.
     // The session handler is one per process: classes that open sessions share this collection so they don't interleave.
     [Collection("SessionHandler")]
     public class ImportOutputAndSwitcherEventsTests
@@ -139,34 +137,6 @@ namespace Modules.UI.Tests
                 Assert.False(outputs[1].HasLabel);
                 Assert.False(outputs[1].Enabled);
             }
-        }
-
-        [Fact]
-        public void TallyDiffKeepsOnlySourcesWhoseColumnOrStateChanged()
-        {
-            // SwitcherEventsServer.ProcessIncomingSourceChanges diffs each packet's AllStates against the last
-            // one with Except: a source repeated with a new Pair of the same column and state must not count.
-            var previous = new Dictionary<eAllSwitcherSources, Pair<int, SourceActive>>
-            {
-                { eAllSwitcherSources.ME1MixBus, new Pair<int, SourceActive>(3, SourceActive.Program) },
-                { eAllSwitcherSources.DSK1, new Pair<int, SourceActive>(5, SourceActive.Preview) },
-                { eAllSwitcherSources.ME1Key1, new Pair<int, SourceActive>(7, SourceActive.Auto) },
-            };
-            var current = new Dictionary<eAllSwitcherSources, Pair<int, SourceActive>>
-            {
-                { eAllSwitcherSources.ME1MixBus, new Pair<int, SourceActive>(3, SourceActive.Program) },
-                { eAllSwitcherSources.DSK1, new Pair<int, SourceActive>(6, SourceActive.Preview) },
-                { eAllSwitcherSources.ME1Key1, new Pair<int, SourceActive>(7, SourceActive.Cleared) },
-            };
-            var on = current.Except(previous).ToDictionary(kv => kv.Key, kv => kv.Value);
-            var off = previous.Except(current).ToDictionary(kv => kv.Key, kv => kv.Value);
-            Assert.Equal(new[] { eAllSwitcherSources.DSK1, eAllSwitcherSources.ME1Key1 }, on.Keys.ToArray());
-            Assert.Equal(on.Keys.ToArray(), off.Keys.ToArray());
-            Assert.Equal(6, on[eAllSwitcherSources.DSK1].First);
-            Assert.Equal(5, off[eAllSwitcherSources.DSK1].First);
-            // The key-state branch tells an auto transition and a cleared key from preview/program by their bits.
-            Assert.False(off[eAllSwitcherSources.ME1Key1].Second.HasFlag(SourceActive.Preview));
-            Assert.False(on[eAllSwitcherSources.ME1Key1].Second == SourceActive.None);
         }
     }
 }

@@ -14,6 +14,7 @@ namespace Modules.UI.Tests
     // and TriggerShortcut returns false; TimecodeServer has a field of 018's TimeClient, a
     // FrameworkElement. What runs is the step the dispatch rests on: a 026 delegate choosing, from
     // its "<prefix>_delegate_flags" bitmask, the targets it renames a surface shortcut to.
+    [Collection("SessionHandler")]
     public class ShortcutAndTimecodeTests
     {
         // The session TCHDLive opens at start (TCHDLive.2: SessionHandler.InitSessionHandler), holding
