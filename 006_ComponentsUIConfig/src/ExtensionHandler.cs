@@ -57,11 +57,7 @@ namespace Components.UI.Config
 			Shows = 32,
 			All = 33,
 			// Names the frame buffer items use.
-			OUTPUT = 34,
-			TITLE = Titles,
-			MEDIA = Video,
-			// The replay program's name for a file it sends on as a still.
-			e_media = Stills
+			OUTPUT = 34
 		}
 
 		private ArrayList m_VideoExtensions;

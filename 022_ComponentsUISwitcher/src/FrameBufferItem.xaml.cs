@@ -344,9 +344,9 @@ namespace Components.UI.Switcher
 
             // filter files...
             var filters = ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.OUTPUT);
-            filters.AddRange(ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.TITLE));
+            filters.AddRange(ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.Titles));
             filters.AddRange(ExtensionHandler.GetExtensionHandler()
-                .GetExtensions(ExtensionHandler.FilterType.MEDIA));
+                .GetExtensions(ExtensionHandler.FilterType.Video));
             filters.Add(".lnkxml");
 
             if (droppedFilePaths.Length > 0)

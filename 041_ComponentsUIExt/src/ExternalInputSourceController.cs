@@ -1443,7 +1443,7 @@ namespace Components.UI.Ext
                     for (int i = 0; i < numSources; i++)
                     {
                         string selectedSource = m_ActiveNDISources[i].Name;
-                        string srcType = m_ActiveNDISources[i].SrcType.ToString().ToLower();
+                        string srcType = m_ActiveNDISources[i].SrcType.Name().ToLower();
                         string sourceModelType = (m_ActiveNDISources[i].ModelType == ExtInModelType.Video) ? "video" : "audio";
 
                         // is this the correct type of page for this tab?

@@ -29,4 +29,12 @@ namespace Components.UI.Ext
             TSlate = MediaSource
         }
 
+    public static class InputSourceTypeNames
+    {
+        // The declared names: a value with several names prints any one of them, and the selected
+        // sources page tells the source types apart by name.
+        static readonly string[] names = { nameof(InputSourceType.None), nameof(InputSourceType.NDISource), nameof(InputSourceType.ExtSource), nameof(InputSourceType.MediaSource), nameof(InputSourceType.FollowSource), nameof(InputSourceType.Separator) };
+
+        public static string Name(this InputSourceType type) => names[(int)type];
+    }
 }

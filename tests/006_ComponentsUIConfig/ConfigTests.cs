@@ -114,6 +114,8 @@ namespace Components.UI.Config.Tests
             Assert.Equal(ExtensionHandler.FilterType.Stills, handler.GetExtensionType(".psd"));
             Assert.True(handler.GetExtensions(ExtensionHandler.FilterType.Borders).Contains(".psd"));
             Assert.True(handler.IsExtensionHidden(".psd"));
+            // The file browsers match a filter by its printed name, which a second name on a value makes either one.
+            Assert.Equal(Enum.GetNames(typeof(ExtensionHandler.FilterType)).Length, new HashSet<ExtensionHandler.FilterType>((ExtensionHandler.FilterType[])Enum.GetValues(typeof(ExtensionHandler.FilterType))).Count);
 
             File.WriteAllText(file, "<extensions>");
             Assert.Throws<XmlException>(() => handler.ParseExtensionsXML(file));

@@ -100,5 +100,12 @@ namespace Components.UI.Switcher.Tests
             Assert.Equal(Rows.NONE, BusList.GetBusList().GetRowType("aux9"));
             Assert.Null(BusList.GetBus("Program"));
         }
+
+        [Fact]
+        public void PaneModeHasOneNameForTheSavedConfigMode()
+        {
+            // The pane saves its mode as "configmode" by name and reads LiveSet back by that text.
+            Assert.Equal(Enum.GetNames(typeof(SwitcherConfigurationMode)).Length, Enum.GetValues(typeof(SwitcherConfigurationMode)).Cast<SwitcherConfigurationMode>().Distinct().Count());
+        }
     }
 }

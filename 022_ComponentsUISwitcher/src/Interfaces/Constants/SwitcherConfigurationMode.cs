@@ -19,14 +19,10 @@ namespace Components.UI.Switcher.Interfaces.Constants
 		Background = 0x10,
 		InputX2 = 0x20,
 		Preset = 0x40,
-		// The name the ISO monitors' composition preset panel uses for the LiveSet pane mode.
-		PresetLiveSet = LiveSet,
 		// 026's main window: the zoom pane mode, and the main switcher's allowed modes (name changes).
 		Zoom = 0x80,
 		ExpressNameChanges = 0x100,
-		// 026's auto-play: a split (A/B mix) pane is the mix mode, whose BKGD auto takes a player's
-		// end of playlist; no pane is in an alpha-key mode yet.
-		Splitter = Dsk,
+		// No pane is in an alpha-key mode yet.
 		AlphaKey = 0x200
 	}
 }
