@@ -169,6 +169,9 @@ namespace Processing.Text.CLR
             UNIFORM = SHOW_ALL,
             FILL_MODE_UNIFORM_FILL = STRETCH,
             FILL_MODE_UNIFORM = SHOW_ALL,
+            // The words the switcher writes in a title's fill_mode attribute.
+            FIT = SHOW_ALL,
+            CROP = FILL_ONLY,
         }
 
         internal Image(int index, XElement image)
