@@ -52,7 +52,8 @@ namespace FrameWork.Communication3
         public static bool Send(string dest, byte[] payload, uint timeout)
         {
             int port;
-            try { port = int.Parse(File.ReadAllText(PortFile(dest))); }
+            // Read sharing writes, so that a server writing its port file at that moment is not refused (Mono checks file sharing in-process).
+            try { using (var r = new StreamReader(new FileStream(PortFile(dest), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))) port = int.Parse(r.ReadToEnd()); }
             catch (IOException) { return false; }
             catch (FormatException) { return false; }
             try
