@@ -52,7 +52,8 @@ namespace FrameWork.Communication3
         public static bool Send(string dest, byte[] payload, uint timeout)
         {
             int port;
-            // Read sharing writes, so that a server writing its port file at that moment is not refused (Mono checks file sharing in-process).
+            // Port files are read and written sharing both ways: Mono checks file sharing in-process, and a server
+            // writing its file while a sender polls it would otherwise be refused.
             try { using (var r = new StreamReader(new FileStream(PortFile(dest), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))) port = int.Parse(r.ReadToEnd()); }
             catch (IOException) { return false; }
             catch (FormatException) { return false; }
@@ -92,7 +93,7 @@ namespace FrameWork.Communication3
             Directory.CreateDirectory(Bus.Folder);
             m_file = Bus.PortFile(name);
             m_port = ((IPEndPoint)m_listener.LocalEndpoint).Port.ToString();
-            File.WriteAllText(m_file, m_port);
+            using (var w = new StreamWriter(new FileStream(m_file, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))) w.Write(m_port);
             new Thread(Accept) { IsBackground = true, Name = name }.Start();
         }
 
