@@ -1,13 +1,12 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
+using Microsoft.Win32.SafeHandles;
 
 namespace FrameWork.Win32Utilities;
 
 public partial class Utilities
 {
-	private const uint GENERIC_NONE = 0;
-	private const uint FILE_SHARE_READ_WRITE = 3;
-	private const uint OPEN_EXISTING = 3;
 	private const uint IOCTL_STORAGE_GET_DEVICE_NUMBER = 0x2D1080;
 	private const uint KEYEVENTF_KEYUP = 2;
 
@@ -19,14 +18,8 @@ public partial class Utilities
 		public int PartitionNumber;
 	}
 
-	[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-	private static extern IntPtr CreateFile(string name, uint access, uint share, IntPtr security, uint creation, uint flags, IntPtr template);
-
 	[DllImport("kernel32.dll", SetLastError = true)]
-	private static extern bool DeviceIoControl(IntPtr device, uint code, IntPtr inBuffer, uint inSize, out STORAGE_DEVICE_NUMBER outBuffer, uint outSize, out uint returned, IntPtr overlapped);
-
-	[DllImport("kernel32.dll")]
-	private static extern bool CloseHandle(IntPtr handle);
+	private static extern bool DeviceIoControl(SafeFileHandle device, uint code, IntPtr inBuffer, uint inSize, out STORAGE_DEVICE_NUMBER outBuffer, uint outSize, out uint returned, IntPtr overlapped);
 
 	[DllImport("user32.dll")]
 	private static extern void keybd_event(byte virtualKey, byte scanCode, uint flags, UIntPtr extraInfo);
@@ -37,19 +30,13 @@ public partial class Utilities
 	/// </summary>
 	public static int GetDriveNumber(char driveLetter)
 	{
-		IntPtr volume = CreateFile(@"\\.\" + char.ToUpperInvariant(driveLetter) + ":", GENERIC_NONE, FILE_SHARE_READ_WRITE, IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero);
-		if (volume == IntPtr.Zero || volume == new IntPtr(-1)) return -1;
-		try
+		using (SafeFileHandle volume = CreateFile(@"\\.\" + char.ToUpperInvariant(driveLetter) + ":", 0, FileShare.ReadWrite, IntPtr.Zero, OpenExisting, 0, IntPtr.Zero))
 		{
 			STORAGE_DEVICE_NUMBER number;
 			uint returned;
-			if (!DeviceIoControl(volume, IOCTL_STORAGE_GET_DEVICE_NUMBER, IntPtr.Zero, 0, out number, (uint)Marshal.SizeOf(typeof(STORAGE_DEVICE_NUMBER)), out returned, IntPtr.Zero))
+			if (volume.IsInvalid || !DeviceIoControl(volume, IOCTL_STORAGE_GET_DEVICE_NUMBER, IntPtr.Zero, 0, out number, (uint)Marshal.SizeOf(typeof(STORAGE_DEVICE_NUMBER)), out returned, IntPtr.Zero))
 				return -1;
 			return number.DeviceNumber;
-		}
-		finally
-		{
-			CloseHandle(volume);
 		}
 	}
 

@@ -35,6 +35,7 @@ using Framework.WPF.Communication;
 using Modules2.Replay.WPF;
 using Modules2.Replay.Publishing;
 using Framework.Win32Utilities;
+using WindowManager = FrameWork.Win32Utilities.WindowManager;
 using Components.UI.WindowedControls;
 
 namespace Modules2.Replay.WPF

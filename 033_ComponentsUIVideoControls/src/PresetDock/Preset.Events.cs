@@ -20,10 +20,5 @@ namespace Components.UI.VideoControls.PresetDock
         {
             ancestorTab = tab;
         }
-
-        public void LoadThumbnailFromDisk()
-        {
-            LoadFromDisk();
-        }
     }
 }

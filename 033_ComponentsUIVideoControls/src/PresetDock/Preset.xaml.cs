@@ -68,7 +68,7 @@ namespace Components.UI.VideoControls.PresetDock
         public Preset()
         {
             InitializeComponent();
-            Loaded += (s, e) => LoadFromDisk();
+            Loaded += (s, e) => LoadThumbnailFromDisk();
         }
 
         public PresetDock Dock { get { return FindAncestor<PresetDock>(this); } }
@@ -136,7 +136,7 @@ namespace Components.UI.VideoControls.PresetDock
         }
 
         /// <summary>Reads whether the preset file exists and its thumbnail, without holding the file open.</summary>
-        public void LoadFromDisk()
+        public void LoadThumbnailFromDisk()
         {
             string file = Filename;
             ExistsOnDisk = file != null && File.Exists(file);
@@ -201,7 +201,7 @@ namespace Components.UI.VideoControls.PresetDock
                 DeleteThumbnailFromDisk();
             if (string.IsNullOrEmpty(Nametag))
                 Nametag = Path.GetFileNameWithoutExtension(path);
-            LoadFromDisk();
+            LoadThumbnailFromDisk();
             Reload();
             if (Imported != null)
                 Imported(this, EventArgs.Empty);

@@ -66,14 +66,10 @@ namespace FrameWork.Communication4.CLR
         /// Writes the data as the shared state unless another writer came first; then the data is
         /// re-read and false returned, so the caller makes its change again.
         /// </summary>
-        public unsafe bool ChangedAndSync()
+        public bool ChangedAndSync()
         {
-            long version;
-            if (m_p_model_view->write(m_p_state_data->m_version, _data.WeakBuildPartial().ToByteArray(), out version))
-            {
-                m_p_state_data->m_version = version;
+            if (Changed())
                 return true;
-            }
             Sync(true);
             return false;
         }
