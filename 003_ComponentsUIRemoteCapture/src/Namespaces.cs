@@ -13,8 +13,6 @@ namespace Components.UI.Skype { }
 namespace Components.UI.VideoUILib { }
 namespace Components.UI.VideoUILib.Helpers { }
 namespace Components.UI.WpfWindows { }
-namespace FrameWork.Display { }
-namespace FrameWork.Display.CLR { }
 namespace FrameWork.Win32Utilities.CLR { }
 namespace Framework.CaptureSDK { }
 namespace Framework.Communication.MediaRendering { }

@@ -27,7 +27,6 @@ namespace Modules2.Replay.WPF
         public static double RecordedAudioLevelOffset = 0.0;
 
         private readonly int m_NumInputs;
-        private readonly int m_NumCols;
         private readonly int m_NumSelectLists;
         private readonly OutputModel[] m_Outputs;
         private readonly Overlays m_Overlays;
@@ -43,7 +42,6 @@ namespace Modules2.Replay.WPF
         public MainModel(int numInputs, int numOutputs, int numCols, int numSelectLists)
         {
             m_NumInputs = numInputs;
-            m_NumCols = numCols;
             m_NumSelectLists = numSelectLists;
             m_Outputs = new OutputModel[Math.Max(numOutputs, 1)];
             for (int i = 0; i < m_Outputs.Length; i++)
@@ -64,12 +62,6 @@ namespace Modules2.Replay.WPF
         public int NumInputs { get { return m_NumInputs; } }
 
         public int NumOutputs { get { return m_Outputs.Length; } }
-
-        /// <summary>The number of clip columns the lists show.</summary>
-        public int NumCols { get { return m_NumCols; } }
-
-        /// <summary>The number of clip lists a new show starts with.</summary>
-        public int NumSelectLists { get { return m_NumSelectLists; } }
 
         public OutputModel Output(int index)
         {

@@ -95,7 +95,6 @@ namespace Framework.UI.Animation { }
 namespace Framework.UI.CombineViews { }
 namespace Framework.UI.Controls.Scopes { }
 namespace Framework.UI.Controls.Styles { }
-namespace Framework.UI.Converters { }
 namespace Framework.UI.CustomEventArgs { }
 namespace Framework.UI.CustomWindows { }
 namespace Framework.UI.Debug { }

@@ -47,13 +47,11 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Marks the load so that the components' change notifications are not saved back.
+        /// The components keep their own data, so there is nothing to load: true for any preset.
         /// </summary>
         public bool LoadFromPreset(Preset pli)
         {
-            m_isLoading = true;
-            try { return pli != null; }
-            finally { m_isLoading = false; }
+            return pli != null;
         }
 
         public string[] AcceptableTags
