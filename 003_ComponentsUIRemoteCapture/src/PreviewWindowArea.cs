@@ -8,8 +8,36 @@ using System.Windows.Threading;
 
 namespace Components.UI.RemoteCapture
 {
+    /// <summary>
+    /// The area a preview's video is drawn in. Its one child, the HUD that NetInputVideoPreview.xaml
+    /// places in it, lies over the whole area.
+    /// </summary>
+    [System.Windows.Markup.ContentProperty("Child")]
     public class PreviewWindowArea : FrameworkElement
     {
+        private UIElement m_Child;
+
+        public UIElement Child
+        {
+            get { return m_Child; }
+            set
+            {
+                if (m_Child != null) { RemoveVisualChild(m_Child); RemoveLogicalChild(m_Child); }
+                m_Child = value;
+                if (m_Child != null) { AddLogicalChild(m_Child); AddVisualChild(m_Child); }
+                InvalidateMeasure();
+            }
+        }
+
+        protected override int VisualChildrenCount { get { return m_Child != null ? 1 : 0; } }
+
+        protected override System.Windows.Media.Visual GetVisualChild(int index) { return m_Child; }
+
+        protected override System.Collections.IEnumerator LogicalChildren
+        {
+            get { return (m_Child != null ? new object[] { m_Child } : new object[0]).GetEnumerator(); }
+        }
+
         protected override Size MeasureOverride(Size availableSize)
         {
             // Rows other than this one only count when their height is absolute; Auto and star
@@ -45,6 +73,8 @@ namespace Components.UI.RemoteCapture
             }
 
             Size size = UiUtils.ConstraintSize(availableSize, false);
+            if (m_Child != null)
+                m_Child.Measure(size);
 
             // Each axis is capped by the available size only when that size is finite; otherwise
             // the constrained size from UiUtils is returned as is.
@@ -60,6 +90,8 @@ namespace Components.UI.RemoteCapture
             // Arrange uses the same constraint as measure, so the arranged size agrees with the
             // size that was reported.
             Size result = base.ArrangeOverride(UiUtils.ConstraintSize(finalSize, false));
+            if (m_Child != null)
+                m_Child.Arrange(new Rect(result));
             return result;
         }
     }

@@ -10,7 +10,7 @@ namespace Application.UI.NDIRouting
         /// </summary>
         public Controllers(ViewModels vms)
         {
-            ViewModels = vms;
+            VMs = vms;
 
             ReceiversController = new RxController(vms.RxHostTreeItems);
             SendersController = new TxController(vms.TxHostTreeItems);
@@ -21,6 +21,11 @@ namespace Application.UI.NDIRouting
         public TxController SendersController { get; private set; }
 
         //--- View models 
-        public ViewModels ViewModels { get; private set; }
+        public ViewModels VMs { get; private set; }
+
+        /// <summary>
+        /// The same view models as VMs, under the name that MainWindow.xaml binds.
+        /// </summary>
+        public ViewModels ViewModels { get { return VMs; } }
     }
 }
