@@ -22,6 +22,8 @@ namespace Components.UI.RemoteCapture
         {
             m_ParentWindow = parentWindow;
             InitializeComponent();
+            // The workspace the window puts on this screen is what its container shows.
+            WorkspaceContainer.SetBinding(ContentControl.ContentProperty, new System.Windows.Data.Binding("Workspace") { Source = this });
         }
 
         public Window ParentWindow
