@@ -33,7 +33,7 @@ namespace Components.UI.RemoteStreaming
 
     public partial class StreamingButton : UserControl, INotifyPropertyChanged, IDisposable
     {
-        private static readonly string HlcPluginUrl = ServiceAddress.Of("plugin_list") + "/HLC100StreamingPluginList";
+        private const string HlcPluginUrl = "http://plugins.example/HLC100StreamingPluginList";
         public static readonly DependencyProperty TextProperty;
         public static readonly DependencyProperty SimProperty;
 
@@ -190,6 +190,7 @@ namespace Components.UI.RemoteStreaming
         {
             TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(StreamingButton), new PropertyMetadata("STREAM"));
             SimProperty = DependencyProperty.Register("Simulation", typeof(bool), typeof(StreamingButton), new PropertyMetadata(false));
+            ServiceAddress.Register();
         }
 
         public StreamingButton()

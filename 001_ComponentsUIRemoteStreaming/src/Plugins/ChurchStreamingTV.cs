@@ -14,7 +14,7 @@ namespace Components.UI.RemoteStreaming.Plugins
         {
             get
             {
-                return ServiceAddress.Of("church_streaming_tv");
+                return "http://www.yourstreamlive.com";
             }
         }
     

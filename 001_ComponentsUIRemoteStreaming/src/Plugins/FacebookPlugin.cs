@@ -94,11 +94,12 @@ namespace Components.UI.RemoteStreaming.Plugins
 
 						string oauth2query =
 							string.Format(
-								ServiceAddress.Of("facebook") + @"/v2.9/dialog/oauth?client_id={0}&redirect_uri={1}&scope={2}&response_type=token&display=popup&auth_type=reauthenticate&state={3}",
+								@"https://www.facebook.com/v2.9/dialog/oauth?client_id={0}&redirect_uri={1}&scope={2}&response_type=token&display=popup&auth_type=reauthenticate&state={3}",
 								FacebookPlugin.ClientID,
 								FacebookPlugin.RedirectUrl,
 								scope,
 								state);
+						oauth2query = ServiceAddress.For(oauth2query);
 			            
 			            string formattedHTMLText = string.Format(@"<!-- saved from url=(0014)about:internet -->
                             <html>
@@ -477,7 +478,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 					}
 
 					string uri = string.Format(
-						ServiceAddress.Of("facebook_graph") + @"/v2.9/{0}/live_videos?fields=status,stream_url,secure_stream_url,id,creation_time", preset.SelectedChannel.ID);
+						@"https://graph.facebook.com/v2.9/{0}/live_videos?fields=status,stream_url,secure_stream_url,id,creation_time", preset.SelectedChannel.ID);
 
 					string jsonParams = string.Format(@"access_token={0}&privacy={{""value"":{1}}}", 
                         preset.SelectedChannel.AccessToken, (preset.SelectableItem as FacebookSelectableItem)?.Value ?? "");
@@ -562,7 +563,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 				return null;
 
 			// define our endpoint
-			string baseUrl = string.Format(ServiceAddress.Of("facebook_graph") + @"/v2.9/me?access_token={0}", authToken);
+			string baseUrl = string.Format(@"https://graph.facebook.com/v2.9/me?access_token={0}", authToken);
 
 			string mainAccountInfo = null;
 
@@ -607,7 +608,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 				// get the accounts corresponding to the user id
 				// resolves each account access token that we can use for streaming
 				string nextPageUrl = string.Empty;
-				string userAccount = string.Format(ServiceAddress.Of("facebook_graph") + @"/v2.9/me/accounts?access_token={0}", authToken);
+				string userAccount = string.Format(@"https://graph.facebook.com/v2.9/me/accounts?access_token={0}", authToken);
 
 				using (System.Net.WebClient webClient = new System.Net.WebClient())
 				{
@@ -713,7 +714,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 			{
 				System.Net.HttpWebRequest request =
 					(System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(
-						string.Format(ServiceAddress.Of("facebook_graph") + @"/v2.9/{0}", preset.Pin));
+						string.Format(@"https://graph.facebook.com/v2.9/{0}", preset.Pin));
 
 				string postData = string.Format(@"access_token={0}", preset.SelectedChannel.AccessToken);
 				postData += "&end_live_video=true";

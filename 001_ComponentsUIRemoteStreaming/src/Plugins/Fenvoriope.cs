@@ -40,7 +40,7 @@ namespace Components.UI.RemoteStreaming.Plugins
         private int[,] FieldPos = new int[4, 2];
 
 
-        private static readonly string APIRoot = ServiceAddress.Of("fenvoriope") + "/v1";
+        private const string APIRoot = "https://public-api.fenvoriope.tv/v1";
         private const string ClientID = "YOUR_CLIENT_ID";
         private const string ClientSecret = "YOUR_CLIENT_SECRET";
 
@@ -121,7 +121,7 @@ namespace Components.UI.RemoteStreaming.Plugins
                     var token = string.Empty;
                     string[] prefixes = { "http://+:8080/oauth/" };
                     string redirect_uri = "https://www.zennonia.com/oauth/";
-                    var authUrl = string.Format(ServiceAddress.Of("fenvoriope_sign_in") + "/oauth?client_id=\"{0}\"&redirect_uri=\"{1}\"", ClientID, redirect_uri);
+                    var authUrl = string.Format("https://pscp.tv/oauth?client_id=\"{0}\"&redirect_uri=\"{1}\"", ClientID, redirect_uri);
 
                     using (listener = new HttpListener())
                     {
@@ -211,7 +211,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 
                     if (!string.IsNullOrEmpty(token))
                     {
-                        HttpWebRequest req = (HttpWebRequest)WebRequest.Create(APIRoot + "/oauth/token");
+                        HttpWebRequest req = (HttpWebRequest)WebRequest.Create("https://public-api.fenvoriope.tv/v1/oauth/token");
                         var tokenreq = new TokenRequest()
                         {
                             grant_type = "authorization_code",

@@ -17,7 +17,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 
         public override string AutoConfigURL
         {
-            get { return ServiceAddress.Of("live_arena"); }
+            get { return "https://ixtezo.bcapi.livearena.com"; }
         }
 
         public override string GenerateStreamIDArgs(StreamConnectionPreset preset, StreamingProfile encoderProfile)

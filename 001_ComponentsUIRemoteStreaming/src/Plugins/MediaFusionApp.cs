@@ -16,7 +16,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 
 		public override string AutoConfigURL
 		{
-			get { return ServiceAddress.Of("media_fusion_app"); }
+			get { return "http://mediafusionapp.com"; }
 		}
     }
 }

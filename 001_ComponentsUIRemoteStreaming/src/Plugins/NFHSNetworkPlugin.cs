@@ -9,7 +9,7 @@ namespace Components.UI.RemoteStreaming.Plugins
     {
         public override String Name { get { return "NFHS Network"; } }
         public override Guid Identifier { get { return new Guid("54C4233E-2801-4078-ADFE-F0119FDBD931"); } }
-        public override String AutoConfigURL { get { return ServiceAddress.Of("nfhs_network"); } }
+        public override String AutoConfigURL { get { return "http://ixtezo.nfhsnetwork.com"; } }
 
         public NFHSNetworkPlugin() { }
 

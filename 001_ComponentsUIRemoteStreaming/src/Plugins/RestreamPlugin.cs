@@ -234,7 +234,7 @@ namespace Components.UI.RemoteStreaming.Plugins
               //// Refresh tokens (optional)
 
               authReq =
-                ServiceAddress.Of("restream") + $"/oauth/authorize?" +
+                $"https://api.restream.io/oauth/authorize?" +
                 $"client_id={client_id}&" +
                 $"redirect_uri={RedirectUrl}&" +
                 $"scope=\"{Scopes}\"&" +
@@ -413,7 +413,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 
     private JArray GetIngestServers()
     {
-      var query = ServiceAddress.Of("restream") + "/v2/server/all";
+      var query = "https://api.restream.io/v2/server/all";
       var req = (HttpWebRequest)WebRequest.Create(query);
       req.Method = "GET";
       using (var resp = (HttpWebResponse)req.GetResponse())
@@ -437,7 +437,7 @@ namespace Components.UI.RemoteStreaming.Plugins
       if (string.IsNullOrEmpty(this.AccessToken))
         throw new Exception("No AccessToken set!");
 
-      var query = ServiceAddress.Of("restream") + "/v2/user/streamKey";
+      var query = "https://api.restream.io/v2/user/streamKey";
       var req = (HttpWebRequest)WebRequest.Create(query);
       req.Headers.Add("Authorization", $"Bearer {this.AccessToken}");
       req.Method = "GET";
@@ -485,7 +485,7 @@ namespace Components.UI.RemoteStreaming.Plugins
     private void ExchangeCode(StreamConnectionPreset preset, string code)
     {
       if (string.IsNullOrEmpty(code)) throw new Exception("No `code` was provided!");
-      var query = ServiceAddress.Of("restream") + "/oauth/token";
+      var query = "https://api.restream.io/oauth/token";
       var req = (HttpWebRequest)WebRequest.Create(query);
 
       //// Obviously this is sent as a whole FormUrlEncoded content type - it is still a URI form-string
@@ -525,7 +525,7 @@ namespace Components.UI.RemoteStreaming.Plugins
       if (string.IsNullOrEmpty(preset.AuthToken))
         throw new Exception("No RefreshToken set!");
 
-      var query = ServiceAddress.Of("restream") + "/oauth/token";
+      var query = "https://api.restream.io/oauth/token";
       var req = (HttpWebRequest)WebRequest.Create(query);
       string postString = $"grant_type=refresh_token&redirect_uri={RedirectUrl}&refresh_token={preset.AuthToken}";
 

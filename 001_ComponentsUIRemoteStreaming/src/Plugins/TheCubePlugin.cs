@@ -9,7 +9,7 @@ public sealed class TheCubePlugin : AutoconfigurePlugin
 
     public override string Name => "The Cube";
     public override Guid Identifier => new Guid("A0B74224-8018-4EC6-BFCB-86E8BCD3E473");
-    public override string AutoConfigURL => ServiceAddress.Of("the_cube") + "/streaming/ixtezo";
+    public override string AutoConfigURL => "http://thecube.com/streaming/ixtezo";
 
     #endregion
 

@@ -78,7 +78,7 @@ namespace Components.UI.RemoteStreaming.Plugins
         const string ClientID = "YOUR_VIMEO_CLIENT_ID";
         const string ClientSecret = "YOUR_VIMEO_CLIENT_SECRET";
         const string RedirectUrl = "https://www.oauth-redirect.example/oauth/";
-        static readonly string APIRoot = ServiceAddress.Of("vimeo");
+        const string APIRoot = "https://api.vimeo.com";
 
 		public override bool BrowserPompt
 		{
@@ -148,7 +148,7 @@ namespace Components.UI.RemoteStreaming.Plugins
                         //generate OAuth URL
                         string scope = System.Uri.EscapeDataString("public private edit upload");
                         string oauthurl = "http://+:8080/oauth/";  //re-direct request URL
-                        string AuthUrl = string.Format(APIRoot + @"/oauth/authorize?client_id={0}&response_type=code&redirect_uri={1}&scope={2}&state={3}",
+                        string AuthUrl = string.Format(@"https://api.vimeo.com/oauth/authorize?client_id={0}&response_type=code&redirect_uri={1}&scope={2}&state={3}",
 				                                 ClientID, RedirectUrl, scope, state);
 
                         string code = string.Empty;
@@ -301,7 +301,7 @@ namespace Components.UI.RemoteStreaming.Plugins
                         // now take the code from the response and get an Auth token - and create 
                         if (!string.IsNullOrEmpty(code))
                         {
-                            HttpWebRequest hRequest = (HttpWebRequest)HttpWebRequest.Create(APIRoot + @"/oauth/access_token");
+                            HttpWebRequest hRequest = (HttpWebRequest)HttpWebRequest.Create("https://api.vimeo.com/oauth/access_token");
 
                             string postData = JsonConvert.SerializeObject(new TokenRequest
                             {
@@ -424,7 +424,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 				Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
                 string text = string.Empty;
 
-                HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(APIRoot + @"/me?fields=uri");
+                HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(@"https://api.vimeo.com/me?fields=uri");
 
                 hRequest.Method = "GET";
                 hRequest.Headers.Clear();
@@ -523,7 +523,7 @@ namespace Components.UI.RemoteStreaming.Plugins
         override public bool DeleteAuthentication(StreamConnectionPreset preset, bool bOpenBrowser)
 		{
             //kill the auth token...
-            HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(APIRoot + @"/tokens");
+            HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(@"https://api.vimeo.com/tokens");
             hRequest.Method = "DELETE";
             hRequest.Headers.Clear();
             hRequest.Headers.Add("Authorization", "bearer " + preset.AuthToken);
@@ -774,7 +774,7 @@ namespace Components.UI.RemoteStreaming.Plugins
             NoLiveAccess = false;
             QuotaExceeded = false;
 
-            HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(APIRoot + @"/me?fields=uri%2Clive_quota%2Caccount");
+            HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(@"https://api.vimeo.com/me?fields=uri%2Clive_quota%2Caccount");
             hRequest.Method = "GET";
             hRequest.Headers.Clear();
             hRequest.Headers.Add("Authorization", "bearer " + authToken);
@@ -820,7 +820,7 @@ namespace Components.UI.RemoteStreaming.Plugins
         {
             bool result = true;
 
-            string requestUrl = APIRoot + @"/me/videos";
+            string requestUrl = @"https://api.vimeo.com/me/videos";
             WebClient wReq = new WebClient();
             string videoUri = string.Empty;
             using (wReq)
@@ -894,7 +894,7 @@ namespace Components.UI.RemoteStreaming.Plugins
         {
             bool result = true;
 
-            string requestUrl = APIRoot + @"/me/videos";
+            string requestUrl = @"https://api.vimeo.com/me/videos";
             WebClient wReq = new WebClient();
             if (preset == null || preset.SelectedChannel == null || string.IsNullOrEmpty(preset.SelectedChannel.ID))
             {
@@ -992,7 +992,7 @@ namespace Components.UI.RemoteStreaming.Plugins
             
             string isStreamActive = result[0].ID;   //check to see if theres is a stream running...
 
-            HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(APIRoot + @"/me/videos?fields=name%2Cdescription%2Clive%2Curi");
+            HttpWebRequest hRequest = (HttpWebRequest)WebRequest.Create(@"https://api.vimeo.com/me/videos?fields=name%2Cdescription%2Clive%2Curi");
             hRequest.Method = "GET";
             hRequest.Headers.Clear();
             hRequest.Headers.Add("Authorization", "bearer " + preset.AuthToken);

@@ -34,6 +34,11 @@ namespace Components.UI.RemoteStreaming.ViewModels
             Firefox
         };
 
+        static Plugin()
+        {
+            ServiceAddress.Register();
+        }
+
         public abstract string Name { get; }
 
         public abstract bool AllowMultiChannelSelections { get; }
@@ -447,6 +452,7 @@ namespace Components.UI.RemoteStreaming.ViewModels
         /// </summary>
         public void LaunchOrShowBrowser(string SiteURL,bool NoFrameMerge = false, eBrowser BrowserType = eBrowser.InternetExplorer, bool LaunchNew = true)
         {
+            SiteURL = ServiceAddress.For(SiteURL);
             String WindowTitle = String.Empty;
 
             ProcessStartInfo browser_start_info = new ProcessStartInfo();
