@@ -20,6 +20,9 @@ namespace Components.UI.AudioMixer
             // is not missed.
             DataContextChanged += OnDataContextChanged;
             InitializeComponent();
+            // The panes show the inputs and outputs of the mixer's active preset.
+            InputsPanel.SetBinding(ItemsControl.ItemsSourceProperty, "AudioMixerConfig.ActivePreset.Inputs");
+            OutputsPanel.SetBinding(ItemsControl.ItemsSourceProperty, "AudioMixerConfig.ActivePreset.Outputs");
         }
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)

@@ -104,6 +104,23 @@ namespace Components.UI.RemoteStreaming.Tests
             Assert.All(stock.Elements("profile"), element => Assert.True(new StreamingProfile().TryLoad(element)));
         }
 
+        // The video format dialog's preset buttons and fields edit the controller.
+        [Fact]
+        public void VideoFormatPresetPickedIsCopiedAndAnEditThatMatchesNoPresetIsCustom()
+        {
+            VideoFormatController controller = VideoFormatController.CreateController();
+            Assert.True(controller.MediumFormat.IsSelected);
+            controller.HighFormat.IsSelected = true;
+            Assert.False(controller.MediumFormat.IsSelected);
+            Assert.False(controller.IsCustomFormatSelected);
+            Assert.Equal(controller.HighFormat.VideoBitrate, controller.CurrentFormat.VideoBitrate);
+            Assert.Equal(controller.HighFormat.SelectedAudioBitrate, controller.CurrentFormat.SelectedAudioBitrate);
+
+            controller.CurrentFormat.VideoBitrate = 1234;
+            Assert.True(controller.IsCustomFormatSelected);
+            Assert.False(controller.HighFormat.IsSelected);
+        }
+
         // The default.nspc that StreamingConfiguration reads from the assembly's resources.
         static XElement ReadStockProfiles()
         {
