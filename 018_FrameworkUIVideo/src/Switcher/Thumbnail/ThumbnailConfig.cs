@@ -48,9 +48,10 @@ public class Thumbnail : ViewModel<FrameWork.Data.Switcher.thumbnail_settings.Ty
 			video_source_physical = 5,
 	        video_source_simulated = 6,
 	        video_source_simulated_clean = 9,
-			WholePort,
-			ET_Processed,
-			Composite,
+			// The preset thumbnails' names: the main pane's whole output, an M/E's processed (not clean) simulated input.
+			WholePort = video_source_output,
+			ET_Processed = video_source_simulated,
+			Composite = 10,
 			ME,
 			CompIso,
 			EFM,

@@ -25,7 +25,8 @@ namespace Components.UI.Switcher.Interfaces.Constants
         /// Count is a bit above all the other flags rather than a number of members.
         /// </summary>
         Count = 0x200,
-        Black = 0x400,
+        // The Black column is made as Other (ColumnList), so Black is Other under its own name.
+        Black = Other,
         InOut = 0x800,
         PhysicalInput = 0x1000,
         // An IP video receiver is a network input.
@@ -102,7 +103,7 @@ namespace Components.UI.Switcher.Interfaces.Constants
         // "Inputs" source category (the category the ISO config panel lists), a column whose preview
         // goes out as a tee input. The raw DDR columns are the A/B sources of a DDR column (hot
         // spots). DDR and physical DDR columns are the media players; a physical DDR opens the
-        // input config panel as a DDR. The Black column's type is Other. Buffers are frame
+        // input config panel as a DDR. Buffers are frame
         // buffers; net inputs served by the local net server are network inputs. Output config
         // sources: disk recorders are DDRs, remote graphics M/Es (their "v" id takes the clean feed),
         // graphics frame buffers.
