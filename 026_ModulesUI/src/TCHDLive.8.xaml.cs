@@ -724,6 +724,9 @@ namespace Modules.UI
 			Content = LayoutRoot;
 		}
 
+		// Every monitor shares one freeze/live command set, which sends the inputs' frozen state to the switcher.
+		private static readonly FreezeCommandMaster TheFreezeCommands = new FreezeCommandMaster("switcher:command");
+
 		/// <summary>
 		/// The handler is attached through the factory, so each item generated from the template
 		/// gets its own Loaded subscription.
@@ -732,6 +735,7 @@ namespace Modules.UI
 		{
 			var monitorFactory = new FrameworkElementFactory(typeof(IsoMonitorLayout));
 			monitorFactory.AddHandler(FrameworkElement.LoadedEvent, loadedHandler);
+			monitorFactory.SetValue(IsoMonitorLayout.FreezeCommandsProperty, TheFreezeCommands);
 			return new DataTemplate { VisualTree = monitorFactory };
 		}
 
