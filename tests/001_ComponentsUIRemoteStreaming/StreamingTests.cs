@@ -84,6 +84,9 @@ namespace Components.UI.RemoteStreaming.Tests
             profile.Identifier = Guid.NewGuid();
             profile.VideoBitrate = 4500;
             profile.Level = "5.0";
+            profile.BroadcastFormat = BroadcastFormat.PAL;
+            profile.IsDefault = true;
+            profile.MaxChannelInstances = 2;
 
             StreamingProfile loaded = new StreamingProfile();
             Assert.True(loaded.TryLoad(profile.Save()));
@@ -94,6 +97,9 @@ namespace Components.UI.RemoteStreaming.Tests
             Assert.Equal(profile.Profile, loaded.Profile);
             // A level outside the H.264 levels the encoder takes is saved as 3.1.
             Assert.Equal("3.1", loaded.Level);
+            Assert.Equal(BroadcastFormat.PAL, loaded.BroadcastFormat);
+            Assert.True(loaded.IsDefault);
+            Assert.Equal(2, loaded.MaxChannelInstances);
         }
 
         [Fact]

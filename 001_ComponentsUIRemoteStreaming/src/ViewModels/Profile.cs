@@ -324,8 +324,8 @@ namespace Components.UI.RemoteStreaming.ViewModels
 			return bResult;
 		}
 		/// <summary>
-		/// Writes the form TryLoad reads. IsDefault, BroadcastFormat and MaxChannelInstances are
-		/// not written, so they reload as false, NTSC and -1.
+		/// Writes the form TryLoad reads, the broadcast format ("type"), default flag and maximum
+		/// instances ("max") included.
 		/// </summary>
 		public XElement Save()
 		{
@@ -348,6 +348,9 @@ namespace Components.UI.RemoteStreaming.ViewModels
 				new XAttribute("framerate_numerator", Framerate.Numerator.ToString()),
 				new XAttribute("framerate_denominator", Framerate.Denominator.ToString()),
 				new XAttribute("progressive", IsProgressive.ToString().ToLower()),
+				new XAttribute("type", BroadcastFormat),
+				new XAttribute("default", IsDefault.ToString().ToLower()),
+				new XAttribute("max", MaxChannelInstances),
 				new XElement("settings",
 						new XAttribute("audiorate", AudioBitrate),
 						new XAttribute("videorate", VideoBitrate),
