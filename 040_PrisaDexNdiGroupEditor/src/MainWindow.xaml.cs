@@ -265,7 +265,7 @@ namespace PrisaDex.NdiGroupEditor
                 model = this.ndiGroupManager.OutputList[this.outputListView.SelectedIndex];
             }else if(name.Contains("Receive") && this.receiveListView.SelectedIndex > -1){
                 model = this.ndiGroupManager.ReceiveList[this.receiveListView.SelectedIndex];
-            }else if(this.networkListView.SelectedIndex > -1){
+            }else if(name.Contains("Network") && this.networkListView.SelectedIndex > -1){
                 model = this.ndiGroupManager.NetworkList[this.networkListView.SelectedIndex];
             }
 
@@ -281,7 +281,7 @@ namespace PrisaDex.NdiGroupEditor
                 this.ndiGroupManager.OutputList.RemoveAt(this.outputListView.SelectedIndex);
             }else if(name.Contains("Receive") && this.receiveListView.SelectedIndex > -1){
                 this.ndiGroupManager.ReceiveList.RemoveAt(this.receiveListView.SelectedIndex);
-            }else if(this.networkListView.SelectedIndex > -1){
+            }else if(name.Contains("Network") && this.networkListView.SelectedIndex > -1){
                 this.ndiGroupManager.NetworkList.RemoveAt(this.networkListView.SelectedIndex);
             }
         }
