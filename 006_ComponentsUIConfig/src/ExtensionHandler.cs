@@ -56,8 +56,9 @@ namespace Components.UI.Config
 			OriginalMedia = 31,
 			Shows = 32,
 			All = 33,
-			// Names the frame buffer items use.
-			OUTPUT = 34
+			// Names the frame buffer items use; MEDIA is the video clips and the stills together.
+			OUTPUT = 34,
+			MEDIA = 35
 		}
 
 		private ArrayList m_VideoExtensions;
@@ -254,6 +255,12 @@ namespace Components.UI.Config
 			{
 				if (m_LenseFlares == null) {m_LenseFlares = new ArrayList();}
 				return m_LenseFlares;				
+			}
+			else if (filter == FilterType.MEDIA)
+			{
+				var media = new ArrayList(GetExtensions(FilterType.Video));
+				media.AddRange(GetExtensions(FilterType.Stills));
+				return media;
 			}
 			return new ArrayList();
 		}

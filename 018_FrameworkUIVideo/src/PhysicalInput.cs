@@ -217,7 +217,7 @@ namespace Framework.UI.Video
         /// </summary>
         public Dictionary<frame_sync_type_enum, string> FrameSyncTypes
         {
-            get { return new Dictionary<frame_sync_type_enum, string>() { { frame_sync_type_enum.frame_sync_type_off, "Off" }, { frame_sync_type_enum.frame_sync_type_on, "On" }, { frame_sync_type_enum.frame_sync_type_on_with_jitter, "Automatic (recommended)" } }; }
+            get { return new Dictionary<frame_sync_type_enum, string>() { { frame_sync_type_enum.Off, "Off" }, { frame_sync_type_enum.On, "On" }, { frame_sync_type_enum.Auto, "Automatic (recommended)" } }; }
         }
 
         #endregion

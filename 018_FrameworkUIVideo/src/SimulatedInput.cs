@@ -402,7 +402,7 @@ namespace Framework.UI.Video
     public virtual Dictionary<InputTallyMacros.InputTallyMacrosTriggers, InputTallyMacros> InputTallyMacrosS { get; set; }
     public FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.frame_sync_type_enum FrameSyncType
     {
-      get { return FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.frame_sync_type_enum.frame_sync_type_off; }
+      get { return FrameWork.Data.Switcher.input_settings.Types.physical_input_type.Types.frame_sync_type_enum.ERROR; }
       set { }
     }
 

@@ -346,7 +346,7 @@ namespace Components.UI.Switcher
             var filters = ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.OUTPUT);
             filters.AddRange(ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.Titles));
             filters.AddRange(ExtensionHandler.GetExtensionHandler()
-                .GetExtensions(ExtensionHandler.FilterType.Video));
+                .GetExtensions(ExtensionHandler.FilterType.MEDIA));
             filters.Add(".lnkxml");
 
             if (droppedFilePaths.Length > 0)

@@ -626,7 +626,7 @@ namespace Components.UI.Switcher
 			process_Outgoing_Source_Changes = ProcessSourceChanges.Instance(ProcessSourceChanges.xml_direction.Outgoing);
 			process_Incoming_Source_Changes = ProcessSourceChanges.Instance(ProcessSourceChanges.xml_direction.Incoming);
 
-			var mainViewModel = new SwitcherViewModel(0, eSwitcherPaneType.SwitcherMain, Components.UI.VideoControls.Interfaces.eLayerPrefix.main, eAllSwitcherSources.Main, eAllSwitcherSources.Preview, eAllSwitcherSources.None, eAllSwitcherSources.None, eDSK.Bkgd, eDSK.Dsk1, eDSK.Dsk2, eDSK.Dsk3, eDSK.Dsk4, eDSK.FTB, (IShortcutProvider)Application.Current.MainWindow)
+			var mainViewModel = new SwitcherViewModel(0, eSwitcherPaneType.SwitcherMain, Components.UI.VideoControls.Interfaces.eLayerPrefix.None, eAllSwitcherSources.Main, eAllSwitcherSources.Preview, eAllSwitcherSources.None, eAllSwitcherSources.None, eDSK.Bkgd, eDSK.Dsk1, eDSK.Dsk2, eDSK.Dsk3, eDSK.Dsk4, eDSK.FTB, (IShortcutProvider)Application.Current.MainWindow)
 			{
 				eDSK1Source = eAllSwitcherSources.Dsk1,
 				eDSK2Source = eAllSwitcherSources.Dsk2,

@@ -56,6 +56,8 @@ namespace Components.UI.Switcher
     /// <param name="eLP">The Simmulated Input Data eLayerPrefix.</param>
     public SwitcherViewModel(int MEIndex, eSwitcherPaneType eSPT, eLayerPrefix eLP, eAllSwitcherSources eSA, eAllSwitcherSources eSB, eAllSwitcherSources eSC, eAllSwitcherSources eSD, eDSK eBKGD, eDSK eDSK1, eDSK eDSK2, eDSK eDSK3, eDSK eDSK4, eDSK eFTB, IShortcutProvider parentShortcutProvider)
     {
+      // No prefix is the main switcher's: its layer is main.
+      if (eLP == eLayerPrefix.None) eLP = eLayerPrefix.main;
       VirtualInputIndex = MEIndex;
       ProductType producttype = Access.ProductType();
       TheSwitcherPaneData = new SwitcherPaneData() { IsHCL100 = producttype == ProductType.HCL100 };

@@ -616,7 +616,7 @@ namespace Components.UI.Switcher
 				xml.Add(new XElement("data"));
 			}
 
-			var element = Model.SaveState(skipSource: true);
+			var element = Model.SaveState(createVideoEffects: true);
 			if (element != null)
 			{
 				// Borders and root attributes are dropped, so recalling a snapshot does not carry

@@ -353,6 +353,15 @@ namespace Components.UI.Switcher
 		}
 
 		/// <summary>
+		/// The compact DSK's form: pip leaves out what a PIP can't show. The list holds no source
+		/// that is kept from a third DSK, so includeOnyxDSK3 has nothing more to add.
+		/// </summary>
+		public static void SetupDSKSourcesStatic(HierarchicalCombo DSKSourceCombobox, ref int _colorGroupsItemIndex, UserControl control, bool includeOnyxDSK3, bool pip)
+		{
+			SetupDSKSourcesStatic(DSKSourceCombobox, ref _colorGroupsItemIndex, control, isPip: pip);
+		}
+
+		/// <summary>
 		/// Fills the combo only once. If it already has items it returns at once, leaving
 		/// _colorGroupsItemIndex unchanged. When bufferNum is above 0, only the framebuffer whose
 		/// short name matches "BFR n" (ignoring case) is shown, and it is preselected. For example,

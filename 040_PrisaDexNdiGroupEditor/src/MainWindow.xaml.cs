@@ -380,9 +380,9 @@ namespace PrisaDex.NdiGroupEditor
 
                 // Only typed devices go to the plugin file, and only when that file already
                 // exists. Everything else goes to the XML network list and the registry IP list.
-                // For example, two typed devices and one of type NDISource give JSON keys CAM1 and
+                // For example, two typed devices and one of type NONE give JSON keys CAM1 and
                 // CAM2, plus one XML memo and IPs "ip,".
-                if(item.Device.DeviceType != NetworkDeviceType.NDISource && pluginConfigExists){
+                if(item.Device.DeviceType != NetworkDeviceType.NONE && pluginConfigExists){
                     JObject jObject = new();
                     jObject.Add("IP", new JValue(item.DeviceIp));
                     jObject.Add("Name", new JValue(name + " (" + channel + ")"));

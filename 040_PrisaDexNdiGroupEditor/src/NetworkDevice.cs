@@ -8,6 +8,8 @@ namespace PrisaDex.NdiGroupEditor
 	public enum NetworkDeviceType
 	{
 		NDISource,
+		// No device type: a plain NDI source. The members after it keep counting from NDISource.
+		NONE = NDISource,
 		ZennoNiaConnectSpark,
 		ZennoNiaPTZCamera,
 		PTZOpticsCamera,

@@ -29,6 +29,7 @@ namespace PrisaDex.NdiGroupEditor
 			get { 
 				var list = new List<NetworkDevice>();
 				var values = Enum.GetValues(typeof(NetworkDeviceType)).Cast<NetworkDeviceType>();
+				values = values.Distinct();
 				foreach (var value in values)
 				{
 					list.Add(new NetworkDevice(value));

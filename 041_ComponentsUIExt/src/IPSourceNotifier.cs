@@ -15,6 +15,14 @@ using Framework.UI.Video.Contracts;
 namespace Components.UI.Ext
 {
     /// <summary>
+    /// The redundancy check's name for an external input's model: an input is the video model.
+    /// </summary>
+    internal static class ModelType
+    {
+        public const ExternalInputSourceController.ExtInModelType Input = ExternalInputSourceController.ExtInModelType.Video;
+    }
+
+    /// <summary>
     /// Publishes, per switcher input, the source currently assigned to it, and when input
     /// redundancy is on, points each physical input's VideoFromSource at the first input sharing
     /// its source. -1 means the input takes no video from another input.
@@ -139,7 +147,7 @@ namespace Components.UI.Ext
                 SourceChanged(this, new SourceChangedEventArgs(input.SwitcherIn, source));
             if (!InputRedundancy) return;
 
-            if (input.ModelType != ExternalInputSourceController.ExtInModelType.Video) 
+            if (input.ModelType != ModelType.Input) 
                 return; // Don't set redundancy on non-external input source.
             if (input.SwitcherIn < 0)
                 return; // Switcher input is invalid, can't set redundancy

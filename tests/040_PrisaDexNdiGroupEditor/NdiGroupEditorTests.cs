@@ -49,6 +49,7 @@ namespace PrisaDex.NdiGroupEditor.Tests
             var devices = model.NetworkDevices;
             Assert.Equal("NDI Source", devices[0].ToString());
             Assert.Equal(NetworkDeviceType.BXBCamera, devices.Last().DeviceType);
+            Assert.Equal(devices.Count, devices.Select(d => d.DeviceType).Distinct().Count());
             Assert.Equal("192.0.2.5", model.DeviceIp);
             Assert.False(model.HasDeviceNameAndChannel);
             Assert.Equal(string.Empty, model.DeviceName);

@@ -110,7 +110,7 @@ namespace Framework.UI.Video.Launcher
             }
         }
 
-        [VmBinding, Fc4Default(Fc4Default.DefaultType.UseCustomDefault, video_settings_type.Types.e_color_space.color_space_709)]
+        [VmBinding, Fc4Default(Fc4Default.DefaultType.UseCustomDefault, video_settings_type.Types.e_color_space.E_COLOR_SPACE_REC709)]
         public video_settings_type.Types.e_color_space ColorSpace
         {
             get { return _ColorSpace; }
@@ -122,7 +122,7 @@ namespace Framework.UI.Video.Launcher
             }
         }
 
-        [VmBinding, Fc4Default(Fc4Default.DefaultType.UseCustomDefault, video_settings_type.Types.e_color_coding.color_coding_ntsc)]
+        [VmBinding, Fc4Default(Fc4Default.DefaultType.UseCustomDefault, video_settings_type.Types.e_color_coding.E_COLOR_CODING_YUV_422)]
         public video_settings_type.Types.e_color_coding ColorCoding
         {
             get { return _ColorCoding; }

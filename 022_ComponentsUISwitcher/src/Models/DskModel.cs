@@ -286,6 +286,15 @@ namespace Components.UI.Switcher.Models
         #region IModel Members
 
         /// <summary>
+        /// The snapshot's form: the state with its video effects (positioning, crop and borders),
+        /// which SaveState always writes.
+        /// </summary>
+        public XElement SaveState(bool createVideoEffects, bool skipSource = false)
+        {
+            return SaveState(skipSource);
+        }
+
+        /// <summary>
         /// Writes the layer state as a version-2 "dsk" element. Slot 0 (Cut) and slot 1 (Fade) are
         /// not in "presets"; only Fade's speed is kept, as "fade_speed". Saved preset k is
         /// therefore CompPresets[k + 2].

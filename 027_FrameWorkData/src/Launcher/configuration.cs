@@ -1991,6 +1991,8 @@ namespace FrameWork.Data.Launcher {
           public enum e_color_space {
             color_space_601 = 0,
             color_space_709 = 1,
+            // The launcher's video settings' name for Rec. 709.
+            E_COLOR_SPACE_REC709 = color_space_709,
           }
           
           /// <summary>
@@ -2004,6 +2006,8 @@ namespace FrameWork.Data.Launcher {
             _1080p_60 = 2,
             CC_CSC_709 = 3,
             CC_CSC_HYBRID_LOG_GAMMA = 4,
+            // The launcher's video settings' default: 4:2:2 YUV, a coding of its own.
+            E_COLOR_CODING_YUV_422 = 5,
           }
           
         }

@@ -244,6 +244,8 @@ namespace FrameWork.Data.Switcher {
             outputaudioonnostream = 18,
             outputaudioonwithdve = 19,
             outputaudioonwithdvetobil = 20,
+            // The display settings' default for a preview: its window's own audio, a source of its own.
+            audio_window = 21,
           }
 
           /// <summary>
@@ -271,6 +273,8 @@ namespace FrameWork.Data.Switcher {
             VIDEO_SOURCE_MONITOR_FILL_VIRTUAL = video_source_simulated,
             VIDEO_SOURCE_WAVEFORM = video_source_waveform,
             VIDEO_SOURCE_VECTORSCOPE = video_source_vectorscope,
+            // The display settings' default for a preview: its window's own source, a source of its own.
+            window = 10,
           }
 
         }

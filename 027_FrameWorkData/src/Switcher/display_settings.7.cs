@@ -520,6 +520,8 @@ namespace FrameWork.Data.Switcher {
             // The names the remote-capture scopes use: an input's fill and a virtual input's.
             SCOPES_SOURCE_INPUT_FILL = scopes_source_physical,
             SCOPES_SOURCE_MONITOR_FILL_VIRTUAL = scopes_source_simulated,
+            // The scopes' default source: all of the multiviewer's (DVM) sources, a source of its own.
+            scopes_source_dvm_all = 8,
           }
           #endregion
         }

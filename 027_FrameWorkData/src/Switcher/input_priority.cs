@@ -280,6 +280,9 @@ namespace FrameWork.Data.Switcher {
           public enum e_quality {
             quality_low = 0, 
             quality_high = 1, 
+            // The input priority's names: standard is the low quality, premium the high.
+            quality_standard = quality_low,
+            quality_premium = quality_high,
           }
         }
         #endregion

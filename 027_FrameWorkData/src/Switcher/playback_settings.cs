@@ -87,6 +87,8 @@ namespace FrameWork.Data.Switcher {
             effect_status_loading = 1,
             effect_status_ready = 2,
             effect_status_error = 3,
+            // The playback settings' default: an effect that loaded successfully is ready.
+            success = effect_status_ready,
           }
           
           public enum playback_enum {

@@ -258,6 +258,12 @@ namespace FrameWork.Data.Switcher {
           frame_sync_type_off = 0, 
           frame_sync_type_on = 1, 
           frame_sync_type_on_with_jitter = 2, 
+          // The input settings' names: off, on, and automatic (on with jitter), the three it offers;
+          // ERROR is the answer of an input that has no frame sync (a simulated input).
+          Off = frame_sync_type_off,
+          On = frame_sync_type_on,
+          Auto = frame_sync_type_on_with_jitter,
+          ERROR = -1,
         }
       }
     }

@@ -147,7 +147,9 @@ namespace Components.UI.VideoControls.Interfaces
         none = NADA,
         Unknown = NADA,
         ME,
-        SPGM
+        SPGM,
+        // The main switcher's view model is made with no prefix; it takes the main layer (SwitcherViewModel).
+        None
     };
 
     /// <summary>

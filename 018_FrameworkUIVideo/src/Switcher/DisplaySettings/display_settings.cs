@@ -513,7 +513,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 		public ScopesVisual(RootViewModel owner, ViewModel parent) : base(owner, parent) {}
 	
 		[VmBinding("ScopesType", typeof(FrameWork.Data.Switcher.display_settings.Types.scopes_visual_type.Builder))]
-		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.display_settings.Types.scopes_visual_type.Types.scopes_source_enum.scopes_source_output)]
+		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.display_settings.Types.scopes_visual_type.Types.scopes_source_enum.scopes_source_dvm_all)]
 		public FrameWork.Data.Switcher.display_settings.Types.scopes_visual_type.Types.scopes_source_enum ScopesType
 		{
 			get
@@ -755,7 +755,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 			}
 		}
 		[VmBinding()]
-		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.video_source_enum.video_source_none)]
+		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.video_source_enum.window)]
 		public FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.video_source_enum VideoType
 		{
 			get
@@ -794,7 +794,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 			}
 		}
 		[VmBinding()]
-		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.audio_source_none)]
+		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.audio_window)]
 		public FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum AudioType
 		{
 			get

@@ -40,7 +40,7 @@ namespace Framework.UI.Video.Switcher.InputPriority
 
         private FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality _InputQuality;
         [VmBinding]
-        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality.quality_low)]
+        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality.quality_standard)]
         public FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality InputQuality
         {
             get { return _InputQuality; }
@@ -85,7 +85,7 @@ namespace Framework.UI.Video.Switcher.InputPriority
 
         private FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality _SwitcherQuality;
         [VmBinding]
-        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality.quality_high)]
+        [Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality.quality_premium)]
         public FrameWork.Data.Switcher.input_priority.Types.input_type.Types.e_quality SwitcherQuality
         {
             get { return _SwitcherQuality; }

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using FrameWork.Communication4.CLR;
+using IBuilderLite = Google.ProtocolBuffers.IBuilderLite;
 
 using Components.UI.Config;
 using System.Windows.Threading;
@@ -303,7 +304,7 @@ public class PhysicalInput : ViewModel
 
 	private FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum _EffectStatus;
 	[VmBinding("EffectStatus", typeof(FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Builder))]
-	[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum.effect_status_ready)]
+	[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum.success)]
 	public FrameWork.Data.Switcher.playback_settings.Types.physical_input_type.Types.effect_status_enum EffectStatus
 	{
 		get { return _EffectStatus; }
@@ -390,7 +391,7 @@ public class PlaybackSettings : RootViewModel
 	public override bool AddVmData(IVmStateData vmdata)
 	{
 		var newBuilder = vmdata.GetBuilder();
-		foreach (Google.ProtocolBuffers.IBuilderLite builder in _buffers)
+		foreach (IBuilderLite builder in _buffers)
 			if (builder.GetType() == newBuilder.GetType())
 				return false;
 
