@@ -265,7 +265,7 @@ namespace PrisaDex.NdiGroupEditor
                 model = this.ndiGroupManager.OutputList[this.outputListView.SelectedIndex];
             }else if(name.Contains("Receive") && this.receiveListView.SelectedIndex > -1){
                 model = this.ndiGroupManager.ReceiveList[this.receiveListView.SelectedIndex];
-            }else if(this.networkListView.SelectedIndex > -1){
+            }else if(name.Contains("Network") && this.networkListView.SelectedIndex > -1){
                 model = this.ndiGroupManager.NetworkList[this.networkListView.SelectedIndex];
             }
 
@@ -281,7 +281,7 @@ namespace PrisaDex.NdiGroupEditor
                 this.ndiGroupManager.OutputList.RemoveAt(this.outputListView.SelectedIndex);
             }else if(name.Contains("Receive") && this.receiveListView.SelectedIndex > -1){
                 this.ndiGroupManager.ReceiveList.RemoveAt(this.receiveListView.SelectedIndex);
-            }else if(this.networkListView.SelectedIndex > -1){
+            }else if(name.Contains("Network") && this.networkListView.SelectedIndex > -1){
                 this.ndiGroupManager.NetworkList.RemoveAt(this.networkListView.SelectedIndex);
             }
         }
@@ -380,9 +380,9 @@ namespace PrisaDex.NdiGroupEditor
 
                 // Only typed devices go to the plugin file, and only when that file already
                 // exists. Everything else goes to the XML network list and the registry IP list.
-                // For example, two typed devices and one of type NDISource give JSON keys CAM1 and
+                // For example, two typed devices and one of type NONE give JSON keys CAM1 and
                 // CAM2, plus one XML memo and IPs "ip,".
-                if(item.Device.DeviceType != NetworkDeviceType.NDISource && pluginConfigExists){
+                if(item.Device.DeviceType != NetworkDeviceType.NONE && pluginConfigExists){
                     JObject jObject = new();
                     jObject.Add("IP", new JValue(item.DeviceIp));
                     jObject.Add("Name", new JValue(name + " (" + channel + ")"));
