@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using FrameWork.Communication3.CLR;
+using Framework.UI.Video;
+using FrameWork.Data.Launcher;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    public class LauncherTests
+    {
+        class CommandInput : CommunicationsServerInterface
+        {
+            public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
+            public override void ProcessXml(Xml p_msg) { Received.Add(p_msg.GetDataString()); }
+        }
+
+        [Fact]
+        public void LauncherWritesTheSessionForTheProgramAndEndsOnExit()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            string input = "ListMedia" + Guid.NewGuid().ToString("N") + ":command";
+            Process launcher = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "Launcher.exe") + "\" 007 \"<module><input type='command' name='" + input + "'/></module>\"") { UseShellExecute = false });
+            try
+            {
+                // The program is started once the state is written: its command input answers.
+                Assert.True(SpinWait.SpinUntil(() => { using (Xml ping = new Xml("<ping/>")) return ping.Send(input); }, 20000));
+
+                // 018's Launcher.Configuration is a view model over this state data (its view model needs WPF).
+                using (VmStateData<configuration.Builder> state = new VmStateData<configuration.Builder>("Launcher.configuration"))
+                {
+                    configuration read = state.GetData().Build();
+                    Assert.Equal("Show", read.SessionName);
+                    string sessions = read.DirectoryPairList.Where(dir => "sessions".Equals(dir.Tag, StringComparison.OrdinalIgnoreCase)).First().PathsList.First();
+                    Assert.Equal(Path.Combine(folder, "Media", "Sessions"), sessions);
+                    Assert.True(Directory.Exists(sessions));
+                    Assert.Equal(1920, read.VideoSettings.Xres);
+                }
+
+                Assert.False(launcher.HasExited);
+                using (Xml exit = new Xml("<exit/>"))
+                    Assert.True(exit.Send("Application.Launcher"));
+                Assert.True(launcher.WaitForExit(10000));
+                Assert.Equal(0, launcher.ExitCode);
+            }
+            finally
+            {
+                if (!launcher.HasExited) launcher.Kill();
+            }
+        }
+
+        [Fact]
+        public void ConfigReachesTheCommandInputThatTheParamNamesWithTheLaunchersSession()
+        {
+            string name = "UI" + Guid.NewGuid().ToString("N") + ":command";
+            Thread sender = new Thread(() => Program.SendConfig("017", "<module><input type=\"video\" name=\"v\"/><input type=\"command\" name=\"" + name + "\"/></module>"));
+            sender.Start();
+            // Sent again until the command input answers.
+            Thread.Sleep(300);
+            using (CommandInput commands = new CommandInput())
+            using (new Server(name, commands))
+            {
+                string config;
+                Assert.True(commands.Received.TryTake(out config, 10000));
+                XElement received = XElement.Parse(config);
+                Assert.Equal(XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "017.config.xml")).Elements().Select(e => e.Name), received.Elements().Select(e => e.Name));
+                Assert.Equal("Show", (string)received.Attribute("session_name"));
+                Assert.True(sender.Join(5000));
+            }
+        }
+    }
+}
