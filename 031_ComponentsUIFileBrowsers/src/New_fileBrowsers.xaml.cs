@@ -378,6 +378,19 @@ namespace Components.UI.FileBrowsers
             UnLoad_FileBrowser((Visual)sender);
         }
 
+        private static readonly RoutedEvent _ButtonContentChangeEvent = EventManager.RegisterRoutedEvent("ButtonContentChange",
+            RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<string>), typeof(FileBrowser));
+
+        /// <summary>
+        /// Raised by a button that tells a directory when the directory it shows changes. Nothing
+        /// in the browser raises it or handles it; the unload takes the handler off.
+        /// </summary>
+        public RoutedEvent ButtonContentChangeEvent { get { return _ButtonContentChangeEvent; } }
+
+        private void ButtonThatTellsDirectory_ContentChangeHandler(object sender, RoutedPropertyChangedEventArgs<string> e)
+        {
+        }
+
         private void UnLoad_FileBrowser(System.Windows.Media.Visual fb = null)
         {
             // Unload runs at most once. Both the Unloaded event and other paths can call it.
@@ -388,6 +401,7 @@ namespace Components.UI.FileBrowsers
             _fileBrowserUnLoading = true;
 
             LetGoOfRCntrl(this, true);
+            RemoveHandler(this.ButtonContentChangeEvent, new RoutedPropertyChangedEventHandler<string>(ButtonThatTellsDirectory_ContentChangeHandler));
 
             if (fb != null)
             {

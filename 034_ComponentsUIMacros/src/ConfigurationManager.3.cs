@@ -338,7 +338,7 @@ namespace Components.UI.Macros
         /// </summary>
         private static void GatherExportControllers(ref List<MacroController> controllerList, MacroController controller)
         {
-            if (controller.Type == ElementType.SessionFolder || controller.Type == ElementType.SystemFolder)
+            if (controller.Type == ElementType.SessionFolder || controller.Type == ElementType.FilesystemFolder)
             {
                 foreach (var child in controller.Children)
                 {
@@ -530,7 +530,7 @@ namespace Components.UI.Macros
             }
 
             // Items inside filesystem folders are never deleted here.
-            if (SelectedFolder.Type == ElementType.SystemFolder)
+            if (SelectedFolder.Type == ElementType.FilesystemFolder)
             {
                 return;
             }
@@ -603,7 +603,7 @@ namespace Components.UI.Macros
         {
             if (SelectedFolder != null)
             {
-                if (SelectedFolder == null || SelectedFolder.Type == ElementType.SystemFolder)
+                if (SelectedFolder == null || SelectedFolder.Type == ElementType.FilesystemFolder)
                 {
                     return;
                 }

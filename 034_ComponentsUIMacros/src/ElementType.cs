@@ -7,9 +7,15 @@ namespace Components.UI.Macros
     public enum ElementType
     {
             /// <summary>
+            /// The file system folder under the name the export and delete checks use. Declared
+            /// first, with SystemFolder after it at the same value, so that the value is printed
+            /// and saved as "SystemFolder", the name the loaders parse.
+            /// </summary>
+        FilesystemFolder = 0,
+            /// <summary>
             /// File system folder
             /// </summary>
-        SystemFolder,
+        SystemFolder = 0,
             /// <summary>
             /// Session database folder
             /// </summary>

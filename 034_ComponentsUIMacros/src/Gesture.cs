@@ -399,7 +399,7 @@ namespace Components.UI.Macros
                         }
                     }
                     // The comparer returns -1 for a pair already in CTRL, ALT, SHIFT, WIN order
-                    // and 1 for a pair in the other order, so "Shift+Control" sorts to CTRL+SHIFT.
+                    // and 0 for every other pair.
                     modifiers.Sort((left, right) =>
                     {
                         if (left == "CTRL" && right == "ALT")
@@ -414,8 +414,12 @@ namespace Components.UI.Macros
                             return -1;
                         else if (left == "SHIFT" && right == "WIN")
                             return -1;
+                        // The same pairs the other way round: without this the sort may leave
+                        // "Shift+Control" as it is.
+                        else if (left != right)
+                            return 1;
 
-                        return left == right ? 0 : 1;
+                        return 0;
                     });
                     for (int i = 0; i < modifiers.Count; i++)
                     {
