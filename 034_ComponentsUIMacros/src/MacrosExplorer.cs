@@ -83,6 +83,9 @@ namespace Components.UI.Macros
             }
 
             InitializeComponent();
+            // The window shows and hides with its controller's Visibility, which
+            // ConfigurationManager.SetVisibility and the close button set.
+            SetBinding(VisibilityProperty, new System.Windows.Data.Binding("Visibility") { Mode = System.Windows.Data.BindingMode.TwoWay });
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)

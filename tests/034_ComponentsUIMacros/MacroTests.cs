@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Components.UI.Config;
+using Components.UI.Macros.Input;
 using Components.UI.Shortcuts;
 using Xunit;
 
@@ -102,6 +104,34 @@ namespace Components.UI.Macros.Tests
 
             Assert.Null(MacroController.Parse(new XElement("Element", new XAttribute("name", "No id"), new XAttribute("type", "Macro"))));
             Assert.Null(ShortcutEntry.Create("not xml"));
+        }
+
+        // What ConfigurationManager.Load reads first (it loads nothing without it): the mappings
+        // file that 026 ships, from the input-configuration folder.
+        [Fact]
+        public void ShippedKeyboardMappingsLoadFromTheInputConfigurationFolder()
+        {
+            DirectoryProperties.SetProperties(DirectoryProperties.ShortcutType.IMT, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IMT"));
+            KeyboardConfiguration mappings;
+
+            Assert.True(KeyboardConfiguration.TryLoad(out mappings));
+            Assert.Contains(mappings, mapping => mapping.Shortcut == "record_start" && mapping.Alias == "Key Record Start");
+            Assert.Equal(mappings.Count, mappings.Select(mapping => mapping.Identifier).Where(id => id != Guid.Empty).Distinct().Count());
+        }
+
+        // ConfigurationManager.Save writes each top folder with GetObjectData and Load parses it back:
+        // the System Commands folder must keep its type, the one the delete and export checks read.
+        [Fact]
+        public void SystemCommandsFolderIsSavedAndLoadedBackAsTheFilesystemFolder()
+        {
+            var folder = new MacroController(MacroController.SystemCommandIdentifier, false) { Name = "System Commands", Type = ElementType.SystemFolder, IsReadOnly = true };
+            folder.Children.Add(new MacroController() { Name = "Opening" });
+
+            MacroController loaded = SaveAndLoad(folder);
+
+            Assert.Equal("SystemFolder", folder.GetObjectData().Attribute("type").Value);
+            Assert.Equal(ElementType.FilesystemFolder, loaded.Type);
+            Assert.Equal("Opening", loaded.Children.Single().Name);
         }
 
         [Fact]
