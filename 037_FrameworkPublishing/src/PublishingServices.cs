@@ -198,7 +198,7 @@ namespace Framework.Publishing
             for (int suffix = 1; AccountManager.Accounts.Any(item => item.PresetName == name); suffix++)
                 name = string.Format("{0} Preset {1}", site.Name, suffix);
 
-            var account = new Account() { PresetName = name, SiteName = site.Name, SiteID = site.Identifier };
+            var account = new Account() { PresetName = name, SiteName = site.Name, SiteID = site.Identifier, ConfigureURL = site.ConfigureURL };
             account.MediaType = site.Formats.ClipsSupported && site.Formats.StillsSupported ? MediaType.Both
                 : site.Formats.ClipsSupported ? MediaType.Clips : MediaType.Stills;
             account.CanSetMediaType = site.Formats.ClipsSupported && site.Formats.StillsSupported;
@@ -313,7 +313,8 @@ namespace Framework.Publishing
             RenderPreset preset = account.SelectedEncoding;
             bool transcode = preset != null && !string.IsNullOrEmpty(preset.Encoding);
             string extension = transcode ? "." + preset.Ext.TrimStart('.') : Path.GetExtension(source);
-            string directory = (site == null || site.IsExportPlugin) ? account.RemoteMediaLocation : Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            bool export = site == null || site.IsExportPlugin;
+            string directory = export ? account.RemoteMediaLocation : Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string processed = Path.Combine(directory, Path.GetFileNameWithoutExtension(source) + extension);
 
             bool success = false;
@@ -321,7 +322,7 @@ namespace Framework.Publishing
             {
                 Directory.CreateDirectory(directory);
                 if (transcode)
-                    success = new Transcoder().Start(string.Format("-i \"{0}\" {1} \"{2}\"", source, preset.Options, processed),
+                    success = new Transcoder().Start(string.Format("\"{0}\" \"{1}\" {2}", source, processed, preset.Options),
                         progress => transcodingProgress(progress / 100.0));
                 else
                 {
@@ -329,9 +330,11 @@ namespace Framework.Publishing
                     success = true;
                 }
                 transcodingProgress(1.0);
-                info.ProcessedLocation = processed;
+                // Only a file that stays is named: an upload's copy is deleted below.
+                if (success && export)
+                    info.ProcessedLocation = processed;
 
-                if (success && site != null && !site.IsExportPlugin)
+                if (success && !export)
                 {
                     info.State = ProcessingState.Uploading;
                     string arguments = string.Format("-mode \"Upload\" -user \"{0}\" -auth \"{1}\" -file \"{2}\" -title \"{3}\" -comment \"{4}\"",
@@ -361,7 +364,7 @@ namespace Framework.Publishing
         private static void Import(ImportItem item)
         {
             item.State = ProcessingState.Processing;
-            bool success = new Transcoder().Start(string.Format("-i \"{0}\" -o \"{1}\"", item.FileLocation, item.ExportLocation),
+            bool success = new Transcoder().Start(string.Format("\"{0}\" \"{1}\"", item.FileLocation, item.ExportLocation),
                 progress => item.Progress = progress / 100.0);
             item.State = success ? ProcessingState.Complete : ProcessingState.Failed;
         }

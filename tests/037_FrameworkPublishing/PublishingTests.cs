@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Components.UI.Config;
 using Framework.Publishing;
 using Framework.Publishing.Descriptors;
@@ -36,8 +37,13 @@ namespace Framework.Publishing.Tests
         }
 
         [Fact]
-        public void AccountIsSavedEncryptedAndLoadedBack()
+        public void AccountsAreSavedEncryptedAndLoadedBackInOrder()
         {
+            Site share;
+            Site.TryLoad(XElement.Parse("<site name=\"Share\" id=\"" + Guid.NewGuid() + "\" location=\"Share/plugin.exe\" configure=\"http://localhost/share\"/>"), out share);
+            SiteManager.Sites.Add(share);
+            Account shared = PublishingServices.AddNewAccount(share);
+            Account first = AddExportAccount(Path.Combine(folder, "first"));
             Account account = AddExportAccount(Path.Combine(folder, "out"));
             account.UserName = "producer";
             account.Auth = "s3cret-pass";
@@ -48,11 +54,13 @@ namespace Framework.Publishing.Tests
             Assert.DoesNotContain("s3cret-pass", saved);
 
             PublishingServices.Initialize();
+            Assert.Equal(new[] { account.ID, first.ID, shared.ID }, AccountManager.Accounts.Select(item => item.ID));
+            Assert.Equal("http://localhost/share", AccountManager.Find(shared.ID).ConfigureURL);
             Account loaded = AccountManager.Find(account.ID);
             Assert.NotSame(account, loaded);
             Assert.Equal("producer", loaded.UserName);
             Assert.Equal("s3cret-pass", loaded.Auth);
-            Assert.Equal("Transcode Preset", loaded.PresetName);
+            Assert.Equal("Transcode Preset 1", loaded.PresetName);
             Assert.Equal("Same as Source", loaded.SelectedEncoding.Name);
         }
 
@@ -72,6 +80,44 @@ namespace Framework.Publishing.Tests
             Assert.Equal(ProcessingState.Complete, info.State);
             Assert.Equal(1.0, transcoded);
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(Path.Combine(destination, "clip.mov")));
+            Assert.Equal(Path.Combine(destination, "clip.mov"), info.ProcessedLocation);
+        }
+
+        // The transcoder is an outside program: a script in its place records the arguments it is
+        // given, in the form 026's importer passes (source, target, then options). It waits a
+        // second because Transcoder sets the running program's priority.
+        [Fact]
+        public void TranscoderGetsSourceTargetThenOptionsAndAFailureNamesNoFile()
+        {
+            string source = Path.Combine(folder, "clip.mov");
+            File.WriteAllBytes(source, new byte[] { 1 });
+            Account account = AddExportAccount(Path.Combine(folder, "exported"));
+            account.SelectedEncodingGroup = PublishingServices.RenderPresets.First(group => group.Name == "M4V (H.264)");
+            account.SelectedEncoding = account.SelectedEncodingGroup.Collection.First(format => format.Name == "5 Mbps");
+            string target = Path.Combine(folder, "exported", "clip.m4v");
+            var failed = new AccountInfo { ID = account.ID, IsSelected = true };
+
+            Assert.False(PublishingServices.Publish(failed, source, "clip", "", progress => { }));
+            Assert.Null(failed.ProcessedLocation);
+
+            // Where Transcoder looks: the base folder's text with "./Application.Transcoder.<bits>.exe"
+            // after it (under xunit here the base folder has no trailing separator).
+            string transcoder = Path.GetFullPath(AssemblyResolver.BaseDirectory + "./Application.Transcoder." + (IntPtr.Size == 8 ? "x64" : "x86") + ".exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(transcoder));
+            string arguments = Path.Combine(folder, "arguments");
+            File.WriteAllText(transcoder, "#!/bin/sh\nsleep 1\nprintf '%s|' \"$@\" > '" + arguments + "'\ncp \"$1\" \"$2\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + transcoder + "\"").WaitForExit();
+            try
+            {
+                var info = new AccountInfo { ID = account.ID, IsSelected = true };
+                Assert.True(PublishingServices.Publish(info, source, "clip", "", progress => { }));
+                Assert.Equal(source + "|" + target + "|-c:v|libx264|-b:v|5M|-c:a|aac|", File.ReadAllText(arguments));
+                Assert.Equal(target, info.ProcessedLocation);
+            }
+            finally
+            {
+                File.Delete(transcoder);
+            }
         }
 
         [Fact]

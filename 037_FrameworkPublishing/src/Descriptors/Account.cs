@@ -149,7 +149,8 @@ namespace Framework.Publishing.Descriptors
     }
 
     /// <summary>
-    /// The web page where this preset is configured; null when none is known.
+    /// The web page where this preset is configured, given by its site when the preset is made
+    /// and saved with it; null when the site gives none.
     /// </summary>
     public string ConfigureURL { get; set; }
 
@@ -860,6 +861,11 @@ namespace Framework.Publishing.Descriptors
           PresetName = element.Attribute("preset").Value;
         }
 
+        if (null != element.Attribute("configure_url"))
+        {
+          ConfigureURL = element.Attribute("configure_url").Value;
+        }
+
         // Loading watermark location.
         if (null != element.Attribute("watermark"))
         {
@@ -1067,6 +1073,11 @@ namespace Framework.Publishing.Descriptors
         if (!string.IsNullOrEmpty(PresetName))
         {
           element.Add(new XAttribute("preset", PresetName));
+        }
+
+        if (!string.IsNullOrEmpty(ConfigureURL))
+        {
+          element.Add(new XAttribute("configure_url", ConfigureURL));
         }
 
         if (!string.IsNullOrEmpty(WatermarkLocation))

@@ -151,6 +151,11 @@ namespace Framework.Publishing.Descriptors
             }
         }
 
+        /// <summary>
+        /// The web page where a preset for this site is configured ("configure" in the site's XML).
+        /// </summary>
+        public string ConfigureURL { get; set; }
+
         public bool HasQueryError
         {
             get
@@ -421,6 +426,9 @@ namespace Framework.Publishing.Descriptors
                 if (element.Attribute("export") != null)
                     ExportLocation = element.Attribute("export").Value;
 
+                if (element.Attribute("configure") != null)
+                    ConfigureURL = element.Attribute("configure").Value;
+
                 // Metadata and Formats reload in place. The rollback restores the same object
                 // references, so changes already made inside them stay.
                 if (element.Element("metadata") != null)
@@ -482,6 +490,9 @@ namespace Framework.Publishing.Descriptors
 
             if (!string.IsNullOrEmpty(ExportLocation))
                 root.Add(new XAttribute("export", ExportLocation));
+
+            if (!string.IsNullOrEmpty(ConfigureURL))
+                root.Add(new XAttribute("configure", ConfigureURL));
 
             root.Add(Metadata.Serialize());
             root.Add(Formats.Serialize());
