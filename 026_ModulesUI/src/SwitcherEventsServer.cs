@@ -492,9 +492,9 @@ namespace Modules.UI
                                 }
 
                                 // m_dictActiveSources is only set once a source-change packet with
-                                // active columns has arrived, so it is null until then. With
+                                // active columns has arrived: hot spots before then are ignored. With
                                 // OutputOnly, hot spots are ignored unless the column has Preview.
-                                if (col == null || !m_dictActiveSources.ContainsKey(col.ColumnIndex) || (OutputOnly && (m_dictActiveSources[col.ColumnIndex] & SourceActive.Preview) != SourceActive.Preview))
+                                if (col == null || m_dictActiveSources == null || !m_dictActiveSources.ContainsKey(col.ColumnIndex) || (OutputOnly && (m_dictActiveSources[col.ColumnIndex] & SourceActive.Preview) != SourceActive.Preview))
                                 {
                                     // This break leaves the switch, so nothing is dispatched.
                                     break;

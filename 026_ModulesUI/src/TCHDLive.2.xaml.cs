@@ -40,6 +40,15 @@ namespace Modules.UI
 				// Applies only to the constructing thread, and only outside the designer; false
 				// means the user's overrides in Windows regional settings are ignored.
 				Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
+				// What the set-up reads from here on: the window's model (the launcher's folders, display settings,
+				// network outputs), the launcher's configuration (sessions folder, session name and tag), the web
+				// server's pages, the previews as they attach, and the trigger sent to the scheduler when a source
+				// becomes visible or hidden.
+				_TcModel = new TcModel();
+				_launcherConfiguration = new Framework.UI.Video.Launcher.Configuration("Launcher.configuration");
+				_pgDict = new Framework.UI.Video.WebServer.PageDictionary();
+				m_PreviewRECTS = new List<OpenGLPreview>();
+				xeScheduler = new System.Xml.Linq.XElement("scheduler_trigger", new System.Xml.Linq.XAttribute("name", "source_visibility"));
 				InitFC3Servers();
 
 				Application.Current.Properties["build_number"] = BuildNumber.GetBuildNumber();

@@ -478,6 +478,8 @@ namespace Modules.UI
         private void OnClosed(object sender, EventArgs e)
         {
 
+            // The window's model holds the engine's state connections (launcher, skype tally, NDI commands).
+            _TcModel.Dispose();
         }
 
         /// <summary>

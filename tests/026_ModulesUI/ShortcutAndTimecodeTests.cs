@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Components.UI.Config;
+using FrameWork.Communication4.CLR;
+using FrameWork.Data.WebServer;
 using Modules.UI;
 using Xunit;
 
@@ -64,6 +66,24 @@ namespace Modules.UI.Tests
 
                 ptz.SelectDelegateFlags((1 << 1) | (1 << 9));
                 Assert.Equal(new[] { "ptz_input2" }, ptz.SelectedPrefixes.ToArray());
+            }
+        }
+
+        // The pages the window and its timecode server publish (tally, DDR timecode) go into the page
+        // dictionary that TCHDLive creates and the web server reads: one entry a page, with its latest content.
+        [Fact]
+        public void WebPagesReachTheWebServerOneEntryAPage()
+        {
+            string name = "t026.page_dictionary." + Guid.NewGuid().ToString("N");
+            using (var pages = new Framework.UI.Video.WebServer.PageDictionary(name))
+            using (var server = new StateData<dictionary.Builder>(name, dictionary.CreateBuilder()))
+            {
+                pages.UpdatePage("tally", "<tally a=\"1\"/>");
+                pages.UpdatePage("ddr_timecode", "<timecode/>");
+                pages.UpdatePage("tally", "<tally a=\"2\"/>");
+                Assert.True(server.Sync());
+                Assert.Equal(new[] { "tally", "ddr_timecode" }, server.GetData().PagesList.Select(p => p.Url));
+                Assert.Equal("<tally a=\"2\"/>", server.GetData().PagesList[0].Content);
             }
         }
     }
