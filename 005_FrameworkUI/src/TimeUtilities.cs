@@ -28,5 +28,14 @@ namespace Framework.UI
         {
             return DateTime.MinValue.Add(time).ToString(format, CultureInfo.CurrentCulture);
         }
+
+        /// <summary>
+        /// Shows a time of day on the 24-hour clock, hours, minutes and seconds ("14:30:05"), which
+        /// ConvertStringToTimeSpan reads back.
+        /// </summary>
+        public static string ConvertTimeSpanToString(TimeSpan time)
+        {
+            return ConvertTimeToString(time, "HH:mm:ss");
+        }
     }
 }

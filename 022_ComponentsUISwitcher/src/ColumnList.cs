@@ -67,6 +67,13 @@ namespace Components.UI.Switcher
         private ColumnList()
         { } // private constructor
 
+        /// <summary>
+        /// A list of the given columns beside the program's own list (GetColumnList); with none, an empty list that
+        /// its owner fills or replaces.
+        /// </summary>
+        public ColumnList(params Column[] columns) : base(columns)
+        { }
+
         static ColumnList m_ColumnListSingleton = null;
         static object ColumnListLockObject = new object();
 

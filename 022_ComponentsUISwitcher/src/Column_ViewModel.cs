@@ -887,6 +887,14 @@ namespace Components.UI.Switcher
         }
         #endregion
 
+        /// <summary>
+        /// The name the switcher knows this column by: its Id, the I/O name its config panel shows.
+        /// </summary>
+        public string SwitcherName
+        {
+            get { return Id; }
+        }
+
         public string SwitcherModuleId
         {
             get;

@@ -117,7 +117,7 @@ namespace Modules.UI
 				{ColumnType.Special2, "Media Players"},
 				{ColumnType.Special1, "Media Players"},
 				{ColumnType.Aux, "Mix Effects"},
-				{ColumnType.Buffers, "Buffers"},
+				{ColumnType.Virtual, "Buffers"},
 				{ColumnType.BlackGarden, "Other"},
 			};
 

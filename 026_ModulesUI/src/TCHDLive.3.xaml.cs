@@ -405,8 +405,8 @@ namespace Modules.UI
 				if (fakeCpTabs != null) fakeCpTabs.Visibility = Visibility.Collapsed;
 				if (fakeMeTabs != null) fakeMeTabs.Margin = new Thickness(0);
 			}
-			_CrosspointModel.RequestConfig += (s2,e2) => OnSwitcherRequestInputConfig(s2, e2);
-			_CrosspointModel.RequestOutputConfig += (s2, e2) => OnRequestOutputConfig(s2, e2);
+			_CrosspointModel.RequestConfig += (s2,e2) => ShowSwitcherGroupConfig(((Column) s2).SwitcherName);
+			_CrosspointModel.RequestOutputConfig += (s2, e2) => ShowOutputConfigPanel();
 
 			// Anchor virtual tabs
 			var tabsPanelLeft = MEDIA_Pane_Expander_Button.Template.FindName("LeftAligned_tabs", MEDIA_Pane_Expander_Button) as StackPanel;

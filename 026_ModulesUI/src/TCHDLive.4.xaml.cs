@@ -178,6 +178,22 @@ namespace Modules.UI
         }
 
         /// <summary>
+        /// Opens the input config panel of the switcher input that the name names, beside the main window.
+        /// </summary>
+        private void ShowSwitcherGroupConfig(string switcherName)
+        {
+            OpenInputConfig(m_ColumnList.GetColumnById(switcherName), this);
+        }
+
+        /// <summary>
+        /// Opens the output config panel beside the main window.
+        /// </summary>
+        private void ShowOutputConfigPanel()
+        {
+            OnRequestOutputConfig(this, EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Opens the input config panel for a DSK's or a row's gear button, with the positioning its model edits.
         /// </summary>
         public void ShowConfigPanel(FrameworkElement target, object data, object column = null)

@@ -451,7 +451,7 @@ namespace Modules.UI
       // Returns null when the box is unchecked; otherwise at most the first six digits of the
       // formatted time span, with every non-digit removed.
       if (cb.IsChecked != true) return null;
-      string tempSt = Framework.UI.TimeUtilities.ConvertTimeToString(tmspn, "HH:mm:ss");
+      string tempSt = Framework.UI.TimeUtilities.ConvertTimeSpanToString(tmspn);
       StringBuilder stb = new StringBuilder();
       foreach (char c in tempSt)
       {

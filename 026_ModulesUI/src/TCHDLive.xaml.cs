@@ -457,7 +457,7 @@ namespace Modules.UI
         private bool m_WindowedMode;
 
 
-        private Components.UI.Switcher.ColumnList m_Columns = Components.UI.Switcher.ColumnList.GetColumnList();
+        private Components.UI.Switcher.ColumnList m_Columns = new Components.UI.Switcher.ColumnList();
 
         private WorkspaceManager interfaceWorkspace;
 

@@ -56,6 +56,7 @@ namespace Framework.UI.Tests
                 TimeSpan time = TimeUtilities.ConvertStringToTimeSpan("14:30:05");
                 Assert.Equal(new TimeSpan(14, 30, 5), time);
                 Assert.Equal("14:30:05", TimeUtilities.ConvertTimeToString(time, "HH:mm:ss"));
+                Assert.Equal("14:30:05", TimeUtilities.ConvertTimeSpanToString(time));
                 Assert.Equal(TimeSpan.MinValue, TimeUtilities.ConvertStringToTimeSpan("soon"));
             }
             finally

@@ -4,6 +4,7 @@ using Google.ProtocolBuffers;
 using Xunit;
 using input_stream = FrameWork.Data.AudioMixer.ui_configuration.Types.input_stream;
 using input_type = FrameWork.Data.AudioMixer.ui_configuration.Types.input_type;
+using stream_type = FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type;
 
 namespace FrameWork.Data.Tests
 {
@@ -69,6 +70,18 @@ namespace FrameWork.Data.Tests
 
             Assert.Throws<InvalidProtocolBufferException>(() => input_stream.ParseFrom(cut));
             Assert.Throws<InvalidProtocolBufferException>(() => input_stream.ParseFrom(new byte[] { 0x00, 0x01 }));
+        }
+
+        [Fact]
+        public void EncoderStreamStatusFromTheEngineLeavesTheStreamReadable()
+        {
+            // The engine's stream: a status (field 100) holding a codec status, then output 2 and destination "x".
+            byte[] bytes = { 0xA2, 0x06, 0x03, 0xA0, 0x01, 0x6E, 0xA0, 0x01, 0x02, 0xF2, 0x01, 0x01, 0x78 };
+            var read = stream_type.ParseFrom(bytes);
+            Assert.True(read.HasStatus);
+            Assert.Equal(2, read.OutputToUse);
+            Assert.Equal("x", read.Fc3Destination);
+            Assert.True(stream_type.ParseFrom(read.ToByteArray()).HasStatus);
         }
     }
 }

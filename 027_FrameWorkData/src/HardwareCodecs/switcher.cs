@@ -161,12 +161,12 @@ namespace FrameWork.Data.HardwareCodecs {
                 
                 public const int StatusFieldNumber = 100;
                 private bool hasStatus;
-                private global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type status_;
+                private global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type status_;
                 public bool HasStatus {
                   get { return hasStatus; }
                 }
-                public global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type Status {
-                  get { return status_ ?? global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.DefaultInstance; }
+                public global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type Status {
+                  get { return status_ ?? global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.DefaultInstance; }
                 }
                 
                 public override bool IsInitialized {
@@ -417,7 +417,7 @@ namespace FrameWork.Data.HardwareCodecs {
                           break;
                         }
                         case 802: {
-                          global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.Builder subBuilder = global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.CreateBuilder();
+                          global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.Builder subBuilder = global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.CreateBuilder();
                           if (result.hasStatus) {
                             subBuilder.MergeFrom(Status);
                           }
@@ -517,18 +517,18 @@ namespace FrameWork.Data.HardwareCodecs {
                   public bool HasStatus {
                     get { return result.hasStatus; }
                   }
-                  public global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type Status {
+                  public global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type Status {
                     get { return result.Status; }
                     set { SetStatus(value); }
                   }
-                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type value) {
+                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type value) {
                     pb::ThrowHelper.ThrowIfNull(value, "value");
                     PrepareBuilder();
                     result.hasStatus = true;
                     result.status_ = value;
                     return this;
                   }
-                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.Builder builderForValue) {
+                  public Builder SetStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.Builder builderForValue) {
                     pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue");
                     PrepareBuilder();
                     result.hasStatus = true;
@@ -536,12 +536,12 @@ namespace FrameWork.Data.HardwareCodecs {
                     return this;
                   }
 
-                  public Builder MergeStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type value) {
+                  public Builder MergeStatus(global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type value) {
                     pb::ThrowHelper.ThrowIfNull(value, "value");
                     PrepareBuilder();
                     if (result.hasStatus &&
-                        result.status_ != global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.DefaultInstance) {
-                        result.status_ = global::FrameWork.Data.HardwareCodecs.switcher.Types.record.Types.settings.Types.output_type.Types.muxer_type.Types.status_type.CreateBuilder(result.status_).MergeFrom(value).BuildPartial();
+                        result.status_ != global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.DefaultInstance) {
+                        result.status_ = global::FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type.Types.status_type.CreateBuilder(result.status_).MergeFrom(value).BuildPartial();
                     } else {
                       result.status_ = value;
                     }

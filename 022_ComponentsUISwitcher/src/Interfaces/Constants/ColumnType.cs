@@ -105,7 +105,8 @@ namespace Components.UI.Switcher.Interfaces.Constants
         // input config panel as a DDR. The Black column's type is Other. Buffers are frame
         // buffers; net inputs served by the local net server are network inputs. Output config
         // sources: disk recorders are DDRs, remote graphics M/Es (their "v" id takes the clean feed),
-        // graphics frame buffers.
+        // graphics frame buffers. The main window's source categories key Aux and Virtual apart: Virtual is
+        // the M/Es (as auto-play and the output menus read it), so Aux is the one type left, the frame buffers.
         ME_INPUTS = HardwareInput,
         Program = HardwareInput,
         PvwOnly = HardwareInput,
@@ -114,7 +115,7 @@ namespace Components.UI.Switcher.Interfaces.Constants
         Special1 = DDR,
         Special2 = PhysicalDdr,
         OUTPUT_SWITCHER = PhysicalDdr,
-        Aux = VirtualInput,
+        Aux = FrameBuffer,
         BlackGarden = Other,
         Buffers = FrameBuffer,
         FileServer = Network,
