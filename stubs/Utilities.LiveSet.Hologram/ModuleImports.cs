@@ -1,9 +1,13 @@
 // Stand-in for the native side of Utilities.LiveSet.Compiler.CLR: the LiveSet hologram engine (preview,
 // cube maps, LiveSet files, bitmaps) and the C runtime's new/delete. It keeps the state the bridge sets and
-// writes and reads LiveSet files; it renders nothing (the preview output stays blank).
+// writes and reads LiveSet files in the form the LiveSet controls read; it renders nothing (the preview output stays blank).
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Xml.Linq;
 using FrameWork.Bitmaps;
 using Utilities.LiveSet.Hologram;
 
@@ -102,20 +106,28 @@ public static unsafe partial class ModuleImports
     {
         if (!File.Exists(path))
             return null;
-        using (var source = new System.Drawing.Bitmap(path))
-        using (var bitmap = source.Clone(new System.Drawing.Rectangle(0, 0, source.Width, source.Height), System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+        using (var source = new Bitmap(path))
         {
-            var data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, bitmap.PixelFormat);
-            cube_map_image* image = ImageCreate(bitmap.Width, bitmap.Height, data.Scan0.ToPointer(), data.Stride);
-            bitmap.UnlockBits(data);
+            cube_map_image* image = ImageFrom(source);
             if (!string.IsNullOrEmpty(alpha) && File.Exists(alpha))
-                using (var mask = new System.Drawing.Bitmap(alpha, false))
+                using (var mask = new Bitmap(alpha, false))
                     for (int y = 0; y < Math.Min(mask.Height, image->yres); y++)
                         for (int x = 0; x < Math.Min(mask.Width, image->xres); x++)
                         {
                             int level = (int)(mask.GetPixel(x, y).GetBrightness() * 255);
                             image->bits[(y * image->xres + x) * 4 + 3] = (byte)(maskInverted ? 255 - level : level);
                         }
+            return image;
+        }
+    }
+
+    static cube_map_image* ImageFrom(Bitmap source)
+    {
+        using (var bitmap = source.Clone(new Rectangle(0, 0, source.Width, source.Height), PixelFormat.Format32bppArgb))
+        {
+            var data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, bitmap.PixelFormat);
+            cube_map_image* image = ImageCreate(bitmap.Width, bitmap.Height, data.Scan0.ToPointer(), data.Stride);
+            bitmap.UnlockBits(data);
             return image;
         }
     }
@@ -240,35 +252,36 @@ public static unsafe partial class ModuleImports
     }
 
     /// <summary>
-    /// Writes the LiveSet file: the projected image, the video layers, the presets and the thumbnail's view,
-    /// as they stand, which PreviewLoad reads back.
+    /// Writes the LiveSet file that the LiveSet controls read: a holoset mesh whose set name is the file's
+    /// name, an input for each enabled video layer and the presets (pan and tilt as the offset, zoom as the
+    /// scale), with the thumbnail's view and the projected image (a PNG), which PreviewLoad reads back.
     /// </summary>
     public static bool PreviewCompile(preview* self, string path, double pan, double tilt, double zoom)
     {
         cube_map_image* image = self->cube_map != null ? self->cube_map->image : self->file_image;
         if (image == null)
             return false;
+        var inputs = new XElement("inputs");
+        for (int i = 0; i < preview.Layers; i++)
+        {
+            video_layer* layer = PreviewGetFile(self, i);
+            if (layer->enabled)
+                inputs.Add(new XElement("input", new XAttribute("no", i), new XAttribute("masked", layer->is_masked), new XAttribute("scale", layer->scale),
+                    new XAttribute("xangle", layer->xangle), new XAttribute("yangle", layer->yangle), new XAttribute("zangle", layer->zangle)));
+        }
+        var presets = new XElement("presets");
+        for (int i = 0; i < preview.Presets; i++)
+            presets.Add(new XElement("preset", new XAttribute("offsetX", self->presets[i * 3]), new XAttribute("offsetY", self->presets[i * 3 + 1]), new XAttribute("scale", self->presets[i * 3 + 2])));
         try
         {
-            using (var writer = new BinaryWriter(File.Create(path)))
+            using (var bitmap = new Bitmap(image->xres, image->yres, image->xres * 4, PixelFormat.Format32bppArgb, (IntPtr)image->bits))
+            using (var png = new MemoryStream())
             {
-                writer.Write(Magic);
-                WriteImage(writer, image);
-                for (int i = 0; i < preview.Layers; i++)
-                {
-                    video_layer* layer = PreviewGetFile(self, i);
-                    writer.Write(layer->enabled);
-                    writer.Write(layer->is_masked);
-                    writer.Write(layer->scale);
-                    writer.Write(layer->xangle);
-                    writer.Write(layer->yangle);
-                    writer.Write(layer->zangle);
-                }
-                for (int i = 0; i < preview.Presets * 3; i++)
-                    writer.Write(self->presets[i]);
-                writer.Write(pan);
-                writer.Write(tilt);
-                writer.Write(zoom);
+                bitmap.Save(png, ImageFormat.Png);
+                new XElement("mesh", new XAttribute("version", "5"), new XAttribute("type", "holoset1"),
+                    new XElement("info", new XAttribute("set_name", Path.GetFileNameWithoutExtension(path)), inputs, presets),
+                    new XElement("thumbnail", new XAttribute("pan", pan), new XAttribute("tilt", tilt), new XAttribute("zoom", zoom)),
+                    new XElement("image", Convert.ToBase64String(png.ToArray()))).Save(path);
             }
             return true;
         }
@@ -278,40 +291,29 @@ public static unsafe partial class ModuleImports
         }
     }
 
-    const int Magic = 0x5445534c; // "LSET"
-
-    static void WriteImage(BinaryWriter writer, cube_map_image* image)
-    {
-        writer.Write(image->xres);
-        writer.Write(image->yres);
-        var bits = new byte[image->xres * 4 * image->yres];
-        Marshal.Copy((IntPtr)image->bits, bits, 0, bits.Length);
-        writer.Write(bits);
-    }
-
     static void PreviewRead(preview* self, Stream stream)
     {
-        var reader = new BinaryReader(stream);
-        if (reader.ReadInt32() != Magic)
-            throw new InvalidDataException("not a LiveSet file");
-        int xres = reader.ReadInt32(), yres = reader.ReadInt32();
-        byte[] bits = reader.ReadBytes(xres * 4 * yres);
-        if (xres <= 0 || yres <= 0 || bits.Length != xres * 4 * yres)
-            throw new InvalidDataException("truncated LiveSet image");
-        for (int i = 0; i < preview.Layers; i++)
+        XElement mesh = XElement.Load(stream), info = mesh.Element("info"), thumbnail = mesh.Element("thumbnail");
+        if (mesh.Name != "mesh" || info == null || mesh.Element("image") == null)
+            throw new InvalidDataException("not a holoset LiveSet file");
+        foreach (XElement input in info.Elements("inputs").Elements("input"))
         {
-            video_layer* layer = PreviewGetFile(self, i);
-            layer->enabled = reader.ReadBoolean();
-            layer->is_masked = reader.ReadBoolean();
-            VideoStateSetPosition(layer, reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+            video_layer* layer = PreviewGetFile(self, (int)input.Attribute("no"));
+            layer->enabled = true;
+            layer->is_masked = (bool?)input.Attribute("masked") ?? false;
+            VideoStateSetPosition(layer, (float?)input.Attribute("scale") ?? 0, (float?)input.Attribute("xangle") ?? 0, (float?)input.Attribute("yangle") ?? 0, (float?)input.Attribute("zangle") ?? 0);
         }
-        for (int i = 0; i < preview.Presets * 3; i++)
-            self->presets[i] = reader.ReadDouble();
-        self->thumbnail_pan = reader.ReadDouble();
-        self->thumbnail_tilt = reader.ReadDouble();
-        self->thumbnail_zoom = reader.ReadDouble();
-        fixed (byte* p = bits)
-            self->file_image = ImageCreate(xres, yres, p, xres * 4);
+        int index = 0;
+        foreach (XElement preset in info.Elements("presets").Elements("preset").Take(preview.Presets))
+            PreviewSetPreset(self, index++, (double?)preset.Attribute("offsetX") ?? 0, (double?)preset.Attribute("offsetY") ?? 0, (double?)preset.Attribute("scale") ?? 0);
+        if (thumbnail != null)
+        {
+            self->thumbnail_pan = (double?)thumbnail.Attribute("pan") ?? 0;
+            self->thumbnail_tilt = (double?)thumbnail.Attribute("tilt") ?? 0;
+            self->thumbnail_zoom = (double?)thumbnail.Attribute("zoom") ?? 0;
+        }
+        using (var source = new Bitmap(new MemoryStream(Convert.FromBase64String(mesh.Element("image").Value))))
+            self->file_image = ImageFrom(source);
     }
 }
 

@@ -127,11 +127,11 @@ namespace Components.UI.LiveSetControls.Tests
             Assert.Equal(1.25, shown.Scale);
         }
 
-        // As the holoset editor saves a holoset and the LiveSet controls preview it.
+        // As the holoset editor exports a holoset and the LiveSet controls list and preview it.
         [Fact]
         public void HolosetPreviewOpensACompiledHolosetAndRefusesAMissingOne()
         {
-            string path = Path.GetTempFileName();
+            string path = WriteSet("");
             GCHandle pinned = GCHandle.Alloc(new byte[4 * 2 * 4], GCHandleType.Pinned);
             try
             {
@@ -144,6 +144,12 @@ namespace Components.UI.LiveSetControls.Tests
                     editor.SetPreset(0, 0.1, 0.2, 1.5);
                     Assert.True(editor.Compile(path, 0, 0, 1));
                 }
+                var info = LiveSetConfig.Load(path);
+                Assert.True(info.IsHoloset);
+                Assert.Equal("Studio", info.Details.SetName);
+                Assert.Equal(8, info.Details.Presets.Length);
+                Assert.Equal(new Point(0.1, 0.2), info.Details.Presets[0].Offset);
+                Assert.Equal(1.5, info.Details.Presets[0].Scale);
                 using (var preview = new HolosetPreview(path))
                 {
                     var thumbnail = preview.AddOutputState("thumbnail", 98, 55);
@@ -157,7 +163,7 @@ namespace Components.UI.LiveSetControls.Tests
             finally
             {
                 pinned.Free();
-                File.Delete(path);
+                Directory.Delete(Path.GetDirectoryName(path), true);
             }
         }
     }
