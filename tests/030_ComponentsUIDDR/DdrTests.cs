@@ -85,12 +85,15 @@ namespace Components.UI.DDR.Tests
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
-        // As a player loads a binary (protobuf) preset file that is not XML.
+        // As a player loads a binary (protobuf) preset file that is not XML; PresetModel.SetXML
+        // casts the show-on indexes and types to int and the clip's has_audio to bool.
         [Fact]
         public void BinaryPresetFileReadsAsPlaylistXml()
         {
             var preset = new all_ddrs.Types.ddr_type.Types.preset_type.Builder().SetName("Show").SetLoop(true)
-                .AddClips(new all_ddrs.Types.ddr_type.Types.preset_type.Types.clip_type.Builder().SetFilename("clips/a.mov").SetAlias("Intro"))
+                .SetAutoplayInSelectedTransitionIndex(2).SetAutoplayOutSelectedTransitionIndex(3)
+                .SetAutoplayOutTransitionType(all_ddrs.Types.ddr_type.Types.preset_type.Types.autoplay_transition_type_enum.transition_type_custom)
+                .AddClips(new all_ddrs.Types.ddr_type.Types.preset_type.Types.clip_type.Builder().SetFilename("clips/a.mov").SetAlias("Intro").SetAudioLevel(0))
                 .AddClips(new all_ddrs.Types.ddr_type.Types.preset_type.Types.clip_type.Builder().SetFilename("clips/b.mov"));
             string path = Path.GetTempFileName();
             try
@@ -104,6 +107,12 @@ namespace Components.UI.DDR.Tests
                 Assert.Equal("Intro", (string)clips[0].Attribute("alias"));
                 Assert.Equal("clips/b.mov", (string)clips[1].Attribute("path"));
                 Assert.Equal("", (string)clips[1].Attribute("alias"));
+                Assert.Equal(2, (int)xml.Attribute("ap_in_trans_index"));
+                Assert.Equal(2, (int)xml.Attribute("ap_out_trans_type"));
+                Assert.Equal(3, (int)xml.Attribute("ap_out_trans_index"));
+                // No audio flag is stored: a muted clip has none, one with no level (1) has audio.
+                Assert.False((bool)clips[0].Attribute("has_audio"));
+                Assert.True((bool)clips[1].Attribute("has_audio"));
 
                 // A file that is not a preset gives null; a missing file throws.
                 File.WriteAllBytes(path, new byte[] { 0xFF, 0xFF, 0xFF });

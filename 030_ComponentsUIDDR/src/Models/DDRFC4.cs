@@ -48,7 +48,8 @@ namespace Components.UI.DDR.Models
 		}
 
 		/// <summary>
-		/// Null clip strings become empty attributes; preset fields are written as they are.
+		/// Null clip strings become empty attributes; preset fields are written as they are. The
+		/// record keeps no audio flag: a clip has audio while its level (1 when unset) is above 0.
 		/// </summary>
 		private static XElement GetPresetXML( preset_type preset )
 		{
@@ -64,7 +65,7 @@ namespace Components.UI.DDR.Models
 					new XAttribute( "stop_macro", clip.StopMacroName ?? String.Empty ),
 					new XAttribute( "speed", clip.Speed ),
 					new XAttribute( "audio_level", clip.AudioLevel ),
-					new XAttribute( "has_audio", clip.HasAudioLevel ),
+					new XAttribute( "has_audio", clip.AudioLevel > 0 ),
 					new XAttribute( "clipin", clip.In ),
 					new XAttribute( "clipout", clip.Out ),
 					new XAttribute( "duration", clip.Duration ) ),
@@ -78,7 +79,7 @@ namespace Components.UI.DDR.Models
 				new XAttribute( "ap_switcher_index", preset.AutoplaySwitcherIndex ),
 				new XAttribute( "ap_on_pgm", preset.OnPGMAutoplay ),
 				new XAttribute( "ap_in_trans_type", (int)preset.AutoplayInTransitionType ),
-				new XAttribute( "ap_in_trans_index", preset.HasAutoplayInSelectedTransitionIndex ),
+				new XAttribute( "ap_in_trans_index", preset.AutoplayInSelectedTransitionIndex ),
 				new XAttribute( "ap_out_trans_type", (int)preset.AutoplayOutTransitionType ),
 				new XAttribute( "ap_out_trans_index", preset.AutoplayOutSelectedTransitionIndex ) );
 		}
