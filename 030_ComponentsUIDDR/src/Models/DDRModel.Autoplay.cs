@@ -17,16 +17,21 @@ namespace Components.UI.DDR.Models
             done?.Invoke();
         }
 
-        public void ConfigCutTransitions(bool toBlack = false, bool isOut = false) { SetAutoplayTransition(autoplay_transition_type_enum.SHOW_ON, null, isOut); }
+        // toBlack: the out transition takes the switcher's Black source to air (AutoPlayOut) in
+        // place of what its preview row holds.
+        public void ConfigCutTransitions(bool toBlack = false, bool isOut = false) { SetAutoplayTransition(autoplay_transition_type_enum.SHOW_ON, null, isOut, toBlack); }
 
-        public void ConfigMixTransitions(bool toBlack = false, bool isOut = false) { SetAutoplayTransition(autoplay_transition_type_enum.BKGD, null, isOut); }
+        public void ConfigMixTransitions(bool toBlack = false, bool isOut = false) { SetAutoplayTransition(autoplay_transition_type_enum.BKGD, null, isOut, toBlack); }
 
         public void ConfigFrameBufferTransition(int index, bool isOut = false) { SetAutoplayTransition(autoplay_transition_type_enum.transition_type_custom, index, isOut); }
 
-        private void SetAutoplayTransition(autoplay_transition_type_enum type, int? index, bool isOut)
+        private bool _autoPlayOutToBlack;
+
+        private void SetAutoplayTransition(autoplay_transition_type_enum type, int? index, bool isOut, bool toBlack = false)
         {
             PresetModel preset = PlayingPreset;
             if (preset == null) return;
+            if (isOut) _autoPlayOutToBlack = toBlack;
             if (isOut) preset.AutoPlayOutTransitionType = type; else preset.AutoPlayInTransitionType = type;
             if (index.HasValue && isOut) preset.AutoPlayOutSelectedTransitionIndex = index.Value;
             else if (index.HasValue) preset.AutoPlayInSelectedTransitionIndex = index.Value;

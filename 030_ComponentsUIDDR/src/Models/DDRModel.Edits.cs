@@ -144,10 +144,17 @@ namespace Components.UI.DDR.Models
             UpdatePlaylist(preset);
         }
 
-        /// <summary>Commits a flag edit of the selected clips; updatePlaylist sends the preset to the player.</summary>
+        /// <summary>
+        /// Commits a flag edit of the selected clips: their Flags take flag while they are faded
+        /// (CLIP_FADEIN_ONLAY) and drop it otherwise; updatePlaylist sends the preset to the player.
+        /// </summary>
         public void EditSelectClipFlagsTransaction(int flag, bool updatePlaylist)
         {
-            if (CurrentPreset != null && updatePlaylist)
+            if (CurrentPreset == null)
+                return;
+            foreach (ClipModel clip in CurrentPreset.Clips.Where(x => x.IsSelected))
+                clip.Flags = clip.IsFaded ? clip.Flags | flag : clip.Flags & ~flag;
+            if (updatePlaylist)
                 UpdatePlaylist(CurrentPreset);
         }
 

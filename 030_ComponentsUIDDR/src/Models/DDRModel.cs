@@ -2403,6 +2403,8 @@ namespace Components.UI.DDR.Models
                     new System.Xml.Linq.XAttribute("in", item.StartTime + clipin),
                     // Player Out
                     new System.Xml.Linq.XAttribute("out", item.StartTime + clipout),
+                    // Clip flags (ClipModel.CLIP_FADEIN_ONLAY)
+                    new System.Xml.Linq.XAttribute("flags", item.Flags),
                     // Player Render Start, legacy snapshot
                     new System.Xml.Linq.XAttribute("render_start", 0))
                     );
@@ -3444,7 +3446,7 @@ namespace Components.UI.DDR.Models
                 // clip is too short to take a time for transition to occur for the current ddr, we control transition.
                 cut = !switcherPane.IsMainTBarAtTop || switcherPane.SelectedTransitionIndex == 0 || PlayingPreset.AutoPlayOutTransitionType == preset_type.Types.autoplay_transition_type_enum.SHOW_ON ||// zero means the current is a cut transition
                 PlayingClip != null && PlayingClip.CalculatedDuration < (switcherPane.BackgroundTransitionSpeed * 2 * (PlayingPreset.Speed / 100.0) * (PlayingClip.Speed / 100.0));
-                switcherPane.DoAutoPlay("", cut);
+                switcherPane.DoAutoPlay(_autoPlayOutToBlack ? "Black" : "", cut);
             }
 
             // A cut ends Show ON at once. Otherwise the T-bar is watched as in AutoPlayIn.
