@@ -63,6 +63,15 @@ namespace Components.UI.CG
 			set { SetValue(DataPresetHeightProperty, value); }
 		}
 
+		public static readonly DependencyProperty NamespaceIDProperty =
+			DependencyProperty.Register("NamespaceID", typeof(string), typeof(TitlePresetsPanel));
+		[System.ComponentModel.Description("The name this panel is known by where it is placed."), System.ComponentModel.Category("ZennoNia")]
+		public string NamespaceID
+		{
+			get { return (string)GetValue(NamespaceIDProperty); }
+			set { SetValue(NamespaceIDProperty, value); }
+		}
+
 		public TitlePresetsPanel()
 		{
 			InitializeComponent();

@@ -172,6 +172,56 @@ namespace Components.UI.VideoControls
             set { SetValue(SpecialKeyBoardFocusOnProperty, value); }
         }
 
+        public static readonly DependencyProperty FillingProperty = DependencyProperty.Register("Filling", typeof(BinFilling),
+            typeof(BinCombo));
+
+        [Category("ZennoNia"), Description("How the bin's tiles are filled.")]
+        public BinFilling Filling
+        {
+            get { return (BinFilling)GetValue(FillingProperty); }
+            set { SetValue(FillingProperty, value); }
+        }
+
+        public static readonly DependencyProperty VisualStyleProperty = DependencyProperty.Register("VisualStyle", typeof(BinVisualStyle),
+            typeof(BinCombo));
+
+        [Category("ZennoNia"), Description("The combo's look.")]
+        public BinVisualStyle VisualStyle
+        {
+            get { return (BinVisualStyle)GetValue(VisualStyleProperty); }
+            set { SetValue(VisualStyleProperty, value); }
+        }
+
+        public static readonly DependencyProperty ItemsCountProperty = DependencyProperty.Register("ItemsCount", typeof(int),
+            typeof(BinCombo));
+
+        [Category("ZennoNia"), Description("Number of items in the popup bin.")]
+        public int ItemsCount
+        {
+            get { return (int)GetValue(ItemsCountProperty); }
+            set { SetValue(ItemsCountProperty, value); }
+        }
+
+        public static readonly DependencyProperty ItemVisualStyleProperty = DependencyProperty.Register("ItemVisualStyle", typeof(BinVisualStyle),
+            typeof(BinCombo));
+
+        [Category("ZennoNia"), Description("The look of each item in the popup bin.")]
+        public BinVisualStyle ItemVisualStyle
+        {
+            get { return (BinVisualStyle)GetValue(ItemVisualStyleProperty); }
+            set { SetValue(ItemVisualStyleProperty, value); }
+        }
+
+        public static readonly DependencyProperty DisplayModeProperty = DependencyProperty.Register("DisplayMode", typeof(BinDisplayMode),
+            typeof(BinCombo));
+
+        [Category("ZennoNia"), Description("How the selected item is shown in the combo.")]
+        public BinDisplayMode DisplayMode
+        {
+            get { return (BinDisplayMode)GetValue(DisplayModeProperty); }
+            set { SetValue(DisplayModeProperty, value); }
+        }
+
         #endregion
 
         #region  New Events can be accessed from the custom bin control ex: BinGeneratorCombo
@@ -276,4 +326,10 @@ namespace Components.UI.VideoControls
         }
         #endregion
     }
+
+    /// <summary>The values the title editor's preset combo sets (BinCombo.Filling, VisualStyle,
+    /// ItemVisualStyle, DisplayMode).</summary>
+    public enum BinFilling { Alternating }
+    public enum BinVisualStyle { Normal }
+    public enum BinDisplayMode { Outline }
 }
