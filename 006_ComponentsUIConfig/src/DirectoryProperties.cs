@@ -213,6 +213,8 @@ namespace Components.UI.Config
             MyMedia = (1UL << 63) | 129,
             VIDEOS = (1UL << 63) | 130,
             RECENT = (1UL << 63) | 131,
+            // A DDR content type: clips whose embedded timecode the player shows (DDR_Floating).
+            EmbeddedTimecode = (1UL << 63) | 132,
         }
 
         private static readonly object m_Lock = new object();

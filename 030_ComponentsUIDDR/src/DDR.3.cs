@@ -105,7 +105,7 @@ namespace Components.UI.DDR
                                     {
                                         // These path-valued names are unescaped before they reach
                                         // the setter.
-                                        setter(clip, Uri.UnescapeDataString(values[1]));
+                                        setter(clip, Utils.UnescapeExternalPath(values[1]));
                                     }
                                     else
                                     {
@@ -136,7 +136,7 @@ namespace Components.UI.DDR
                                         }
                                         catch
                                         {
-                                            FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("Invalid setting \"" + values[0] + "\"");
+                                            Log.Exception("Invalid setting \"" + values[0] + "\"");
                                         }
                                     }
                                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Components.UI.Config;
@@ -39,6 +40,39 @@ namespace Components.UI.DDR
         {
             if (Model != null && Model.MainDDR != null)
                 Model.MainDDR.OpenTransitionFilebrowser(preset);
+        }
+    }
+
+    /// <summary>
+    /// The browser DDR_HLC opens for a playlist transition: one file from the transitions, under
+    /// topDirectory when one is given; BrowserChangedEvent carries the choice.
+    /// </summary>
+    public class PlaylistTransitionFileBrowserController : XDFileBrowserController
+    {
+        public PlaylistTransitionFileBrowserController(string topDirectory, FrameworkElement owner)
+        {
+            TopDirectory = topDirectory;
+            Owner = owner;
+        }
+
+        public string TopDirectory { get; private set; }
+        public FrameworkElement Owner { get; private set; }
+
+        public event EventHandler<FileBrowserChangedEventArgs> BrowserChangedEvent
+        {
+            add { FileBrowserFinished += value; }
+            remove { FileBrowserFinished -= value; }
+        }
+    }
+
+    /// <summary>Opens a controller's browser as the asset plug-in, else the built-in browser.</summary>
+    public class plugin_FileBrowser
+    {
+        public void Browse(PlaylistTransitionFileBrowserController controller)
+        {
+            var transitions = DirectoryProperties.ShortcutType.Transitions;
+            var top = string.IsNullOrEmpty(controller.TopDirectory) ? null : new Dictionary<DirectoryProperties.ShortcutType, string> { { transitions, controller.TopDirectory } };
+            controller.StartPluginFileBrowser(controller.Owner, SelectionMode.Single, transitions, transitions, top);
         }
     }
 }

@@ -23,6 +23,8 @@ using Components.UI.Config;
 using Components.UI.FileBrowsers;
 using Components.UI.FileBrowsers.FileBrowserHelper;
 using Components.UI.DDR.Models;
+// The content types a DDR plays (DDRModel.ContentTypes).
+using ClipContentType = Components.UI.Config.DirectoryProperties.ShortcutType;
 
 namespace Components.UI.DDR
 {
@@ -102,7 +104,7 @@ namespace Components.UI.DDR
 
         public bool ShowEmbeddedTimecode
         {
-            get { return Model != null && ((Model.ContentTypes & DirectoryProperties.ShortcutType.Clips) == DirectoryProperties.ShortcutType.Clips); }
+            get { return Model != null && ((Model.ContentTypes & ClipContentType.EmbeddedTimecode) == ClipContentType.EmbeddedTimecode); }
         }
 
         private void Model_SelectionChanged(object sender, DDRModel.SelectionChangedEventArgs e)

@@ -1286,8 +1286,9 @@ namespace Components.UI.DDR
 
         void OpenTransitionFilebrowser(Onyx_TransitionPreset preset)
         {
-            var controller = new XDFileBrowserController();
-            controller.FileBrowserFinished += (s, ee) =>
+            var controller = new PlaylistTransitionFileBrowserController("", this);
+            plugin_FileBrowser ipc = new plugin_FileBrowser();
+            controller.BrowserChangedEvent += (s, ee) =>
             {
                 if (!String.IsNullOrEmpty(ee.Error))
                     NotificationSystem.Instance.AddMessage("Unhandled Filebrowser Exception: " + ee.Error, PriorityLevel.Critical);
@@ -1300,7 +1301,7 @@ namespace Components.UI.DDR
                         clip.Path = (string)ee.ListOfAssets[0].Uri.LocalPath;
                 }
             };
-            controller.OpenFileBrowser(this, SelectionMode.Single, DirectoryProperties.ShortcutType.Transitions, DirectoryProperties.ShortcutType.Transitions);
+            ipc.Browse(controller);
         }
 
 

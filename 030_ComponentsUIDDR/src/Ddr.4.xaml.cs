@@ -416,7 +416,7 @@ namespace Components.UI.DDR {
                             else {
                                 Model.PlayingPreset = Model.CurrentPreset;
                             }
-                            Model.Play(clip);
+                            Model.Play(clip, shouldResetCrop: false);
                         }
 
                         if (string.IsNullOrEmpty(clip.Path) || !clip.FileExists) return;

@@ -52,15 +52,15 @@ namespace Components.UI.DDR
 
             // The shortcut names are "<prefix>_<action>". OnTitleShortcut later matches end-edit
             // by the "_title_end_edit" suffix.
-            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_set_line_property", this.OnTitleShortcut);//设置文本属性值
-            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_set_image_property", this.OnTitleShortcut);//设置图片属性值
-            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_save_png", this.OnTitleShortcut);//保存png
+            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_set_line_property", this.OnTitleShortcut, handlerPriority: 500);//设置文本属性值
+            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_set_image_property", this.OnTitleShortcut, handlerPriority: 500);//设置图片属性值
+            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_save_png", this.OnTitleShortcut, handlerPriority: 500);//保存png
 
 
-            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_begin_edit", this.OnTitleShortcut);//打开title编辑界面
-            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_end_edit", this.OnTitleShortcut);//关闭title编辑界面
+            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_begin_edit", this.OnTitleShortcut, handlerPriority: 500);//打开title编辑界面
+            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "title_end_edit", this.OnTitleShortcut, handlerPriority: 500);//关闭title编辑界面
 
-            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "set_clip_tag", this.OnSetClipTagShortcut);
+            this._ddrModel.AttachToShortcut(shortcutsPrefix + "_" + "set_clip_tag", this.OnSetClipTagShortcut, handlerPriority: 500);
         }
 
         public void Edit(PresetModel preset, ClipModel clip)

@@ -379,6 +379,16 @@ namespace Components.UI.VideoControls
         }
 
         /// <summary>
+        /// The switcher thumbnail below under the names the DDR's snapshot uses: cb gets the file once
+        /// it is written. A second request for a file already being captured always joins that
+        /// capture; skipDuplicate and callDirectlyIfShot ask nothing more of it.
+        /// </summary>
+        public bool TakeSnapshot(Thumbnail.VideoSourceType videoType, int rowNumber, string filename, int? xres, int? yres, bool skipDuplicate, bool callDirectlyIfShot, Action<string, string, string, object> cb)
+        {
+            return TakeSnapshot(videoType, rowNumber, filename, xres, yres, false, false, cb, null);
+        }
+
+        /// <summary>
         /// This takes a thumbnail through the switcher's thumbnail list rather than through the tee
         /// command point. Completion is reported through a named wait event, and a watcher task
         /// fans it out to every callback registered for the same filename.

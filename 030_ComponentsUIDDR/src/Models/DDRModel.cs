@@ -496,9 +496,11 @@ namespace Components.UI.DDR.Models
         }
         /// <summary>
         /// pause: true queues the clip paused, false plays it, and null keeps the current play
-        /// state. ignoreIfPlaying skips the call while any clip is running.
+        /// state. ignoreIfPlaying skips the call while any clip is running. shouldResetCrop and
+        /// autoplayOnly are the callers' asks (keep the crop; a cue for auto-play): the player here
+        /// has neither, and the clip is played as above.
         /// </summary>
-        public void Play(ClipModel clip, bool? pause = null, bool ignoreIfPlaying = false)
+        public void Play(ClipModel clip, bool? pause = null, bool ignoreIfPlaying = false, bool shouldResetCrop = true, bool autoplayOnly = false)
         {
             var preset = PlayingPreset;
             // Records the intended state, so later resumes, for example from Shuttle(0), restore
@@ -637,7 +639,8 @@ namespace Components.UI.DDR.Models
             IsPerformingExtendedPlay = false;
             NLEPause();
         }
-        public void Seek(PresetModel preset, double time, bool mute = false)
+        /// <summary>prefer_realtime: the caller's ask for a quick seek; the player's seek has one speed.</summary>
+        public void Seek(PresetModel preset, double time, bool mute = false, bool prefer_realtime = false)
         {
             // Seeking is ignored for any preset that is not playing or has no playing clip.
             if (preset != PlayingPreset || preset == null || preset.PlayingClip == null)
@@ -925,7 +928,7 @@ namespace Components.UI.DDR.Models
 
             if (column.SwitcherInputNumber.HasValue)
             {
-                VideoControls.TeeManager.SingletonInstance.TakeSnapshot(new VideoControls.Entities.TeeSource(VideoControls.Entities.TeeSourceType.input, column.SwitcherInputNumber.Value), path, null, 200, false, false, (path_, warning, error, data) =>
+                VideoControls.TeeManager.SingletonInstance.TakeSnapshot(Framework.UI.Video.Switcher.Thumbnail.Thumbnail.VideoSourceType.vstSwitcherConverter, column.SwitcherInputNumber.Value, path, null, 200, skipDuplicate: false, callDirectlyIfShot: true, cb: (path_, warning, error, data) =>
                 {
                     if (!string.IsNullOrEmpty(error))
                         return;
@@ -1883,9 +1886,10 @@ namespace Components.UI.DDR.Models
         /// <summary>
         /// Shortcuts with a check, and all calls while the queue is busy, a macro runs or the
         /// playing preset is loading, are queued and run in order on the UI thread. Other calls run
-        /// at once.
+        /// at once. handlerPriority: the caller's rank among a shortcut's handlers, which Shortcuts
+        /// does not rank.
         /// </summary>
-        internal void AttachToShortcut(string shortcut, EventHandler<Shortcuts.ShortcutEventArgs> run, Func<object, bool> check = null, Func<object> get_state = null, int timeoutms = 500)
+        internal void AttachToShortcut(string shortcut, EventHandler<Shortcuts.ShortcutEventArgs> run, Func<object, bool> check = null, Func<object> get_state = null, int timeoutms = 500, int handlerPriority = 0)
         {
             if (string.IsNullOrEmpty(shortcut) || run == null)
                 return;
@@ -2396,9 +2400,9 @@ namespace Components.UI.DDR.Models
                     // transition Audio Gain
                     new System.Xml.Linq.XAttribute("audfx_vol", transition == null ? 0 : AudioUtilities.RatioToDB(transition.AudioLevel)),
                     // Front Audio Gain
-                    new System.Xml.Linq.XAttribute("front_volume", AudioUtilities.RatioToDB(item.AudioLevel) + AudioUtilities.RatioToDB(preset.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
+                    new System.Xml.Linq.XAttribute("front_volume", AudioUtilities.RatioToDB(item.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
                     // Rear audio gain
-                    new System.Xml.Linq.XAttribute("rear_volume", AudioUtilities.RatioToDB(item.AudioLevel) + AudioUtilities.RatioToDB(preset.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
+                    new System.Xml.Linq.XAttribute("rear_volume", AudioUtilities.RatioToDB(item.AudioLevel) + (item.RecordedAudioLevel.HasValue ? AudioUtilities.RatioToDB(item.RecordedAudioLevel.Value) : 0)),
                     // Player In
                     new System.Xml.Linq.XAttribute("in", item.StartTime + clipin),
                     // Player Out

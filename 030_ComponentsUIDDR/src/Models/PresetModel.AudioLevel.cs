@@ -9,8 +9,8 @@ namespace Components.UI.DDR.Models
         private double _audioLevel = 1.0;
 
         /// <summary>
-        /// The whole preset's audio level (a ratio), added to each clip's volume in the player's
-        /// playlist; a change resends the playing preset's list.
+        /// The whole preset's audio level (a ratio). The player's playlist carries each clip's own
+        /// volume only, so this level is the preset's setting, not sent to the player.
         /// </summary>
         public double AudioLevel
         {
@@ -20,7 +20,6 @@ namespace Components.UI.DDR.Models
                 if (value == _audioLevel) return;
                 _audioLevel = value;
                 NotifyPropertyChanged("AudioLevel");
-                DDR.UpdatePlaylist(this);
             }
         }
     }

@@ -640,11 +640,11 @@ namespace Components.UI.DDR.Models
 					// only when nothing is playing or the player is paused.
 					if (oldClip != null && oldClip.IsBoundTransition && clip.DisplayIndex == oldClip.DisplayIndex)
 					{
-						DDR.Seek(DDR.PlayingPreset, clip.ClipIn);
+						DDR.Seek(DDR.PlayingPreset, clip.ClipIn, prefer_realtime: true);
 					}
 					else
 					{
-						DDR.Play(clip);
+						DDR.Play(clip, autoplayOnly: true);
 					}
 				}
 			}
@@ -772,7 +772,7 @@ namespace Components.UI.DDR.Models
 												// so the player picks up the now valid clip.
 												if (DDR.PlayingPreset == this && PlayingClip != SelectedClip)
 												{
-													DDR.Play(SelectedClip);
+													DDR.Play(SelectedClip, autoplayOnly: true);
 												}
 											}
 										});
@@ -815,7 +815,7 @@ namespace Components.UI.DDR.Models
 													UpdatePlaylist(clips: batch);
 													if (DDR.PlayingPreset == this && PlayingClip != SelectedClip)
 													{
-														DDR.Play(SelectedClip);
+														DDR.Play(SelectedClip, autoplayOnly: true);
 													}
 												}
 											});

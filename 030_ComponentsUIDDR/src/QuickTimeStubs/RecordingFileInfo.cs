@@ -16,7 +16,7 @@ namespace Components.UI.DDR.QuickTimeStubs
             // then reports false.
             try
             {
-                type = Assembly.LoadFile(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Processing.QuickTime.CLR.dll")).GetType("Processing.QuickTime.CLR.RecordingFileInfo");
+                type = Assembly.LoadFile(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Processing.Quicktime.CLR.x64.dll")).GetType("Processing.QuickTime.CLR.RecordingFileInfo");
             }
             catch { }
         }

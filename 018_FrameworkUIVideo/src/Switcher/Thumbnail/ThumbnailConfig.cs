@@ -64,6 +64,8 @@ public class Thumbnail : ViewModel<FrameWork.Data.Switcher.thumbnail_settings.Ty
 			Me = ME,
 			// The name the PTZ presets (032) use for a virtual input.
 			VirtualClip = video_source_simulated,
+			// The name the DDR's snapshot (030) uses for the switcher input its column is on.
+			vstSwitcherConverter = video_source_physical,
 		}
 
 	private VideoSourceType _videoType;
