@@ -402,6 +402,12 @@ namespace Components.UI.Config
             return SessionSubDirectory(type, "Capture");
         }
 
+        // The replay program (3Play) captures into the session's capture folder of the kind.
+        public static string Get3PlayCaptureDirectory(ShortcutType type)
+        {
+            return GetCaptureDirectory(type);
+        }
+
         public static string GetImportDirectory(ShortcutType type)
         {
             return SessionSubDirectory(type, "Import");

@@ -195,7 +195,7 @@ namespace Modules2.Replay.WPF
 
 			m_FileSettingsInitialized = true;
 			m_FileInfo.Filename = SessionHandler.GetSessionHandler().GetSessionName();
-            m_FileInfo.Path = DirectoryProperties.GetDirectory(DirectoryProperties.ShortcutType.Still);
+            m_FileInfo.Path = DirectoryProperties.Get3PlayCaptureDirectory(DirectoryProperties.ShortcutType.Still);
 			// Sets the field directly, so no Deinterlace change notification is raised here.
 			m_Deinterlace = SwitcherProperties.Interlaced;
 		}

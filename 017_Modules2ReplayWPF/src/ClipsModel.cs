@@ -22,7 +22,7 @@ using Modules2.ListMedia;
 namespace Modules2.Replay.WPF
 {
 	[Serializable]
-	public class Clip : INotifyPropertyChanged, IDataErrorInfo
+	public partial class Clip : INotifyPropertyChanged, IDataErrorInfo
 	{
 		#region INotifyPropertyChanged Members
 

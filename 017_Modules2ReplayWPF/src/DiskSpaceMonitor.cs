@@ -182,7 +182,7 @@ namespace Modules2.Replay.WPF {
                 return;    // Already started.
 
             // A null show behaves like a show with no drives.
-            var mountedDrives = show?.GetMountedDrives( true );
+            var mountedDrives = show?.GetMountedDrives( checkDatasafe: true );
             
             // With nothing to record to, the monitor reports full and no timer starts.
             if( mountedDrives == null || mountedDrives.Count == 0 ) {

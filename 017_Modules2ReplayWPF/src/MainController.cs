@@ -527,14 +527,18 @@ namespace Modules2.Replay.WPF
             {
                 m_ExtInputVideoSourceControllerList.
                     Add(new ExternalInputSourceController(this, (int)i,
-                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo));
+                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo,
+                                                          supportsRefreshButton: true,
+                                                          hideLastSourceChoice: false));
             }
 
             for (int i = 0; i < NumInputs; ++i)
             {
                 m_ExtInputAudioSourceControllerList.
                     Add(new ExternalInputSourceController(this, (int)i,
-                                                          "Audio", ExternalInputSourceController.ExtInModelType.iAudio));
+                                                          "Audio", ExternalInputSourceController.ExtInModelType.iAudio,
+                                                          supportsRefreshButton: true,
+                                                          hideLastSourceChoice: false));
             }
 
             var overlayIndexStart = Model.Constants.GetConstantIntValue("#PHY_DSK01");
@@ -544,7 +548,9 @@ namespace Modules2.Replay.WPF
             {
                 m_ExtDDRInputVideoSourceControllerList.
                     Add(new ExternalInputSourceController(this, overlayIndexStart + i,
-                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo));
+                                                          "Video", ExternalInputSourceController.ExtInModelType.iVideo,
+                                                          supportsRefreshButton: false,
+                                                          hideLastSourceChoice: true, dropdownTitle: string.Format("Overlay {0}", i)));
             }
         }
 

@@ -237,7 +237,7 @@ namespace Modules2.Replay.WPF
 
         private string GetValueForRenamingTab(Object item)
         {
-            if (item is Tags)
+            if (item is Components.UI.Controls.Tags)
             {
                 return (item as Tags).Name;
             }
@@ -255,7 +255,7 @@ namespace Modules2.Replay.WPF
         
         private void SetValueForRenamingTab(Object item, string value)
         {
-            if (item is Tags)
+            if (item is Components.UI.Controls.Tags)
             {
                 (item as Tags).Name = value;
             }
@@ -679,12 +679,12 @@ namespace Modules2.Replay.WPF
             if (e.Key == Key.Return)
             {
                 // Fire the ValueChanged handler for this cell.
-                if (m_BoundObject is PlayListItem)
+                if (m_BoundObject is Framework.Data.PlayListItem)
                 {
                     ReplayDataGrid playlist = m_playlist_spreadsheets[m_main_model.ActiveOutput];
                     OnPlaylistDataGridCellEditEnded(playlist, toggleText);
                 }
-                else if (m_BoundObject is Clip)
+                else if (m_BoundObject is Framework.Data.Clip)
                 {
                     ReplayDataGrid clipList = m_clip_spreadsheets[m_main_model.ActiveOutput];
                     // Shift held while pressing Return is forwarded to the clip-list edit handler.

@@ -594,7 +594,7 @@ namespace Modules2.Replay.WPF
                         {
                             // This gives the indexes 0 through ms_max_inputs - 1, which is every
                             // input slot.
-                            ChangedCells.AddRange(Enumerable.Range(1, Modules2.Replay.WPF.Clip.ms_max_inputs).Select(x => x - 1));
+                            ChangedCells.AddRange(Enumerable.Range(1, global::Model.Clip.ms_max_inputs).Select(x => x - 1));
                         }
                         else
                         {

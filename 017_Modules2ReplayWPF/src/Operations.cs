@@ -2743,8 +2743,8 @@ public partial class Operations
                                                     { 
                                                         PresetName = this.GetUniquePresetName(site.Name),
                                                         SiteName = site.Name,
-                                                        SiteID = site.Identifier,
-                                                        MediaType = site.Formats.ClipsSupported && site.Formats.StillsSupported ? MediaType.Both : site.Formats.ClipsSupported ? MediaType.Clips : MediaType.Stills,
+                                                        SiteID = site.Metadata.ID,
+                                                        MediaType = site.Metadata.DefaultMediaType,
                                                     };
                         if(createdPreset != null)
                         {

@@ -7,7 +7,7 @@ using Config2 = Components.UI.Config.Config2;
 namespace Modules2.Replay.WPF
 {
 	[Serializable]
-    public class PlayListItem : INotifyPropertyChanged, IDataErrorInfo
+    public partial class PlayListItem : INotifyPropertyChanged, IDataErrorInfo
 	{
         private double m_frame_rate;
         private string m_file_path;

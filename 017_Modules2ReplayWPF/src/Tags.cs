@@ -21,7 +21,7 @@ namespace Modules2.Replay.WPF
   /// A named list that always holds MaxTags slots, created empty with IDs 0 to 99, and tracks
   /// whether any slot from NO_TAGS_ROW on has a name.
   /// </summary>
-  public class Tags : SerializableCollection<TagItem>
+  public partial class Tags : SerializableCollection<TagItem>
   {
     private const string TAG_LIST_CSV = "TagsList.csv";
 

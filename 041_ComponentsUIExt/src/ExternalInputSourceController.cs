@@ -132,6 +132,43 @@ namespace Components.UI.Ext
             FilterExternalInputSources();
         }
         
+        /// <summary>
+        /// The same controller as a source menu shows it: whether the menu offers a refresh button, whether it hides
+        /// the choice of the last selected source (the set_last_selected_source pseudo source), and the menu's title.
+        /// </summary>
+        public ExternalInputSourceController(IExtApp theApp, int input_no, string saveName, ExtInModelType modelType,
+            bool supportsRefreshButton, bool hideLastSourceChoice, string dropdownTitle = null)
+            : this(theApp, input_no, saveName, modelType)
+        {
+            m_SupportsRefreshButton = supportsRefreshButton;
+            m_HideLastSourceChoice = hideLastSourceChoice;
+            m_DropdownTitle = dropdownTitle;
+
+            // The last selected source is chosen through its shortcut; a controller that hides the choice leaves it.
+            if (m_HideLastSourceChoice && (ModelType == ExtInModelType.Video))
+            {
+                Shortcuts.Shortcuts.GetShortcuts().RemoveFromShortcut(string.Format("input{0}_set_last_selected_source", m_SwitcherIn + 1), HandleLastSelectedNonMediaSource);
+            }
+        }
+
+        private bool m_SupportsRefreshButton;
+        public bool SupportsRefreshButton
+        {
+            get { return m_SupportsRefreshButton; }
+        }
+
+        private bool m_HideLastSourceChoice;
+        public bool HideLastSourceChoice
+        {
+            get { return m_HideLastSourceChoice; }
+        }
+
+        private string m_DropdownTitle;
+        public string DropdownTitle
+        {
+            get { return m_DropdownTitle; }
+        }
+
         // input number for this control's input mapping
         private int m_SwitcherIn;
         public int SwitcherIn

@@ -689,6 +689,20 @@ namespace Components.UI.Config.Config2
         }
 
         /// <summary>
+        /// The mounted drives as GetMountedDrives(b_recording_drive) lists them; with checkDatasafe, only those
+        /// whose volume answers now, so that data is kept only on a drive that is there.
+        /// </summary>
+        public List<string> GetMountedDrives(bool b_recording_drive = false, bool checkDatasafe = false)
+        {
+            List<string> list = GetMountedDrives(b_recording_drive);
+            if (checkDatasafe)
+            {
+                list.RemoveAll(drive => { try { return !new DriveInfo(drive).IsReady; } catch { return true; } });
+            }
+            return list;
+        }
+
+        /// <summary>
         /// Lists cameras whose recordings are on unmounted drives only. A camera also recorded on a
         /// mounted drive is not listed.
         /// </summary>

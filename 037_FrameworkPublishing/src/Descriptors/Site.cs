@@ -360,6 +360,7 @@ namespace Framework.Publishing.Descriptors
             // Each new Site gets a fresh identifier. Reload replaces it with the one stored in XML
             // when that parses.
             Identifier = Guid.NewGuid();
+            SetMetadataDefaults();
         }
 
         #endregion
@@ -446,7 +447,15 @@ namespace Framework.Publishing.Descriptors
                 success = false;
             }
 
+            SetMetadataDefaults();
             return success;
+        }
+
+        // The metadata carries the site's identifier, and the media its formats support, which a new account takes.
+        private void SetMetadataDefaults()
+        {
+            Metadata.ID = Identifier;
+            Metadata.DefaultMediaType = (Formats.ClipsSupported && Formats.StillsSupported) ? MediaType.Both : (Formats.ClipsSupported ? MediaType.Clips : MediaType.Stills);
         }
 
         public string Serialize(SaveOptions options)

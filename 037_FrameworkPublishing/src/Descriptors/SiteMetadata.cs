@@ -378,6 +378,52 @@ namespace Framework.Publishing.Descriptors
             }
         }
 
+        private Guid _ID;
+
+        private MediaType _DefaultMediaType;
+
+        /// <summary>
+        /// The identifier of the site this metadata describes; the site sets it to its own.
+        /// </summary>
+        public Guid ID
+        {
+            get
+            {
+                lock (this.SyncContext)
+                {
+                    return this._ID;
+                }
+            }
+            internal set
+            {
+                lock (this.SyncContext)
+                {
+                    this._ID = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The media a new account of the site takes: what the site's formats support (the site sets it).
+        /// </summary>
+        public MediaType DefaultMediaType
+        {
+            get
+            {
+                lock (this.SyncContext)
+                {
+                    return this._DefaultMediaType;
+                }
+            }
+            internal set
+            {
+                lock (this.SyncContext)
+                {
+                    this._DefaultMediaType = value;
+                }
+            }
+        }
+
         /// <summary>
         /// Each assignment goes through its setter, so a notice is raised here only when
         /// ForceNotifications is set.
