@@ -158,6 +158,9 @@ namespace Modules2.Replay.WPF
             {
                 return;
             }
+            // The window's XAML gives the dashboard's hide trigger, then its show trigger.
+            m_cached_trigger_hide_dashboard = Triggers[0];
+            m_cached_trigger_show_dashboard = Triggers[1];
             
 
             bool show_stats_panel = Dashboard_Button.IsChecked.Value;
@@ -175,6 +178,12 @@ namespace Modules2.Replay.WPF
 
             // Set panel states
             Dashboard_Button.IsChecked = show_stats_panel;
+            // A locked dashboard keeps its state: its triggers come out, as the lock toggle takes them out.
+            if (show_stats_panel)
+            {
+                Triggers.Remove(m_cached_trigger_hide_dashboard);
+                Triggers.Remove(m_cached_trigger_show_dashboard);
+            }
         }
 
         private void InitWorkspaces()

@@ -279,6 +279,12 @@ namespace Modules2.Replay.WPF
 			m_num_camera_columns = (numCams != null) ? numCams.GetValueOrDefault() : m_no_inputs;
 
 			m_PreviewHandler = new PreviewWindowHandler(m_controller_main);
+
+			// The display checkboxes of the output configuration switch these displays on and off.
+			for (int i = 0; i < m_displayController.Length; i++)
+			{
+				m_displayController[i] = new ComputerDisplayController(i, null, null);
+			}
 			SwitcherConfig switcher = m_controller_main.GetSwitcherConfig();
 			if (switcher != null)
 			{

@@ -53,6 +53,18 @@ namespace Modules2.Replay.WPF.Tests
         }
 
         [Fact]
+        public void WithNoShowTheListsStartAsANewShowsAndArentKept()
+        {
+            var model = new MainModel(2, 1, 4, 2);
+            model.Restore(null, 2);
+            Assert.Equal(2, model.Clips.Count);
+            Assert.Single(model.Playlists);
+            Assert.Single(model.TagsCollection);
+            model.SaveBucket();
+            model.StoreRecordingState(false);
+        }
+
+        [Fact]
         public void SavedClipLoadsBackWithItsPointsAndAliases()
         {
             var clip = new Clip("/media/a.mov", 30.0, 0.0, 40.0, 10.0, 20.0, "cam");
