@@ -853,6 +853,12 @@ namespace Components.UI.DDR
         }
         #endregion
 
+        /// <summary>A file drop: the files are converted and added at the index, recorded for macros.</summary>
+        private void AddFiles(int? index, string[] files)
+        {
+            AddFiles(index, true, files, true, null);
+        }
+
         /// <summary>
         /// Converts the files on a worker thread and then adds them on the UI thread. Loading is
         /// set before the thread starts so the preset shows as busy at once.

@@ -180,6 +180,8 @@ namespace Components.UI.DDR
 				//global for all DDR (all instances)
 				Components.UI.Config.SessionHandler.GetSessionHandler().SetAttribute(this.Name.ToLower() + "_is_countdown", this.TheTimeCodeDisplay.IsCountdown.ToString(), false); //the key is ddr1_is_countdown.
 			});
+			// SaveIsCountdown writes the same attribute with the same value, so the second write changes nothing.
+			Components.UI.Config.SessionHandler.GetSessionHandler().SaveForExit += SaveIsCountdown;
 		}
 
 		private void UpdatePresetBin(int index)
@@ -566,7 +568,7 @@ namespace Components.UI.DDR
 				}
 			});
 			Model.AttachToShortcut(prefix + "_autoplay_mode_toggle", (sender, e) => { if (Model != null) if (Model.CurrentPreset != null) Model.CurrentPreset.AutoPlayEnabled = !ParseBool(e.GetValue("value"), Model.CurrentPreset.AutoPlayEnabled); });
-			Model.AttachToShortcut(prefix + "_loop_mode_toggle", (sender, e) => { if (Model != null) if (Model.CurrentPreset != null) Model.CurrentPreset.LoopEnabled = !ParseBool(e.GetValue("value"), Model.CurrentPreset.LoopEnabled); });
+			Model.AttachToShortcut(prefix + "_loop_mode_toggle", (sender, e) => { if (Model != null) if (Model.CurrentPreset != null) Model.CurrentPreset.PlaylistLoopEnabled = !ParseBool(e.GetValue("value"), Model.CurrentPreset.PlaylistLoopEnabled); });
 
 			Model.AttachToShortcut(prefix + "_copy_preset", (sender, e) => { if (Model != null) Model.TransactionCopyPreset(); });
 			Model.AttachToShortcut(prefix + "_paste_preset", (sender, e) => { if (Model != null) Model.TransactionPastePreset(); });

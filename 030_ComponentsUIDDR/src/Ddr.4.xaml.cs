@@ -547,7 +547,7 @@ namespace Components.UI.DDR {
                     res = DragDropEffects.Copy;
             }
             else if (data.GetDataPresent(DataFormats.FileDrop)) {
-                AddFiles(_dropIndex, true, true, files: (string[])data.GetData(DataFormats.FileDrop));
+                AddFiles(_dropIndex, files: (string[])data.GetData(DataFormats.FileDrop));
                 res = DragDropEffects.Copy;
             }
             if (res != DragDropEffects.None) {

@@ -212,6 +212,13 @@ namespace Components.UI.DDR.Models
 			}
 		}
 
+		/// <summary>The preset's playlist loop: LoopEnabled under the name the loop shortcut uses.</summary>
+		public bool PlaylistLoopEnabled
+		{
+			get { return LoopEnabled; }
+			set { LoopEnabled = value; }
+		}
+
 		[VmBinding("Autoplay")]
 		public bool AutoPlayEnabled
 		{
