@@ -106,6 +106,7 @@ namespace Components.UI.FileBrowsers {
             lb.IsSynchronizedWithCurrentItem = true;
             lb.PreviewMouseLeftButtonDown += ListBoxPreviewMouseLeftButtonDown;
             lb.PreviewMouseDoubleClick += ListBoxPreviewMouseDoubleClick;
+            lb.SelectionChanged += ListBox_SelectionChanged;
             lb.PreviewKeyDown += (zender, i) => {
                 if (i.Key == Key.LeftShift || i.Key == Key.RightShift){
                     bIsUsingShift = true;

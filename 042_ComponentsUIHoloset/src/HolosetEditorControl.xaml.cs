@@ -88,6 +88,12 @@ namespace Components.UI.Holoset
         {
             _loading = true;
             InitializeComponent();
+            foreach (var combo in new[] { backgroundImageBrowser, Mask_combo })
+            {
+                combo.FileChanged += Background_Image_Mask_FileChanged;
+                combo.RecentFileChanged += Background_Mask_Image_RecentFileChanged;
+                combo.RecentFileRemoved += Background_Mask_Image_RecentFileRemoved;
+            }
             _loading = false;
             UserHandler.GetUserHandler().InitUserHandler();
             _settingsPresets = new ObservableCollection<SettingsModel>();
