@@ -315,6 +315,8 @@ namespace Components.UI.Record
 			ServiceResolver.Register<IRecordService>(this);			
 
 			InitializeComponent();
+			addToPlaylistComboBox.AddHandler(MenuItem.ClickEvent, new RoutedEventHandler(AddToPlaylistSelectionChanged));
+			Destination.Children.Add(new ItemsControl { ItemsSource = AllRecordRows });
 
 		    if (DesignerProperties.GetIsInDesignMode(this)) return;
 
