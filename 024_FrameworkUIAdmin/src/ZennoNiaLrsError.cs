@@ -17,7 +17,7 @@ namespace Framework.UI.Admin
         RegAndLicCreated,
         InvalidRegistrationData,
         InvalidSerial,
-        // Names the remote capture tests for: a licence taken back, and a cached answer too old.
+        // A licence taken back (the registration is wiped), and a cached answer too old (it lapses).
         Revoked,
         CachExpired
     }
