@@ -211,8 +211,6 @@ namespace Google.ProtocolBuffers
 
         private ByteString(byte[] bytes) { this.bytes = bytes; }
 
-        public int Length { get { return bytes.Length; } }
-
         public static ByteString CopyFrom(byte[] bytes) { return new ByteString((byte[])bytes.Clone()); }
 
         public byte[] ToByteArray() { return (byte[])bytes.Clone(); }

@@ -12,13 +12,12 @@ namespace Microsoft.WindowsAzure.MediaServices.Client
 
     public sealed class AzureEnvironment
     {
-        internal AzureEnvironment(string name) { Name = name; }
-        public string Name { get; private set; }
+        internal AzureEnvironment() { }
     }
 
     public static class AzureEnvironments
     {
-        public static readonly AzureEnvironment AzureCloudEnvironment = new AzureEnvironment("AzureCloud");
+        public static readonly AzureEnvironment AzureCloudEnvironment = new AzureEnvironment();
     }
 
     public sealed class AzureAdTokenCredentials
@@ -26,10 +25,8 @@ namespace Microsoft.WindowsAzure.MediaServices.Client
         public AzureAdTokenCredentials(string tenant, AzureEnvironment environment)
         {
             Tenant = tenant;
-            Environment = environment;
         }
         public string Tenant { get; private set; }
-        public AzureEnvironment Environment { get; private set; }
     }
 
     public sealed class AzureAdTokenProvider
@@ -67,10 +64,8 @@ namespace Microsoft.WindowsAzure.MediaServices.Client
         private readonly AzureAdTokenProvider _tokenProvider;
         public CloudMediaContext(Uri apiServer, AzureAdTokenProvider tokenProvider)
         {
-            ApiServer = apiServer;
             _tokenProvider = tokenProvider;
         }
-        public Uri ApiServer { get; private set; }
 
         /// <summary>Listing channels needs a signed-in token first, which is refused.</summary>
         public IEnumerable<IChannel> Channels

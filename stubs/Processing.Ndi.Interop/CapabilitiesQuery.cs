@@ -7,13 +7,6 @@ namespace Processing.Ndi.Interop
     {
         public CapabilitiesQuery(string sourceName, string url, Action<string> onCapabilities)
         {
-            SourceName = sourceName;
-            Url = url;
-            OnCapabilities = onCapabilities;
         }
-
-        public string SourceName { get; }
-        public string Url { get; }
-        public Action<string> OnCapabilities { get; }
     }
 }
