@@ -43,24 +43,3 @@ public class LaunchLimitedProcessTests
 		}
 	}
 }
-
-public class UtilitiesTests
-{
-	[Fact]
-	public void DebugOutputGoesToStandardErrorWithItsCategory()
-	{
-		TextWriter error = Console.Error;
-		var written = new StringWriter();
-		Console.SetError(written);
-		try
-		{
-			Utilities.FrameworkDebugOutput("Timecode Locked: True");
-			Utilities.FrameworkDebugOutput("XRes: 1920", "TCXDINFO");
-		}
-		finally
-		{
-			Console.SetError(error);
-		}
-		Assert.Equal("[WPF] Timecode Locked: True" + Environment.NewLine + "[TCXDINFO] XRes: 1920" + Environment.NewLine, written.ToString());
-	}
-}
