@@ -759,6 +759,14 @@ namespace Components.UI.RemoteCapture
         }
 
         /// <summary>
+        /// A shortcut's snapshot goes where the HUD's snapshot button puts it: the "Capture" subfolder.
+        /// </summary>
+        public string GetGrabPath(int previewNum, string name)
+        {
+            return GetGrabPath(previewNum, name, true);
+        }
+
+        /// <summary>
         /// The grab file name is built from the input's grab folder, with an optional "Capture"
         /// subfolder created on demand. It returns "&lt;folder&gt;\&lt;name&gt; (n) .*", a wildcard
         /// pattern for any extension. For example, folder "D:\Grabs", name "Cam1" and counter 1

@@ -796,9 +796,9 @@ namespace Components.UI.RemoteCapture
 			{
 				// The user info dialog opens when either destination has not yet received the
 				// info, and it sends to both.
-				if (!UserInfoDialogModel.HasUserInfoBeenSentToWowza() || !UserInfoDialogModel.HasUserInfoBeenSentToZennoNia())
+				if (!UserInfoDialogModel.HasUserInfoBeenSentToBrivavan() || !UserInfoDialogModel.HasUserInfoBeenSentToZennoNia())
 				{
-					UserInfoDialogModel.OpenDialogAndSendUserInfo(regModel.RegistrationObject.SerialNumber(), regModel.RegistrationObject.HardwareId(), UserInfoDestination.All, null); 
+					UserInfoDialogModel.OpenDialogAndSendUserInfo(regModel.RegistrationObject.SerialNumber(), regModel.RegistrationObject.HardwareId(), UserInfoDestination.Both, null); 
 				}
 			}
 

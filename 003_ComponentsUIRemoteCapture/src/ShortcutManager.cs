@@ -142,7 +142,7 @@ namespace Components.UI.RemoteCapture
             if (string.IsNullOrEmpty(grabbedFilename))
                 grabbedFilename = output.Id;
 
-            string path = _Window.GetGrabPath(channel, grabbedFilename, true);
+            string path = _Window.GetGrabPath(channel, grabbedFilename);
             if (string.IsNullOrEmpty(path))
             {
                 _Window.ShowGrabPathNotSetWarningDialog(output.Id);

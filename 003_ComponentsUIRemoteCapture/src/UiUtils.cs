@@ -215,7 +215,7 @@ namespace Components.UI.RemoteCapture
                 binding = new Binding("IsOpen");
                 binding.Source = popup;
                 binding.Mode = BindingMode.OneWay;
-                binding.Converter = new InvertedBoolConverter();
+                binding.Converter = new NegationConverter();
                 button.SetBinding(ToggleButton.IsHitTestVisibleProperty, binding);
             }
         }

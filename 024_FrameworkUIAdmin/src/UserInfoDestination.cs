@@ -7,6 +7,8 @@ namespace Framework.UI.Admin
     {
         ZennoNia,
         Wowza,
-        All
+        All,
+        /// <summary>ZennoNia and the media encoder's streaming engine: the same as All.</summary>
+        Both = All
     }
 }

@@ -541,6 +541,13 @@ namespace Framework.UI.Admin
       return hasSent.HasValue && hasSent.Value > 0;
     }
     /// <summary>
+    /// The media encoder's name for the same check: its streaming engine is Wowza's.
+    /// </summary>
+    public static bool HasUserInfoBeenSentToBrivavan()
+    {
+      return HasUserInfoBeenSentToWowza();
+    }
+    /// <summary>
     /// Is there user info stored for sending to the ZennoNia cloud?
     /// </summary>
     /// <returns></returns>

@@ -19,4 +19,11 @@ namespace Framework.UI.Converters
             return !(value is bool && (bool)value);
         }
     }
+
+    /// <summary>
+    /// The same converter under the name the remote capture's and replay's code use.
+    /// </summary>
+    public class NegationConverter : InvertedBoolConverter
+    {
+    }
 }
