@@ -113,6 +113,16 @@ namespace Components.UI.RemoteCapture
             ApplyIsoTemplate();
             SetSubControlEvents();
 
+            // Once a second the HUD checks how long the user has been idle, to fade its controls.
+            m_MouseTimer = new DispatcherTimer(TimeSpan.FromSeconds(1), DispatcherPriority.Background, OnMouseTimerTick, Dispatcher);
+            // The HUD's transport, in the templates that have one, plays and stops this input's clip.
+            TransportControl transport = HudContentControl.Template != null ? HudContentControl.Template.FindName("Transport", HudContentControl) as TransportControl : null;
+            if (transport != null)
+            {
+                transport.PlayCheckedEvent += TransportPlay;
+                transport.StopCheckedEvent += TransportStop;
+            }
+
         }
 
         protected void OnHudGridPreviewMouseDown(object sender, MouseButtonEventArgs e)
