@@ -25,11 +25,23 @@ namespace RemoteCapture
             m_App = app;
             InitializeComponent();
             m_PrimaryInputContainer = PrimaryInputContainer;
+            HandlePopupActions();
 
             m_SerializedSettings = new SerializedSettings(app.NumInputs);
             SetUpRecordFolders();
             SetupExtConfigViewModels();
+            DeserializeInputNameChanges();
             InitTallyStates();
+            HandleExtInputVideoSourceChanges();
+            HandleExtInputAudioSourceChanges();
+            HandleExtOutputVideoSourceChanges();
+            HandleExtOutputAudioSourceChanges();
+            SetMediaControllerMediaAddedEvents();
+            SetupSwitcherVuXML();
+            InitNasDetectionController();
+            InitKvm();
+            SyncKvmMode();
+            PopulateNetworkSharePaths();
 
             PopulateWorkSpaces(m_InputWorkspaces, true);
             AddWorkspaceButtons(m_InputWorkspaces, m_PrimaryMonitorButtons, WorkspaceButtons, true);
@@ -49,10 +61,12 @@ namespace RemoteCapture
                 // An owned window can only be shown once its owner has been.
                 if (m_VgaScreen != null)
                     ShowOnSecondaryDisplay(m_VgaScreen);
+                InitPhoneVolumeController();
                 IsWindowInitialized = true;
             };
             Closed += (s, e) =>
             {
+                SerializeInputNameChanges();
                 m_SerializedSettings.Save();
                 Application.Current.Shutdown();
             };
