@@ -364,6 +364,8 @@ namespace Components.UI.Switcher
         }
 
         public void ProcessRequestConfig(object sender, ColumnEventArgs args) {
+            // The rows raise the request as themselves; the model's listeners take the column as its sender.
+            sender = args.Column;
             if (RequestConfig != null) {
                 RequestConfig(sender, args);
             }
