@@ -40,6 +40,9 @@ namespace Launcher.Tests
                     Assert.Equal(Path.Combine(folder, "Media", "Sessions"), sessions);
                     Assert.True(Directory.Exists(sessions));
                     Assert.Equal(1920, read.VideoSettings.Xres);
+                    // 006 maps the imt tag to IMT, where 034's macros look for the keyboard_cfg.xml that 026 ships.
+                    string imt = read.DirectoryPairList.First(dir => Components.UI.Config.DirectoryProperties.GetShortcutType(dir.Tag) == Components.UI.Config.DirectoryProperties.ShortcutType.IMT).PathsList.First();
+                    Assert.True(File.Exists(Path.Combine(imt, "keyboard_cfg.xml")));
                 }
 
                 Assert.False(launcher.HasExited);
