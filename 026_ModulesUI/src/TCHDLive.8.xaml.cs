@@ -565,12 +565,12 @@ namespace Modules.UI
 			IxteZo_HD.KeyUp += OnIxteZoKeyUp;
 			IxteZo_HD.ContentRendered += OnContentRendered;
 
-			var titleEditOpenBinding = new CommandBinding(Components.UI.CG.Commands.TitleEditOpen);
+			var titleEditOpenBinding = new CommandBinding(TitleEditCommands.Open);
 			titleEditOpenBinding.CanExecute += TitleEditOpenCanExecute;
 			titleEditOpenBinding.Executed += TitleEditOpenExecuted;
 			CommandBindings.Add(titleEditOpenBinding);
 
-			var titleEditCloseBinding = new CommandBinding(Components.UI.CG.Commands.TitleEditClose);
+			var titleEditCloseBinding = new CommandBinding(TitleEditCommands.Close);
 			titleEditCloseBinding.CanExecute += TitleEditCloseCanExecute;
 			titleEditCloseBinding.Executed += TitleEditCloseExecuted;
 			CommandBindings.Add(titleEditCloseBinding);

@@ -307,7 +307,7 @@ namespace Modules.UI
             // The display is chosen from the anchor's screen position, so on multi-monitor setups
             // the popup stays on the monitor holding the anchor.
             var dp = fe.PointToScreen(new Point(0, 0));
-            var display = Framework.UI.Graphics.DisplayManager.GetDisplayFromPoint(new System.Drawing.Point((int)dp.X, (int)dp.Y));
+            var display = Framework.UI.Graphics.DisplayManager.GetDisplayFromPoint(dp);
             var WorkingAreaRight = display.WorkingArea.Left + display.WorkingArea.Width;
             var WorkingAreaBottom = display.WorkingArea.Top + display.WorkingArea.Height;
             var WorkingAreaLeft = display.WorkingArea.Left;
@@ -398,7 +398,7 @@ namespace Modules.UI
                 m_TheSwitcherView = new SwitcherPaneView(true);
                 Switcher.ListOfTheSwitcherViews.Insert(0, (SwitcherPaneView)m_TheSwitcherView);
                 ((SwitcherPaneView)m_TheSwitcherView).Name = "TheSwitcherPane";
-                SwitcherPaneView.SetSwitcherName((SwitcherPaneView)m_TheSwitcherView, eLayerPrefix.main);
+                SwitcherPaneView.SetSwitcherName((SwitcherPaneView)m_TheSwitcherView, eLayerPrefix.Main);
                 SwitcherPaneView.SetSwitcherPaneType((SwitcherPaneView)m_TheSwitcherView, eSwitcherPaneType.MAIN);
                 ((SwitcherPaneView)m_TheSwitcherView).AllowedConfigurationModes =
                     Components.UI.Switcher.Interfaces.Constants.SwitcherConfigurationMode.ExpressNameChanges;
@@ -458,7 +458,7 @@ namespace Modules.UI
                 m_TheSwitcherView = new SimpleSwitcherPaneView();
                 Switcher.ListOfTheSwitcherViews.Add((SimpleSwitcherPaneView)m_TheSwitcherView);
                 ((SimpleSwitcherPaneView)m_TheSwitcherView).Name = "TheSwitcherPane";
-                SimpleSwitcherPaneView.SetSwitcherName((SimpleSwitcherPaneView)m_TheSwitcherView, eLayerPrefix.main);
+                SimpleSwitcherPaneView.SetSwitcherName((SimpleSwitcherPaneView)m_TheSwitcherView, eLayerPrefix.Main);
                 SimpleSwitcherPaneView.SetSwitcherPaneType((SimpleSwitcherPaneView)m_TheSwitcherView,
                                                            eSwitcherPaneType.MAIN);
                 ((SimpleSwitcherPaneView)m_TheSwitcherView).AllowedConfigurationModes =
@@ -513,7 +513,7 @@ namespace Modules.UI
                 ((HLC100)m_TheSwitcherView).TitleEditOwner = this;
                 Switcher.ListOfTheSwitcherViews.Add((HLC100)m_TheSwitcherView);
                 ((HLC100)m_TheSwitcherView).Name = "TheSwitcherPane";
-                HLC100.SetSwitcherName((HLC100)m_TheSwitcherView, eLayerPrefix.main);
+                HLC100.SetSwitcherName((HLC100)m_TheSwitcherView, eLayerPrefix.Main);
                 HLC100.SetSwitcherPaneType((HLC100)m_TheSwitcherView, eSwitcherPaneType.MAIN);
                 ((HLC100)m_TheSwitcherView).AllowedConfigurationModes =
                     Components.UI.Switcher.Interfaces.Constants.SwitcherConfigurationMode.ExpressNameChanges;

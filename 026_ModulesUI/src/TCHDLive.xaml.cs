@@ -492,6 +492,31 @@ namespace Modules.UI
 
         #region NT WINDOW MESSAGE SUPPORT
 
+#if TCWNDPROC_ADAPTER
+        // Left out of the build: TcWndproc stands in full in TCHDLive.2.cs and TCHDLive.8.xaml.cs, with its own hook
+        // and WndProc, and a class is built once; this is the other copy, an adapter to a TCHDLive.WndProc that no file holds.
+        /// <summary>
+        /// This adapter forwards window messages to the parent's WndProc and converts msg from int
+        /// to uint. A reference is kept in _TcWndProc so the delegate created from WndProc stays
+        /// reachable while it is hooked.
+        /// </summary>
+        private class TcWndproc
+        {
+            private TCHDLive ParentWindow = null;
+
+            public TcWndproc(TCHDLive window)
+            {
+                ParentWindow = window;
+            }
+
+            public IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+            {
+                return ParentWindow.WndProc(hwnd, (uint)msg, (IntPtr)wParam, (IntPtr)lParam, ref handled);
+            }
+
+        }
+#endif
+
         private TcWndproc _TcWndProc;
 
         private Dictionary<int, SourceActive> PreviousActiveColumnSources = new Dictionary<int, SourceActive>();
@@ -564,6 +589,7 @@ namespace Modules.UI
         #endregion
 
         #region LEFT OVER STUFF
+        private Components.UI.RemoteStreaming.ImageViewer m_Receiver;
 
         private List<ExternalInputSourceController> m_ExtInputVideoSourceControllerList;
         private List<ExternalInputSourceController> m_ExtInputAudioSourceControllerList;

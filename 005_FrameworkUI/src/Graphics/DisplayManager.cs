@@ -116,6 +116,12 @@ namespace Framework.UI.Graphics
             return new Display(Forms.Screen.FromPoint(point));
         }
 
+        /// <summary>The monitor that holds a screen point as WPF gives it (PointToScreen).</summary>
+        public static Display GetDisplayFromPoint(Point point)
+        {
+            return GetDisplayFromPoint(new Drawing.Point((int)point.X, (int)point.Y));
+        }
+
         public static Display GetDisplayFromWindow(Window window)
         {
             return new Display(Forms.Screen.FromHandle(new WindowInteropHelper(window).Handle));

@@ -148,6 +148,8 @@ namespace Components.UI.VideoControls.Interfaces
         Unknown = NADA,
         ME,
         SPGM,
+        // The main window's switcher view; its own name, so that main (value 0) still prints as main.
+        Main,
         // The main switcher's view model is made with no prefix; it takes the main layer (SwitcherViewModel).
         None
     };
