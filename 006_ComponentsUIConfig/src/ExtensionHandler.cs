@@ -56,9 +56,11 @@ namespace Components.UI.Config
 			OriginalMedia = 31,
 			Shows = 32,
 			All = 33,
-			// Names the frame buffer items use; MEDIA is the video clips and the stills together.
+			// Names the frame buffer items use; MEDIA is the video clips and the stills together, TITLE the title
+			// files a frame buffer takes (FBBinDataItem: a static .cgxml, an animated .livegfx).
 			OUTPUT = 34,
-			MEDIA = 35
+			MEDIA = 35,
+			TITLE = 36
 		}
 
 		private ArrayList m_VideoExtensions;
@@ -261,6 +263,10 @@ namespace Components.UI.Config
 				var media = new ArrayList(GetExtensions(FilterType.Video));
 				media.AddRange(GetExtensions(FilterType.Stills));
 				return media;
+			}
+			else if (filter == FilterType.TITLE)
+			{
+				return new ArrayList { ".cgxml", ".livegfx" };
 			}
 			return new ArrayList();
 		}

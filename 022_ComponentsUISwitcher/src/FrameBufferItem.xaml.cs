@@ -344,7 +344,7 @@ namespace Components.UI.Switcher
 
             // filter files...
             var filters = ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.OUTPUT);
-            filters.AddRange(ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.Titles));
+            filters.AddRange(ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.TITLE));
             filters.AddRange(ExtensionHandler.GetExtensionHandler()
                 .GetExtensions(ExtensionHandler.FilterType.MEDIA));
             filters.Add(".lnkxml");

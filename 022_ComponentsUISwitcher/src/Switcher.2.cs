@@ -639,7 +639,7 @@ namespace Components.UI.Switcher
 			if (ColumnList.GetColumnList().GetColumnById("V1") != null)    //check if required to create these SwitcherViewModel(s)
 			{
 				var v1ViewModel = new SwitcherViewModel(1, eSwitcherPaneType.SwitcherVI,
-				Components.UI.VideoControls.Interfaces.eLayerPrefix.v1,
+				Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms1,
 				eAllSwitcherSources.V1_InputA, eAllSwitcherSources.V1_InputB, eAllSwitcherSources.V1_InputC, eAllSwitcherSources.V1_InputD,
 				eDSK.V1_Bkgd, eDSK.V1_Dsk1, eDSK.V1_Dsk2, eDSK.V1_Dsk3, eDSK.V1_Dsk4, eDSK.V1_FTB, (IShortcutProvider)Application.Current.MainWindow)
 				{
@@ -654,7 +654,7 @@ namespace Components.UI.Switcher
 			if (ColumnList.GetColumnList().GetColumnById("V2") != null)
 			{
 				var v2ViewModel = new SwitcherViewModel(2, eSwitcherPaneType.SwitcherVI,
-				Components.UI.VideoControls.Interfaces.eLayerPrefix.v2,
+				Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms2,
 				eAllSwitcherSources.V2_InputA, eAllSwitcherSources.V2_InputB, eAllSwitcherSources.V2_InputC, eAllSwitcherSources.V2_InputD,
 				eDSK.V2_Bkgd, eDSK.V2_Dsk1, eDSK.V2_Dsk2, eDSK.V2_Dsk3, eDSK.V2_Dsk4, eDSK.V2_FTB, (IShortcutProvider)Application.Current.MainWindow)
 				{
@@ -669,7 +669,7 @@ namespace Components.UI.Switcher
 			if (ColumnList.GetColumnList().GetColumnById("V3") != null)
 			{
 				var v3ViewModel = new SwitcherViewModel(3, eSwitcherPaneType.SwitcherVI, 
-				Components.UI.VideoControls.Interfaces.eLayerPrefix.v3, 
+				Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms3, 
 				eAllSwitcherSources.V3_InputA, eAllSwitcherSources.V3_InputB, eAllSwitcherSources.V3_InputC, eAllSwitcherSources.V3_InputD, 
 				eDSK.V3_Bkgd, eDSK.V3_Dsk1, eDSK.V3_Dsk2, eDSK.V3_Dsk3, eDSK.V3_Dsk4, eDSK.V3_FTB, (IShortcutProvider)Application.Current.MainWindow)
 				{
@@ -684,7 +684,7 @@ namespace Components.UI.Switcher
 			if (ColumnList.GetColumnList().GetColumnById("V4") != null)
 			{
 				var v4ViewModel = new SwitcherViewModel(4, eSwitcherPaneType.SwitcherVI, 
-				Components.UI.VideoControls.Interfaces.eLayerPrefix.v4, 
+				Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms4, 
 				eAllSwitcherSources.V4_InputA, eAllSwitcherSources.V4_InputB, eAllSwitcherSources.V4_InputC, eAllSwitcherSources.V4_InputD, 
 				eDSK.V4_Bkgd, eDSK.V4_Dsk1, eDSK.V4_Dsk2, eDSK.V4_Dsk3, eDSK.V4_Dsk4, eDSK.V4_FTB, (IShortcutProvider)Application.Current.MainWindow)
 				{
@@ -701,7 +701,7 @@ namespace Components.UI.Switcher
 			if (ColumnList.GetColumnList ().CountOfType (ColumnType.VirtualInput) > 4) {
 				if (ColumnList.GetColumnList ().GetColumnById ("V5") != null) {
 					var v5ViewModel = new SwitcherViewModel (5, eSwitcherPaneType.SwitcherVI, 
-							Components.UI.VideoControls.Interfaces.eLayerPrefix.v5, 
+							Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms5, 
 							eAllSwitcherSources.V5_InputA, eAllSwitcherSources.V5_InputB, eAllSwitcherSources.V5_InputC, eAllSwitcherSources.V5_InputD, 
 							eDSK.V5_Bkgd, eDSK.V5_Dsk1, eDSK.V5_Dsk2, eDSK.V5_Dsk3, eDSK.V5_Dsk4, eDSK.V5_FTB, (IShortcutProvider)Application.Current.MainWindow) {
 						eDSK1Source = eAllSwitcherSources.V5_Dsk1,
@@ -714,7 +714,7 @@ namespace Components.UI.Switcher
 				}
 				if (ColumnList.GetColumnList ().GetColumnById ("V6") != null) {
 					var v6ViewModel = new SwitcherViewModel (6, eSwitcherPaneType.SwitcherVI, 
-						Components.UI.VideoControls.Interfaces.eLayerPrefix.v6, 
+						Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms6, 
 						eAllSwitcherSources.V6_InputA, eAllSwitcherSources.V6_InputB, eAllSwitcherSources.V6_InputC, eAllSwitcherSources.V6_InputD, 
 						eDSK.V6_Bkgd, eDSK.V6_Dsk1, eDSK.V6_Dsk2, eDSK.V6_Dsk3, eDSK.V6_Dsk4, eDSK.V6_FTB, (IShortcutProvider)Application.Current.MainWindow) {
 						eDSK1Source = eAllSwitcherSources.V6_Dsk1,
@@ -727,7 +727,7 @@ namespace Components.UI.Switcher
 				}
 				if (ColumnList.GetColumnList ().GetColumnById ("V7") != null) {
 					var v7ViewModel = new SwitcherViewModel (7, eSwitcherPaneType.SwitcherVI, 
-						Components.UI.VideoControls.Interfaces.eLayerPrefix.v7, 
+						Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms7, 
 						eAllSwitcherSources.V7_InputA, eAllSwitcherSources.V7_InputB, eAllSwitcherSources.V7_InputC, eAllSwitcherSources.V7_InputD, 
 						eDSK.V7_Bkgd, eDSK.V7_Dsk1, eDSK.V7_Dsk2, eDSK.V7_Dsk3, eDSK.V7_Dsk4, eDSK.V7_FTB, (IShortcutProvider)Application.Current.MainWindow) {
 						eDSK1Source = eAllSwitcherSources.V7_Dsk1,
@@ -740,7 +740,7 @@ namespace Components.UI.Switcher
 				}
 				if (ColumnList.GetColumnList ().GetColumnById ("V8") != null) {
 					var v8ViewModel = new SwitcherViewModel (8, eSwitcherPaneType.SwitcherVI, 
-						Components.UI.VideoControls.Interfaces.eLayerPrefix.v8, 
+						Components.UI.VideoControls.Interfaces.eLayerPrefix.Ms8, 
 						eAllSwitcherSources.V8_InputA, eAllSwitcherSources.V8_InputB, eAllSwitcherSources.V8_InputC, eAllSwitcherSources.V8_InputD, 
 						eDSK.V8_Bkgd, eDSK.V8_Dsk1, eDSK.V8_Dsk2, eDSK.V8_Dsk3, eDSK.V8_Dsk4, eDSK.V8_FTB, (IShortcutProvider)Application.Current.MainWindow) {
 						eDSK1Source = eAllSwitcherSources.V8_Dsk1,
@@ -758,7 +758,7 @@ namespace Components.UI.Switcher
 				// The previz pane number follows the last virtual input. With four virtual inputs
 				// it is 5.
 				var previzViewModel = new SwitcherViewModel(ColumnList.GetColumnList().CountOfType(ColumnType.VirtualInput) + 1, eSwitcherPaneType.PreViz, 
-				Components.UI.VideoControls.Interfaces.eLayerPrefix.previz,
+				Components.UI.VideoControls.Interfaces.eLayerPrefix.Previz,
 				eAllSwitcherSources.PREVIZ_InputA, eAllSwitcherSources.PREVIZ_InputB, eAllSwitcherSources.PREVIZ_InputC, eAllSwitcherSources.PREVIZ_InputD,
 				eDSK.Previz_Bkgd, eDSK.Previz_Dsk1, eDSK.Previz_Dsk2, eDSK.Previz_Dsk3, eDSK.Previz_Dsk4, eDSK.Previz_FTB, (IShortcutProvider)Application.Current.MainWindow)
 				{
@@ -1277,6 +1277,14 @@ namespace Components.UI.Switcher
 
 
 		public static event EventHandler<FinishedProcessingMsgsEventArgs> FinishedProcessingMsgs;
+
+		/// <summary>
+		/// The directions FinishedProcessingMsgs reports, under the switcher's names.
+		/// </summary>
+		public static class eXmlDirection
+		{
+			public const ProcessSourceChanges.xml_direction Incomming = ProcessSourceChanges.xml_direction.Incoming;
+		}
 
 		/// <summary>
 		/// Notifies subscribers that processing messages is finished.

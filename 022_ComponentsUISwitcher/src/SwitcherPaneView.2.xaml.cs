@@ -438,7 +438,7 @@ namespace Components.UI.Switcher
             // Only incoming messages that arrive while PreLoad is set are committed. Clearing the
             // flag inside Begin/FinishChangesSilently updates the outgoing message without raising
             // change notifications.
-            if (e.Direction == ProcessSourceChanges.xml_direction.Incoming && m_ViewModel != null && m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad)
+            if (e.Direction == Switcher.eXmlDirection.Incomming && m_ViewModel != null && m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad)
             {
                 SwitcherOutXmlMsg.BeginChanges();
                 m_ViewModel.TheSwitcherPaneData.OutSimInpData.PreLoad = false;

@@ -56,8 +56,11 @@ namespace Components.UI.Switcher
     /// <param name="eLP">The Simmulated Input Data eLayerPrefix.</param>
     public SwitcherViewModel(int MEIndex, eSwitcherPaneType eSPT, eLayerPrefix eLP, eAllSwitcherSources eSA, eAllSwitcherSources eSB, eAllSwitcherSources eSC, eAllSwitcherSources eSD, eDSK eBKGD, eDSK eDSK1, eDSK eDSK2, eDSK eDSK3, eDSK eDSK4, eDSK eFTB, IShortcutProvider parentShortcutProvider)
     {
-      // No prefix is the main switcher's: its layer is main.
+      // The panes are made with None, Ms1 to Ms8 and Previz; their layers, the names printed into the
+      // shortcuts and presets, are main, v1 to v8 and previz.
       if (eLP == eLayerPrefix.None) eLP = eLayerPrefix.main;
+      else if (eLP >= eLayerPrefix.Ms1 && eLP <= eLayerPrefix.Ms8) eLP = (eLayerPrefix)Enum.Parse(typeof(eLayerPrefix), "v" + eLP.ToString().Substring(2));
+      else if (eLP == eLayerPrefix.Previz) eLP = eLayerPrefix.previz;
       VirtualInputIndex = MEIndex;
       ProductType producttype = Access.ProductType();
       TheSwitcherPaneData = new SwitcherPaneData() { IsHCL100 = producttype == ProductType.HCL100 };
@@ -88,10 +91,13 @@ namespace Components.UI.Switcher
 
       SetupTBarColours(producttype);
 
+      // The simulated input data is picked below by eLP_ (main's), eLP_PV1_ (previz's) or the layer's name.
+      if (eLP == eLayerPrefix.main) eLP = eLayerPrefix.eLP_;
+      else if (eLP == eLayerPrefix.previz) eLP = eLayerPrefix.eLP_PV1_;
       if (MEIndex >= 0)
       {
         // if we are processing prevz then assign the simm data index with the prevz data index
-        if (eLP == eLayerPrefix.previz)
+        if (eLP == eLayerPrefix.eLP_PV1_)
         {
           //this is part of the preview monitor simulated input data
           TheSwitcherPaneData.OutSimInpData = Switcher.AllSimulatedInputData[eSimInpDataType.PREVIZ];
@@ -101,7 +107,7 @@ namespace Components.UI.Switcher
         }
         else
         {
-          if (eLP == eLayerPrefix.main)
+          if (eLP == eLayerPrefix.eLP_)
           {
             TheSwitcherPaneData.OutSimInpData = Switcher.AllSimulatedInputData[eSimInpDataType.Main];
             TheSwitcherPaneData.IncSimInpData = Switcher.AllSimulatedInputData[eSimInpDataType.Main].Twin;
@@ -170,6 +176,8 @@ namespace Components.UI.Switcher
 
       TheSwitcherPaneData.IsNX1440 = Access.ProductType() == ProductType.NX1440 || Access.ProductType() == ProductType.HDCompact;
 
+      // The preset models below are named by the layer again.
+      eLP = SwitcherName;
       // Setup the memory preset models.
       string sTEMP = eLP.ToString();
 

@@ -7,6 +7,9 @@ using Components.UI.Config;
 using Components.UI.Controls;
 using Components.UI.Switcher.Interfaces.Constants;
 using Components.UI.Switcher.SimulatedInputNS;
+using Components.UI.VideoControls.Interfaces;
+using Framework.UI.Video.Switcher.Thumbnail;
+using video_source_enum = FrameWork.Data.Switcher.thumbnail_settings.Types.thumbnail_type.Types.video_source_enum;
 using Xunit;
 
 namespace Components.UI.Switcher.Tests
@@ -106,6 +109,22 @@ namespace Components.UI.Switcher.Tests
         {
             // The pane saves its mode as "configmode" by name and reads LiveSet back by that text.
             Assert.Equal(Enum.GetNames(typeof(SwitcherConfigurationMode)).Length, Enum.GetValues(typeof(SwitcherConfigurationMode)).Cast<SwitcherConfigurationMode>().Distinct().Count());
+        }
+
+        [Fact]
+        public void PaneLayersPrintOneNameEach()
+        {
+            // A pane's layer is printed into its shortcut names (main_dsk1_select) and parsed back: no layer has an alias.
+            var layers = Enum.GetValues(typeof(eLayerPrefix)).Cast<eLayerPrefix>().Where(l => l < eLayerPrefix.NADA).ToList();
+            Assert.Equal(layers.Count, layers.Distinct().Count());
+        }
+
+        [Fact]
+        public void SnapshotSourcesAreThumbnailDataSources()
+        {
+            // The presets' and comp bins' snapshots send their source as thumbnail_settings' video_source_enum.
+            foreach (Thumbnail.VideoSourceType t in Enum.GetValues(typeof(Thumbnail.VideoSourceType)))
+                Assert.True(Enum.IsDefined(typeof(video_source_enum), (int)t), t.ToString());
         }
     }
 }

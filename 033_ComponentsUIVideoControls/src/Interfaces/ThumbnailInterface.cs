@@ -148,8 +148,21 @@ namespace Components.UI.VideoControls.Interfaces
         Unknown = NADA,
         ME,
         SPGM,
-        // The main switcher's view model is made with no prefix; it takes the main layer (SwitcherViewModel).
-        None
+        // The switcher's view models are made with None (the main switcher), Ms1 to Ms8 (the virtual inputs) and
+        // Previz; they take the layers main, v1 to v8 and previz (SwitcherViewModel).
+        None,
+        Ms1,
+        Ms2,
+        Ms3,
+        Ms4,
+        Ms5,
+        Ms6,
+        Ms7,
+        Ms8,
+        Previz,
+        // The simulated input data the switcher's view model picks for the main layer and for previz.
+        eLP_,
+        eLP_PV1_
     };
 
     /// <summary>

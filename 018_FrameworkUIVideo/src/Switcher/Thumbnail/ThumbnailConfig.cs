@@ -48,15 +48,16 @@ public class Thumbnail : ViewModel<FrameWork.Data.Switcher.thumbnail_settings.Ty
 			video_source_physical = 5,
 	        video_source_simulated = 6,
 	        video_source_simulated_clean = 9,
-			// The preset thumbnails' names: the main pane's whole output, an M/E's processed (not clean) simulated input.
+			// The preset thumbnails' names: the main pane's whole (composite) output, an M/E's processed (not clean)
+			// simulated input, which its comp presets and comp bins also snapshot, and the main program.
 			WholePort = video_source_output,
 			ET_Processed = video_source_simulated,
-			Composite = 10,
-			ME,
-			CompIso,
-			EFM,
-			MP,
-			VideoSourceType_Main,
+			Composite = video_source_output,
+			ME = video_source_simulated,
+			CompIso = video_source_simulated,
+			EFM = video_source_simulated,
+			MP = video_source_main,
+			VideoSourceType_Main = video_source_main,
 			// The names the grab configuration uses.
 			Program = video_source_main,
 			Preview = video_source_preview,
