@@ -126,5 +126,23 @@ namespace Components.UI.Switcher.Tests
             foreach (Thumbnail.VideoSourceType t in Enum.GetValues(typeof(Thumbnail.VideoSourceType)))
                 Assert.True(Enum.IsDefined(typeof(video_source_enum), (int)t), t.ToString());
         }
+
+        // A crosspoint row's config request goes through CrosspointPane to its model; TCHDLive takes the model's
+        // sender as the column whose input config it opens. (In this class: the session handler is shared.)
+        [Fact]
+        public void RowConfigRequestReachesTheModelsListenerWithTheColumnAsSender()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cp_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            SessionHandler.GetSessionHandler().InitSessionHandler(dir, "Switcher", "");
+            var column = new Column("Input4", "Input 4", "I4", ColumnType.InOut, 5, "4");
+            using (var model = new CrosspointModel(0, "Crosspoint", "OUT {0}", new string[0]))
+            {
+                object sender = null;
+                model.RequestConfig += (s, e) => sender = s;
+                model.ProcessRequestConfig(new object(), new ColumnEventArgs { Column = column });
+                Assert.Same(column, sender);
+            }
+        }
     }
 }
