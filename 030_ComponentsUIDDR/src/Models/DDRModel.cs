@@ -3450,7 +3450,11 @@ namespace Components.UI.DDR.Models
                 // clip is too short to take a time for transition to occur for the current ddr, we control transition.
                 cut = !switcherPane.IsMainTBarAtTop || switcherPane.SelectedTransitionIndex == 0 || PlayingPreset.AutoPlayOutTransitionType == preset_type.Types.autoplay_transition_type_enum.SHOW_ON ||// zero means the current is a cut transition
                 PlayingClip != null && PlayingClip.CalculatedDuration < (switcherPane.BackgroundTransitionSpeed * 2 * (PlayingPreset.Speed / 100.0) * (PlayingClip.Speed / 100.0));
-                switcherPane.DoAutoPlay(_autoPlayOutToBlack ? "Black" : "", cut);
+                // Out to black takes the switcher's Black source to air; otherwise preview is taken.
+                if (_autoPlayOutToBlack)
+                    switcherPane.DoAutoPlay("Black", cut);
+                else
+                    switcherPane.DoAutoPlay("", cut);
             }
 
             // A cut ends Show ON at once. Otherwise the T-bar is watched as in AutoPlayIn.
