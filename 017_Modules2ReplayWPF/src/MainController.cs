@@ -25,7 +25,7 @@ using Framework.UI.Video.Switcher.InputPriority;
 using Framework.UI;
 using Framework.UI.Localization;
 
-using Clip = Modules2.Replay.WPF.Clip;
+using Clip = Components.UI.Config.Clip;
 using ChangeBlock = Framework.UI.Video.RootViewModel.ChangeBlock;
 
 using Google.ProtocolBuffers;

@@ -1,7 +1,7 @@
 namespace Modules2.Replay.WPF
 {
 	/// <summary>The replay program's clip, list of tags and playlist item are those some of its code names elsewhere.</summary>
-	public partial class Clip : global::Framework.Data.Clip
+	public partial class Clip : global::Framework.Data.Clip, global::Components.UI.Config.Clip
 	{
 	}
 
@@ -23,6 +23,14 @@ namespace Framework.Data
 
 	/// <summary>A playlist item as the window's code names it when it asks what the edited row holds.</summary>
 	public interface PlayListItem
+	{
+	}
+}
+
+namespace Components.UI.Config
+{
+	/// <summary>A clip as the replay controller's using line names it (inside its namespace, the replay program's Clip).</summary>
+	public interface Clip
 	{
 	}
 }
