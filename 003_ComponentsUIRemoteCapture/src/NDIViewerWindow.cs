@@ -292,6 +292,9 @@ namespace Components.UI.RemoteCapture
                 {
                     vm.ShowClippingWarning.Add(false);
                 }
+                // A renamed output renames its input's hardware source; a hardware name change renames the NDI sources.
+                vm.NetworkOutput.PropertyChanged += OnNetworkOutputPropertyChanged;
+                vm.NameChangedEvent += OnHWInputNameChangedEvent;
 
                 if (m_ExternalInputViewModels != null)
                 {
