@@ -629,7 +629,7 @@ namespace Components.UI.RemoteCapture
                     VectorscopeWorkspace scopes = workspace as VectorscopeWorkspace;
                     if (scopes != null)
                     {
-                        RadioButton activeRaioBtn = scopes.ScopesColorPanel.Children.Cast<RadioButton>().First(x => x != null && x.IsChecked == true);
+                        RadioButton activeRaioBtn = scopes.ScopesColorPanel.Children.Cast<RadioButton>().FirstOrDefault(x => x != null && x.IsChecked == true);
                         if (activeRaioBtn != null)
                         {
                             sessionHandler.SetAttribute("ScopeColorTag", activeRaioBtn.Tag.ToString(), winTag, true);

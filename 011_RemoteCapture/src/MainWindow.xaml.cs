@@ -67,6 +67,7 @@ namespace RemoteCapture
             Closed += (s, e) =>
             {
                 SerializeInputNameChanges();
+                SerializePreviewWindowSettings();
                 m_SerializedSettings.Save();
                 Application.Current.Shutdown();
             };
