@@ -62,6 +62,7 @@ namespace RemoteCapture
                 if (m_VgaScreen != null)
                     ShowOnSecondaryDisplay(m_VgaScreen);
                 InitPhoneVolumeController();
+                m_AudioController = new AudioController();
                 IsWindowInitialized = true;
             };
             Closed += (s, e) =>
