@@ -25,6 +25,7 @@ namespace RemoteCapture
             m_App = app;
             InitializeComponent();
             m_PrimaryInputContainer = PrimaryInputContainer;
+            m_SetupConfigPopup = Input_Config_popup;
             HandlePopupActions();
 
             m_SerializedSettings = new SerializedSettings(app.NumInputs);
@@ -98,6 +99,24 @@ namespace RemoteCapture
             int kept = primary ? m_SerializedSettings.PrimaryMonitorWorkspace : m_SerializedSettings.SecondaryMonitorWorkspace;
             if (buttons.Count > 0)
                 buttons[Math.Min(Math.Max(kept, 0), buttons.Count - 1)].IsChecked = true;
+        }
+
+        /// <summary>
+        /// The setup popup shows the view model of the input whose preview opened it (the popup's Tag).
+        /// </summary>
+        private void OnInputConfigPopupOpened(object sender, EventArgs e)
+        {
+            var preview = m_SetupConfigPopup.Tag as PreviewWindow;
+            if (preview != null && preview.Tag is string)
+                SetupConfigPopupDataContext(m_SetupConfigPopup, preview.GetSwitcherPreviewNum((string)preview.Tag));
+        }
+
+        /// <summary>
+        /// Cleared on close, so the next preview's input is the one shown.
+        /// </summary>
+        private void OnInputConfigPopupClosed(object sender, EventArgs e)
+        {
+            m_SetupConfigPopup.DataContext = null;
         }
 
         /// <summary>
