@@ -257,6 +257,8 @@ namespace Modules2.Replay.WPF
 			// Named XAML elements such as popups, grids and containers are only available after
 			// this call, so everything that touches them must stay below it.
 			InitializeComponent();
+			// The window's own Resources hold the App's, whose strings FormatResourceStrings has formatted.
+			Resources.MergedDictionaries.Add(app.Resources);
 
 			ObjectDataProvider objectDataProvider = TryFindResource("CaptureStillModel") as ObjectDataProvider;
 			if (objectDataProvider != null)
