@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using Components.UI.Ext;
 
@@ -33,7 +34,7 @@ namespace Modules2.Replay.WPF
 				SetPreviewWindowProcamp(data.preview);
 		}
 
-		/// <summary>The input configuration popup shows the input's name, procamp, auto colour and preview.</summary>
+		/// <summary>The input configuration popup shows the input's name, procamp, auto colour, preview and external sources.</summary>
 		private void SetupInputConfigPopupDataContext(Popup popup, int inputNum)
 		{
 			m_InputConfigViewModel.Reset();
@@ -47,6 +48,10 @@ namespace Modules2.Replay.WPF
 			var auto_color = m_main_model.AutoColorSettings;
 			if (auto_color != null && inputNum >= 0 && inputNum < auto_color.InputConfigs.Count)
 				m_InputConfigViewModel.AutoColor = auto_color.InputConfigs[inputNum];
+			// The popup's video and audio source menus show this input's external sources.
+			List<ExternalInputSourceController> video = m_controller_main.ExtInputVideoSourceControllerList, audio = m_controller_main.ExtInputAudioSourceControllerList;
+			m_InputConfigViewModel.ExtInputVideoSourceController = (inputNum >= 0 && inputNum < video.Count) ? video[inputNum] : null;
+			m_InputConfigViewModel.ExtInputAudioSourceController = (inputNum >= 0 && inputNum < audio.Count) ? audio[inputNum] : null;
 			if (inputNum >= 0 && inputNum < m_InputPreviewModels.Count && m_InputPreviewModels[inputNum] != null)
 			{
 				m_InputConfigViewModel.PreviewWindowModel = m_InputPreviewModels[inputNum];
