@@ -690,6 +690,10 @@ namespace Modules.UI
 			UI_Dockpanel.Children.Add(Media_grid);
 
 			MEDIA_Pane_Expander_Button = new DraggableButton();
+			// Its template holds the panels that OnConfigProcessed fills with the lower tabs' buttons;
+			// applied now, so they are found before the first layout.
+			MEDIA_Pane_Expander_Button.Template = (ControlTemplate)FindResource("MediaPaneExpanderTemplate");
+			MEDIA_Pane_Expander_Button.ApplyTemplate();
 			MEDIA_Pane_Expander_Button.Click += OnMediaExpanderClicked;
 			MEDIA_Pane_Expander_Button.DragDelta += OnGridSplitterDragDelta;
 			Media_grid.Children.Add(MEDIA_Pane_Expander_Button);
