@@ -380,6 +380,9 @@ namespace Modules.UI
 
       //Notifies that the switcher is loaded
       Switcher.SetSwitcherLoaded();
+
+      // The start is complete: saving, the saved workspace slots, the error server and the boot timer start now.
+      AfterCompletelyLoaded(_StartupTime);
     }
 
     public void ProcessMonitorsSizeChange()
