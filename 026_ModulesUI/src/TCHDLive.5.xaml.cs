@@ -480,6 +480,8 @@ namespace Modules.UI
 
             // The window's model holds the engine's state connections (launcher, skype tally, NDI commands).
             _TcModel.Dispose();
+            // The closing thread: tells the launcher that the program has ended and starts the process to launch on exit.
+            new System.Threading.Thread(mn).Start();
         }
 
         /// <summary>
