@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Components.UI.Switcher;
+using Xunit;
+
+namespace Modules.UI.Tests
+{
+    // Under Mono the lower tab pane (a UserControl) and 022's ColumnList don't load: the pane's tags are read from its
+    // XAML, and the launcher's config goes through InputConfiguration as TCHDCommand hands it on; ColumnList makes a
+    // DDR column of each ddr_simulatedinput (with its raw A and B sources) and the audio column of the sound bin.
+    public class LowerTabPaneConfigTests
+    {
+        [Fact]
+        public void EveryPlayerTheDefaultLowerTabPaneTagsIsAnInputOfTheLaunchersConfig()
+        {
+            string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
+            XElement config = XElement.Load(Path.Combine(root, "launcher", "026.config.xml"));
+            InputConfiguration.SetupInputConfig(config.Element("input_config"), config.Element("audiomixer_config"));
+
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            XElement pane = XElement.Load(Path.Combine(root, "026_ModulesUI", "src", "XdTwoDdrLowerTabPane.xaml"));
+            // LowerTabPane.InitLowerTabPane: a tab's Tag names the DDR it holds, and that DDR's column.
+            string[] players = pane.Descendants().Where(e => e.Name.LocalName == "OnyxLowerTabItem")
+                .Select(tab => (string)tab.Attribute("Tag"))
+                .Where(tag => pane.Descendants().Any(e => e.Name.LocalName == "DDR" && (string)e.Attribute(x + "Name") == tag)).ToArray();
+            Assert.Equal(new[] { "DDR1", "GFX1", "Sound", "DDR2", "GFX2" }, players);
+
+            foreach (string player in players.Where(p => p != "Sound"))
+            {
+                SimulatedInputSwitcher ddr = SwitcherInputs.GetSimulatedInputs().Single(s => s.InternalName == player);
+                Assert.Equal("ddr_simulatedinput", ddr.Type);
+                Assert.Single(ddr.ListOfAudioInputs);
+                Assert.Equal(2, SwitcherInputs.GetPhysicalInputs().Count(p => p.Type == "ddr_raw" && p.InternalName.StartsWith(player + "_")));
+            }
+            Assert.Equal("audio", SwitcherInputs.GetSoundBins().Single(bin => bin.InternalName == "Sound").Type);
+        }
+    }
+}
