@@ -221,7 +221,7 @@ namespace Components.UI.Switcher
       if (IsMain)
       {
         // DSKs
-        DskModel TheMainDSK = new DskModel(eTransitionTypes.Dissolve, 1, false, false, 0);
+        DskModel TheMainDSK = new DskModel(eTransitionTypes.Bkgd, 1, false, false, 0);
 
         // Add the structure to the list.
         TheSwitcherPaneData.DSKs.Add(TheMainDSK);
@@ -237,7 +237,7 @@ namespace Components.UI.Switcher
 
         // DSK numbers run from 1 to iMain_num_dsks. They are appended after the first DSK, so
         // position 0 stays the one wired to events above.
-        ControlsHelper.ForEach(Enumerable.Range(1, Switcher.iMain_num_dsks), (i) => TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dissolve, i, true)));
+        ControlsHelper.ForEach(Enumerable.Range(1, Switcher.iMain_num_dsks), (i) => TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dsk, i, true)));
         // This visits DSKs.Count + 1 entries (the DSKs plus one), indexing the outgoing source
         // keys by position. The outgoing data must therefore hold at least that many sources, and
         // every outgoing key must also exist in the incoming data, or the indexer throws.
@@ -263,7 +263,7 @@ namespace Components.UI.Switcher
         // The lookup is keyed by source A. It throws KeyNotFoundException if eSA has no mapping.
         TheSwitcherPaneData.iSimulatedInputNumber = ProcessSourceChanges.dict_eSourceButtonRows_Mapped2_VIIndex[eSA];
 
-        TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dissolve, 1, true));
+        TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Bkgd, 1, true));
 
         TheSwitcherPaneData.FXMIXModel = _DisableLiveSetAndDskModels ? null : new EffectMixTogglerModel(this, TheSwitcherPaneData.DSKs.First(), TheSwitcherPaneData.LiveSet.First(), MEIndex);
         TheSwitcherPaneData.LiveSet.First().Changed += LiveSet_Changed;
@@ -280,7 +280,7 @@ namespace Components.UI.Switcher
 
         // As on the main pane, the extra DSKs are appended after position 0, which stays the only
         // one with event handlers.
-        ControlsHelper.ForEach(Enumerable.Range(1, Switcher.iME_num_dsks), (i) => TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dissolve, i, true)));
+        ControlsHelper.ForEach(Enumerable.Range(1, Switcher.iME_num_dsks), (i) => TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dsk, i, true)));
         MemPresetDockModel.MemPresetLoadRequest += this.OnMemPresetLoad;
         MemPresetDockModel.MemPresetChanged += this.MemPresetChanged;
 

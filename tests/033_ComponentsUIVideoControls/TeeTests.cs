@@ -107,11 +107,11 @@ namespace Components.UI.VideoControls.Tests
         [Fact]
         public void TransitionKindsAfterTheSwitcherNamesKeepValuesOfTheirOwn()
         {
-            // A DSK made with Dissolve must not read as BACKGROUND_AND_ANIMATION in the transition
+            // A delegated DSK must not read as BACKGROUND_AND_ANIMATION in the transition
             // picker, nor a playlist transition as Fade, nor FTB as a Bin DSK.
             var kinds = new[] { Interfaces.eTransitionTypes.FTB, Interfaces.eTransitionTypes.VI_OVERLAY, Interfaces.eTransitionTypes.BACKGROUND_AND_ANIMATION,
                 Interfaces.eTransitionTypes.Overlay, Interfaces.eTransitionTypes.Playlist, Interfaces.eTransitionTypes.Bin, Interfaces.eTransitionTypes.Delegated,
-                Interfaces.eTransitionTypes.Dissolve, Interfaces.eTransitionTypes.EFFECT, Interfaces.eTransitionTypes.Fade };
+                Interfaces.eTransitionTypes.EFFECT, Interfaces.eTransitionTypes.Fade };
             Assert.Equal(kinds.Length, kinds.Distinct().Count());
         }
     }

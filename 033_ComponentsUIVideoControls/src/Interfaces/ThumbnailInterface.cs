@@ -193,7 +193,6 @@ namespace Components.UI.VideoControls.Interfaces
         TransitionType_DSK = DSK,
         Bin = Playlist + 1,
         Delegated,
-        Dissolve,
         EFFECT,
         Fade,
         LiveSet,
