@@ -86,6 +86,9 @@ namespace Components.UI.DDR
                 {
                     Model.ThumbnailChanged -= ClipThumbnailChanged;
                     Model.SelectionChanged -= Model_SelectionChanged;
+                    Model.PlayingClipChanging -= DDRModel_PlayingClipChanging;
+                    Model.ClipsAddStarted -= DDRModel_ClipsAddStarted;
+                    Model.ClipsAdded -= DDRModel_ClipsAdded;
                 }
 
                 DataContext = value;
@@ -96,6 +99,9 @@ namespace Components.UI.DDR
                 {
                     mod.ThumbnailChanged += ClipThumbnailChanged;
                     mod.SelectionChanged += Model_SelectionChanged;
+                    mod.PlayingClipChanging += DDRModel_PlayingClipChanging;
+                    mod.ClipsAddStarted += DDRModel_ClipsAddStarted;
+                    mod.ClipsAdded += DDRModel_ClipsAdded;
                 }
                 NotifyPropertyChanged("SupportsAutoPlayFeature");
                 NotifyPropertyChanged("ShowEmbeddedTimecode");
