@@ -19,7 +19,8 @@ namespace Components.UI.Controls
     /// <summary>
     /// A number shown as text that the user changes by dragging across it: each pixel of
     /// horizontal movement is one SmallChange. Drag steps go out through DeltaChanged and the end
-    /// of the drag through FinishedEditing.
+    /// of the drag through FinishedEditing; a double-click asks for the default value through
+    /// RequestDefault.
     /// </summary>
     public partial class TextSlider : RangeBase
     {
@@ -31,6 +32,7 @@ namespace Components.UI.Controls
 
         public event EventHandler<DeltaEventArgs> DeltaChanged;
         public event EventHandler<TextSliderFinishedEditingEventArgs> FinishedEditing;
+        public event EventHandler RequestDefault;
 
         public TextSlider()
         {
@@ -57,6 +59,13 @@ namespace Components.UI.Controls
             base.OnValueChanged(oldValue, newValue);
             RaiseEvent(new TextSliderValueChangedEventArgs(ValueChangedEvent, oldValue, newValue));
             InvalidateVisual();
+        }
+
+        protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnPreviewMouseLeftButtonDown(e);
+            if (e.ClickCount == 2 && RequestDefault != null)
+                RequestDefault(this, EventArgs.Empty);
         }
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
