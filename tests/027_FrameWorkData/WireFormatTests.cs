@@ -5,6 +5,7 @@ using Xunit;
 using input_stream = FrameWork.Data.AudioMixer.ui_configuration.Types.input_stream;
 using input_type = FrameWork.Data.AudioMixer.ui_configuration.Types.input_type;
 using stream_type = FrameWork.Data.HardwareCodecs.switcher.Types.encoder.Types.settings.Types.stream_type;
+using isettings = FrameWork.Data.Switcher.input_settings;
 
 namespace FrameWork.Data.Tests
 {
@@ -82,6 +83,25 @@ namespace FrameWork.Data.Tests
             Assert.Equal(2, read.OutputToUse);
             Assert.Equal("x", read.Fc3Destination);
             Assert.True(stream_type.ParseFrom(read.ToByteArray()).HasStatus);
+        }
+
+        [Fact]
+        public void InputSettingsWithProcampAndMatteParseBackEqual()
+        {
+            var input = isettings.Types.physical_input_type.CreateBuilder()
+                .SetProcamp(isettings.Types.procamp_type.CreateBuilder().SetEnabled(true).SetBGain(1.5f).SetHue(0.25f)
+                    .SetWhiteBalance(isettings.Types.color_type.CreateBuilder().SetRed(0.5f)))
+                .SetMatte(isettings.Types.matte_type.CreateBuilder().SetUseLivematteUltra(true).SetSmoothness(0.1f)
+                    .SetGarbageMatte(isettings.Types.cropping_type.CreateBuilder().SetLeft(0.2f)));
+            isettings sent = isettings.CreateBuilder().AddPhysical(input).AddPhysical(isettings.Types.physical_input_type.CreateBuilder()).Build();
+
+            isettings read = isettings.ParseFrom(sent.ToByteArray());
+
+            Assert.Equal(sent, read);
+            Assert.Equal(1.5f, read.GetPhysical(0).Procamp.BGain);
+            Assert.Equal(0.2f, read.GetPhysical(0).Matte.GarbageMatte.Left);
+            Assert.Equal(1f, read.GetPhysical(1).Procamp.Contrast);
+            Assert.Equal(0.7f, read.GetPhysical(1).Matte.ToleranceC);
         }
     }
 }

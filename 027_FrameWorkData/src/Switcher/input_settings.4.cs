@@ -47,6 +47,9 @@ namespace FrameWork.Data.Switcher {
         /// before this type is used. The comparison result is discarded on purpose.
         /// </summary>
         static procamp_type() {
+          defaultInstance = new procamp_type().MakeReadOnly();
+          _procampTypeFieldNames = new string[] { "b_gain", "b_offset", "brightness", "contrast", "contrast_mid", "enabled", "g_gain", "g_offset", "hue", "r_gain", "r_offset", "saturation", "u_gain", "u_offset", "v_gain", "v_offset", "white_balance" };
+          _procampTypeFieldTags = new uint[] { 1005, 981, 821, 805, 813, 400, 997, 973, 837, 989, 965, 829, 861, 845, 869, 853, 1042 };
           object.ReferenceEquals(global::FrameWork.Data.Switcher.SwitcherInputSettings.Descriptor, null);
         }
         #region Nested Types

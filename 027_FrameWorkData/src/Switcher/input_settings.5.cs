@@ -573,6 +573,9 @@ namespace FrameWork.Data.Switcher {
           }
         }
         static matte_type() {
+          defaultInstance = new matte_type().MakeReadOnly();
+          _matteTypeFieldNames = new string[] { "color", "enabled", "garbage_matte", "luminance_key", "smoothness", "spill_suppression", "tolerance_c", "tolerance_y", "use_livematte_ultra" };
+          _matteTypeFieldTags = new uint[] { 882, 800, 1122, 920, 1061, 962, 1045, 1053, 808 };
           // Touching the file descriptor forces the static initialization of the generated file
           // class before this type is used. The comparison result itself is discarded.
           object.ReferenceEquals(global::FrameWork.Data.Switcher.SwitcherInputSettings.Descriptor, null);
