@@ -151,5 +151,30 @@ namespace Components.UI.Macros.Tests
             Assert.True(second.IsSecondaryConflicted);
             Assert.False(second.IsPrimaryConflicted);
         }
+
+        // 026's command handler hands each input_config to SetInputConfiguration before the mappings
+        // load: a mapping whose condition asks for two hardware inputs is kept only then.
+        [Fact]
+        public void MappingConditionOnTheHardwareInputCountIsMetByTheInputConfig()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            new XElement("keyboard_mappings", new XElement("keyboard_mapping", new XAttribute("shortcut", "input_2"), new XAttribute("key", "F2"),
+                new XElement("condition", new XAttribute("key", "num_hardware_inputs"), new XAttribute("type", "Greater_Than_Equals"), new XAttribute("value", "2")))).Save(file);
+            try
+            {
+                KeyboardConfiguration.SetInputConfiguration(new XElement("input_config",
+                    new XElement("physical_input", new XAttribute("type", "hardware_input")),
+                    new XElement("physical_input", new XAttribute("type", "hardware_input")),
+                    new XElement("physical_input", new XAttribute("type", "network_input"))));
+                Assert.Equal("input_2", KeyboardConfiguration.Load(file).Single().Shortcut);
+
+                KeyboardConfiguration.SetInputConfiguration(new XElement("input_config", new XElement("physical_input", new XAttribute("type", "hardware_input"))));
+                Assert.Equal(0, KeyboardConfiguration.Load(file).Count);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

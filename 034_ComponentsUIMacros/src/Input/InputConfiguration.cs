@@ -312,7 +312,7 @@ namespace Components.UI.Macros.Input
         }
 
         /// <summary>
-        /// Counts physical_input elements whose type is exactly "hardward_input" and stores the
+        /// Counts physical_input elements whose type is exactly "hardware_input" and stores the
         /// total as num_hardware_inputs for key conditions, e.g. two such inputs give "2".
         /// </summary>
         public static void SetInputConfiguration(XElement inputElement)
@@ -329,7 +329,7 @@ namespace Components.UI.Macros.Input
                   var xa = physical_input.Attribute("type");
                   if (xa != null)
                   {
-                    hardware_count += xa.Value == "hardward_input" ? 1 : 0;
+                    hardware_count += xa.Value == "hardware_input" ? 1 : 0;
                   }
               
             }
