@@ -110,6 +110,7 @@ namespace FrameWork.Communication3
             }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { } // Mono: Accept on a stopped listener ("Not listening")
         }
 
         void Read(TcpClient c)
