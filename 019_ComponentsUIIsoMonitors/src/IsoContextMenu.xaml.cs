@@ -376,6 +376,16 @@ namespace Components.UI.IsoMonitors
 
 			FlipHorz.IsChecked = IsoMonitorData.IsHorizontalFlipped;
 
+			// Freeze and live act on the physical input the monitor shows, through the monitor's
+			// freeze commands; with no such input (-1) or no commands, both are disabled.
+			Column freezeColumn = ColumnList.GetColumnList().GetColumn(IsoMonitorData.SwitcherIoIndex);
+			int freezeInput = freezeColumn != null && freezeColumn.SwitcherType == Components.UI.Switcher.Interfaces.Constants.SwitcherType.Physical
+				&& freezeColumn.SwitcherInputNumber.HasValue ? freezeColumn.SwitcherInputNumber.Value : -1;
+			FreezeMenuItem.DataContext = LiveMenuItem.DataContext = IsoParent == null ? null : IsoParent.FreezeCommands;
+			FreezeMenuItem.Tag = LiveMenuItem.Tag = freezeInput;
+			FreezeMenuItem.CommandParameter = LiveMenuItem.CommandParameter = freezeInput.ToString();
+			FreezeMenuItem.IsEnabled = freezeInput >= 0 && FreezeMenuItem.DataContext != null;
+
 			if (CurrentScopesWindow != null)
 			{
 				FullColorMenuItem.IsChecked = CurrentScopesWindow.ShowSourceVideoColors;
