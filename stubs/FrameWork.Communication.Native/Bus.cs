@@ -109,8 +109,7 @@ namespace FrameWork.Communication3
                 }
             }
             catch (SocketException) { }
-            catch (ObjectDisposedException) { }
-            catch (InvalidOperationException) { } // Mono: Accept on a stopped listener ("Not listening")
+            catch (InvalidOperationException) { } // a disposed listener, or under Mono a stopped one ("Not listening")
         }
 
         void Read(TcpClient c)
