@@ -31,9 +31,11 @@ namespace Components.UI.Switcher
             /// Incremental output embedded in set timeline-state in animation track
             /// </summary>
             ChangesOnly = 2,
-            Changed,
-            Incremental,
-            Tags,
+            // The senders' and GetChanges' names: Changed (full mode) sends the changes as they are,
+            // Incremental and Tags (minimal mode) leave out an input whose changes are its defaults.
+            Changed = PartialFull,
+            Incremental = ChangesOnly,
+            Tags = ChangesOnly,
         }
 
         public enum SimulatedInputType

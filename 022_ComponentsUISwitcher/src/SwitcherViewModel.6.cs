@@ -56,6 +56,8 @@ namespace Components.UI.Switcher
             // from it by subtracting VirtualInputIndex. Example: with iBkgdIndex 10, layer 2 and
             // VirtualInputIndex 8, forward audio uses slot 4.
             int DSKIndex = TheSwitcherPaneData.iBkgdIndex + LayerIndex;
+            // The FTB calls pass their layer with the DSK type that DSK_Take takes; here it runs as FTB.
+            if (LayerIndex == TheSwitcherPaneData.iFTBIndex) eTT = eTransitionTypes.FTB;
             if (eTT == eTransitionTypes.DSK || eTT == eTransitionTypes.FTB)
             {
                 Dictionary<eDSK, Position_Value<TBarDirection>> TBarDirections
