@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Components.UI.Switcher;
+using Components.UI.Switcher.Interfaces.Constants;
 using Xunit;
 
 namespace Modules.UI.Tests
@@ -12,12 +13,18 @@ namespace Modules.UI.Tests
     // DDR column of each ddr_simulatedinput (with its raw A and B sources) and the audio column of the sound bin.
     public class LowerTabPaneConfigTests
     {
+        static readonly string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
+
+        // The config is handed on once: SwitcherInputs keeps its inputs.
+        static LowerTabPaneConfigTests()
+        {
+            XElement config = XElement.Load(Path.Combine(root, "launcher", "026.config.xml"));
+            InputConfiguration.SetupInputConfig(config.Element("input_config"), config.Element("audiomixer_config"));
+        }
+
         [Fact]
         public void EveryPlayerTheDefaultLowerTabPaneTagsIsAnInputOfTheLaunchersConfig()
         {
-            string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
-            XElement config = XElement.Load(Path.Combine(root, "launcher", "026.config.xml"));
-            InputConfiguration.SetupInputConfig(config.Element("input_config"), config.Element("audiomixer_config"));
 
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             XElement pane = XElement.Load(Path.Combine(root, "026_ModulesUI", "src", "XdTwoDdrLowerTabPane.xaml"));
@@ -35,6 +42,18 @@ namespace Modules.UI.Tests
                 Assert.Equal(2, SwitcherInputs.GetPhysicalInputs().Count(p => p.Type == "ddr_raw" && p.InternalName.StartsWith(player + "_")));
             }
             Assert.Equal("audio", SwitcherInputs.GetSoundBins().Single(bin => bin.InternalName == "Sound").Type);
+        }
+
+        [Fact]
+        public void TheMePanesAlwaysShownTabsAreTheLaunchersVirtualInputsThatItCountsAsInputs()
+        {
+            // MePane makes its M/E switcher pane (which takes the V1 view model) only when it counts ColumnType.Input
+            // columns, and binds its V1..V4 tabs by their tags; ColumnList makes a "virtualinput" a VirtualInput column.
+            Assert.Equal(ColumnType.VirtualInput, ColumnType.Input);
+            XElement pane = XElement.Load(Path.Combine(root, "026_ModulesUI", "src", "MePane.xaml"));
+            foreach (XElement tab in pane.Descendants().Where(e => e.Name.LocalName == "OnyxLowerTabItem").Take(4))
+                Assert.Equal("virtualinput", SwitcherInputs.GetSimulatedInputs()
+                    .Single(s => s.InternalName.Equals((string)tab.Attribute("Tag"), StringComparison.OrdinalIgnoreCase)).Type);
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Components.UI.Switcher.Interfaces.Constants
         // follow columns are previews, a color picker a frame buffer; generic is other; no column
         // is an EDL or GPI yet.
         Camera = HardwareInput,
-        Input = HardwareInput,
+        Input = VirtualInput, // not a hardware input: an "Input" column is an M/E (MePane counts its V1..V8 tabs by it)
         Source = HardwareInput,
         InputIsland = PhysicalInput,
         Me = VirtualInput,
