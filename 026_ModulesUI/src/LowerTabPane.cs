@@ -96,6 +96,14 @@ namespace Modules.UI
                 if (ddr != null)
                 {
                     ddr.Tag = ddrName;
+                    // The player's model (DDRIndex's setter loads it): the index of its column among the config's
+                    // DDR columns, the Sound bin after them (ddr1, ddr2, gfx1, gfx2, sound, as MediaDelegate lists
+                    // them); its name as the shortcut prefix; GFX players show stills and titles, Sound audio.
+                    List<Column> ddrColumns = columnList.Where(col => col.Type == Switcher.Interfaces.Constants.ColumnType.Media).OrderBy(col => col.ColumnIndex).ToList();
+                    int ddrIndex = ddrColumns.IndexOf(columnList.GetColumnByName(ddrName));
+                    ddr.ContentTypes = ddrName.StartsWith("GFX") ? "Stills|Titles" : ddrName == "Sound" ? "Audio" : "Clips|Stills|Audio";
+                    ddr.ShortcutsPrefix = ddrName.ToLower();
+                    ddr.DDRIndex = ddrIndex < 0 ? ddrColumns.Count : ddrIndex;
                     ddr.GotFocus += (sender, e) =>
                     {
                         // Focusing a player also makes it the current player and highlights its
