@@ -391,6 +391,10 @@ namespace Modules.UI
 					timer.Start();
 				}));
 			}
+
+			// The record popup's content loads only when its gear opens it; its Loaded handler (run once) makes the
+			// recorders now, so Record pressed first finds them.
+			TheRecordConfig.RaiseEvent(new RoutedEventArgs(LoadedEvent));
 		}
 
 		private void OnImportMediaButtonClicked(object sender, RoutedEventArgs e)
