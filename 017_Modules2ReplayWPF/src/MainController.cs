@@ -431,6 +431,8 @@ namespace Modules2.Replay.WPF
 
 
             m_model = theModel;
+            // The launcher's config (network_output_config) fills the model's settings before the window opens.
+            m_model.CreateSettings();
             m_ops = new Operations(this);
             m_proxy_svr_name = proxy_svr_name;
             m_timecodeServer = new TimecodeServer("UI|net_tcServer:response", this);

@@ -30,7 +30,7 @@ namespace Modules2.Replay.WPF
 		public Framework.UI.Video.WebServer.TimeCodeConfiguration TimeCodeSettings { get; private set; }
 		public Framework.UI.Video.AudioMixer.VuMeters VuMeterSettings { get; private set; }
 
-		/// <summary>Connects the settings once the program's window opens; the owners then fill their lists.</summary>
+		/// <summary>Connects the settings when the controller is made, before the launcher's config is read; the owners fill their lists once the window opens.</summary>
 		public void CreateSettings()
 		{
 			if (SwitcherInputSettings != null)
