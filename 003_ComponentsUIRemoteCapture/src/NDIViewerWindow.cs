@@ -870,7 +870,9 @@ namespace Components.UI.RemoteCapture
                 return;
             }
 
+            // Redone until the snapshot list syncs, as the other change blocks end; inside the block the list's own sync waits.
             using (var block = new RootViewModel.ChangeBlock(m_App.NetworkSnapshotSettings))
+            do
             {
                 //set XML for resultant grab
                 if (!string.IsNullOrEmpty(ip))
@@ -891,7 +893,7 @@ namespace Components.UI.RemoteCapture
                         snapshot.NDIName = name;
                     }
                 }
-            }
+            } while (!m_App.NetworkSnapshotSettings.Owner.ChangedAndSync(block));
         }
 
         protected void SetupSwitcherVuXML()
