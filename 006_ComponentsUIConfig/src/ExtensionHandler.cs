@@ -35,7 +35,8 @@ namespace Components.UI.Config
             LiveGraphicsEffects = 11,
 			LensFlares = 12,
 			Count = 13,
-			// Kinds the file browsers name, after the sentinel; they hold no list here.
+			// Kinds the file browsers name, after the sentinel. Still, Clips and Sounds read the Stills, Video and
+			// Audio lists, All every list (GetExtensions); the others hold no list here.
 			Spotlight = 14,
 			Plugins = 15,
 			Still = 16,
@@ -267,6 +268,16 @@ namespace Components.UI.Config
 			else if (filter == FilterType.TITLE)
 			{
 				return new ArrayList { ".cgxml", ".livegfx" };
+			}
+			else if (filter == FilterType.Still || filter == FilterType.Clips || filter == FilterType.Sounds)
+			{
+				return GetExtensions(filter == FilterType.Still ? FilterType.Stills : filter == FilterType.Clips ? FilterType.Video : FilterType.Audio);
+			}
+			else if (filter == FilterType.All)
+			{
+				var all = new ArrayList();
+				for (var kind = FilterType.Video; kind < FilterType.Count; kind++) { all.AddRange(GetExtensions(kind)); }
+				return all;
 			}
 			return new ArrayList();
 		}

@@ -11,6 +11,6 @@ namespace Modules2.Replay.WPF
             , ZennoNia_Line
             , System_Mic
             , System_Line
-            , Off
+            , Off = Internal
     };
 }

@@ -426,8 +426,8 @@ namespace Components.UI.Switcher
         GOING_UP,
         GOING_DOWN,
         NOT_SET,
-        HELD_AT_TOP,
-        NONE
+        HELD_AT_TOP = AT_TOP,
+        NONE = AT_TOP
     }
 
     /// <summary>

@@ -112,11 +112,12 @@ namespace Components.UI.Switcher
         {
             Incoming = 0,
             Outgoing = 1,
-            NoDirection,
-            normal_direction,
             BothServerAndClient,
             // The main program's name for the receiving side.
             receiving = Incoming,
+            // The side whose changes SimulatedInputData copies silently into its outgoing twin.
+            NoDirection = Incoming,
+            normal_direction = Incoming,
         }
 
         private ConcurrentDictionary<eAllSwitcherSources, Pair<int, SourceActive>>

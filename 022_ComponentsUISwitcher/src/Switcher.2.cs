@@ -554,9 +554,10 @@ namespace Components.UI.Switcher
 			mem_cache,			//mem cache - so no gpu upload - emit all signals for the ready state, and don't call upload
 			mem_upload,			//ready from memory, and has been uploaded from mem to GPU
 			error,				//Failed to do all of the above
-			fs_copy,
-			localDisk,
-			mem_off
+			// The panes' names for the ready state, which stops the loading animation.
+			fs_copy = gpu_ready,
+			localDisk = gpu_ready,
+			mem_off = gpu_ready
 		};
 
 		public enum previewIncTBarAttrMsg

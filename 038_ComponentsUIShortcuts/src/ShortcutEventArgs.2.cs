@@ -27,17 +27,9 @@ namespace Components.UI.Shortcuts
 		Immediate,
 		ThreadedAndInvoke,
 		Threaded,
-		/// <summary>
-		/// Delegate is queued and run as Threaded is.
-		/// </summary>
-		Delegate,
-		Synchron,
-		SynchronousSuppressive,
 		Asynchronous,
-		AppThread,
 		Post,
 		MacroRoller,
-		Local,
 		Standard,
 		Discard,
 		TriggeredFromAnother,
@@ -55,6 +47,13 @@ namespace Components.UI.Shortcuts
 		ModifySize,
 		ProcessWhilePaused,
 		Unrestricted,
+		// Modes that run at once on the UI thread, as Immediate does: model commands (023), the
+		// panes' takes and row changes (022) and the delegates' re-triggered shortcuts (026).
+		Delegate = Immediate,
+		Synchron = Immediate,
+		SynchronousSuppressive = Immediate,
+		AppThread = Immediate,
+		Local = Immediate,
 		// Other spellings of the members above, used by 026's delegates.
 		Full = Immediate,
 		PROCESS_IMMEDIATELY = Immediate,

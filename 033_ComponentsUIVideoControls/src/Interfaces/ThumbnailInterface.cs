@@ -192,12 +192,13 @@ namespace Components.UI.VideoControls.Interfaces
         Dsk = DSK,
         TransitionType_DSK = DSK,
         Bin = Playlist + 1,
-        Delegated,
         EFFECT,
         Fade,
         LiveSet,
         OFF,
-        TRANSITION,
-        Wipe
+        Wipe,
+        // The HLC100 and simple panes' names for the background DSK, whose take they flash.
+        Delegated = BACKGROUND,
+        TRANSITION = BACKGROUND
     };
 }

@@ -27,8 +27,9 @@ namespace Components.UI.Switcher.Interfaces.Constants
         Count = 0x200,
         // The Black column is made as Other (ColumnList), so Black is Other under its own name.
         Black = Other,
-        InOut = 0x800,
-        PhysicalInput = 0x1000,
+        // The switcher's own inputs (IP sources among them) and the ISO monitors' input islands are hardware inputs.
+        InOut = HardwareInput,
+        PhysicalInput = HardwareInput,
         // An IP video receiver is a network input.
         IpVideoReceiver = Network,
         // The names the PTZ part uses: a camera is a hardware input, a virtual camera a virtual

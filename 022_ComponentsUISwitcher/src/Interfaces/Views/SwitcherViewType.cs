@@ -14,9 +14,10 @@ namespace Components.UI.Switcher.Interfaces.Views
         ME = 1,
         Simple = 2,
         HLC100 = 3,
-        Standard,
-        Program,
-        Preview,
+        // SwitcherPaneView's types: the main switcher (the standard pane, with the bank buttons) and the M/E pane's.
+        Standard = Main,
+        Program = Main,
+        Preview = ME,
         // The main program's names for the main switcher view and the simple transition view.
         MainSwitcher = Main,
         SimpleTransitionSwitcher = Simple,

@@ -13,7 +13,7 @@ namespace Components.UI.Services.Interfaces.Entities
         // through GetOutputVideoSource.
         SingleNetwork,
         SingleTeeable = Column,
-        SingleProgram = Program,
+        SingleProgram = Output,
         SinglePreview = Preview,
         SingleClean = Clean,
         // The output config panel's names: the clean program bus, and no source found for an output.
