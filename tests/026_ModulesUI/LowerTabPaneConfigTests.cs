@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Components.UI.Switcher;
+using Components.UI.Switcher.Entities;
 using Xunit;
 
 namespace Modules.UI.Tests
@@ -12,13 +13,18 @@ namespace Modules.UI.Tests
     // DDR column of each ddr_simulatedinput (with its raw A and B sources) and the audio column of the sound bin.
     public class LowerTabPaneConfigTests
     {
+        static readonly string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
+
+        // SwitcherInputs' lists are static: the config is handed on once, as TCHDCommand does.
+        static LowerTabPaneConfigTests()
+        {
+            XElement config = XElement.Load(Path.Combine(root, "launcher", "026.config.xml"));
+            InputConfiguration.SetupInputConfig(config.Element("input_config"), config.Element("audiomixer_config"));
+        }
+
         [Fact]
         public void EveryPlayerTheDefaultLowerTabPaneTagsIsAnInputOfTheLaunchersConfig()
         {
-            string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
-            XElement config = XElement.Load(Path.Combine(root, "launcher", "026.config.xml"));
-            InputConfiguration.SetupInputConfig(config.Element("input_config"), config.Element("audiomixer_config"));
-
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             XElement pane = XElement.Load(Path.Combine(root, "026_ModulesUI", "src", "XdTwoDdrLowerTabPane.xaml"));
             // LowerTabPane.InitLowerTabPane: a tab's Tag names the DDR it holds, and that DDR's column.
@@ -35,6 +41,16 @@ namespace Modules.UI.Tests
                 Assert.Equal(2, SwitcherInputs.GetPhysicalInputs().Count(p => p.Type == "ddr_raw" && p.InternalName.StartsWith(player + "_")));
             }
             Assert.Equal("audio", SwitcherInputs.GetSoundBins().Single(bin => bin.InternalName == "Sound").Type);
+        }
+
+        // FrameBufferBin takes the i-th FrameBuffer column (a "framebuffer" input) for each of the settings' buffers, and
+        // ColumnList keeps the inputs' settings only up to the number of the last input it reads.
+        [Fact]
+        public void EachFrameBufferTheSettingsCountIsAnInputOfTheLaunchersConfigInRisingOrder()
+        {
+            Assert.InRange(Versioning.TotalFrmBfrs, 1, SwitcherInputs.GetPhysicalInputs().Count(p => p.Type == "framebuffer"));
+            int[] numbers = SwitcherInputs.GetPhysicalInputs().Select(p => p.SwitcherInputNumber).ToArray();
+            Assert.Equal(numbers.OrderBy(n => n), numbers);
         }
     }
 }
