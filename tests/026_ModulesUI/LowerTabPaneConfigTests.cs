@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Components.UI.Switcher;
+using Components.UI.Switcher.Entities;
 using Components.UI.Switcher.Interfaces.Constants;
 using Xunit;
 
@@ -15,7 +16,7 @@ namespace Modules.UI.Tests
     {
         static readonly string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
 
-        // The config is handed on once: SwitcherInputs keeps its inputs.
+        // SwitcherInputs' lists are static: the config is handed on once, as TCHDCommand does.
         static LowerTabPaneConfigTests()
         {
             XElement config = XElement.Load(Path.Combine(root, "launcher", "026.config.xml"));
@@ -25,7 +26,6 @@ namespace Modules.UI.Tests
         [Fact]
         public void EveryPlayerTheDefaultLowerTabPaneTagsIsAnInputOfTheLaunchersConfig()
         {
-
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             XElement pane = XElement.Load(Path.Combine(root, "026_ModulesUI", "src", "XdTwoDdrLowerTabPane.xaml"));
             // LowerTabPane.InitLowerTabPane: a tab's Tag names the DDR it holds, and that DDR's column.
@@ -54,6 +54,16 @@ namespace Modules.UI.Tests
             foreach (XElement tab in pane.Descendants().Where(e => e.Name.LocalName == "OnyxLowerTabItem").Take(4))
                 Assert.Equal("virtualinput", SwitcherInputs.GetSimulatedInputs()
                     .Single(s => s.InternalName.Equals((string)tab.Attribute("Tag"), StringComparison.OrdinalIgnoreCase)).Type);
+        }
+
+        // FrameBufferBin takes the i-th FrameBuffer column (a "framebuffer" input) for each of the settings' buffers, and
+        // ColumnList keeps the inputs' settings only up to the number of the last input it reads.
+        [Fact]
+        public void EachFrameBufferTheSettingsCountIsAnInputOfTheLaunchersConfigInRisingOrder()
+        {
+            Assert.InRange(Versioning.TotalFrmBfrs, 1, SwitcherInputs.GetPhysicalInputs().Count(p => p.Type == "framebuffer"));
+            int[] numbers = SwitcherInputs.GetPhysicalInputs().Select(p => p.SwitcherInputNumber).ToArray();
+            Assert.Equal(numbers.OrderBy(n => n), numbers);
         }
     }
 }
