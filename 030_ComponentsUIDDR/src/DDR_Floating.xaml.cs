@@ -1231,6 +1231,11 @@ namespace Components.UI.DDR
             Model.DoTransport(1, false, transition);
         }
 
+        private void InOutButton_Clicked(object sender, RoutedEventArgs e)
+        {
+            Shortcuts.GetShortcuts().TriggerShortcut(ShortcutsPrefix + "_mark_" + (sender == IN_Point_button ? "in" : "out"));
+        }
+
         private void OnDDRMenuDelete(object sender, RoutedEventArgs e)
         {
             if (Model == null || Model.CurrentPreset == null || Model.CurrentPreset.Clips == null || Model.MainDDR == null)
