@@ -188,6 +188,7 @@ namespace Components.UI.Switcher
 						typeof(DskModel))
 						.AddValueChanged(value, IsActiveChanged);
 					SetBinding(DSK_Control.ShowProgressIndicatorProperty, new Binding("ShowProgressIndicator") { Source = value.TBar });
+					DSK_1_Progress_Copy.SetBinding(System.Windows.Controls.Primitives.RangeBase.ValueProperty, new Binding("Position") { Source = value.TBar, Mode = BindingMode.OneWay });
 					// Applies the current IsActive state right away, since the value-changed hook
 					// only fires on later changes.
 					IsActiveChanged(null, null);
