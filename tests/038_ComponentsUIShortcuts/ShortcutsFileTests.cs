@@ -23,8 +23,9 @@ namespace Components.UI.Shortcuts.Tests
     public class ShortcutsFileTests
     {
         // As at 026's start: the parts attach before the launcher's shortcuts file is loaded (Record, TAKE through the
-        // main transition delegate to the background keyer, a DDR's Play, a title's text edit, Stream); each handler
-        // reaches its pair. A name the file does not list has no pair: its handler is dropped and its state refused.
+        // main transition delegate to the background keyer, a DDR's Play, a player's and a frame buffer's title text
+        // edit, Stream); each handler reaches its pair. A name the file does not list has no pair: its handler is
+        // dropped and its state refused.
         [Fact]
         public void TheLaunchersShortcutsFileHoldsTheNamesTheJobsAttachTo()
         {
@@ -34,7 +35,7 @@ namespace Components.UI.Shortcuts.Tests
 
         private static void LoadAndTrigger()
         {
-            string[] jobs = { "record_start", "record_stop", "main_take", "main_background_take", "switcher_begin_changes", "ddr1_play", "gfx1_title_set_line_property", "streaming_toggle" };
+            string[] jobs = { "record_start", "record_stop", "main_take", "main_background_take", "switcher_begin_changes", "ddr1_play", "gfx1_title_set_line_property", "bfr1_title_set_line_property", "streaming_toggle" };
             var reached = new List<string>();
             Shortcuts shortcuts = Shortcuts.GetShortcuts();
             foreach (string name in jobs)

@@ -8,7 +8,8 @@ using Xunit;
 namespace Components.UI.Shortcuts.Tests
 {
     // Shortcuts.InitShortcuts starts ShortcutsServer's threads, whose code reads System.Windows.Application
-    // (PresentationFramework, not in Mono): these tests follow the dispatch through the classes it rests on.
+    // (PresentationFramework, not in Mono): it runs here only where a test points that assembly at stand-ins, as
+    // ShortcutsFileTests does; these tests follow the dispatch through the classes it rests on.
     public class ShortcutsTests
     {
         private static ShortcutProperties Threaded()
