@@ -87,6 +87,8 @@ namespace Modules.UI
 
 
             DdrList = new List<DdrData>();
+            // The config's DDR columns in column order: a player's index is its column's place among them.
+            List<Column> ddrColumns = columnList.Where(col => col.Type == Switcher.Interfaces.Constants.ColumnType.Media).OrderBy(col => col.ColumnIndex).ToList();
 
             foreach (Styles.OnyxLowerTabItem tabItemToInit in AllTabItems)
             {
@@ -99,7 +101,6 @@ namespace Modules.UI
                     // The player's model (DDRIndex's setter loads it): the index of its column among the config's
                     // DDR columns, the Sound bin after them (ddr1, ddr2, gfx1, gfx2, sound, as MediaDelegate lists
                     // them); its name as the shortcut prefix; GFX players show stills and titles, Sound audio.
-                    List<Column> ddrColumns = columnList.Where(col => col.Type == Switcher.Interfaces.Constants.ColumnType.Media).OrderBy(col => col.ColumnIndex).ToList();
                     int ddrIndex = ddrColumns.IndexOf(columnList.GetColumnByName(ddrName));
                     ddr.ContentTypes = ddrName.StartsWith("GFX") ? "Stills|Titles" : ddrName == "Sound" ? "Audio" : "Clips|Stills|Audio";
                     ddr.ShortcutsPrefix = ddrName.ToLower();
