@@ -620,6 +620,9 @@ namespace Modules.UI
 			UI_Dockpanel.Children.Add(MEPane_Tabs_grid);
 
 			ME_Pane_Expander_Button = new DraggableButton();
+			// Its template holds the ghost tabs and the memory gauge that OnConfigProcessed and the Loaded handlers look up by name.
+			ME_Pane_Expander_Button.Template = (ControlTemplate)FindResource("MePaneExpanderTemplate");
+			ME_Pane_Expander_Button.ApplyTemplate();
 			ME_Pane_Expander_Button.Click += OnMEExpandClicked;
 			ME_Pane_Expander_Button.DragDelta += OnGridSplitterDragDelta;
 			MEPane_Tabs_grid.Children.Add(ME_Pane_Expander_Button);
