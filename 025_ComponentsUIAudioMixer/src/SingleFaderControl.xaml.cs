@@ -399,7 +399,7 @@ namespace Components.UI.AudioMixer
 
         public virtual void OnMouseLeave(object sender, MouseEventArgs e)
         {
-            if (MouseCaptureHandler.GetCapturedElement() == this)
+            if (m_mouseDownSlider != null && MouseCaptureHandler.GetCapturedElement() == m_mouseDownSlider)
             {
                 StopDragging();
                 e.Handled = true;
