@@ -499,6 +499,7 @@ namespace Components.UI.AudioMixer
 			if (output != null)
 				name = output.Name;
 
+			OutputSourceController.CurrentExternalSource = control.SelectedItem;
 			string id = AudioStream.Id.ToLower();
 			string shortcut = String.Format("{0}{1}", id, "_audio_destination");
 			ShortcutEventArgs args = new ShortcutEventArgs();

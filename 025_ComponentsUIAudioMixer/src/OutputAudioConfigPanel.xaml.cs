@@ -128,6 +128,7 @@ namespace Components.UI.AudioMixer
                 portName = exInput.Name;
             }
 
+            OutputSourceController.CurrentExternalSource = comboBox.SelectedItem;
             var streamName = AudioStream.Id.ToLower();
             // The macro name is derived from the stream Id, e.g. Id "Master" gives
             // "master_audio_destination".
