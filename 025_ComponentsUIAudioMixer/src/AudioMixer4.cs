@@ -2422,7 +2422,7 @@ namespace Components.UI.AudioMixer
                 // Add this to allow configuration of external inputs:
                 int audio_in_idx = (args.AudioStream as InputStream).Index;
                 ConfigExternalInputSourceController = (from ExternalInputSourceController controller in m_ExtInputAudioSourceControllerList.Where((ExternalInputSourceController controller) => (controller.SwitcherIn == audio_in_idx)) select controller).FirstOrDefault();
-                ConfigExternalOutputSourceController = (from ExternalOutputSourceController outputController in m_ExtOutputAudioSourceControllerList.Where((ExternalOutputSourceController outputController) => (outputController.InputNum == audio_in_idx)) select outputController).FirstOrDefault();
+                ConfigExternalOutputSourceController = (from ExternalOutputSourceController outputController in m_ExtOutputAudioSourceControllerList.Where((ExternalOutputSourceController outputController) => (outputController.SaveName == (args.AudioStream as InputStream).Id.ToLower())) select outputController).FirstOrDefault();
                 ConfigPlacementTarget = args.PlacementTarget;
 
                 IsConfigOpen = true;
