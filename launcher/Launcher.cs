@@ -53,8 +53,9 @@ namespace Launcher
         }
 
         /// <summary>
-        /// Writes Launcher.configuration: the session, the product's names, the video and audio format, and a
-        /// directory pair a tag of the settings' directories, each folder created when missing.
+        /// Writes Launcher.configuration: the session, the product's names, the video and audio format, a
+        /// directory pair a tag of the settings' directories, each folder created when missing, and the settings'
+        /// defined constants.
         /// </summary>
         public static void WriteConfiguration()
         {
@@ -76,7 +77,9 @@ namespace Launcher
                     .SetAudioSettings(LauncherConfiguration.Types.audio_settings_type.CreateBuilder()
                         .SetSampleRate((int)audio.Element("sample_rate")).SetNoChannels((int)audio.Element("no_channels")))
                     .AddRangeDirectoryPair(launcher.Element("directories").Elements().Select(dir => LauncherConfiguration.Types.directory_pair_type.CreateBuilder()
-                        .SetTag(dir.Name.LocalName).AddPaths(Directory.CreateDirectory(Path.Combine(Folder, dir.Value)).FullName).Build()));
+                        .SetTag(dir.Name.LocalName).AddPaths(Directory.CreateDirectory(Path.Combine(Folder, dir.Value)).FullName).Build()))
+                    .AddRangeDefinedConstant(launcher.Element("constants").Elements("define").Select(define => LauncherConfiguration.Types.defined_constant_type.CreateBuilder()
+                        .SetName((string)define.Attribute("key")).SetValue((string)define.Attribute("value")).Build()));
                 state.Changed();
             }
         }

@@ -45,6 +45,20 @@ namespace Launcher.Tests
                     Assert.True(File.Exists(Path.Combine(imt, "keyboard_cfg.xml")));
                 }
 
+                // 017 reads the product's constants through 018's DefinedConstant: its switcher and mixer inputs, counted
+                // past the hardware inputs that 017's config records, in the config's audio channels.
+                XElement config = XElement.Load(Path.Combine(folder, "017.config.xml"));
+                using (Framework.UI.Video.Launcher.DefinedConstant constants = new Framework.UI.Video.Launcher.DefinedConstant())
+                {
+                    Assert.Equal((int)config.Element("audio_format").Element("settings").Attribute("no_channels"), constants.GetConstantIntValue("#NUM_AUDIO_CHANNELS"));
+                    Assert.True(constants.GetConstantIntValue("#PHY_DDR1A") >= config.Element("record_configs").Elements().Count());
+                    Assert.True(constants.GetConstantIntValue("#AUD_IN_XDDR_1A") >= config.Element("record_configs").Elements().Count());
+                    Assert.Equal(constants.GetConstantIntValue("#AUD_IN_COUNT") - 1, constants.GetConstantIntValue("#AUD_FX_MAIN_OUTPUT"));
+                    Assert.Equal(32, constants.GetConstantIntValue("#PHY_COUNT"));
+                    Assert.Equal(5, constants.GetConstantIntValue("#SIM_ME_4"));
+                    Assert.Equal("", constants.GetConstantValue("#DEDICATED_THUMB_VOLUME"));
+                }
+
                 Assert.False(launcher.HasExited);
                 using (Xml exit = new Xml("<exit/>"))
                     Assert.True(exit.Send("Application.Launcher"));
