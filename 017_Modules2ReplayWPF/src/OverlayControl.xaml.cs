@@ -48,6 +48,8 @@ namespace Modules2.Replay.WPF
         DSKControl dskControl = overlayControl.DSK_Control;
         if (dskControl != null)
         {
+          // The gear popup's DSK settings are this overlay's output's.
+          dskControl.OutputIndex = overlayControl.OutputIndex;
           if (dskControl.ViewModel != null)
             dskControl.ViewModel.RefreshBindingsToModel();
         }
@@ -169,6 +171,10 @@ namespace Modules2.Replay.WPF
           m_ViewModel.SourceChanged += new System.EventHandler(HandleDSKSourceChanged);
         }
         m_indirectSourceChangeCount--;       
+
+        // The gear popup's DSKControl makes its view model now, not first when the popup opens: the DSK and Auto
+        // buttons run its commands.
+        DSK_Control.RaiseEvent(new RoutedEventArgs(LoadedEvent));
       }
     }
 
