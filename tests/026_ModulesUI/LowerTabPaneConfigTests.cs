@@ -56,6 +56,22 @@ namespace Modules.UI.Tests
                     .Single(s => s.InternalName.Equals((string)tab.Attribute("Tag"), StringComparison.OrdinalIgnoreCase)).Type);
         }
 
+        // Switcher.Construct reads these previews by name (the PREVIZ view model, the M/E panes' look-ahead preview and
+        // the M/E they follow), their data type parsed from the column id; ProcessSourceChanges numbers the M/Es'
+        // sources in column order, PREVIZ last.
+        [Fact]
+        public void ThePreviewsTheSwitcherReadsByNameAreInputsOfTheLaunchersConfigAfterTheMes()
+        {
+            var inputs = SwitcherInputs.GetSimulatedInputs().ToList();
+            foreach (string name in new[] { "PREVIZ", "ME_PREVIEW", "ME_FOLLOW" })
+            {
+                int index = inputs.FindIndex(s => s.InternalName.ToUpper() == name);
+                Assert.True(index > inputs.FindLastIndex(s => s.Type == "virtualinput"), name);
+                Assert.Equal("previews", inputs[index].Type);
+                Assert.Equal(name, Enum.Parse(typeof(eSimInpDataType), inputs[index].InternalName.ToUpper()).ToString());
+            }
+        }
+
         // FrameBufferBin takes the i-th FrameBuffer column (a "framebuffer" input) for each of the settings' buffers, and
         // ColumnList keeps the inputs' settings only up to the number of the last input it reads.
         [Fact]
