@@ -14,7 +14,9 @@ namespace Components.UI.Config
         /// <summary>
         /// The kinds that the file browser combines into masks and tests with HasFlag each have a
         /// bit of their own; every other kind has the top bit and a number of its own, so it never
-        /// falls inside a mask made of the others.
+        /// falls inside a mask made of the others. A DDR's content types (DDRModel.UpdateContentTypes:
+        /// Clips, Stills as Directory, Titles, AnimationStores) hold the bits of the clip types that
+        /// ClipInfoLoader files into them (video as Talent, a still as Means, a title as Title).
         /// </summary>
         [Flags]
         public enum ShortcutType : ulong
@@ -39,11 +41,11 @@ namespace Components.UI.Config
             Stills = 1UL << 17,
             Sounds = 1UL << 18,
             GFX = 1UL << 19,
-            Titles = 1UL << 20,
+            Titles = (1UL << 20) | Title,
             ShortcutScene = 1UL << 21,
             ShortcutLogos = 1UL << 22,
             HighResPreview = 1UL << 23,
-            Clips = 1UL << 24,
+            Clips = (1UL << 24) | Video,
             iLIVE = 1UL << 25,
             TypeCompDMEAnimationEffects = 1UL << 26,
             MOTIONTITLES = 1UL << 27,
@@ -85,7 +87,7 @@ namespace Components.UI.Config
             ANIMATIONS_BACKGROUND = (1UL << 63) | 1,
             AddMedia = (1UL << 63) | 2,
             All_Formats_16 = (1UL << 63) | 3,
-            AnimationStores = (1UL << 63) | 4,
+            AnimationStores = AnimatedImage | AnimatedEffect,
             Animations = (1UL << 63) | 5,
             Archive = (1UL << 63) | 6,
             Assets = (1UL << 63) | 7,
@@ -111,7 +113,7 @@ namespace Components.UI.Config
             DataDir = (1UL << 63) | 27,
             DefaultTVINODisplay = (1UL << 63) | 28,
             Desktop = (1UL << 63) | 29,
-            Directory = (1UL << 63) | 30,
+            Directory = Still | Image,
             EFFECTS_BACKGROUND = (1UL << 63) | 31,
             EFFECTS_OVERLAY = (1UL << 63) | 32,
             EffectsFolder = (1UL << 63) | 33,
@@ -146,7 +148,7 @@ namespace Components.UI.Config
             Logo = (1UL << 63) | 62,
             MACROS_PATH = (1UL << 63) | 63,
             Macro = (1UL << 63) | 64,
-            Means = (1UL << 63) | 65,
+            Means = Still,
             MediaLastBrowsedLocation = (1UL << 63) | 66,
             MixEffect = (1UL << 63) | 67,
             Mixer2DFx = (1UL << 63) | 68,
@@ -188,7 +190,7 @@ namespace Components.UI.Config
             StillStore = (1UL << 63) | 104,
             Stream = (1UL << 63) | 105,
             TV3DPowerFX = (1UL << 63) | 106,
-            Talent = (1UL << 63) | 107,
+            Talent = Video,
             TitlesLink = (1UL << 63) | 108,
             TitlesLogInclude = (1UL << 63) | 109,
             Titles_GFX = (1UL << 63) | 110,
@@ -219,7 +221,8 @@ namespace Components.UI.Config
 
         private static readonly object m_Lock = new object();
         // Keyed by the kind's lower-case name, so kinds spelled with other letter cases share one
-        // folder list; the launcher's singular and plural spellings of a media kind share one too.
+        // folder list; the launcher's singular and plural spellings of a media kind share one too, and so
+        // do a kind's other names (Talent is Video, Means is Still: either name may print).
         private static readonly Dictionary<string, List<string>> m_Directories = new Dictionary<string, List<string>>();
         private static readonly Dictionary<string, string> m_FolderNames = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> m_Synonyms = new Dictionary<string, string>
@@ -229,6 +232,8 @@ namespace Components.UI.Config
                                                                                 {"clip", "clips"},
                                                                                 {"still", "stills"},
                                                                                 {"image", "stills"},
+                                                                                {"talent", "clips"},
+                                                                                {"means", "stills"},
                                                                             };
         private static bool m_DirectoriesSet = false;
 

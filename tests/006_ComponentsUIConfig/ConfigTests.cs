@@ -80,6 +80,32 @@ namespace Components.UI.Config.Tests
             Assert.Equal("", user.GetAttribute("MediaLocationCount", "file_browser"));
         }
 
+        // As ClipInfoLoader files a loaded clip (a video as Talent, a still as Means, a title as Title) and tests it
+        // against its player's content types, which DDRModel.UpdateContentTypes ORs from the names LowerTabPane gives
+        // (DDRs "Clips|Stills|Audio", GFX "Stills|Titles", Sound "Audio"). DDRModel can't load under Mono (its MainDDR
+        // field is the DDR view), so the masks are made here as that method makes them.
+        [Fact]
+        public void ClipOfEachKindPassesItsPlayersContentTypes()
+        {
+            var ddr = DirectoryProperties.ShortcutType.Clips | DirectoryProperties.ShortcutType.Audio | DirectoryProperties.ShortcutType.Directory;
+            var gfx = DirectoryProperties.ShortcutType.Directory | DirectoryProperties.ShortcutType.Titles;
+            var sound = DirectoryProperties.ShortcutType.Audio;
+            Func<DirectoryProperties.ShortcutType, DirectoryProperties.ShortcutType, bool> valid = (types, cat) => (types & cat) == cat;
+            Assert.True(valid(ddr, DirectoryProperties.ShortcutType.Talent) && valid(ddr, DirectoryProperties.ShortcutType.Means) && valid(ddr, DirectoryProperties.ShortcutType.Audio));
+            Assert.False(valid(ddr, DirectoryProperties.ShortcutType.Title));
+            Assert.True(valid(gfx, DirectoryProperties.ShortcutType.Means) && valid(gfx, DirectoryProperties.ShortcutType.Title));
+            Assert.False(valid(gfx, DirectoryProperties.ShortcutType.Talent) || valid(gfx, DirectoryProperties.ShortcutType.Audio));
+            Assert.False(valid(sound, DirectoryProperties.ShortcutType.Talent) || valid(sound, DirectoryProperties.ShortcutType.Means));
+            // A video or still is no title (ClipInfoLoader's IsTitle), and the clip's other readers (ClipModel's
+            // speed and transcoding, the duration menus) know the kinds as Video and Still, the folders' names.
+            Assert.False(valid(DirectoryProperties.ShortcutType.Talent | DirectoryProperties.ShortcutType.Means, DirectoryProperties.ShortcutType.Title));
+            Assert.Equal(DirectoryProperties.ShortcutType.Video, DirectoryProperties.ShortcutType.Talent);
+            Assert.Equal(DirectoryProperties.ShortcutType.Still, DirectoryProperties.ShortcutType.Means);
+            string stills = NewDirectory();
+            DirectoryProperties.SetProperties(DirectoryProperties.GetShortcutType("stills"), stills, "");
+            Assert.Equal(stills, DirectoryProperties.GetDirectory(DirectoryProperties.ShortcutType.Still));
+        }
+
         [Fact]
         public void LauncherFoldersGiveShowMediaPathsThatSurviveSerializing()
         {
