@@ -318,109 +318,9 @@ namespace Components.UI.DDR
                 PasteItems(index == -2 ? Model != null && Model.CurrentPreset != null ? Model.CurrentPreset.Clips.Count : 10000000 : index == -1 ? 0 : index);
             }));
 
-            SharedShortcuts.AddShortcut(CreateShortcut("clip_share_add", (x, e) =>
-            {
-                if (Model == null || Model.CurrentPreset == null)
-                {
-                    return;
-                }
+            SharedShortcuts.AddShortcut(CreateShortcut("clip_share_add", ShareSelectedClips));
 
-                var s = Shortcuts.GetShortcuts();
-                var session = SessionHandler.GetSessionHandler().GetSessionName();
-                
-                foreach (var clip in MyListBox.SelectedItems.Cast<ClipModel>())
-                {
-                    var outpoint = clip.ClipOut;
-                    // An out point of 0 means the clip plays to its end, so the full duration is
-                    // sent instead.
-                    if (outpoint == 0)
-                    {
-                        outpoint = clip.Duration;
-                    }
-
-                    ShortcutEventArgs f = new ShortcutEventArgs();
-                    f.SetValue("filename", clip.Path);
-                    f.SetValue("inpoint", clip.ClipIn);
-                    f.SetValue("outpoint", outpoint);
-                    f.SetValue("title", clip.Alias);
-                    f.SetValue("comment", clip.Comment);
-                    f.SetValue("asstill", false);
-                    // Images and this still-frame type are shared as stills. Every other type is
-                    // shared as video.
-                    if (clip.Type == DirectoryProperties.ShortcutType.ZennoNiaVideo
-                        || clip.Type == DirectoryProperties.ShortcutType.Image)
-                    {
-                        f.SetValue("asstill", true);
-                    }
-
-                    s.TriggerShortcut("share_add", f);
-                }
-            }));
-
-            SharedShortcuts.AddShortcut(CreateShortcut("clip_to_framebuffer", (x, e) =>
-                {
-                    if (Model == null || Model.CurrentPreset == null)
-                    {
-                        return;
-                    }
-
-                    // A buffer number is required. The target clip comes from playlist_index, or
-                    // from clip_tag, which wins when a clip with that tag is found.
-                    if (e.GetValue("buffer_number") != null
-                        && e.GetValue("buffer_number").GetType() == typeof(int))
-                    {
-                        bool clipFound = false;
-                        int clipIndex = 0;
-                        if (e.GetValue("playlist_index") != null
-                            && e.GetValue("playlist_index").GetType() == typeof(int))
-                        {
-                            clipIndex = (int)e.GetValue("playlist_index");
-                            clipFound = true;
-                        }
-
-                        if ((e.GetValue("clip_tag") != null)
-                            && e.GetValue("clip_tag").GetType() == typeof(string))
-                        {
-                            string tag = e.GetValue("clip_tag") as string;
-                            for (int index = 0; index < this.Model.CurrentPreset.Clips.Count; index++)
-                            {
-                                if (this.Model.CurrentPreset.Clips[index] != null
-                                    && this.Model.CurrentPreset.Clips[index].Tag == tag)
-                                {
-                                    clipIndex = index;
-                                    clipFound = true;
-                                    break;
-                                }
-                            }
-                        }
-
-                        if (!clipFound)
-                        {
-                            return;
-                        }
-                        int bufferNumber = (int)e.GetValue("buffer_number");
-
-                        ClipModel clip = null;
-                        // playlist_index is only range-checked here. An out-of-range index leaves
-                        // clip null, and nothing is sent.
-                        if (clipIndex > -1 && clipIndex < this.Model.CurrentPreset.Clips.Count)
-                        {
-                            clip = this.Model.CurrentPreset.Clips[clipIndex];
-                        }
-
-                        if (clip != null && clip.FileExists)
-                        {
-                            ShortcutEventArgs s = new ShortcutEventArgs();
-                            s.SetValue("index", bufferNumber);
-                            // A preset_index of -1 passes no preset index; the clip is identified
-                            // only by its filename.
-                            s.SetValue("preset_index", -1);
-                            s.SetValue("filename", clip.Path);
-                            s.SetValue("select", true);
-                            Shortcuts.GetShortcuts().TriggerShortcut("framebuffer_preset_assign", s);
-                        }
-                    }
-                }));
+            SharedShortcuts.AddShortcut(CreateShortcut("clip_to_framebuffer", SendClipToFramebuffer));
             
             SharedShortcuts.AddShortcut(CreateShortcut("clip_auto_play_switcher", (sender, e) =>
                 {
@@ -850,6 +750,112 @@ namespace Components.UI.DDR
 
             #endregion
 
+        }
+
+        /// <summary>_publish_selected_clips: each selected clip goes to the publishing queue (share_add).</summary>
+        private void ShareSelectedClips(object x, ShortcutEventArgs e)
+        {
+            if (Model == null || Model.CurrentPreset == null)
+            {
+                return;
+            }
+
+            var s = Shortcuts.GetShortcuts();
+            var session = SessionHandler.GetSessionHandler().GetSessionName();
+            
+            foreach (var clip in MyListBox.SelectedItems.Cast<ClipModel>())
+            {
+                var outpoint = clip.ClipOut;
+                // An out point of 0 means the clip plays to its end, so the full duration is
+                // sent instead.
+                if (outpoint == 0)
+                {
+                    outpoint = clip.Duration;
+                }
+
+                ShortcutEventArgs f = new ShortcutEventArgs();
+                f.SetValue("filename", clip.Path);
+                f.SetValue("inpoint", clip.ClipIn);
+                f.SetValue("outpoint", outpoint);
+                f.SetValue("title", clip.Alias);
+                f.SetValue("comment", clip.Comment);
+                f.SetValue("asstill", false);
+                // Images and this still-frame type are shared as stills. Every other type is
+                // shared as video.
+                if (clip.Type == DirectoryProperties.ShortcutType.ZennoNiaVideo
+                    || clip.Type == DirectoryProperties.ShortcutType.Image)
+                {
+                    f.SetValue("asstill", true);
+                }
+
+                s.TriggerShortcut("share_add", f);
+            }
+        }
+
+        /// <summary>_send_to_framebuffer: assigns the clip at playlist_index (or with clip_tag) to buffer_number.</summary>
+        private void SendClipToFramebuffer(object x, ShortcutEventArgs e)
+        {
+            if (Model == null || Model.CurrentPreset == null)
+            {
+                return;
+            }
+
+            // A buffer number is required. The target clip comes from playlist_index, or
+            // from clip_tag, which wins when a clip with that tag is found.
+            if (e.GetValue("buffer_number") != null
+                && e.GetValue("buffer_number").GetType() == typeof(int))
+            {
+                bool clipFound = false;
+                int clipIndex = 0;
+                if (e.GetValue("playlist_index") != null
+                    && e.GetValue("playlist_index").GetType() == typeof(int))
+                {
+                    clipIndex = (int)e.GetValue("playlist_index");
+                    clipFound = true;
+                }
+
+                if ((e.GetValue("clip_tag") != null)
+                    && e.GetValue("clip_tag").GetType() == typeof(string))
+                {
+                    string tag = e.GetValue("clip_tag") as string;
+                    for (int index = 0; index < this.Model.CurrentPreset.Clips.Count; index++)
+                    {
+                        if (this.Model.CurrentPreset.Clips[index] != null
+                            && this.Model.CurrentPreset.Clips[index].Tag == tag)
+                        {
+                            clipIndex = index;
+                            clipFound = true;
+                            break;
+                        }
+                    }
+                }
+
+                if (!clipFound)
+                {
+                    return;
+                }
+                int bufferNumber = (int)e.GetValue("buffer_number");
+
+                ClipModel clip = null;
+                // playlist_index is only range-checked here. An out-of-range index leaves
+                // clip null, and nothing is sent.
+                if (clipIndex > -1 && clipIndex < this.Model.CurrentPreset.Clips.Count)
+                {
+                    clip = this.Model.CurrentPreset.Clips[clipIndex];
+                }
+
+                if (clip != null && clip.FileExists)
+                {
+                    ShortcutEventArgs s = new ShortcutEventArgs();
+                    s.SetValue("index", bufferNumber);
+                    // A preset_index of -1 passes no preset index; the clip is identified
+                    // only by its filename.
+                    s.SetValue("preset_index", -1);
+                    s.SetValue("filename", clip.Path);
+                    s.SetValue("select", true);
+                    Shortcuts.GetShortcuts().TriggerShortcut("framebuffer_preset_assign", s);
+                }
+            }
         }
         #endregion
 

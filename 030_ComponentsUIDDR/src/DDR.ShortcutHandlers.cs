@@ -22,13 +22,6 @@ namespace Components.UI.DDR
             RemoveItems(clips.ToArray(), false);
         }
 
-        /// <summary>Adds a copy of each clip at the end of the current preset.</summary>
-        private void AddClipToPlaylist(ClipModel[] clips)
-        {
-            if (clips != null && clips.Length > 0)
-                AddFiles(null, false, false, clips.Select(x => new ClipDataObject(x)).ToArray());
-        }
-
         /// <summary>_select_preset: selects the preset slot of this index in the dock.</summary>
         private void AddPresetClick(int index)
         {

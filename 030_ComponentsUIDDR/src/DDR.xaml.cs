@@ -289,12 +289,13 @@ namespace Components.UI.DDR
 			Model.AttachToShortcut(prefix + "_mark_out_reset", (sender, e) => { if (Model != null) Model.ResetMarkOut(); });
 			Model.AttachToShortcut(prefix + "_mark_in_out_clear", (sender, e) => { if (Model != null) Model.ClearMarks(); });
 
-			// FindClips is declared before use and assigned further down. The _add_clips handler
-			// captures the variable, not its value, so it must only fire after the assignment
-			// below has run.
+			// FindClips is declared before use and assigned further down.
 			Func<ShortcutEventArgs, ClipModel[]> FindClips = null;
 
-			Model.AttachToShortcut(prefix + "_add_clips", (sender, e) => { if (Model != null) AddClipToPlaylist(FindClips(e)); }, x => ParseValue(x, false), () => Model.ClipPanels);
+			// The value is a '|'-separated list of paths (the import's file, a recorded macro's list), as DDR_HLC
+			// takes it; blank entries and files that do not exist are dropped. The next queued add waits for the
+			// preset to finish loading these.
+			Model.AttachToShortcut(prefix + "_add_clips", (sender, e) => { if (Model != null && e.Value is string) AddFiles(null, false, false, e.Value.ToString().Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Select(filename => filename.Trim()).Where(filename => !String.IsNullOrEmpty(filename) && File.Exists(filename)).ToArray()); }, (state) => state is PresetModel && !((PresetModel)state).Loading, () => Model.CurrentPreset);
 
 			FindClips = (e) =>
 			{
@@ -491,8 +492,8 @@ namespace Components.UI.DDR
 			});
 			Model.AttachToShortcut(prefix + "_copy_selected", (sender, e) => { if (Model != null) Model.TransactionCopy(); });
 			Model.AttachToShortcut(prefix + "_paste_selected", (sender, e) => { if (Model != null) Model.TransactionPaste(); });
-			Model.AttachToShortcut(prefix + "_publish_selected_clips", (sender, e) => { Share_Click(null, null); });
-			Model.AttachToShortcut(prefix + "_send_to_framebuffer", (sender, e) => OnDDRMenuSendToOverlay(sender, null));
+			Model.AttachToShortcut(prefix + "_publish_selected_clips", ShareSelectedClips);
+			Model.AttachToShortcut(prefix + "_send_to_framebuffer", SendClipToFramebuffer);
 
 			Model.AttachToShortcut(prefix + "_select_angle_index", SelectAngleIndexHandler);
 			Model.AttachToShortcut(prefix + "_select_angle_index_delta", SelectAngleIndexDeltaHandler);
