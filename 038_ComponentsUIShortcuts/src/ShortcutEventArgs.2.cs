@@ -28,9 +28,6 @@ namespace Components.UI.Shortcuts
 		ThreadedAndInvoke,
 		Threaded,
 		Asynchronous,
-		Post,
-		MacroRoller,
-		Standard,
 		Discard,
 		TriggeredFromAnother,
 		/// <summary>
@@ -48,12 +45,17 @@ namespace Components.UI.Shortcuts
 		ProcessWhilePaused,
 		Unrestricted,
 		// Modes that run at once on the UI thread, as Immediate does: model commands (023), the
-		// panes' takes and row changes (022) and the delegates' re-triggered shortcuts (026).
+		// panes' takes and row changes (022) and the delegates' re-triggered shortcuts (026);
+		// the row picks of 022 (a source button's, a colour group's, a row button's), whose
+		// handlers read the switcher's controls and send within the caller's begin and finish.
 		Delegate = Immediate,
 		Synchron = Immediate,
 		SynchronousSuppressive = Immediate,
 		AppThread = Immediate,
 		Local = Immediate,
+		MacroRoller = Immediate,
+		Post = Immediate,
+		Standard = Immediate,
 		// Other spellings of the members above, used by 026's delegates.
 		Full = Immediate,
 		PROCESS_IMMEDIATELY = Immediate,
