@@ -235,9 +235,10 @@ namespace Components.UI.Switcher
         TheSwitcherPaneData.DSKs.First().Positioning.Changed += Positioning_Changed;
         TheSwitcherPaneData.DSKs.First().DelegateRequested += DelegateRequested;
 
-        // DSK numbers run from 1 to iMain_num_dsks. They are appended after the first DSK, so
-        // position 0 stays the one wired to events above.
+        // DSK numbers run from 1 to iMain_num_dsks. They are appended after the first DSK, and
+        // their events reach the view model as the first's do.
         ControlsHelper.ForEach(Enumerable.Range(1, Switcher.iMain_num_dsks), (i) => TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dsk, i, true)));
+        ControlsHelper.ForEach(TheSwitcherPaneData.DSKs.Skip(1), HandOnDskEvents);
         // This visits DSKs.Count + 1 entries (the DSKs plus one), indexing the outgoing source
         // keys by position. The outgoing data must therefore hold at least that many sources, and
         // every outgoing key must also exist in the incoming data, or the indexer throws.
@@ -278,9 +279,10 @@ namespace Components.UI.Switcher
         TheSwitcherPaneData.DSKs.First().Positioning.Changed += Positioning_Changed;
         TheSwitcherPaneData.DSKs.First().DelegateRequested += DelegateRequested;
 
-        // As on the main pane, the extra DSKs are appended after position 0, which stays the only
-        // one with event handlers.
+        // As on the main pane, the extra DSKs are appended after position 0, their events handed
+        // on as the first's.
         ControlsHelper.ForEach(Enumerable.Range(1, Switcher.iME_num_dsks), (i) => TheSwitcherPaneData.DSKs.Add(new DskModel(eTransitionTypes.Dsk, i, true)));
+        ControlsHelper.ForEach(TheSwitcherPaneData.DSKs.Skip(1), HandOnDskEvents);
         MemPresetDockModel.MemPresetLoadRequest += this.OnMemPresetLoad;
         MemPresetDockModel.MemPresetChanged += this.MemPresetChanged;
 
@@ -511,6 +513,17 @@ namespace Components.UI.Switcher
       IncSourceChanges(dataChanged);
       IncTBarPositionChanges(dataChanged, previousData);
       IncTBarSpeedChanges(dataChanged, previousData);
+    }
+
+    // An appended DSK's transition, take, auto, positioning and delegation reach the view model
+    // as the first DSK's do (DSK_TakePushed and DSK_AutoPushed take its layer index).
+    private void HandOnDskEvents(DskModel dsk)
+    {
+      dsk.Transition.Changed += Transition_Changed;
+      dsk.TBar.TakePushed += DSK_TakePushed;
+      dsk.TBar.AutoTakePushed += DSK_AutoPushed;
+      dsk.Positioning.Changed += Positioning_Changed;
+      dsk.DelegateRequested += DelegateRequested;
     }
     #endregion //private methods
   }
