@@ -40,14 +40,14 @@ namespace Components.UI.Shortcuts
 		/// Modes named by the control-surface delegates (026); like any mode other than Immediate
 		/// and ThreadedAndInvoke they are queued and run as Threaded is.
 		/// </summary>
-		ACTION,
 		ModifySize,
-		ProcessWhilePaused,
 		Unrestricted,
 		// Modes that run at once on the UI thread, as Immediate does: model commands (023), the
 		// panes' takes and row changes (022) and the delegates' re-triggered shortcuts (026);
 		// the row picks of 022 (a source button's, a colour group's, a row button's), whose
-		// handlers read the switcher's controls and send within the caller's begin and finish.
+		// handlers read the switcher's controls and send within the caller's begin and finish; so
+		// too a surface's row press (026 ProductSurfaceDelegate, ACTION) and the row-toggle and
+		// media delegates' re-triggered shortcuts (ProcessWhilePaused, for the base's Immediate).
 		Delegate = Immediate,
 		Synchron = Immediate,
 		SynchronousSuppressive = Immediate,
@@ -56,6 +56,8 @@ namespace Components.UI.Shortcuts
 		MacroRoller = Immediate,
 		Post = Immediate,
 		Standard = Immediate,
+		ACTION = Immediate,
+		ProcessWhilePaused = Immediate,
 		// Other spellings of the members above, used by 026's delegates.
 		Full = Immediate,
 		PROCESS_IMMEDIATELY = Immediate,
