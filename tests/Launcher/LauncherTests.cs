@@ -43,6 +43,10 @@ namespace Launcher.Tests
                     // 006 maps the imt tag to IMT, where 034's macros look for the keyboard_cfg.xml that 026 ships.
                     string imt = read.DirectoryPairList.First(dir => Components.UI.Config.DirectoryProperties.GetShortcutType(dir.Tag) == Components.UI.Config.DirectoryProperties.ShortcutType.IMT).PathsList.First();
                     Assert.True(File.Exists(Path.Combine(imt, "keyboard_cfg.xml")));
+                    // 017's playlist transitions (PlaylistTransition.Presets) take their defaults from the folder above
+                    // the PlaylistTransitionData folder, whose parent they read when its window is made.
+                    string transitions = read.DirectoryPairList.First(dir => Components.UI.Config.DirectoryProperties.GetShortcutType(dir.Tag) == Components.UI.Config.DirectoryProperties.ShortcutType.PlaylistTransitionData).PathsList.First();
+                    Assert.NotNull(Directory.GetParent(transitions).Parent);
                 }
 
                 // 017 reads the product's constants through 018's DefinedConstant: its switcher and mixer inputs, counted
