@@ -16,7 +16,9 @@ namespace Components.UI.Config
         /// bit of their own; every other kind has the top bit and a number of its own, so it never
         /// falls inside a mask made of the others. A DDR's content types (DDRModel.UpdateContentTypes:
         /// Clips, Stills as Directory, Titles, AnimationStores) hold the bits of the clip types that
-        /// ClipInfoLoader files into them (video as Talent, a still as Means, a title as Title).
+        /// ClipInfoLoader files into them (video as Talent, a still as Means, a title as Title). Clips,
+        /// Talent and HighResPreview (the DDR menus' video) are the browser's Video category, Directory
+        /// and Means its Still, so a DDR's content types are browser categories too.
         /// </summary>
         [Flags]
         public enum ShortcutType : ulong
@@ -44,8 +46,8 @@ namespace Components.UI.Config
             Titles = (1UL << 20) | Title,
             ShortcutScene = 1UL << 21,
             ShortcutLogos = 1UL << 22,
-            HighResPreview = 1UL << 23,
-            Clips = (1UL << 24) | Video,
+            HighResPreview = Video,
+            Clips = Video,
             iLIVE = 1UL << 25,
             TypeCompDMEAnimationEffects = 1UL << 26,
             MOTIONTITLES = 1UL << 27,
@@ -113,7 +115,7 @@ namespace Components.UI.Config
             DataDir = (1UL << 63) | 27,
             DefaultTVINODisplay = (1UL << 63) | 28,
             Desktop = (1UL << 63) | 29,
-            Directory = Still | Image,
+            Directory = Still,
             EFFECTS_BACKGROUND = (1UL << 63) | 31,
             EFFECTS_OVERLAY = (1UL << 63) | 32,
             EffectsFolder = (1UL << 63) | 33,
@@ -222,7 +224,7 @@ namespace Components.UI.Config
         private static readonly object m_Lock = new object();
         // Keyed by the kind's lower-case name, so kinds spelled with other letter cases share one
         // folder list; the launcher's singular and plural spellings of a media kind share one too, and so
-        // do a kind's other names (Talent is Video, Means is Still: either name may print).
+        // do a kind's other names (Clips, Talent, HighResPreview are Video; Directory, Means are Still: any may print).
         private static readonly Dictionary<string, List<string>> m_Directories = new Dictionary<string, List<string>>();
         private static readonly Dictionary<string, string> m_FolderNames = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> m_Synonyms = new Dictionary<string, string>
@@ -234,6 +236,8 @@ namespace Components.UI.Config
                                                                                 {"image", "stills"},
                                                                                 {"talent", "clips"},
                                                                                 {"means", "stills"},
+                                                                                {"highrespreview", "clips"},
+                                                                                {"directory", "stills"},
                                                                             };
         private static bool m_DirectoriesSet = false;
 
