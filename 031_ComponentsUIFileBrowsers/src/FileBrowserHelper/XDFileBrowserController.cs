@@ -370,8 +370,9 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
         private static void SetupCategoryExtensions(string strTitle, DirectoryProperties.ShortcutType flags, Dictionary<DirectoryProperties.ShortcutType, List<string>> CategoryDirLocations, Dictionary<DirectoryProperties.ShortcutType, List<string>> CategoryExtensions, Dictionary<DirectoryProperties.ShortcutType, List<string>> DictShowEvenIfEmpty = null)
         {
             // All is used only as a ForEach. The lambda always returns true, so every enum value
-            // is visited.
-            Enum.GetValues(typeof(DirectoryProperties.ShortcutType)).Cast<DirectoryProperties.ShortcutType>().All(cat =>
+            // is visited, once: GetValues lists a value once for each of its names (Video as Clips and
+            // Talent too), and Distinct keeps one.
+            Enum.GetValues(typeof(DirectoryProperties.ShortcutType)).Cast<DirectoryProperties.ShortcutType>().Distinct().All(cat =>
             {
 
                 if (FileBrowser.IsValidMediaBrowserCategory(cat))
@@ -390,8 +391,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                         // enum order.
                         if (CategoryDirLocations.ContainsKey(DirectoryProperties.ShortcutType.Spotlight) && exts.Contains(".trans"))
                             exts.Remove(".trans");
-                        // Add throws on a duplicate key. Each category is visited once, so this
-                        // holds only while the enum has no duplicate names.
+                        // Add throws on a duplicate key; each category is visited once.
                         CategoryExtensions.Add(cat, exts);
 
                     }
