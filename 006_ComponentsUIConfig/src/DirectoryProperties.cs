@@ -17,8 +17,9 @@ namespace Components.UI.Config
         /// falls inside a mask made of the others. A DDR's content types (DDRModel.UpdateContentTypes:
         /// Clips, Stills as Directory, Titles, AnimationStores) hold the bits of the clip types that
         /// ClipInfoLoader files into them (video as Talent, a still as Means, a title as Title). Clips,
-        /// Talent and HighResPreview (the DDR menus' video) are the browser's Video category, Directory
-        /// and Means its Still, so a DDR's content types are browser categories too.
+        /// Talent and HighResPreview (the DDR menus' video) are the browser's Video category, Directory,
+        /// Means and Image its Still, Wav its Audio and Wipe its Transitions (the names its headers are
+        /// keyed by), so a DDR's content types are browser categories too.
         /// </summary>
         [Flags]
         public enum ShortcutType : ulong
@@ -36,7 +37,7 @@ namespace Components.UI.Config
             InstallLogs = 1UL << 10,
             Defaults = 1UL << 11,
             Still = 1UL << 12,
-            Image = 1UL << 13,
+            Image = Still,
             Audio = 1UL << 14,
             Video = 1UL << 15,
             Title = 1UL << 16,
@@ -203,8 +204,8 @@ namespace Components.UI.Config
             UserData = (1UL << 63) | 115,
             VideoPresetsConfigDir = (1UL << 63) | 116,
             WatchFolderEmergent = (1UL << 63) | 117,
-            Wav = (1UL << 63) | 118,
-            Wipe = (1UL << 63) | 119,
+            Wav = Audio,
+            Wipe = Transitions,
             ZennoNiaVideo = (1UL << 63) | 120,
             _UserDefined = (1UL << 63) | 121,
             eAppData_local_dir = (1UL << 63) | 122,
@@ -224,7 +225,8 @@ namespace Components.UI.Config
         private static readonly object m_Lock = new object();
         // Keyed by the kind's lower-case name, so kinds spelled with other letter cases share one
         // folder list; the launcher's singular and plural spellings of a media kind share one too, and so
-        // do a kind's other names (Clips, Talent, HighResPreview are Video; Directory, Means are Still: any may print).
+        // do a kind's other names (Clips, Talent, HighResPreview are Video; Directory, Means, Image are Still; Wav is
+        // Audio; Wipe is Transitions: any may print).
         private static readonly Dictionary<string, List<string>> m_Directories = new Dictionary<string, List<string>>();
         private static readonly Dictionary<string, string> m_FolderNames = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> m_Synonyms = new Dictionary<string, string>
@@ -238,6 +240,8 @@ namespace Components.UI.Config
                                                                                 {"means", "stills"},
                                                                                 {"highrespreview", "clips"},
                                                                                 {"directory", "stills"},
+                                                                                {"wav", "audio"},
+                                                                                {"wipe", "transitions"},
                                                                             };
         private static bool m_DirectoriesSet = false;
 

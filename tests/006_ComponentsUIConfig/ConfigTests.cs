@@ -102,8 +102,10 @@ namespace Components.UI.Config.Tests
             Assert.Equal(DirectoryProperties.ShortcutType.Video, DirectoryProperties.ShortcutType.Talent);
             Assert.Equal(DirectoryProperties.ShortcutType.Still, DirectoryProperties.ShortcutType.Means);
             // DDR's clip menu offers Speed, Split and Audio level to a HighResPreview (a loaded video), and the DDR's Add
-            // browser takes its content types as categories of its extension table (Video, Still, Audio).
+            // browser takes its content types as categories of its extension table (Video, Still, Audio), whose left
+            // pane heads them by Video, Image and Wav.
             Assert.True(DirectoryProperties.ShortcutType.HighResPreview == DirectoryProperties.ShortcutType.Talent && ddr == (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio));
+            Assert.Equal(ddr, DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Image | DirectoryProperties.ShortcutType.Wav);
             string stills = NewDirectory();
             DirectoryProperties.SetProperties(DirectoryProperties.GetShortcutType("stills"), stills, "");
             Assert.Equal(stills, DirectoryProperties.GetDirectory(DirectoryProperties.ShortcutType.Still));
