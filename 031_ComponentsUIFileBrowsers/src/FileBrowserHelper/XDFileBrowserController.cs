@@ -624,7 +624,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
 
 
 
-            aggregateCategories.All(cat =>
+            // Each value once, as in SetupCategoryExtensions: a value with several names is listed once for each.
+            aggregateCategories.Distinct().All(cat =>
             {
 
                 // Only categories fully contained in PrimaryCategories are set up. Value 0 also
