@@ -716,6 +716,14 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                         // FilterType value when no name matches, so an unmatched category takes
                         // that filter's extensions.
                         var filter = Enum.GetValues(typeof(ExtensionHandler.FilterType)).Cast<ExtensionHandler.FilterType>().FirstOrDefault(sct => sct.ToString().Equals(cat.ToString()) || (sct == ExtensionHandler.FilterType.Video && cat == DirectoryProperties.ShortcutType.Video) || (sct == ExtensionHandler.FilterType.Spotlight && cat == DirectoryProperties.ShortcutType.Spotlight));
+                        // Still, Audio and Transitions have other names (Image, Directory, Means; Wav; Wipe), and which
+                        // of a value's names ToString prints is not fixed: these take their filter by value, as Video does.
+                        if (cat == DirectoryProperties.ShortcutType.Still)
+                            filter = ExtensionHandler.FilterType.Still;
+                        else if (cat == DirectoryProperties.ShortcutType.Audio)
+                            filter = ExtensionHandler.FilterType.Audio;
+                        else if (cat == DirectoryProperties.ShortcutType.Transitions)
+                            filter = ExtensionHandler.FilterType.Transitions;
                         if (ExtensionHandler.GetExtensionHandler().GetExtensions(filter) != null)
                         {
                             List<string> exts = ExtensionHandler.GetExtensionHandler().GetExtensions(filter).Cast<string>().ToList();
