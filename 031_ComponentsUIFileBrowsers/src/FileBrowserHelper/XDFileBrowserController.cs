@@ -625,7 +625,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
 
 
             // Each value once, as in SetupCategoryExtensions: a value with several names is listed once for each.
-            aggregateCategories.Distinct().All(cat =>
+            aggregateCategories = aggregateCategories.Distinct().ToList();
+            aggregateCategories.All(cat =>
             {
 
                 // Only categories fully contained in PrimaryCategories are set up. Value 0 also
