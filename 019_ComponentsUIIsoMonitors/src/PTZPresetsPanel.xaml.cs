@@ -36,6 +36,9 @@ namespace Components.UI.IsoMonitors
 		public PTZPresetsPanel()
 		{
 			InitializeComponent();
+			// A camera's slot is empty while it has no thumbnail (MemPreset.IsEmpty), not while it has no preset XML:
+			// each click goes to the camera's load request, which saves into an empty slot and recalls a stored one.
+			PresetPanel.LoadOnEmptyPresets = true;
 
 			AWB_checkmark_combo.AddMenuItem("Pan").SetBinding(MenuItem.IsCheckedProperty, new Binding("InvertPan")
 			{
