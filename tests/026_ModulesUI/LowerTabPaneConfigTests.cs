@@ -81,5 +81,20 @@ namespace Modules.UI.Tests
             int[] numbers = SwitcherInputs.GetPhysicalInputs().Select(p => p.SwitcherInputNumber).ToArray();
             Assert.Equal(numbers.OrderBy(n => n), numbers);
         }
+
+        // InitExternalSourceControllers makes a video input controller for each of the settings' num_video_inputs (an
+        // input's column gets it by its number in OpenConfigPanel) and an audio one for each of num_audio_inputs, the
+        // last two the DDRs'; AudioMixer4 hands an input stream the audio controller whose number is the stream's index.
+        [Fact]
+        public void TheSettingsExternalInputsAreTheHardwareInputsThenTheTwoDdrsByTheirMixerInputs()
+        {
+            int video = int.Parse(FrameWork.Versions.CLR.Access.Setting("/external_inputs/num_video_inputs"));
+            int audio = int.Parse(FrameWork.Versions.CLR.Access.Setting("/external_inputs/num_audio_inputs"));
+            var hardware = SwitcherInputs.GetPhysicalInputs().Where(p => p.Type == "hardware_input").ToArray();
+            Assert.Equal(Enumerable.Range(0, video), hardware.Select(p => p.SwitcherInputNumber));
+            Assert.Equal(Enumerable.Range(0, video), hardware.Select(p => p.ListOfAudioInputs.Single().index));
+            Assert.Equal(new[] { audio - 2, audio - 1 }, new[] { "DDR1", "DDR2" }.Select(ddr =>
+                SwitcherInputs.GetSimulatedInputs().Single(s => s.InternalName == ddr).ListOfAudioInputs.Single().index));
+        }
     }
 }
