@@ -72,6 +72,12 @@ namespace Modules2.Replay.WPF
 				Playlists.Add(new PlaylistModel("Playlist 1", 0, show, PlaylistEntity(0)));
 				TagsCollection.Add(new Tags("Tags 1", 0));
 			}
+			// Each output starts on the show's first lists, as a list tab's first selection gives output A.
+			foreach (OutputModel output in m_Outputs)
+			{
+				output.Clips = Clips.FirstOrDefault();
+				output.Playlist = Playlists.FirstOrDefault();
+			}
 
 			if (show == null)
 				return;

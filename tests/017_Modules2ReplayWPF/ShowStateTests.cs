@@ -53,6 +53,15 @@ namespace Modules2.Replay.WPF.Tests
         }
 
         [Fact]
+        public void OutputBIsOnTheShowsListsThatStoreSaves()
+        {
+            var model = new MainModel(2, 2, 4, 2);
+            model.Restore(NewShow(), 2);
+            Assert.NotEqual(-1, model.Clips.IndexOf(model.Output(1).Clips));
+            Assert.NotEqual(-1, model.Playlists.IndexOf(model.Output(1).Playlist));
+        }
+
+        [Fact]
         public void WithNoShowTheListsStartAsANewShowsAndArentKept()
         {
             var model = new MainModel(2, 1, 4, 2);
