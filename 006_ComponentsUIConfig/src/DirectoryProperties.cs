@@ -18,8 +18,8 @@ namespace Components.UI.Config
         /// Clips, Stills as Directory, Titles, AnimationStores) hold the bits of the clip types that
         /// ClipInfoLoader files into them (video as Talent, a still as Means, a title as Title). Clips,
         /// Talent and HighResPreview (the DDR menus' video) are the browser's Video category, Directory,
-        /// Means and Image its Still, Wav its Audio and Wipe its Transitions (the names its headers are
-        /// keyed by), so a DDR's content types are browser categories too.
+        /// Means and Image its Still, Wav its Audio, Wipe its Transitions and Title and PSD its Titles (the
+        /// names its headers are keyed by), so a DDR's content types are browser categories too.
         /// </summary>
         [Flags]
         public enum ShortcutType : ulong
@@ -44,7 +44,7 @@ namespace Components.UI.Config
             Stills = 1UL << 17,
             Sounds = 1UL << 18,
             GFX = 1UL << 19,
-            Titles = (1UL << 20) | Title,
+            Titles = Title,
             ShortcutScene = 1UL << 21,
             ShortcutLogos = 1UL << 22,
             HighResPreview = Video,
@@ -160,7 +160,7 @@ namespace Components.UI.Config
             Original_Media = (1UL << 63) | 71,
             OverlayDataPath = (1UL << 63) | 72,
             PROJECTS = (1UL << 63) | 73,
-            PSD = (1UL << 63) | 74,
+            PSD = Titles,
             PersistentAnimationBuffer = (1UL << 63) | 75,
             PhotoshopFiles = (1UL << 63) | 76,
             Playlist = (1UL << 63) | 77,
@@ -226,7 +226,7 @@ namespace Components.UI.Config
         // Keyed by the kind's lower-case name, so kinds spelled with other letter cases share one
         // folder list; the launcher's singular and plural spellings of a media kind share one too, and so
         // do a kind's other names (Clips, Talent, HighResPreview are Video; Directory, Means, Image are Still; Wav is
-        // Audio; Wipe is Transitions: any may print).
+        // Audio; Wipe is Transitions; Title, PSD are Titles: any may print).
         private static readonly Dictionary<string, List<string>> m_Directories = new Dictionary<string, List<string>>();
         private static readonly Dictionary<string, string> m_FolderNames = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> m_Synonyms = new Dictionary<string, string>
@@ -242,6 +242,8 @@ namespace Components.UI.Config
                                                                                 {"directory", "stills"},
                                                                                 {"wav", "audio"},
                                                                                 {"wipe", "transitions"},
+                                                                                {"title", "titles"},
+                                                                                {"psd", "titles"},
                                                                             };
         private static bool m_DirectoriesSet = false;
 

@@ -21,9 +21,9 @@ namespace Components.UI.DDR
             this.callback = callback;
             var browser = new XDFileBrowserController();
             browser.FileBrowserFinished += PopulateClipsCallback;
-            // The browser's categories (its extension table's Video, Still, Audio) among the DDR's content types;
-            // titles and animation stores have none there.
-            var types = Model != null && Model.ContentTypes != 0 ? Model.ContentTypes & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio) : DirectoryProperties.ShortcutType.Clips;
+            // The browser's categories (its extension table's Video, Still, Audio, Titles) among the DDR's content
+            // types; animation stores have none there.
+            var types = Model != null && Model.ContentTypes != 0 ? Model.ContentTypes & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio | DirectoryProperties.ShortcutType.Titles) : DirectoryProperties.ShortcutType.Clips;
             browser.OpenFileBrowser(owner, SelectionMode.Extended, types | DirectoryProperties.ShortcutType.Transitions, types);
         }
 

@@ -28,9 +28,9 @@ namespace Components.UI.DDR
         {
             var browser = new XDFileBrowserController();
             browser.FileBrowserFinished += AddFileBrowser_Changed;
-            // The browser's categories (its extension table's Video, Still, Audio) among the DDR's content types;
-            // titles and animation stores have none there.
-            var types = Model != null && Model.ContentTypes != 0 ? Model.ContentTypes & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio) : DirectoryProperties.ShortcutType.Clips;
+            // The browser's categories (its extension table's Video, Still, Audio, Titles) among the DDR's content
+            // types; animation stores have none there.
+            var types = Model != null && Model.ContentTypes != 0 ? Model.ContentTypes & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio | DirectoryProperties.ShortcutType.Titles) : DirectoryProperties.ShortcutType.Clips;
             browser.OpenFileBrowser(this, SelectionMode.Extended, types, types);
         }
     }

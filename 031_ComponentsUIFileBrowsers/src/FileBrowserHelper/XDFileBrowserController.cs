@@ -407,6 +407,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                                                                   {
                                                                   {DirectoryProperties.ShortcutType.Video, ExtensionHandler.FilterType.Video},
                                                                   {DirectoryProperties.ShortcutType.Still, ExtensionHandler.FilterType.Still},
+                                                                  {DirectoryProperties.ShortcutType.Titles, ExtensionHandler.FilterType.Titles},
                                                                   {DirectoryProperties.ShortcutType.GFX, ExtensionHandler.FilterType.GFX},
                                                                   {DirectoryProperties.ShortcutType.Audio, ExtensionHandler.FilterType.Audio},
                                                                   {DirectoryProperties.ShortcutType.Sounds, ExtensionHandler.FilterType.Sounds},
@@ -717,14 +718,16 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                         // FilterType value when no name matches, so an unmatched category takes
                         // that filter's extensions.
                         var filter = Enum.GetValues(typeof(ExtensionHandler.FilterType)).Cast<ExtensionHandler.FilterType>().FirstOrDefault(sct => sct.ToString().Equals(cat.ToString()) || (sct == ExtensionHandler.FilterType.Video && cat == DirectoryProperties.ShortcutType.Video) || (sct == ExtensionHandler.FilterType.Spotlight && cat == DirectoryProperties.ShortcutType.Spotlight));
-                        // Still, Audio and Transitions have other names (Image, Directory, Means; Wav; Wipe), and which
-                        // of a value's names ToString prints is not fixed: these take their filter by value, as Video does.
+                        // Still, Audio, Transitions and Titles have other names (Image, Directory, Means; Wav; Wipe; Title, PSD), and
+                        // which of a value's names ToString prints is not fixed: these take their filter by value, as Video does.
                         if (cat == DirectoryProperties.ShortcutType.Still)
                             filter = ExtensionHandler.FilterType.Still;
                         else if (cat == DirectoryProperties.ShortcutType.Audio)
                             filter = ExtensionHandler.FilterType.Audio;
                         else if (cat == DirectoryProperties.ShortcutType.Transitions)
                             filter = ExtensionHandler.FilterType.Transitions;
+                        else if (cat == DirectoryProperties.ShortcutType.Titles)
+                            filter = ExtensionHandler.FilterType.Titles;
                         if (ExtensionHandler.GetExtensionHandler().GetExtensions(filter) != null)
                         {
                             List<string> exts = ExtensionHandler.GetExtensionHandler().GetExtensions(filter).Cast<string>().ToList();
