@@ -152,7 +152,6 @@ namespace Components.UI.Config
             MACROS_PATH = (1UL << 63) | 63,
             Macro = (1UL << 63) | 64,
             Means = Still,
-            MediaLastBrowsedLocation = (1UL << 63) | 66,
             MixEffect = (1UL << 63) | 67,
             Mixer2DFx = (1UL << 63) | 68,
             MyMediaLocations = (1UL << 63) | 69,
@@ -207,7 +206,6 @@ namespace Components.UI.Config
             Wav = Audio,
             Wipe = Transitions,
             ZennoNiaVideo = (1UL << 63) | 120,
-            _UserDefined = (1UL << 63) | 121,
             eAppData_local_dir = (1UL << 63) | 122,
             eCapture_dir = (1UL << 63) | 123,
             eLiveSets = (1UL << 63) | 124,
@@ -445,6 +443,20 @@ namespace Components.UI.Config
         private static string WithSeparator(string path)
         {
             return (path.EndsWith("\\") || path.EndsWith("/")) ? path : path + Path.DirectorySeparatorChar;
+        }
+    }
+
+    /// <summary>
+    /// Kinds the file browsers' callers name for the media categories together (Video, Still, Audio): 026's Import
+    /// Media (_UserDefined) and 014's publish bin (MediaLastBrowsedLocation). They are not enum members: the browser
+    /// visits each member inside its mask as a category of its own, and the three together have no extension list.
+    /// </summary>
+    public static class DirectoryPropertiesAliases
+    {
+        extension(DirectoryProperties.ShortcutType)
+        {
+            public static DirectoryProperties.ShortcutType _UserDefined => DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio;
+            public static DirectoryProperties.ShortcutType MediaLastBrowsedLocation => DirectoryProperties.ShortcutType._UserDefined;
         }
     }
 }

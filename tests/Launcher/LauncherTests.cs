@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Components.UI.Config;
 using FrameWork.Communication3.CLR;
 using Framework.UI.Video;
 using FrameWork.Data.Launcher;
@@ -93,6 +94,39 @@ namespace Launcher.Tests
                 Assert.Equal("Show", (string)received.Attribute("session_name"));
                 Assert.True(sender.Join(5000));
             }
+        }
+
+        // The extensions file the configs name, found as 026, 011 and 017 look for it (in the folders of the <extensions>
+        // dir: the settings' shortcut folder, beside the launcher), read into 006's ExtensionHandler and matched against
+        // the categories that the browsers' callers pass. 031's SetupCategoryExtensions, which takes each member inside a
+        // caller's mask as a category and its category table's filter as its list, can't load under Mono (FileBrowser is
+        // a WPF window): the categories are taken here as it takes them.
+        [Fact]
+        public void ShippedExtensionsListEachCallersFilesUnderItsCategories()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            XElement directories = XElement.Load(Path.Combine(folder, FrameWork.Versions.CLR.Access.SettingsFileName)).Element("launcher").Element("directories");
+            foreach (string part in new[] { "011", "017", "026" })
+            {
+                XElement extensions = XElement.Load(Path.Combine(folder, part + ".config.xml")).Element("extensions");
+                XElement dir = directories.Elements().First(d => DirectoryProperties.GetShortcutType(d.Name.LocalName) == DirectoryProperties.GetShortcutType((string)extensions.Attribute("dir")));
+                string file = Path.Combine(folder, dir.Value, (string)extensions.Attribute("filename"));
+                Assert.True(File.Exists(file));
+                ExtensionHandler.GetExtensionHandler().ParseExtensionsXML(file);
+            }
+            Func<DirectoryProperties.ShortcutType, DirectoryProperties.ShortcutType[]> categories = flags => Enum.GetValues(typeof(DirectoryProperties.ShortcutType)).Cast<DirectoryProperties.ShortcutType>().Distinct().Where(cat => (cat & flags) == cat).ToArray();
+            // Import Media and the publish bin's Add: the media categories, headed by Image, Wav and Video.
+            Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.Wav, DirectoryProperties.ShortcutType.Video }, categories(DirectoryProperties.ShortcutType._UserDefined));
+            Assert.Equal(DirectoryProperties.ShortcutType._UserDefined, DirectoryProperties.ShortcutType.MediaLastBrowsedLocation);
+            // GFX1's Add: its content types ("Stills|Titles") as DDR.AddFromBrowser masks them, and the transitions; the
+            // titles headed by PSD.
+            var gfx = ((DirectoryProperties.ShortcutType.Directory | DirectoryProperties.ShortcutType.Titles) & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio | DirectoryProperties.ShortcutType.Titles)) | DirectoryProperties.ShortcutType.Transitions;
+            Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.PSD, DirectoryProperties.ShortcutType.Wipe }, categories(gfx));
+            // A folder holding one file of each kind: each file is listed under its category's filter alone.
+            string[] files = { "a.mov", "b.jpg", "c.wav", "d.cgxml", "e.trans" };
+            ExtensionHandler.FilterType[] filters = { ExtensionHandler.FilterType.Video, ExtensionHandler.FilterType.Still, ExtensionHandler.FilterType.Audio, ExtensionHandler.FilterType.Titles, ExtensionHandler.FilterType.Transitions };
+            foreach (ExtensionHandler.FilterType filter in filters)
+                Assert.Equal(files[Array.IndexOf(filters, filter)], files.Single(f => ExtensionHandler.GetExtensionHandler().GetExtensions(filter).Cast<string>().Any(ext => f.EndsWith(ext))));
         }
     }
 }
