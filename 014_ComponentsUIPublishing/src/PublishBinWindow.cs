@@ -625,6 +625,13 @@ namespace Components.UI.Publishing
             if (PublishingServices.IsProcessing == false)
                 PublishingServices.AutoShutOff = QueueManager.QueueItems.Count > 0;
 
+            // Starting queues the bin's configured items (new, added or shared) for the processor.
+            if (PublishingServices.IsProcessing == false)
+            {
+                QueueManager.ForceSelectedItems(QueueManager.QueueItems.Where(item => item.State == ProcessingState.Configured).ToList());
+                QueueManager.QueueSelections();
+            }
+
             PublishingServices.IsProcessing = !PublishingServices.IsProcessing;
             Publish_btn.IsChecked = PublishingServices.IsProcessing;
             Shortcuts.GetShortcuts().SendShortcutToMacro("toggle_publishing", PublishingServices.IsProcessing);

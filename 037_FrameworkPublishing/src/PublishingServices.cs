@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using Components.UI.Config;
 using Framework.Publishing.Descriptors;
@@ -65,8 +66,7 @@ namespace Framework.Publishing
                         return;
                     _IsProcessing = value;
                 }
-                if (ProcessingStateChanged != null)
-                    ProcessingStateChanged(null, EventArgs.Empty);
+                Raise(ProcessingStateChanged);
                 LaunchProcessor();
             }
         }
@@ -85,9 +85,22 @@ namespace Framework.Publishing
                         return;
                     _IsProcessingItems = value;
                 }
-                if (ProcessingItemsChanged != null)
-                    ProcessingItemsChanged(null, EventArgs.Empty);
+                Raise(ProcessingItemsChanged);
             }
+        }
+
+        /// <summary>
+        /// The processor changes the states on its own thread; their handlers set the windows'
+        /// buttons, so they are raised on the queue's dispatcher (the UI thread).
+        /// </summary>
+        private static void Raise(EventHandler handler)
+        {
+            if (handler == null)
+                return;
+            if (QueueManager.gDispatcher.CheckAccess())
+                handler(null, EventArgs.Empty);
+            else
+                QueueManager.gDispatcher.BeginInvoke(DispatcherPriority.Normal, handler, null, EventArgs.Empty);
         }
 
         public static string DefaultExportLocation
@@ -302,7 +315,9 @@ namespace Framework.Publishing
         public static bool Publish(AccountInfo info, string source, string title, string comment, Action<double> transcodingProgress)
         {
             info.State = ProcessingState.Processing;
-            Account account = AccountManager.Find(info.ID);
+            // The read-only "Export Media File" entry that stands in when no account fits the item
+            // exports it as it is to the default export folder.
+            Account account = AccountManager.Find(info.ID) ?? (info.IsReadOnly ? new Account { RemoteMediaLocation = DefaultExportLocation } : null);
             if (account == null || !File.Exists(source))
             {
                 info.State = ProcessingState.Failed;

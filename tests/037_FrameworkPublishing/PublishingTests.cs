@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using Components.UI.Config;
 using Framework.Publishing;
@@ -81,6 +83,53 @@ namespace Framework.Publishing.Tests
             Assert.Equal(1.0, transcoded);
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(Path.Combine(destination, "clip.mov")));
             Assert.Equal(Path.Combine(destination, "clip.mov"), info.ProcessedLocation);
+        }
+
+        // The read-only "Export Media File" entry an item gets when no account fits it.
+        [Fact]
+        public void ExportMediaFileEntryCopiesToTheDefaultExportFolder()
+        {
+            string source = Path.Combine(folder, "still.png");
+            File.WriteAllBytes(source, new byte[] { 1, 2, 3 });
+            var info = new AccountInfo { PresetName = "Export Media File", IsReadOnly = true, IsSelected = true };
+
+            Assert.True(PublishingServices.Publish(info, source, "still", "", progress => { }));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(folder, "Export", "still.png")));
+        }
+
+        // Publish started with AutoShutOff turns itself off once nothing is left; the processor's
+        // change reaches the queue's dispatcher, where the windows set their Publish buttons.
+        [Fact]
+        public void ProcessingTurnsItselfOffOnTheQueueDispatcher()
+        {
+            Dispatcher queueDispatcher = QueueManager.gDispatcher, dispatcher = Dispatcher.CurrentDispatcher;
+            QueueManager.gDispatcher = dispatcher;
+            var frame = new DispatcherFrame();
+            int changes = 0;
+            bool onDispatcher = true;
+            EventHandler changed = (sender, e) =>
+            {
+                onDispatcher &= dispatcher.CheckAccess();
+                changes++;
+                frame.Continue = PublishingServices.IsProcessing;
+            };
+            PublishingServices.ProcessingStateChanged += changed;
+            try
+            {
+                PublishingServices.AutoShutOff = true;
+                PublishingServices.IsProcessing = true;
+                using (new Timer(state => dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => frame.Continue = false)), null, 10000, Timeout.Infinite))
+                    Dispatcher.PushFrame(frame);
+
+                Assert.True(onDispatcher);
+                Assert.Equal(2, changes);
+                Assert.False(PublishingServices.IsProcessing || PublishingServices.AutoShutOff);
+            }
+            finally
+            {
+                PublishingServices.ProcessingStateChanged -= changed;
+                QueueManager.gDispatcher = queueDispatcher;
+            }
         }
 
         // The transcoder is an outside program: a script in its place records the arguments it is
