@@ -290,7 +290,7 @@ namespace Components.UI.Publishing.Data
             if (dictParams.ContainsKey("comment")) commentProp = dictParams["comment"];
             if (dictParams.ContainsKey("inpoint")) inpoint = dictParams["inpoint"] as double?;
             if (dictParams.ContainsKey("outpoint")) outpoint = dictParams["outpoint"] as double?;
-            if (dictParams.ContainsKey("asStill")) asStill = dictParams["asStill"] as bool?;
+            if (dictParams.ContainsKey("asstill")) asStill = dictParams["asstill"] as bool?;
             if (dictParams.ContainsKey("presets")) presets = dictParams["presets"] as string;
 
             if (filename != null && filename is string)
