@@ -218,6 +218,7 @@ namespace Components.UI.Macros
 
 		private void OnItemTextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
+			Controller.Name = ItemName.Text;
 			ConfigurationManager.Save();
 		}
 
