@@ -49,18 +49,18 @@ namespace Components.UI.Config
             ShortcutLogos = 1UL << 22,
             HighResPreview = Video,
             Clips = Video,
-            iLIVE = 1UL << 25,
+            iLIVE = GFX,
             TypeCompDMEAnimationEffects = 1UL << 26,
-            MOTIONTITLES = 1UL << 27,
-            MOTIONLAYERS = 1UL << 28,
-            MEDIA = 1UL << 29,
-            Compositions = 1UL << 30,
-            Animg = 1UL << 31,
+            MOTIONTITLES = Titles,
+            MOTIONLAYERS = GFX,
+            MEDIA = Video,
+            Compositions = LiveSets,
+            Animg = GFX,
             WorkingDirectory = 1UL << 32,
-            TypeSets = 1UL << 33,
+            TypeSets = LiveSets,
             Transitions = 1UL << 34,
             Thumbnail = 1UL << 35,
-            TITLES = 1UL << 36,
+            TITLES = Titles,
             Styles = 1UL << 37,
             SpecificDirectory = 1UL << 38,
             Recent = 1UL << 39,
@@ -68,7 +68,7 @@ namespace Components.UI.Config
             ProRes = 1UL << 41,
             Playout = 1UL << 42,
             MyTemplates = 1UL << 43,
-            Media = 1UL << 44,
+            Media = Video,
             Macros = 1UL << 45,
             Library = 1UL << 46,
             Font = 1UL << 47,
@@ -108,8 +108,8 @@ namespace Components.UI.Config
             DDRTransition = (1UL << 63) | 19,
             DDrive = (1UL << 63) | 20,
             DO_NOT_USE_THIS = (1UL << 63) | 21,
-            DSKBackgroundTransitionPresetChoice = (1UL << 63) | 22,
-            DSKTransitionPresetChoice = (1UL << 63) | 23,
+            DSKBackgroundTransitionPresetChoice = Transitions,
+            DSKTransitionPresetChoice = Transitions,
             DS_TRANSITIONS = (1UL << 63) | 24,
             DS_USER_PRESETS = (1UL << 63) | 25,
             Data = (1UL << 63) | 26,
@@ -135,16 +135,18 @@ namespace Components.UI.Config
             HTML = (1UL << 63) | 46,
             IMT = (1UL << 63) | 47,
             ISO = (1UL << 63) | 48,
-            ImportArchive = (1UL << 63) | 49,
+            ImportArchive = Still,
             InstantMacrosPath = (1UL << 63) | 50,
-            LIVESETS = (1UL << 63) | 51,
+            LIVESETS = LiveSets,
             Last = (1UL << 63) | 52,
             LensFlare = (1UL << 63) | 53,
-            LiveEvents = (1UL << 63) | 54,
+            LiveEvents = LiveSets,
             LiveSet = (1UL << 63) | 55,
-            LiveSets = (1UL << 63) | 56,
+            // The browser's live sets (.liveset) category, headed by LiveEvents; LIVESETS, the M/E's Compositions and a
+            // transition slot's TypeSets are it, as a DSK's transition choices are Transitions and Media and MEDIA Video.
+            LiveSets = 1UL << 13,
             Liveset = (1UL << 63) | 57,
-            Load_CG = (1UL << 63) | 58,
+            Load_CG = Still,
             LocalFileSystem = (1UL << 63) | 59,
             LocalGeneric = (1UL << 63) | 60,
             Location8 = (1UL << 63) | 61,
@@ -194,8 +196,6 @@ namespace Components.UI.Config
             TV3DPowerFX = (1UL << 63) | 106,
             Talent = Video,
             TitlesLink = (1UL << 63) | 108,
-            TitlesLogInclude = (1UL << 63) | 109,
-            Titles_GFX = (1UL << 63) | 110,
             Transition = (1UL << 63) | 111,
             TypeCompDME = (1UL << 63) | 112,
             TypeCompDSK = (1UL << 63) | 113,
@@ -232,6 +232,19 @@ namespace Components.UI.Config
                                                                                 {"sessions", "sessiondir"},
                                                                                 {"video", "clips"},
                                                                                 {"clip", "clips"},
+                                                                                // The browsers' callers' kinds (issue 82).
+                                                                                {"media", "clips"},
+                                                                                {"motiontitles", "titles"},
+                                                                                {"ilive", "gfx"},
+                                                                                {"motionlayers", "gfx"},
+                                                                                {"animg", "gfx"},
+                                                                                {"importarchive", "stills"},
+                                                                                {"load_cg", "stills"},
+                                                                                {"dsktransitionpresetchoice", "transitions"},
+                                                                                {"dskbackgroundtransitionpresetchoice", "transitions"},
+                                                                                {"liveevents", "livesets"},
+                                                                                {"compositions", "livesets"},
+                                                                                {"typesets", "livesets"},
                                                                                 {"still", "stills"},
                                                                                 {"image", "stills"},
                                                                                 {"talent", "clips"},
@@ -453,6 +466,14 @@ namespace Components.UI.Config
     /// </summary>
     public static class DirectoryPropertiesAliases
     {
+        // The frame buffer of 017 (which puts no .cgxml in a buffer: a still, and in an animated one live graphics too)
+        // and 015's title editor with animated titles (titles and live graphics) name several categories (issue 82).
+        extension(DirectoryProperties.ShortcutType)
+        {
+            public static DirectoryProperties.ShortcutType TitlesLogInclude => DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.GFX;
+            public static DirectoryProperties.ShortcutType Titles_GFX => DirectoryProperties.ShortcutType.Titles | DirectoryProperties.ShortcutType.GFX;
+        }
+
         extension(DirectoryProperties.ShortcutType)
         {
             public static DirectoryProperties.ShortcutType _UserDefined => DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio;

@@ -10,6 +10,7 @@ using FrameWork.Communication3.CLR;
 using Framework.UI.Video;
 using FrameWork.Data.Launcher;
 using Xunit;
+using T = Components.UI.Config.DirectoryProperties.ShortcutType;
 
 namespace Launcher.Tests
 {
@@ -122,9 +123,19 @@ namespace Launcher.Tests
             // titles headed by PSD.
             var gfx = ((DirectoryProperties.ShortcutType.Directory | DirectoryProperties.ShortcutType.Titles) & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio | DirectoryProperties.ShortcutType.Titles)) | DirectoryProperties.ShortcutType.Transitions;
             Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.PSD, DirectoryProperties.ShortcutType.Wipe }, categories(gfx));
+            // The other callers (017's Import Media and frame buffer, 022's frame buffer, DSK and comp browses, 004's LiveSet,
+            // 033's transition slot, 015's title editor): each member inside each mask has a row in SetupCategoryExtensions'
+            // category table (copied here), so none throws at dict[cat] and leaves the browser flagged open.
+            var table = new[] { T.Video, T.Still, T.Titles, T.GFX, T.Audio, T.Sounds, T.Music, T.Spotlight, T.GetSubCategories, T.Logo, T.Transitions, T.LiveSets, T.ISO, T.Session, T.HTML };
+            var masks = new[] { T.Media | T.Image | T.Audio, T.TitlesLogInclude, T.ImportArchive, T.iLIVE | T.MOTIONTITLES | T.MEDIA | T.MOTIONLAYERS, T.MOTIONTITLES, T.TITLES,
+                                T.DSKTransitionPresetChoice, T.DSKBackgroundTransitionPresetChoice, T.Compositions, T.Compositions | T.Transitions, T.LIVESETS, T.TypeSets, T.Animg | T.Titles, T.Titles_GFX, T.Load_CG };
+            foreach (T mask in masks)
+                Assert.All(categories(mask), cat => Assert.Contains(cat, table));
+            Assert.Equal(new[] { T.Still, T.Audio, T.Video }, categories(masks[0]));
+            Assert.Equal(new[] { T.LiveSets, T.Transitions }, categories(masks[9]));
             // A folder holding one file of each kind: each file is listed under its category's filter alone.
-            string[] files = { "a.mov", "b.jpg", "c.wav", "d.cgxml", "e.trans" };
-            ExtensionHandler.FilterType[] filters = { ExtensionHandler.FilterType.Video, ExtensionHandler.FilterType.Still, ExtensionHandler.FilterType.Audio, ExtensionHandler.FilterType.Titles, ExtensionHandler.FilterType.Transitions };
+            string[] files = { "a.mov", "b.jpg", "c.wav", "d.cgxml", "e.trans", "f.liveset" };
+            ExtensionHandler.FilterType[] filters = { ExtensionHandler.FilterType.Video, ExtensionHandler.FilterType.Still, ExtensionHandler.FilterType.Audio, ExtensionHandler.FilterType.Titles, ExtensionHandler.FilterType.Transitions, ExtensionHandler.FilterType.VirtualSets };
             foreach (ExtensionHandler.FilterType filter in filters)
                 Assert.Equal(files[Array.IndexOf(filters, filter)], files.Single(f => ExtensionHandler.GetExtensionHandler().GetExtensions(filter).Cast<string>().Any(ext => f.EndsWith(ext))));
         }

@@ -416,6 +416,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                                                                   {DirectoryProperties.ShortcutType.GetSubCategories, ExtensionHandler.FilterType.Plugins},
                                                                   {DirectoryProperties.ShortcutType.Logo, ExtensionHandler.FilterType.Logo},
                                                                   {DirectoryProperties.ShortcutType.Transitions, ExtensionHandler.FilterType.Transitions},
+                                                                  {DirectoryProperties.ShortcutType.LiveSets, ExtensionHandler.FilterType.VirtualSets},
                                                                   {DirectoryProperties.ShortcutType.ISO, ExtensionHandler.FilterType.ISO},
                                                                   {DirectoryProperties.ShortcutType.Session, ExtensionHandler.FilterType.Session},
                                                                   {DirectoryProperties.ShortcutType.HTML, ExtensionHandler.FilterType.HTML}
