@@ -96,6 +96,33 @@ namespace Launcher.Tests
             }
         }
 
+        // 031's FileBrowser heads its left pane's roots by the kinds of its header table (FileBrowser.cs, _dictCategoryHeaders)
+        // and SetupCategoryExtensions lists a category's files by its row in the category table; neither class loads under
+        // Mono (WPF), so the kinds are read here as they read them.
+        [Fact]
+        public void BrowserHasARootForEachKindItListsAndRecentAndAddedFoldersListEveryKind()
+        {
+            var headers = new[] { DirectoryProperties.ShortcutType.Video, DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.PSD, DirectoryProperties.ShortcutType.MyMediaLocations, DirectoryProperties.ShortcutType.Wav, DirectoryProperties.ShortcutType.Wipe, DirectoryProperties.ShortcutType.LiveEvents, DirectoryProperties.ShortcutType.CustomTransitions, DirectoryProperties.ShortcutType.Flow, DirectoryProperties.ShortcutType.FlowFiles, DirectoryProperties.ShortcutType.BVTStyles, DirectoryProperties.ShortcutType.LensFlare, DirectoryProperties.ShortcutType.TV3DPowerFX, DirectoryProperties.ShortcutType.Recents };
+            var rows = new[] { DirectoryProperties.ShortcutType.Video, DirectoryProperties.ShortcutType.Still, DirectoryProperties.ShortcutType.Titles, DirectoryProperties.ShortcutType.GFX, DirectoryProperties.ShortcutType.Audio, DirectoryProperties.ShortcutType.Sounds, DirectoryProperties.ShortcutType.Music, DirectoryProperties.ShortcutType.Spotlight, DirectoryProperties.ShortcutType.GetSubCategories, DirectoryProperties.ShortcutType.Logo, DirectoryProperties.ShortcutType.Transitions, DirectoryProperties.ShortcutType.ISO, DirectoryProperties.ShortcutType.Session, DirectoryProperties.ShortcutType.HTML };
+            // The header table's initializer throws on a repeated key; SetDefaultTreeViewItem finds the my-media root as MyMedia.
+            Assert.Equal(headers.Length, headers.Distinct().Count());
+            Assert.Contains(DirectoryProperties.ShortcutType.MyMedia, headers);
+            // 017's Import Media (Clips | Stills) and the ISO monitor's Browse (Still): each category has a root and a row.
+            Func<DirectoryProperties.ShortcutType, DirectoryProperties.ShortcutType[]> categories = flags => Enum.GetValues(typeof(DirectoryProperties.ShortcutType)).Cast<DirectoryProperties.ShortcutType>().Distinct().Where(cat => (cat & flags) == cat).ToArray();
+            foreach (DirectoryProperties.ShortcutType cat in categories(DirectoryProperties.ShortcutType.Clips | DirectoryProperties.ShortcutType.Stills).Concat(categories(DirectoryProperties.ShortcutType.Still)))
+                Assert.True(headers.Contains(cat) && rows.Contains(cat), cat.ToString());
+            // The recent folders and the folders added with "+" (saved on closing as the Gallery's, read back as added) have a
+            // root and list every kind (GetFilesPerFolder); a category with a row lists its own.
+            Assert.Equal(DirectoryProperties.ShortcutType.DefaultTVINODisplay, DirectoryProperties.ShortcutType.Gallery);
+            Func<DirectoryProperties.ShortcutType, bool> everyKind = cat => cat.HasFlag(DirectoryProperties.ShortcutType.RecentCombined) || cat.HasFlag(DirectoryProperties.ShortcutType.CaptureCombined);
+            Assert.True(new[] { DirectoryProperties.ShortcutType.RecentFolders, DirectoryProperties.ShortcutType.DefaultTVINODisplay }.All(cat => headers.Contains(cat) && everyKind(cat)));
+            Assert.False(rows.Any(everyKind));
+            // DDR's Add and its transition slots browse Transitions: the settings' folders, read by tag as 026 and 017 read
+            // the launcher's, give it one.
+            XElement directories = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FrameWork.Versions.CLR.Access.SettingsFileName)).Element("launcher").Element("directories");
+            Assert.Single(directories.Elements(), dir => DirectoryProperties.GetShortcutType(dir.Name.LocalName) == DirectoryProperties.ShortcutType.Transitions);
+        }
+
         // The extensions file the configs name, found as 026, 011 and 017 look for it (in the folders of the <extensions>
         // dir: the settings' shortcut folder, beside the launcher), read into 006's ExtensionHandler and matched against
         // the categories that the browsers' callers pass. 031's SetupCategoryExtensions, which takes each member inside a

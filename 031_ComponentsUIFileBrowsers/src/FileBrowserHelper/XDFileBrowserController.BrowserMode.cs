@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
 using Components.UI.Config;
 
@@ -25,12 +26,13 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             remove { FileBrowserFinished -= new EventHandler<FileBrowserChangedEventArgs>(value); }
         }
 
+        /// <summary>Opens the browser for the mode, owned by the program's main window (the ISO monitors' menu has no window of its own).</summary>
         public void OpenFileBrowser(XDBrowserMode mode)
         {
             switch (mode)
             {
                 case XDBrowserMode.StillStore_ISOMonitor:
-                    OpenFileBrowser(null, SelectionMode.Single, DirectoryProperties.ShortcutType.Stills, DirectoryProperties.ShortcutType.Stills);
+                    OpenFileBrowser(Application.Current.MainWindow, SelectionMode.Single, DirectoryProperties.ShortcutType.Still, DirectoryProperties.ShortcutType.Still);
                     break;
             }
         }
