@@ -118,10 +118,11 @@ namespace Launcher.Tests
             Func<DirectoryProperties.ShortcutType, bool> everyKind = cat => cat.HasFlag(DirectoryProperties.ShortcutType.RecentCombined) || cat.HasFlag(DirectoryProperties.ShortcutType.CaptureCombined);
             Assert.True(new[] { DirectoryProperties.ShortcutType.RecentFolders, DirectoryProperties.ShortcutType.DefaultTVINODisplay }.All(cat => headers.Contains(cat) && everyKind(cat)));
             Assert.False(rows.Any(everyKind));
-            // DDR's Add and its transition slots browse Transitions: the settings' folders, read by tag as 026 and 017 read
-            // the launcher's, give it one.
+            // DDR's Add and its transition slots browse Transitions, the LiveSet browses LiveSets: the settings' folders, read
+            // by tag as 026 and 017 read the launcher's, give each one.
             XElement directories = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FrameWork.Versions.CLR.Access.SettingsFileName)).Element("launcher").Element("directories");
             Assert.Single(directories.Elements(), dir => DirectoryProperties.GetShortcutType(dir.Name.LocalName) == DirectoryProperties.ShortcutType.Transitions);
+            Assert.Single(directories.Elements(), dir => DirectoryProperties.GetShortcutType(dir.Name.LocalName) == DirectoryProperties.ShortcutType.LiveSets);
         }
 
         // The extensions file the configs name, found as 026, 011 and 017 look for it (in the folders of the <extensions>
