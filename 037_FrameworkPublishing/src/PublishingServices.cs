@@ -262,6 +262,10 @@ namespace Framework.Publishing
         #endregion
 
         #region Processor
+        /// <summary>
+        /// While publishing is on, takes each queued item (a share queues one without calling
+        /// LaunchProcessor) and waits for more when none is left; AutoShutOff turns it off then.
+        /// </summary>
         private static void Process()
         {
             while (IsProcessing)
@@ -276,7 +280,9 @@ namespace Framework.Publishing
                         AutoShutOff = false;
                         IsProcessing = false;
                     }
-                    break;
+                    else
+                        Thread.Sleep(250);
+                    continue;
                 }
 
                 IsProcessingItems = true;

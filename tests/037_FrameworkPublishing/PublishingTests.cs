@@ -132,6 +132,26 @@ namespace Framework.Publishing.Tests
             }
         }
 
+        // Publish turned on with nothing queued (no AutoShutOff) stays on and takes what is queued
+        // afterwards without a new LaunchProcessor, as a share queues a still: here an import item
+        // loaded into the list, which ends Failed as no transcoder is here.
+        [Fact]
+        public void ProcessingThatIsOnTakesWhatIsQueuedLater()
+        {
+            PublishingServices.AutoShutOff = false;
+            PublishingServices.IsProcessing = true;
+            Thread.Sleep(500);
+            var queued = new ImportItem(Path.Combine(folder, "clip.mov"), Path.Combine(folder, "imported")) { State = ProcessingState.Configured };
+            ImportManager.Load(new XElement("ImportItems", queued.Serialize()));
+
+            for (int wait = 0; wait < 100 && ImportManager.ImportItems[0].State == ProcessingState.Configured; wait++)
+                Thread.Sleep(100);
+            Assert.Equal(ProcessingState.Failed, ImportManager.ImportItems[0].State);
+            Assert.True(PublishingServices.IsProcessing);
+            PublishingServices.IsProcessing = false;
+            Thread.Sleep(500); // the processor saves and ends before Dispose deletes the folder
+        }
+
         // The transcoder is an outside program: a script in its place records the arguments it is
         // given, in the form 026's importer passes (source, target, then options). It waits a
         // second because Transcoder sets the running program's priority.
