@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Components.UI.Shortcuts;
+using FrameWork.Communication3.CLR;
 using Xunit;
 
 // Shortcuts.InitShortcuts names MessageBox (for a missing file) and the threads it starts name Application, both in
@@ -43,7 +45,8 @@ namespace Components.UI.Shortcuts.Tests
             shortcuts.AttachToShortcut("no_such_shortcut", (s, e) => reached.Add(e.ShortcutName));
 
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "launcher", "shortcuts.xml");
-            shortcuts.InitShortcuts("Test" + Guid.NewGuid().ToString("N") + "|shortcuts:response", "surface:command", file);
+            string input = "Test" + Guid.NewGuid().ToString("N") + "|shortcuts:response";
+            shortcuts.InitShortcuts(input, "surface:command", file);
 
             foreach (string name in jobs)
                 Assert.True(shortcuts.FindShortcutHandlerPair(name)?.TriggerShortcut(new ShortcutEventArgs(name, null)) == true, name);
@@ -55,6 +58,37 @@ namespace Components.UI.Shortcuts.Tests
             // The types the code reads: the T-bar value the switcher casts to double, the bool state the start negates.
             Assert.Equal(typeof(double), shortcuts.FindShortcutHandlerPair("main_background_value").Properties.ShortcutType.Type);
             Assert.Equal(false, shortcuts.GetState("virtualinputs_me_preview_current"));
+
+            // A macro's Play sends its recorded values as text over the bus (034 MacroController.Send); the file's
+            // shortcut_type gives them the type their handlers read: publishing's bool, an input's audio trim double.
+            // A filter, as the programs add them, sees each at the registry's entry; it keeps them from the dispatch onto
+            // the UI thread, whose Dispatcher.Invoke(Action) Mono's WindowsBase lacks.
+            var played = new Played();
+            shortcuts.AddFilter(played);
+            using (var xml = new Xml("<shortcuts sender=\"macros\"><shortcut sender=\"macros\" name=\"toggle_publishing\" value=\"True\" />"
+                + "<shortcut sender=\"macros\" name=\"input1_audio_trim_left\" value=\"-6.5\" /></shortcuts>"))
+                Assert.True(xml.Send(input, 500));
+            Assert.True(played.Both.Wait(10000));
+            Assert.Equal(true, played.Values["toggle_publishing"]);
+            Assert.Equal(-6.5, played.Values["input1_audio_trim_left"]);
+            shortcuts.RemoveFilterType(typeof(Played));
+        }
+
+        private class Played : Filter
+        {
+            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+            public readonly CountdownEvent Both = new CountdownEvent(2);
+
+            public override ShortcutEventArgs FilterShortcut(ShortcutEventArgs args)
+            {
+                if (args.ShortcutName == "toggle_publishing" || args.ShortcutName == "input1_audio_trim_left")
+                {
+                    Values[args.ShortcutName] = args.Value;
+                    Both.Signal();
+                }
+                args.Handled = true;
+                return args;
+            }
         }
     }
 }
