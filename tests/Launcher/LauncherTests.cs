@@ -97,6 +97,12 @@ namespace Launcher.Tests
             }
         }
 
+        // 031's SetupCategoryExtensions takes each member inside a caller's mask as a category, and its filter from the
+        // category table's row (XDFileBrowserController); neither loads under Mono, so both are copied here.
+        private static readonly T[] CategoryTable = { T.Video, T.Still, T.Titles, T.GFX, T.Audio, T.Sounds, T.Music, T.Spotlight, T.GetSubCategories, T.Logo, T.Transitions, T.LiveSets, T.ISO, T.Session, T.HTML };
+
+        private static T[] Categories(T flags) => Enum.GetValues(typeof(T)).Cast<T>().Distinct().Where(cat => (cat & flags) == cat).ToArray();
+
         // 031's FileBrowser heads its left pane's roots by the kinds of its header table (FileBrowser.cs, _dictCategoryHeaders)
         // and SetupCategoryExtensions lists a category's files by its row in the category table; neither class loads under
         // Mono (WPF), so the kinds are read here as they read them.
@@ -104,20 +110,18 @@ namespace Launcher.Tests
         public void BrowserHasARootForEachKindItListsAndRecentAndAddedFoldersListEveryKind()
         {
             var headers = new[] { DirectoryProperties.ShortcutType.Video, DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.PSD, DirectoryProperties.ShortcutType.MyMediaLocations, DirectoryProperties.ShortcutType.Wav, DirectoryProperties.ShortcutType.Wipe, DirectoryProperties.ShortcutType.LiveEvents, DirectoryProperties.ShortcutType.CustomTransitions, DirectoryProperties.ShortcutType.Flow, DirectoryProperties.ShortcutType.FlowFiles, DirectoryProperties.ShortcutType.BVTStyles, DirectoryProperties.ShortcutType.LensFlare, DirectoryProperties.ShortcutType.TV3DPowerFX, DirectoryProperties.ShortcutType.Recents };
-            var rows = new[] { DirectoryProperties.ShortcutType.Video, DirectoryProperties.ShortcutType.Still, DirectoryProperties.ShortcutType.Titles, DirectoryProperties.ShortcutType.GFX, DirectoryProperties.ShortcutType.Audio, DirectoryProperties.ShortcutType.Sounds, DirectoryProperties.ShortcutType.Music, DirectoryProperties.ShortcutType.Spotlight, DirectoryProperties.ShortcutType.GetSubCategories, DirectoryProperties.ShortcutType.Logo, DirectoryProperties.ShortcutType.Transitions, DirectoryProperties.ShortcutType.ISO, DirectoryProperties.ShortcutType.Session, DirectoryProperties.ShortcutType.HTML };
             // The header table's initializer throws on a repeated key; SetDefaultTreeViewItem finds the my-media root as MyMedia.
             Assert.Equal(headers.Length, headers.Distinct().Count());
             Assert.Contains(DirectoryProperties.ShortcutType.MyMedia, headers);
             // 017's Import Media (Clips | Stills) and the ISO monitor's Browse (Still): each category has a root and a row.
-            Func<DirectoryProperties.ShortcutType, DirectoryProperties.ShortcutType[]> categories = flags => Enum.GetValues(typeof(DirectoryProperties.ShortcutType)).Cast<DirectoryProperties.ShortcutType>().Distinct().Where(cat => (cat & flags) == cat).ToArray();
-            foreach (DirectoryProperties.ShortcutType cat in categories(DirectoryProperties.ShortcutType.Clips | DirectoryProperties.ShortcutType.Stills).Concat(categories(DirectoryProperties.ShortcutType.Still)))
-                Assert.True(headers.Contains(cat) && rows.Contains(cat), cat.ToString());
+            foreach (DirectoryProperties.ShortcutType cat in Categories(DirectoryProperties.ShortcutType.Clips | DirectoryProperties.ShortcutType.Stills).Concat(Categories(DirectoryProperties.ShortcutType.Still)))
+                Assert.True(headers.Contains(cat) && CategoryTable.Contains(cat), cat.ToString());
             // The recent folders and the folders added with "+" (saved on closing as the Gallery's, read back as added) have a
             // root and list every kind (GetFilesPerFolder); a category with a row lists its own.
             Assert.Equal(DirectoryProperties.ShortcutType.DefaultTVINODisplay, DirectoryProperties.ShortcutType.Gallery);
             Func<DirectoryProperties.ShortcutType, bool> everyKind = cat => cat.HasFlag(DirectoryProperties.ShortcutType.RecentCombined) || cat.HasFlag(DirectoryProperties.ShortcutType.CaptureCombined);
             Assert.True(new[] { DirectoryProperties.ShortcutType.RecentFolders, DirectoryProperties.ShortcutType.DefaultTVINODisplay }.All(cat => headers.Contains(cat) && everyKind(cat)));
-            Assert.False(rows.Any(everyKind));
+            Assert.False(CategoryTable.Any(everyKind));
             // DDR's Add and its transition slots browse Transitions, the LiveSet browses LiveSets: the settings' folders, read
             // by tag as 026 and 017 read the launcher's, give each one.
             XElement directories = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FrameWork.Versions.CLR.Access.SettingsFileName)).Element("launcher").Element("directories");
@@ -143,24 +147,22 @@ namespace Launcher.Tests
                 Assert.True(File.Exists(file));
                 ExtensionHandler.GetExtensionHandler().ParseExtensionsXML(file);
             }
-            Func<DirectoryProperties.ShortcutType, DirectoryProperties.ShortcutType[]> categories = flags => Enum.GetValues(typeof(DirectoryProperties.ShortcutType)).Cast<DirectoryProperties.ShortcutType>().Distinct().Where(cat => (cat & flags) == cat).ToArray();
             // Import Media and the publish bin's Add: the media categories, headed by Image, Wav and Video.
-            Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.Wav, DirectoryProperties.ShortcutType.Video }, categories(DirectoryProperties.ShortcutType._UserDefined));
+            Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.Wav, DirectoryProperties.ShortcutType.Video }, Categories(DirectoryProperties.ShortcutType._UserDefined));
             Assert.Equal(DirectoryProperties.ShortcutType._UserDefined, DirectoryProperties.ShortcutType.MediaLastBrowsedLocation);
             // GFX1's Add: its content types ("Stills|Titles") as DDR.AddFromBrowser masks them, and the transitions; the
             // titles headed by PSD.
             var gfx = ((DirectoryProperties.ShortcutType.Directory | DirectoryProperties.ShortcutType.Titles) & (DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio | DirectoryProperties.ShortcutType.Titles)) | DirectoryProperties.ShortcutType.Transitions;
-            Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.PSD, DirectoryProperties.ShortcutType.Wipe }, categories(gfx));
+            Assert.Equal(new[] { DirectoryProperties.ShortcutType.Image, DirectoryProperties.ShortcutType.PSD, DirectoryProperties.ShortcutType.Wipe }, Categories(gfx));
             // The other callers (017's Import Media and frame buffer, 022's frame buffer, DSK and comp browses, 004's LiveSet,
             // 033's transition slot, 015's title editor): each member inside each mask has a row in SetupCategoryExtensions'
             // category table (copied here), so none throws at dict[cat] and leaves the browser flagged open.
-            var table = new[] { T.Video, T.Still, T.Titles, T.GFX, T.Audio, T.Sounds, T.Music, T.Spotlight, T.GetSubCategories, T.Logo, T.Transitions, T.LiveSets, T.ISO, T.Session, T.HTML };
             var masks = new[] { T.Media | T.Image | T.Audio, T.TitlesLogInclude, T.ImportArchive, T.iLIVE | T.MOTIONTITLES | T.MEDIA | T.MOTIONLAYERS, T.MOTIONTITLES, T.TITLES,
                                 T.DSKTransitionPresetChoice, T.DSKBackgroundTransitionPresetChoice, T.Compositions, T.Compositions | T.Transitions, T.LIVESETS, T.TypeSets, T.Animg | T.Titles, T.Titles_GFX, T.Load_CG };
             foreach (T mask in masks)
-                Assert.All(categories(mask), cat => Assert.Contains(cat, table));
-            Assert.Equal(new[] { T.Still, T.Audio, T.Video }, categories(masks[0]));
-            Assert.Equal(new[] { T.LiveSets, T.Transitions }, categories(masks[9]));
+                Assert.All(Categories(mask), cat => Assert.Contains(cat, CategoryTable));
+            Assert.Equal(new[] { T.Still, T.Audio, T.Video }, Categories(masks[0]));
+            Assert.Equal(new[] { T.LiveSets, T.Transitions }, Categories(masks[9]));
             // A folder holding one file of each kind: each file is listed under its category's filter alone.
             string[] files = { "a.mov", "b.jpg", "c.wav", "d.cgxml", "e.trans", "f.liveset" };
             ExtensionHandler.FilterType[] filters = { ExtensionHandler.FilterType.Video, ExtensionHandler.FilterType.Still, ExtensionHandler.FilterType.Audio, ExtensionHandler.FilterType.Titles, ExtensionHandler.FilterType.Transitions, ExtensionHandler.FilterType.VirtualSets };
