@@ -463,22 +463,18 @@ namespace Components.UI.Config
     }
 
     /// <summary>
-    /// Kinds the file browsers' callers name for the media categories together (Video, Still, Audio): 026's Import
-    /// Media (_UserDefined) and 014's publish bin (MediaLastBrowsedLocation). They are not enum members: the browser
-    /// visits each member inside its mask as a category of its own, and the three together have no extension list.
+    /// Kinds the file browsers' callers name for several categories together: the media categories (Video, Still,
+    /// Audio) of 026's Import Media (_UserDefined) and 014's publish bin (MediaLastBrowsedLocation), 017's frame buffer
+    /// (which puts no .cgxml in a buffer: a still, and in an animated one live graphics too) and 015's title editor with
+    /// animated titles (titles and live graphics). They are not enum members: the browser visits each member inside its
+    /// mask as a category of its own, and several together have no extension list.
     /// </summary>
     public static class DirectoryPropertiesAliases
     {
-        // The frame buffer of 017 (which puts no .cgxml in a buffer: a still, and in an animated one live graphics too)
-        // and 015's title editor with animated titles (titles and live graphics) name several categories (issue 82).
         extension(DirectoryProperties.ShortcutType)
         {
             public static DirectoryProperties.ShortcutType TitlesLogInclude => DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.GFX;
             public static DirectoryProperties.ShortcutType Titles_GFX => DirectoryProperties.ShortcutType.Titles | DirectoryProperties.ShortcutType.GFX;
-        }
-
-        extension(DirectoryProperties.ShortcutType)
-        {
             public static DirectoryProperties.ShortcutType _UserDefined => DirectoryProperties.ShortcutType.Video | DirectoryProperties.ShortcutType.Still | DirectoryProperties.ShortcutType.Audio;
             public static DirectoryProperties.ShortcutType MediaLastBrowsedLocation => DirectoryProperties.ShortcutType._UserDefined;
         }
