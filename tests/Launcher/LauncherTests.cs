@@ -163,6 +163,9 @@ namespace Launcher.Tests
                 Assert.All(Categories(mask), cat => Assert.Contains(cat, CategoryTable));
             Assert.Equal(new[] { T.Still, T.Audio, T.Video }, Categories(masks[0]));
             Assert.Equal(new[] { T.LiveSets, T.Transitions }, Categories(masks[9]));
+            // 017's playlist transition tiles' Add (BrowseTransitionPresets), crossfade or not: the transitions alone, .trans and .effect.
+            Assert.All(new[] { T.DS_TRANSITIONS, T.DS_USER_PRESETS }, mask => Assert.Equal(new[] { T.Transitions }, Categories(mask)));
+            Assert.Contains(".effect", ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.Transitions).Cast<string>());
             // A folder holding one file of each kind: each file is listed under its category's filter alone.
             string[] files = { "a.mov", "b.jpg", "c.wav", "d.cgxml", "e.trans", "f.liveset" };
             ExtensionHandler.FilterType[] filters = { ExtensionHandler.FilterType.Video, ExtensionHandler.FilterType.Still, ExtensionHandler.FilterType.Audio, ExtensionHandler.FilterType.Titles, ExtensionHandler.FilterType.Transitions, ExtensionHandler.FilterType.VirtualSets };
