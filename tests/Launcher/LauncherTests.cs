@@ -97,6 +97,22 @@ namespace Launcher.Tests
             }
         }
 
+        // 019's ISO monitor menu (a WPF ContextMenu, read here as XML) keeps a source item whose InternalName is a column of
+        // ColumnList (GetColumnByName): each column of 026's shipped config is a pick (OnSourceMenuItemClicked, the monitor's
+        // input) and, as scope_<id>, a scope source (WfmSourceClicked).
+        [Fact]
+        public void EachColumnOfTheShippedConfigIsAnIsoMonitorSourceAndScopeSource()
+        {
+            string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
+            XElement menu = XElement.Load(Path.Combine(root, "019_ComponentsUIIsoMonitors", "src", "IsoContextMenu.xaml"));
+            XElement config = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "026.config.xml"));
+            foreach (string id in config.Element("switcher_column_config").Descendants("column").Select(c => (string)c.Attribute("id")))
+            {
+                Assert.Single(menu.Descendants(), e => e.Name.LocalName == "SourceMenuItem" && (string)e.Attribute("InternalName") == id && (string)e.Attribute("PreviewMouseDown") == "OnSourceMenuItemClicked");
+                Assert.Single(menu.Descendants(), e => e.Name.LocalName == "SourceMenuItem" && (string)e.Attribute("InternalName") == "scope_" + id && (string)e.Attribute("PreviewMouseDown") == "WfmSourceClicked");
+            }
+        }
+
         // 031's SetupCategoryExtensions takes each member inside a caller's mask as a category, and its filter from the
         // category table's row (XDFileBrowserController); neither loads under Mono, so both are copied here.
         private static readonly T[] CategoryTable = { T.Video, T.Still, T.Titles, T.GFX, T.Audio, T.Sounds, T.Music, T.Spotlight, T.GetSubCategories, T.Logo, T.Transitions, T.LiveSets, T.ISO, T.Session, T.HTML };
