@@ -106,6 +106,15 @@ namespace Components.UI.Switcher
       {
         SetMouseCapture();
       }
+
+      // A pick loads that bin (1-based), as the show tab's does, in one batch of changes; the
+      // selection is then cleared so the same bin can be picked again (that clearing loads nothing).
+      if (TheItemsControl.SelectedIndex < 0) return;
+      var shortcuts = Shortcuts.Shortcuts.GetShortcuts();
+      shortcuts.TriggerShortcut(Shortcuts.Delegate.SWITCHER_BEGIN_CHANGES, new Shortcuts.ShortcutEventArgs(), true);
+      shortcuts.TriggerShortcut(ViewModel.ShortcutPrefix + "_load_compbin", TheItemsControl.SelectedIndex + 1);
+      shortcuts.TriggerShortcut(Shortcuts.Delegate.SWITCHER_FINISH_CHANGES, new Shortcuts.ShortcutEventArgs(), true);
+      TheItemsControl.SelectedIndex = -1;
     }
 
     private void SpeedComboInitialized(object sender, EventArgs e)

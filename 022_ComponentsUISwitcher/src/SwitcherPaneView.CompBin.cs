@@ -35,8 +35,10 @@ namespace Components.UI.Switcher
             {
                 if (m_ViewModel == null)
                     return;
-                if (CompBinNotPopup == null)
-                    CompBinNotPopup = new CompBinWindow { ViewModel = m_ViewModel };
+                // A closed window (CloseCompBin, a click away) has no source and can't be shown
+                // again: a closed bin is opened anew, as many bins wide as the pane says.
+                if (CompBinNotPopup == null || PresentationSource.FromVisual(CompBinNotPopup) == null)
+                    CompBinNotPopup = new CompBinWindow { ViewModel = m_ViewModel, BinColumns = CompBinNumCol };
                 CompBinNotPopup.Show();
             });
         }
