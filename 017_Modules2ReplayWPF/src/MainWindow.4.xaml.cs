@@ -618,6 +618,8 @@ namespace Modules2.Replay.WPF
 
             if (m_lastComboSelection != comboBox.SelectedItem && comboBox.SelectedItem != null)
             {
+                // The pick sets the input's FormatNo here only (the popup's lists change with its input and its data context).
+                comboBox.GetBindingExpression(ComboBox.SelectedIndexProperty)?.UpdateSource();
                 string shortcutName = String.Format("input{0}{1}", inputConfig.InputNum + 1, isVideo ? "_video_format" : "_audio_format");
                 ShortcutEventArgs args = new ShortcutEventArgs();
                 args.SetValue("format_name", comboBox.SelectedItem as string);

@@ -701,6 +701,9 @@ namespace Components.UI.IsoMonitors
             // The format shortcut is sent only when the item differs from the one at open.
             if (m_lastComboSelection != combo.SelectedItem && combo.SelectedItem != null)
             {
+                // The pick sets the current video input's FormatNo (its binding updates the source here only, so a list
+                // that changes with the input never writes its reset selection into an input).
+                combo.GetBindingExpression(System.Windows.Controls.Primitives.Selector.SelectedIndexProperty)?.UpdateSource();
                 var shortcut = string.Format("input{0}{1}", SwitcherIoIndex + 1, "_video_format");
 
                 Components.UI.Shortcuts.ShortcutEventArgs et = new Components.UI.Shortcuts.ShortcutEventArgs();
