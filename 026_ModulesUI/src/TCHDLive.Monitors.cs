@@ -106,6 +106,8 @@ namespace Modules.UI
         private void RequestDisplaySettingsDialog(object sender, RoutedEventArgs e)
         {
             // regular popup
+            // The panel gives each attached display's tab its window procamp from these settings when it loads.
+            TheWorkspacesProcampPanel.SwitcherDisplaySettings = SwitcherDisplaySettings;
             TheWorkspacesProcampPanel.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
             var primaryDisplay = Framework.UI.Graphics.DisplayManager.PrimaryDisplay;
             var screenCenter = primaryDisplay.WorkingArea;
