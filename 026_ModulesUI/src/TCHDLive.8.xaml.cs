@@ -743,6 +743,8 @@ namespace Modules.UI
 			var monitorFactory = new FrameworkElementFactory(typeof(IsoMonitorLayout));
 			monitorFactory.AddHandler(FrameworkElement.LoadedEvent, loadedHandler);
 			monitorFactory.SetValue(IsoMonitorLayout.FreezeCommandsProperty, TheFreezeCommands);
+			// Each monitor takes its item (its DataContext) as its IsoMonitorData.
+			monitorFactory.SetBinding(IsoMonitorLayout.IsoMonitorDataProperty, new System.Windows.Data.Binding());
 			return new DataTemplate { VisualTree = monitorFactory };
 		}
 
