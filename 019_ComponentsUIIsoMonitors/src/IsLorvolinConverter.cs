@@ -23,7 +23,7 @@ namespace Components.UI.IsoMonitors
 			// A device's caps decide when a device is present; the protocol id is only checked
 			// when there is none.
 			if (null != device)
-				isLorvolin = device.GetCaps("welledex_ptz_custom")=="lorvolin";
+				isLorvolin = device.GetCaps("ntk_ptz_custom")=="lorvolin";
 			else if (protocol != null)
 			{
 				if (protocol.Id == "7EA00BA3-E7CC-4478-B437-1840430B0AA0") //special lorvolin id
