@@ -725,6 +725,7 @@ namespace Modules.UI
 			LayoutRoot.Children.Add(TheConfigPopup);
 
 			TheWorkspacesProcampPanel = new MonitorProcampPanel();
+			TheWorkspacesProcampPanel.SwitcherDisplaySettings = SwitcherDisplaySettings;
 			TheWorkspacesProcampPopup = new Popup { Child = TheWorkspacesProcampPanel };
 			LayoutRoot.Children.Add(TheWorkspacesProcampPopup);
 
