@@ -2455,7 +2455,7 @@ namespace Components.UI.IsoMonitors
                         return "me_follow";
                     }
                     int number = ScopesVisual.ScopesRowNumber;
-                    Column c = ColumnList.GetColumnList().GetColumn(number);
+                    Column c = ColumnList.GetColumnList().GetColumnBySwitcherInputNumber(number, Constants.SwitcherType.Switcher0);
                     if (c != null)
                     {
                         return c.Id;
@@ -2465,7 +2465,7 @@ namespace Components.UI.IsoMonitors
                 if (ScopesVisual.ScopesType == scopes_visual_type.Types.scopes_source_enum.enum_scope_input)
                 {
                     int number = ScopesVisual.ScopesRowNumber;
-                    Column c = ColumnList.GetColumnList().GetColumn(number);
+                    Column c = ColumnList.GetColumnList().GetColumnBySwitcherInputNumber(number, Constants.SwitcherType.Switcher1);
                     if (c != null)
                     {
                         return c.Id;
