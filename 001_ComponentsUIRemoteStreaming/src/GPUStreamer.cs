@@ -136,6 +136,7 @@ namespace Components.UI.RemoteStreaming
                 this._stream_pipe_filename = controller.GetArchiveFilename();
             }
 
+            record_lst.ForEach((preset) => { preset.ResolvedRecordPath = string.Empty; });
             foreach (ViewModels.StreamConnectionPreset rs in record_lst)
             {
                 string recordUrl = rs.GenerateBroadcastUrl();
@@ -143,8 +144,8 @@ namespace Components.UI.RemoteStreaming
                 {
                     rs.ResolvedRecordPath = string.Empty;
                     this.Error = LocalizedString.GetStringResource("RecordFilenameIsInvalid");
-                    // Stops the loop at the first invalid path. Presets after it keep their old
-                    // ResolvedRecordPath, but the start is refused below regardless.
+                    // Stops the loop at the first invalid path. Presets after it keep an empty
+                    // ResolvedRecordPath, and the start is refused below regardless.
                     break;
                 }
 
