@@ -231,14 +231,14 @@ namespace Components.UI.RemoteStreaming.Plugins
 
             Utilities.FrameworkDebugOutput("WebAPI: Download complete.", "AUTODL");
 
-            String errorMessage = String.Empty;
+            String errorMessage = e.Error != null ? e.Error.Message : String.Empty;
             String streamURL = String.Empty;
             String streamID = String.Empty;
             String username = String.Empty;
             String password = String.Empty;
             String streamStartURL = string.Empty;
             String streamStopURL = string.Empty;
-            bool isSuccessful = true;
+            bool isSuccessful = e.Error == null;
             String downloadPath = GetDownloadPath();
 
             string targettedFile = downloadPath + "\\" + m_defaultDownloadFilename;
@@ -317,8 +317,13 @@ namespace Components.UI.RemoteStreaming.Plugins
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                if (isSuccessful)
+                {
+                    errorMessage = ex.Message;
+                }
+                isSuccessful = false;
             }
             finally
             {
