@@ -136,11 +136,11 @@ namespace Components.UI.RemoteStreaming.Plugins
             }
 
             // If the path cannot form an absolute URI, the name is rebuilt with the key text
-            // removed. This rebuilt path is not checked for existing files.
+            // removed. This rebuilt path is also numbered past existing files.
             if (!Uri.TryCreate(outputFile, UriKind.Absolute, out _))
             {
                 filename = CleanupFilename(filename);
-                return Path.GetFullPath("file://" + recordPath + "/" + filename + "." + extension);
+                return $"file://{IncrementFilename(recordPath, filename, extension)}";
             }
 
             return $"file://{outputFile}";
