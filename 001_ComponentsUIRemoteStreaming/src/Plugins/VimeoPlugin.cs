@@ -852,8 +852,9 @@ namespace Components.UI.RemoteStreaming.Plugins
                             using (StreamReader sr = new StreamReader(respStream.GetResponseStream()))
                             {
                                 string respText = sr.ReadToEnd();
-                                JObject jResp = JObject.Parse(respText);
-                                if (jResp["error"] != null)
+                                JObject jResp = null;
+                                try { jResp = JObject.Parse(respText); } catch (JsonReaderException) { }
+                                if (jResp != null && jResp["error"] != null)
                                 {
                                     Error = jResp["error"].ToString();
 
