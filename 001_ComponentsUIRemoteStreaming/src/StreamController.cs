@@ -386,7 +386,8 @@ namespace Components.UI.RemoteStreaming
             {
                 if (multipleStreamOutputs)
                 {
-                    commandLine += "|";
+                    if (!commandLine.EndsWith("\""))
+                        commandLine += "|";
                     commandLine += "'" + archiveFileName + "'";
                 }
                 else
