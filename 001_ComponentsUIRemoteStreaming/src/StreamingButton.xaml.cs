@@ -382,6 +382,7 @@ namespace Components.UI.RemoteStreaming
                 _pluginDownloadClient.Dispose();
                 _pluginDownloadClient = null;
                 ShowPluginDownloadError();
+                return;
             }
 
             SetWindowOwner(editWindow, pluginDownloadCancelDialog);
@@ -519,6 +520,13 @@ namespace Components.UI.RemoteStreaming
         {
             _pluginDownloadClient.Dispose();
             _pluginDownloadClient = null;
+
+            if (e.Error != null && !e.Cancelled)
+            {
+                System.IO.File.Delete(pluginSetupPath);
+                ShowPluginDownloadError();
+                return;
+            }
 
             if (System.IO.File.Exists(pluginSetupPath))
             {
