@@ -1707,16 +1707,18 @@ namespace Components.UI.RemoteStreaming
                         // reverse the array
                         Array.Reverse(data);
 
-                        // load the preamble size
-                        byte[] data_size = new byte[BitConverter.ToInt32(data, 0)];
+                        // holds the decompressed payload
+                        byte[] data_size;
 
                         // we have to decompress the stream
                         using (MemoryStream mem = new MemoryStream(data))
                         {
                             using (GZipStream z = new GZipStream(mem, CompressionMode.Decompress, true))
+                            using (MemoryStream decompressed = new MemoryStream())
                             {
                                 // fetch the datastream, decompress it and load it
-                                z.Read(data_size, 0, data_size.Length);
+                                z.CopyTo(decompressed);
+                                data_size = decompressed.ToArray();
                             }
 
                             // reset the offset of the data stream
