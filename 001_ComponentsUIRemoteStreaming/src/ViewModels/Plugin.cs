@@ -556,10 +556,10 @@ namespace Components.UI.RemoteStreaming.ViewModels
                                 Utilities.FrameworkDebugOutput( "Default exit event.", "BROWSERPROC");
                                 Utilities.FrameworkDebugOutput("sender id: " + ((Process)sender).Id + " tracked id: " + (m_browser_process == null ? "[null]" : m_browser_process.Id.ToString()), "BROWSERPROC");
 
-                                if (m_browser_process != null)
+                                Process exited_process = (Process)sender;
+                                if (Interlocked.CompareExchange(ref m_browser_process, null, exited_process) == exited_process)
                                 {
-                                    m_browser_process.Dispose();
-                                    m_browser_process = null;
+                                    exited_process.Dispose();
                                 }
 
                                 if (IsBrowserOpenChanged != null)
@@ -616,10 +616,10 @@ namespace Components.UI.RemoteStreaming.ViewModels
                             m_browser_process.EnableRaisingEvents = true;
                             m_browser_process.Exited += (sendeer, Args) =>
                             {
-                                if(m_browser_process!=null)
+                                Process exited_process = (Process)sendeer;
+                                if (Interlocked.CompareExchange(ref m_browser_process, null, exited_process) == exited_process)
                                 {
-                                    m_browser_process.Dispose();
-                                    m_browser_process = null;
+                                    exited_process.Dispose();
                                 }
                                 if (IsBrowserOpenChanged != null)
                                     IsBrowserOpenChanged(this, new BoolSelectionChangedEventArgs(m_browser_process != null));
