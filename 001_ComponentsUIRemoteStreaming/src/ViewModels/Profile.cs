@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using System.Xml.Linq;
@@ -136,7 +137,7 @@ namespace Components.UI.RemoteStreaming.ViewModels
 				new XElement("codec", "H.264"),
 				new XElement("options", VideoOption),
 				new XElement("resolution", Framesize.DisplayName),
-				new XElement("frame_rate", String.Format("{0:#.##}", Framerate.DecimalValue)),
+				new XElement("frame_rate", String.Format(CultureInfo.InvariantCulture, "{0:#.##}", Framerate.DecimalValue)),
 				new XElement("progressive", (IsProgressive ? "true" : "false")),
 				new XElement("bitrate", VideoBitrate),
 				new XElement("profile", Enum.GetName(typeof(H264Profile), Profile)),
