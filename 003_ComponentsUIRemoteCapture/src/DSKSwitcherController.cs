@@ -189,16 +189,19 @@ namespace Components.UI.RemoteCapture
         {
             XElement inputs = new XElement("inputs");
 
-            // The loop runs over the background count but also indexes the overlay list, so each
-            // background channel is paired with the overlay of the same index.
-            for (int ii = 0; ii < NumBGChannels; ii++)
+            // The loop runs over the larger of the background and overlay counts, so each
+            // background channel is paired with the overlay of the same index where one exists.
+            int numChannels = Math.Max(NumBGChannels, NumOverlayChannels);
+            for (int ii = 0; ii < numChannels; ii++)
             {
                 XElement overlayXml = new XElement("simulated_input",
-                                        new XAttribute("simulated_input_number", ii),
-                                        new XElement("source_a", new XAttribute("source", ii), m_bkgdControllers[ii].GetBGPositionerXml()));
+                                        new XAttribute("simulated_input_number", ii));
+                if (ii < NumBGChannels)
+                    overlayXml.Add(new XElement("source_a", new XAttribute("source", ii), m_bkgdControllers[ii].GetBGPositionerXml()));
                 // On refresh the tbar position is set from EnableOverlay so the switcher jumps
                 // straight to the stored on or off state.
-                overlayXml = m_overlayControllers[ii].GetOverlayXml(overlayXml, isRefresh);
+                if (ii < NumOverlayChannels)
+                    overlayXml = m_overlayControllers[ii].GetOverlayXml(overlayXml, isRefresh);
                 inputs.Add(overlayXml);
             }
 
