@@ -734,8 +734,10 @@ namespace Components.UI.RemoteCapture
                     else
                         SmartDriveMonitor.Instance.StopRecording(switcherPreviewNum);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    rb.IsChecked = RecorderConfig.IsRecording;
+                    NotificationSystem.Instance.AddMessage(string.Format("Recording could not be changed: {0}", ex.Message), PriorityLevel.State);
                 }
 
             }            
