@@ -1227,7 +1227,7 @@ namespace Components.UI.RemoteCapture
 
             // The video controller index is reused to address the output controller list, so this
             // guard must stay ahead of the indexer on the next line.
-            if (0 < input_num && input_num >= m_App.ExtOutputVideoSourceControllerList.Count)
+            if (0 > input_num || input_num >= m_App.ExtOutputVideoSourceControllerList.Count)
             {
                 return;
             }
