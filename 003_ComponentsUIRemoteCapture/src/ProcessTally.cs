@@ -99,10 +99,12 @@ namespace Components.UI.RemoteCapture
         /// </summary>
         private void SetUpHWExtInputsForTally()
         {
-            // The dictionary is kept across rebuilds and entries are only added, never replaced,
-            // so an input already mapped keeps its first match.
+            // The dictionary is emptied on each rebuild; within one rebuild an input already
+            // mapped keeps its first match.
             if (m_NTK_HWInputDictionary == null)
                 m_NTK_HWInputDictionary = new Dictionary<int, VideoInput>();
+            else
+                m_NTK_HWInputDictionary.Clear();
 
             int minNumVal = Math.Min(m_RemoteCaptureApp.NumInputs, m_RemoteCaptureApp.ExtInputVideoSourceControllerList.Count);
             for (int i = 0; i < minNumVal; i++)
