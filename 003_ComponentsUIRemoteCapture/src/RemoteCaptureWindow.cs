@@ -309,9 +309,8 @@ namespace Components.UI.RemoteCapture
 
     /// <summary>
     /// Writes the mode as a DWORD. When KVM support is off, the mode value is shifted right by 3
-    /// before it is stored. The key is created with explicit security; if that fails it is only
-    /// opened, and a key opened that way is read-only, so SetValue would then throw out of this
-    /// method.
+    /// before it is stored. The key is created with explicit security; if that fails it is opened
+    /// for writing, and nothing is stored when that also fails.
     /// </summary>
     protected void SyncKvmMode()
     {
@@ -324,7 +323,7 @@ namespace Components.UI.RemoteCapture
       {
         try
         {
-          registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZennoNia\\KVM");
+          registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZennoNia\\KVM", true);
         }
         catch
         {
@@ -370,7 +369,7 @@ namespace Components.UI.RemoteCapture
       {
         try
         {
-          registryKey1 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZennoNia\\KVM");
+          registryKey1 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZennoNia\\KVM", true);
         }
         catch
         {
