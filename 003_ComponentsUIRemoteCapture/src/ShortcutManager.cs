@@ -96,7 +96,7 @@ namespace Components.UI.RemoteCapture
                 for (int j = 0; j < _App.AudioControlConfiguration.Input[i].AudioLevel.Count; ++j)
                 {
                     shortcuts.AttachToShortcut(prefix + string.Format("_gain_{0}", j), OnGainShortcutTriggered);
-                    shortcuts.SetState(prefix + string.Format("_gain_{0}", j), _App.AudioControlConfiguration.Input[i].AudioLevel[j]);
+                    shortcuts.SetState(prefix + string.Format("_gain_{0}", j), ToDecibels(_App.AudioControlConfiguration.Input[i].AudioLevel[j]));
                 }
             }
         }
@@ -465,7 +465,8 @@ namespace Components.UI.RemoteCapture
                 channel = GetInputChannelIndex(e.ShortcutName);
             }
 
-            // This handler has no null guard on the app, so it assumes the window is still open.
+            // Once the window has closed there is nothing to grab from.
+            if (_App == null || _Window == null) return;
             if (channel >= 0 && channel < _App.NetworkOutputConfiguration.Outputs.Count)
             {
                 GrabStill(channel);
@@ -499,6 +500,10 @@ namespace Components.UI.RemoteCapture
                     if (result == null || result == true)
                     {
                         StartStopRecording((bool)val);
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
                 else
