@@ -74,7 +74,7 @@ namespace Components.UI.RemoteCapture
                         pathToBeChecked.Add(_App.RecordConfiguration.Recorders[i].Path);
                         break;
                     }
-                    pathToBeChecked.Add(_App.RecordConfiguration.Recorders[i].Path);
+                    if (forChannel < 0) pathToBeChecked.Add(_App.RecordConfiguration.Recorders[i].Path);
                 }
 
                 // Create the list of drives to be checked.
@@ -83,9 +83,8 @@ namespace Components.UI.RemoteCapture
                 {
                     for (int i = 0; i < pathToBeChecked.Count; ++i)
                     {
-                        // An empty recorder path aborts the whole start without waking any drive
-                        // and without starting the recording.
-                        if (string.IsNullOrEmpty(pathToBeChecked[i])) return;
+                        // An empty recorder path is skipped, so no drive is woken for it.
+                        if (string.IsNullOrEmpty(pathToBeChecked[i])) continue;
 
                         string drive = Path.GetPathRoot(pathToBeChecked[i]);
                         // Only one wake-up thread runs per drive root. The first path seen on that
@@ -93,6 +92,8 @@ namespace Components.UI.RemoteCapture
                         if (!driveList.Any(x => x.KeepAliveDrive.Equals(drive)))
                             driveList.Add(new SmartDriveInfo { KeepAliveDrive = drive, KeepAlivePath = pathToBeChecked[i], RecordId = _recordId });
                     }
+
+                    if (driveList.Count == 0) return;
 
                     // The counter must equal the number of threads started, because the last
                     // thread to finish is the one that starts the recording.
@@ -165,6 +166,7 @@ namespace Components.UI.RemoteCapture
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(
                         () =>
                         {
+                            if (_recordId != info.RecordId) return;
                             _threadCounter--;
                             // Recording starts only when the last drive has answered and no stop
                             // has happened since this start.
