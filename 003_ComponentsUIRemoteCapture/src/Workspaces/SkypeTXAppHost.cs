@@ -46,13 +46,13 @@ namespace Components.UI.RemoteCapture.Workspaces
             ProcessStartInfo pInfo = new ProcessStartInfo(@"C:\Program Files (x86)\Skype TX\Controller\SkypeTX.exe");
             pInfo.WindowStyle = ProcessWindowStyle.Minimized;
             m_SkypeTXProcess = Process.Start(pInfo);
-            // Waits until the process can take input, then spins until it reports a main window
-            // handle; with no window ever appearing this loop does not end and blocks the calling
-            // thread.
+            // Waits until the process can take input, then polls until it reports a main window
+            // handle or exits; while it runs with no window this loop does not end and blocks the
+            // calling thread.
             m_SkypeTXProcess.WaitForInputIdle();
-            while (m_SkypeTXProcess.MainWindowHandle == IntPtr.Zero)
+            while (m_SkypeTXProcess.MainWindowHandle == IntPtr.Zero && !m_SkypeTXProcess.HasExited)
             {
-                Thread.Yield();
+                Thread.Sleep(1);
             }
             this.m_mainWinHandle = m_SkypeTXProcess.MainWindowHandle;
 
@@ -80,8 +80,17 @@ namespace Components.UI.RemoteCapture.Workspaces
 
         protected override void DestroyWindowCore(HandleRef hwnd)
         {
-            // Destroys the adopted window handle; the started process itself is not stopped here.
+            // Destroys the adopted window handle, then stops and releases the started process.
             NativeMethods.DestroyWindow(hwnd.Handle);
+            if (m_SkypeTXProcess != null)
+            {
+                if (!m_SkypeTXProcess.HasExited)
+                {
+                    m_SkypeTXProcess.Kill();
+                }
+                m_SkypeTXProcess.Dispose();
+                m_SkypeTXProcess = null;
+            }
 
         }
     }
