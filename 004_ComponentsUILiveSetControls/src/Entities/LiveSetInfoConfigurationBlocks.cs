@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
@@ -231,7 +232,7 @@ namespace Components.UI.LiveSetControls.Entities
                         // "1.5,2" gives 2. Any parse failure, or only one value, leaves the
                         // default.
                         var splitter = ((string) elem.Attribute("mul")).Split(',');
-                        StartScale = Math.Max(Convert.ToDouble(splitter[0]), Convert.ToDouble(splitter[1]));
+                        StartScale = Math.Max(Convert.ToDouble(splitter[0], CultureInfo.InvariantCulture), Convert.ToDouble(splitter[1], CultureInfo.InvariantCulture));
                     }
                     catch
                     {
@@ -245,7 +246,7 @@ namespace Components.UI.LiveSetControls.Entities
                         var splitter = ((string) elem.Attribute("add")).Split(',');
                         // "add" is an x,y pair such as "0.1,-0.2"; on failure the offset stays
                         // (0,0).
-                        StartOffset = new Point(Convert.ToDouble(splitter[0]), Convert.ToDouble(splitter[1]));
+                        StartOffset = new Point(Convert.ToDouble(splitter[0], CultureInfo.InvariantCulture), Convert.ToDouble(splitter[1], CultureInfo.InvariantCulture));
                     }
                     catch
                     {
@@ -262,7 +263,7 @@ namespace Components.UI.LiveSetControls.Entities
                     try
                     {
                         var splitter = ((string) elem.Attribute("mul")).Split(',');
-                        EndScale = Math.Max(Convert.ToDouble(splitter[0]), Convert.ToDouble(splitter[1]));
+                        EndScale = Math.Max(Convert.ToDouble(splitter[0], CultureInfo.InvariantCulture), Convert.ToDouble(splitter[1], CultureInfo.InvariantCulture));
                         // Set only after both factors parse, so HasEndScale means EndScale came
                         // from the file.
                         HasEndScale = true;
@@ -277,7 +278,7 @@ namespace Components.UI.LiveSetControls.Entities
                     try
                     {
                         var splitter = ((string) elem.Attribute("add")).Split(',');
-                        EndOffset = new Point(Convert.ToDouble(splitter[0]), Convert.ToDouble(splitter[1]));
+                        EndOffset = new Point(Convert.ToDouble(splitter[0], CultureInfo.InvariantCulture), Convert.ToDouble(splitter[1], CultureInfo.InvariantCulture));
                     }
                     catch
                     {
