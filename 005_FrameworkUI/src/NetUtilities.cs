@@ -564,15 +564,17 @@ namespace Framework.UI
         /// <returns></returns>
         public static bool ResourceExists(Assembly assembly, string resourcePath)
         {
-            return new List<String>(GetResourceNames(assembly)).Select(res => (IoPathUtilities.ComparePaths(res, resourcePath) == 0)).Aggregate((agg, next) => agg | next);
+            return new List<String>(GetResourceNames(assembly)).Any(res => (IoPathUtilities.ComparePaths(res, resourcePath) == 0));
         }
 
         private static IEnumerable<String> GetResourceNames(Assembly assembly)
         {
             var resourceName = assembly.GetName().Name + ".g.resources";
             using (var stream = assembly.GetManifestResourceStream(resourceName))
-            using (var reader = new ResourceReader(stream))
+            using (var reader = stream == null ? null : new ResourceReader(stream))
             {
+                if (reader == null)
+                    yield break;
                 System.Collections.IDictionaryEnumerator resourceEnum = reader.GetEnumerator();
                 while (resourceEnum.MoveNext())
                     yield return (resourceEnum.Current as System.Collections.DictionaryEntry?)?.Key as String;
