@@ -268,8 +268,15 @@ namespace Components.UI.Config.Config2
                         {
                             // Integer division rounds down, so 31.9 GB free counts as 31 and fails
                             // a 32 GB minimum.
-                            if (drive.AvailableFreeSpace / (1024 * 1024 * 1024) >= minSizeGBytes)
-                                driveSearchResults.Add(drive);
+                            try
+                            {
+                                if (drive.AvailableFreeSpace / (1024 * 1024 * 1024) >= minSizeGBytes)
+                                    driveSearchResults.Add(drive);
+                            }
+                            catch (IOException)
+                            {
+                                // The drive is no longer available; leave it out of the results.
+                            }
                             
                         }
                         else
