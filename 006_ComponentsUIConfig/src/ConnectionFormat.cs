@@ -1058,7 +1058,7 @@ namespace Components.UI.Config
 
                 #region 720_p24_NTSC_SDI_COMP
                 c = new ConnectionFormat();
-                c.Friendly_Name = "720/23.98p (SDI)";
+                c.Friendly_Name = "720/23.98p (SDI, Component)";
                 c.m_connection_type = "hd-sdi";
                 c.m_signal_type = "720p";
                 c.m_sample_rate = "24";
