@@ -69,7 +69,8 @@ namespace Components.UI.Config
 		{
 			// Saves first, then unsubscribes, so the exit handler will not save this object a
 			// second time.
-			SaveToSession();
+			if (m_serializationName != null)
+				SaveToSession();
 			SessionHandler.GetSessionHandler().SaveForExit -= OnAppExit;
 			SessionHandler.GetSessionHandler().Initialized -= OnSessionInitialized;
 		}
@@ -131,7 +132,7 @@ namespace Components.UI.Config
 
 				// Null values are not written, so an older stored value stays in the session.
 				if (val != null)
-					SessionHandler.GetSessionHandler().SetAttribute(prop.Name.ToLower(), val.ToString(), m_serializationName, false);
+					SessionHandler.GetSessionHandler().SetAttribute(prop.Name.ToLower(), Convert.ToString(val, m_USCulture), m_serializationName, false);
 			}
 		}
 
