@@ -376,17 +376,33 @@ namespace Components.UI.Config
                     // Load the file from disk
                     LoadUserFromDisk();   // This load will set user data to null if the remote file is locked or disconnected
 
-                    // A file that fails to parse or whose root is not "user" is deleted so the
-                    // next pass recreates a default; after two failures m_UserData stays null and
-                    // later get/set calls will throw.
+                    // A readable file that fails to parse or whose root is not "user" is deleted so
+                    // the next pass recreates a default, while a file that cannot be read is kept;
+                    // after two failures m_UserData stays null and later get/set calls will throw.
                     if ((m_UserData == null) || (m_UserData.Name.LocalName.CompareTo("user") != 0))  // If we have bad unfixable data
                     {
-                        File.Delete(m_FileName);                    // Try deleting the damaged file
+                        if ((m_UserData != null) || CanReadFile(m_FileName))
+                        {
+                            File.Delete(m_FileName);                // Try deleting the damaged file
+                        }
                         m_UserData = null;                          // Set the root node to null
                         attempts++;
                     }
 
                 }
+            }
+        }
+
+        private static bool CanReadFile(string fileName)
+        {
+            try
+            {
+                File.ReadAllBytes(fileName);
+                return true;
+            }
+            catch
+            {
+                return false;
             }
         }
 
