@@ -120,6 +120,7 @@ namespace Modules2.ListMedia {
             
             // get stats regarding the systems drives
             DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
+            m_xlRoot.RemoveAll();
             try 
             {
                 // The same relative folder is searched on every ready drive, so matching files on
@@ -143,15 +144,14 @@ namespace Modules2.ListMedia {
                         // deal with annoying cases where the user may have already specified 3play as part of the path
                         if (dict.ContainsKey("sessions")) {
                             string sessionPath;
-                            // The match is case-sensitive, so a lowercase "3play\" still gets the
-                            // prefix added again.
-                            if ( dict["sessions"].Contains("3PLAY\\") ) {
+                            // The match ignores case, so a lowercase "3play\" is recognised too.
+                            if ( dict["sessions"].ToUpperInvariant().Contains("3PLAY\\") ) {
                                 sessionPath = drv.RootDirectory + dict["sessions"];
 	                        }else {
 	                            sessionPath = drv.RootDirectory + "3PLAY\\"+dict["sessions"] ;
 	                        }
                             try {
-                                foreach (string parentDir in Directory.GetDirectories(sessionPath ) ) {
+                                foreach (string parentDir in (Directory.Exists(sessionPath) ? Directory.GetDirectories(sessionPath ) : new string[0]) ) {
                             	    // there should be a file show_data.xml otherwse, it's not a session folder
                                     if (Directory.GetFiles(parentDir , "show_data.xml").Length == 1 ){
                             		    Components.UI.Config.Config2.Show show = Show.Load(sessionPath, Path.GetFileName(parentDir));
@@ -163,7 +163,7 @@ namespace Modules2.ListMedia {
                         		    }
                                 }
                             }catch (Exception e){
-                                // A missing sessions folder on any drive ends the whole scan here,
+                                // Any other failure on a drive ends the whole scan here,
                                 // and the outer catch then swallows the error, so nothing is sent.
                                 throw new DirectoryNotFoundException("The exception occurred if the directory or a file cannot be found in a drive", e);  //   Handle the exception.  This prose copied from the Microsoft docs! //
                             }
