@@ -200,9 +200,12 @@ namespace Components.UI.Controls
 			RoutedCommand command2 = command as RoutedCommand;
 			// A RoutedCommand is checked and run against CommandTarget, and any other command
 			// through plain ICommand. Nothing runs when CanExecute is false or no command is set.
-			if(command2 != null && command2.CanExecute(obj2, element))
+			if(command2 != null)
 			{
-				command2.Execute(obj2, element);
+				if(command2.CanExecute(obj2, element))
+				{
+					command2.Execute(obj2, element);
+				}
 			}
 			else if(command != null && command.CanExecute(obj2))
 			{
