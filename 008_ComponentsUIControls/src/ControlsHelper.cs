@@ -109,7 +109,7 @@ public static class ControlsHelper
     [DebuggerStepThrough]
     public static T FindEntryOfTypeInCurrentXamlResources<T>(object EntryName, ResourceDictionary resourceDict) where T : DispatcherObject
     {
-        if (EntryName is string && !string.IsNullOrEmpty((string)EntryName))
+        if (EntryName is Type || (EntryName is string && !string.IsNullOrEmpty((string)EntryName)))
         {
             // A string name matches keys equal to it. A Type name matches keys that are that same
             // Type object. Either way the value must also be a T.
@@ -206,11 +206,15 @@ public static class ControlsHelper
             if ((c = child as T) != null)
             {
                 action(c);
-                // This return leaves only the current level. Searches in the subtrees of earlier
-                // siblings do not stop the outer loop, so the action can run more than once.
+                // The action runs on the first match only, and the search then stops.
                 return;
             }
-            FindFirstCntrlsOfTypeTAndDoAction<T>(child, action);
+            T first = FindAllChildren<T>(child).FirstOrDefault();
+            if (first != null)
+            {
+                action(first);
+                return;
+            }
         }
     }
 
@@ -767,7 +771,7 @@ public static class ControlsHelper
         if (BackTrack == null)
             return;
 
-        do
+        while (BackTrack != null && !(BackTrack is T))
         {
             // Each step climbs the logical tree first. If the node reached is not a T, the walk
             // jumps to a popup target or a templated parent, and it ends only when none of these
@@ -786,7 +790,7 @@ public static class ControlsHelper
                 else if (LogicalParent == null)
                     BackTrack = null;
             }
-        } while (BackTrack != null && !(BackTrack is T));
+        }
 
         if (BackTrack != null)
             action(BackTrack as T);
@@ -815,7 +819,7 @@ public static class ControlsHelper
         if (BackTrack == null)
             return;
 
-        do
+        while (BackTrack != null && !(BackTrack is T && ((FrameworkElement)BackTrack).Name.Equals(strName)))
         {
             LogicalParent = LogicalTreeHelper.GetParent(BackTrack);
             if (LogicalParent != null)
@@ -827,7 +831,7 @@ public static class ControlsHelper
                 BackTrack = ((FrameworkElement)BackTrack).TemplatedParent;
             }
 
-        } while (BackTrack != null && !(BackTrack is T && ((FrameworkElement)BackTrack).Name.Equals(strName)));
+        }
 
         if (BackTrack != null)
             action(BackTrack as T);
@@ -867,7 +871,7 @@ public static class ControlsHelper
         if (BackTrack == null)
             BackTrack = obj;
 
-        do
+        while (BackTrack != null && !(BackTrack is T))
         {
             // This walk uses visual parents and falls back to the templated parent only where the
             // visual parent is null.
@@ -881,7 +885,7 @@ public static class ControlsHelper
                 BackTrack = ((FrameworkElement)BackTrack).TemplatedParent;
             }
 
-        } while (BackTrack != null && !(BackTrack is T));
+        }
 
         if (BackTrack != null)
             action(BackTrack as T);
@@ -908,10 +912,10 @@ public static class ControlsHelper
             parent = obj;
         else
         {
-            do
+            while (parent != null && !(parent is T))
             {
                 parent = LogicalTreeHelper.GetParent(parent);
-            } while (parent != null && !(parent is T));
+            }
         }
 
         if (parent != null)
@@ -1302,7 +1306,7 @@ public static class ControlsHelper
     public static int ExtractNumberAtEnd(this string expr)
     {
         if (expr.Any(char.IsDigit))
-            return Convert.ToInt32(Regex.Match(expr, "\\d+").Value);
+            return Convert.ToInt32(Regex.Match(expr, "\\d+", RegexOptions.RightToLeft).Value);
         return -1;
     }
 
@@ -1563,8 +1567,8 @@ public static class ControlsHelper
         // is compared with position i in the other.
         IEnumerable<XElement> targetElements = xeTarget.DescendantNodesAndSelf().OfType<XElement>();
         IEnumerable<XElement> sourceElements = xeSource.DescendantNodesAndSelf().OfType<XElement>();
-        IEnumerable<XAttribute> targetAttributes = xeTarget.DescendantNodesAndSelf().OfType<XAttribute>();
-        IEnumerable<XAttribute> sourceAttributes = xeSource.DescendantNodesAndSelf().OfType<XAttribute>();
+        IEnumerable<XAttribute> targetAttributes = xeTarget.DescendantsAndSelf().Attributes();
+        IEnumerable<XAttribute> sourceAttributes = xeSource.DescendantsAndSelf().Attributes();
         int iTargetElements = targetElements.Count();
         int iSourceElements = sourceElements.Count();
         int iTargetAttributes = targetAttributes.Count();
@@ -1845,7 +1849,7 @@ public static class ControlsHelper
             {
                 if (xele.Name.LocalName.Equals(xeName))
                 {
-                    if (EleAttrMapping != null && EleAttrMapping.Count(kv => kv.Key.Equals(Xo.Parent.Name.LocalName)) > 0)
+                    if (EleAttrMapping != null && EleAttrMapping.Count(kv => kv.Key.Equals(xele.Name.LocalName)) > 0)
                     {
                         XElement xeTemp = new XElement(xele.Name.LocalName);
                         EleAttrMapping.ForEach(kv =>
@@ -1862,13 +1866,13 @@ public static class ControlsHelper
                     break;
                 }
 
-                if (EleAttrMapping != null && EleAttrMapping.Count(kv => kv.Key.Equals(Xo.Parent.Name.LocalName)) > 0)
+                if (EleAttrMapping != null && EleAttrMapping.Count(kv => kv.Key.Equals(xele.Name.LocalName)) > 0)
                 {
                     XElement xeTemp = new XElement(xele.Name.LocalName);
                     EleAttrMapping.ForEach(kv =>
                     {
-                        if (kv.Key.Equals(Xo.Parent.Name.LocalName) && Xo.Parent.Attribute(kv.Value) != null)
-                            xeTemp.Add(new XAttribute(Xo.Parent.Attribute(kv.Value).Name.LocalName, Xo.Parent.Attribute(kv.Value).Value));
+                        if (kv.Key.Equals(xele.Name.LocalName) && xele.Attribute(kv.Value) != null)
+                            xeTemp.Add(new XAttribute(xele.Attribute(kv.Value).Name.LocalName, xele.Attribute(kv.Value).Value));
                     });
                     xeBuiltXML = new XElement(xele.Name.LocalName, xeTemp.Attributes(), xeBuiltXML);
                 }
@@ -2596,10 +2600,9 @@ public static class ControlsHelper
 
         bool isLocked = true;
         int i = 0;
-        // When the retry count is zero the loop repeats with no wait for as long as the file stays
-        // locked, and it stops only on success or on an error other than a sharing or lock
-        // violation. A positive count gives that many attempts, each followed by a wait of ts.
-        while (isLocked && (i < InternvalsToWaitAndRetry || InternvalsToWaitAndRetry == 0))
+        // When the retry count is zero a single attempt is made with no wait. A positive count
+        // gives that many attempts, each followed by a wait of ts.
+        while (isLocked && (i < InternvalsToWaitAndRetry || (InternvalsToWaitAndRetry == 0 && i == 0)))
         {
             try
             {
@@ -2660,9 +2663,10 @@ public static class ControlsHelper
     {
         // The top item is popped first. If it is not the target, the method recurses into the rest
         // of the stack and then pushes the item back, so the order of the other items is kept.
+        if (stack.Count == 0) { return default(T); }
         T popped = stack.Pop();
         // A null top ends the search and is returned as if it were the match. An empty stack
-        // throws InvalidOperationException from Pop.
+        // returns the default value.
         if (popped == null || popped.Equals(element)) { return popped; } //popping top ele in stack, just return the top element
         var removed = stack.Remove(element); //else process it, pop it, and recursively remove the element
         stack.Push(popped); //then close the loop and push back the popped top element
@@ -3060,7 +3064,7 @@ public static class ControlsHelper
         {
             // The enumeration is lazy, so errors met later during the walk are thrown to the
             // caller, not caught here.
-            return Directory.EnumerateFiles(root, searchPattern, SearchOption.AllDirectories);
+            return Directory.EnumerateFiles(root, searchPattern, SO);
         }
         catch (ArgumentException i_ex)
         {
@@ -3097,7 +3101,7 @@ public static class ControlsHelper
         Success = true;
         try
         {
-            return Directory.EnumerateDirectories(root, searchPattern, SearchOption.AllDirectories);
+            return Directory.EnumerateDirectories(root, searchPattern, SO);
         }
         catch (ArgumentException i_ex)
         {
