@@ -17,7 +17,10 @@ namespace Components.UI.Controls
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             if (this.IgnoreMouseActivity)
+            {
+                e.Handled = true;
                 return;
+            }
 
             base.OnPreviewMouseLeftButtonUp(e);
         }
