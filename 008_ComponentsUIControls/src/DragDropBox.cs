@@ -162,6 +162,24 @@ namespace Components.UI.Controls
 				}
 			}
 
+			// After a reset, such as a new ItemsSource, subscribe to every current item once
+			if (e.Action == NotifyCollectionChangedAction.Reset)
+			{
+				foreach (Object resetItem in Items)
+				{
+					DragDropItem resetDItem;
+					if ((resetDItem = resetItem as DragDropItem) != null)
+					{
+						resetDItem.PreviewDrop -= OnSelectedItemPreviewDrop;
+						resetDItem.PreviewDragOver -= OnSelectedItemPreviewDragOver;
+						resetDItem.PreviewMouseLeftButtonDown -= OnItemPreviewMouseButtonDown;
+						resetDItem.PreviewDrop += new DragEventHandler(OnSelectedItemPreviewDrop);
+						resetDItem.PreviewDragOver += new DragEventHandler(OnSelectedItemPreviewDragOver);
+						resetDItem.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(OnItemPreviewMouseButtonDown);
+					}
+				}
+			}
+
 			// If there's any old items
 			if (e.OldItems != null && e.OldItems.Count > 0)
 			{
@@ -307,6 +325,9 @@ namespace Components.UI.Controls
 						// If list isn't empty, continue
 						if (dragItems != null && dragItems.Count > 0)
 						{
+							// Dragged items that sit above the target shift it up once removed
+							itemsIndex -= dragItems.Count(movedItem => Items.IndexOf(movedItem) >= 0 && Items.IndexOf(movedItem) < itemsIndex);
+
 							// Used to determine how to insert the items
 							Boolean insertInRange = true;
 
@@ -462,10 +483,9 @@ namespace Components.UI.Controls
 
 				// Since selection is prevented, cleanup and select clicked item manually
 				SelectedItems.Clear();
-				this.SelectedIndex = 0;
+				this.SelectedIndex = -1;
 				SelectedItem = null;
 				SelectedValue = null;
-				SelectedValuePath = string.Empty;
 
 				// Add new selection
 				dItem.IsSelected = true;
