@@ -106,6 +106,7 @@ namespace Components.UI.Controls
                 // Attached before InitializeComponent so the handler is already in place when
                 // loading the XAML raises Initialized.
                 Initialized += OnInitalized;
+                Loaded += OnLoaded;
                 Unloaded += OnUnloaded;
             }
             InitializeComponent();   
@@ -318,5 +319,18 @@ namespace Components.UI.Controls
             Header_Label.MouseLeftButtonUp -= OnMouseLeftButtonUp;
             _DispatcherTimer.Tick -= OnDispatcherTimerTick;
         }    
+
+        /// <summary>
+        /// Called when [loaded]. Reattaches the handlers removed in OnUnloaded.
+        /// </summary>
+        /// <param name="sender">The sender.</param>
+        /// <param name="e">The <see cref="RoutedEventArgs" /> instance containing the event data.</param>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            Unloaded -= OnUnloaded;
+            Unloaded += OnUnloaded;
+            Header_Label.MouseLeftButtonDown -= OnMouseLeftButtonDown;
+            Header_Label.MouseLeftButtonDown += OnMouseLeftButtonDown;
+        }
     }
 }
