@@ -15,9 +15,9 @@ namespace Components.UI.Controls
         }
         public FilteredTextBox()
         {
-            // The binding is registered for the class, so OnPaste runs for whichever
-            // FilteredTextBox executes Paste and reads its target from sender, not this.
-            CommandManager.RegisterClassCommandBinding(typeof(FilteredTextBox), new CommandBinding(ApplicationCommands.Paste, new ExecutedRoutedEventHandler(OnPaste)));
+            // The binding is registered on this instance; OnPaste still reads its target
+            // from sender.
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste, new ExecutedRoutedEventHandler(OnPaste)));
         }
 
         protected override void OnPreviewKeyDown( KeyEventArgs e )
