@@ -26,8 +26,8 @@ namespace Components.UI.Controls
         {
             if (! select_rect.IsEmpty)
             {
-                Rect r = new Rect(AdornedElement.DesiredSize);
-                // Clips the rectangle to the list's desired size so nothing is drawn past its
+                Rect r = new Rect(AdornedElement.RenderSize);
+                // Clips the rectangle to the list's rendered size so nothing is drawn past its
                 // edges. Intersect also changes the stored select_rect, which becomes empty if the
                 // two don't overlap.
                 select_rect.Intersect(r);
