@@ -15,6 +15,7 @@ namespace Components.UI.Controls
         #region Vars
         public bool hasStarted;
         public DispatcherTimer timer;
+        private Visibility? m_UnloadedVisibility;
         #endregion
 
         #region Constructor
@@ -32,10 +33,32 @@ namespace Components.UI.Controls
             // eight-step cycle roughly once a second.
             timer.Interval = TimeSpan.FromMilliseconds((8.0 / 60.0) * 1000.0);
             timer.Tick += new EventHandler(TimerTick);
+
+            Loaded += OnLoadedTimed;
+            Unloaded += OnUnloadedTimed;
         }
         #endregion
 
         #region OtherMethods
+        private void OnLoadedTimed(object sender, RoutedEventArgs e)
+        {
+            System.ComponentModel.DependencyPropertyDescriptor descriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(VisibilityProperty, typeof(LoadingAnimationTimerControl));
+            descriptor.RemoveValueChanged(this, DpVisibilityChangedTimed);
+            descriptor.AddValueChanged(this, DpVisibilityChangedTimed);
+            // A visibility change made while unloaded was not observed, so it is applied now.
+            if (m_UnloadedVisibility.HasValue && m_UnloadedVisibility != this.Visibility)
+                DpVisibilityChangedTimed(this, EventArgs.Empty);
+            if (hasStarted)
+                timer.Start();
+        }
+
+        private void OnUnloadedTimed(object sender, RoutedEventArgs e)
+        {
+            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(VisibilityProperty, typeof(LoadingAnimationTimerControl)).RemoveValueChanged(this, DpVisibilityChangedTimed);
+            m_UnloadedVisibility = this.Visibility;
+            timer.Stop();
+        }
+
         private void DpVisibilityChangedTimed(object sender, System.EventArgs e)
         {
 
