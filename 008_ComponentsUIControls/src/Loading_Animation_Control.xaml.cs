@@ -11,6 +11,7 @@ namespace Components.UI.Controls
     public partial class Loading_Animation_Control : UserControl
     {
         bool m_IsAnimationPlaying = false;
+        Visibility? m_UnloadedVisibility;
         public Loading_Animation_Control()
         {
             this.InitializeComponent();
@@ -19,6 +20,15 @@ namespace Components.UI.Controls
             System.ComponentModel.DependencyPropertyDescriptor depCtrlVisbility = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(UIElement.VisibilityProperty, typeof(Loading_Animation_Control));
             // Visibility has no changed event, so a property descriptor reports each change.
             depCtrlVisbility.AddValueChanged(this, DP_VisibilityChanged);
+            Loaded += (s, e) =>
+            {
+                depCtrlVisbility.RemoveValueChanged(this, DP_VisibilityChanged);
+                depCtrlVisbility.AddValueChanged(this, DP_VisibilityChanged);
+                // A visibility change made while unloaded was not observed, so it is applied now.
+                if (m_UnloadedVisibility.HasValue && m_UnloadedVisibility != Visibility)
+                    DP_VisibilityChanged(this, EventArgs.Empty);
+            };
+            Unloaded += (s, e) => { depCtrlVisbility.RemoveValueChanged(this, DP_VisibilityChanged); m_UnloadedVisibility = Visibility; };
 
         }
 
