@@ -277,11 +277,10 @@ namespace Components.UI.Controls
                     return null;
                 }
 
-                do
+                while (!(parent is Popup) && parent != null)
                 {
                     parent = LogicalTreeHelper.GetParent(parent);
                 }
-                while (!(parent is Popup) && parent != null);
                 m_Popup = parent as Popup;
             }
             return m_Popup;
