@@ -89,7 +89,7 @@ namespace Components.UI.Controls
         private Brush m_playheadFiveBrush;
         private Brush m_playheadNormalBrush;
         /// <summary>
-        /// Last value sent through ValueChangedByUser. It starts at -1 so that the first report
+        /// Last value seen by OnValueChanged. It starts at -1 so that the first report
         /// always differs.
         /// </summary>
         private double m_LastScrubbarValue = -1;
@@ -588,7 +588,7 @@ namespace Components.UI.Controls
             // the play head's left margin at 50 * 400 / 100 = 200. When the range is close to zero
             // the margin stays 0.
             if (rangeValue > 0.0000001)
-                margin.Left = ((Value * (m_BottomTrack.ActualWidth - ww)) / rangeValue);
+                margin.Left = (((Value - Minimum) * (m_BottomTrack.ActualWidth - ww)) / rangeValue);
             m_PlayHead.Margin = margin;
         }
 
@@ -607,8 +607,8 @@ namespace Components.UI.Controls
 
             // For example, In 20, Out 80, a range of 100, a track 404 wide and a play head 4 wide
             // give left 0.2 * 400 = 80 and right 0.2 * 400 = 80.
-            double outPercent = OutPoint / (Maximum - Minimum);
-            double inPercent = InPoint / (Maximum - Minimum);
+            double outPercent = (OutPoint - Minimum) / (Maximum - Minimum);
+            double inPercent = (InPoint - Minimum) / (Maximum - Minimum);
             double remainingWidthPercent = (1.0 - outPercent);
 
             // An out point of zero or less makes the play range run to the right end of the track.
@@ -717,19 +717,19 @@ namespace Components.UI.Controls
             if (((ScrubBar)o).ValueChangedByUser != null && (double)e.NewValue <= ((ScrubBar)o).Maximum && (double)e.NewValue >= ((ScrubBar)o).Minimum)
             {
                 // A report is sent only when the value moves more than 0.001 from the last
-                // reported value. The starting value of -1 lets a first value of 0 through.
+                // seen value. The starting value of -1 lets a first value of 0 through.
                 if (Math.Abs((double)e.NewValue - ((ScrubBar)o).m_LastScrubbarValue) > 0.001)
                 {
                     RoutedPropertyChangedEventArgs<double> args = new RoutedPropertyChangedEventArgs<double>((double)e.OldValue, (double)e.NewValue);
                     // Only changes made while the flag is raised, meaning clicks, drags and
-                    // snap-backs, reach ValueChangedByUser. The last value is recorded only when a
-                    // report is actually sent.
+                    // snap-backs, reach ValueChangedByUser. The last value is recorded for every
+                    // change, reported or not.
                     if (((ScrubBar)o).m_SendValueChangedMessages)
                     {
                         ((ScrubBar)o).ValueChangedByUser.Invoke((ScrubBar)o, args);
-                        ((ScrubBar)o).m_LastScrubbarValue = (double)e.NewValue;
                     }
                 }
+                ((ScrubBar)o).m_LastScrubbarValue = (double)e.NewValue;
             }
         }
 
