@@ -150,6 +150,7 @@ namespace Components.UI.Controls
                                 palette: IntPtr.Zero,
                                 sourceRect: Int32Rect.Empty,
                                 sizeOptions: BitmapSizeOptions.FromEmptyOptions());
+                            source.Freeze();
                         };
 
                     // The bitmap is built on the UI dispatcher only when the caller asks for it
