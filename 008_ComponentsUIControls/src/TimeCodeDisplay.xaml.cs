@@ -752,7 +752,7 @@ namespace Components.UI.Controls
                         // runs.
                         foreach (TimeCodeDisplay slave in tcd.m_SlaveList)
                         {
-                            slave.CurrentForegroundColor = tcd.m_tenBrush;
+                            slave.CurrentForegroundColor = tcd.m_tenBrush ?? slave.m_tenBrush;
                             slave._TimecodeBrush = TimecodeBrush.TenBrush;
                         }
                         stringChanged = true;
@@ -769,7 +769,7 @@ namespace Components.UI.Controls
 
                         foreach (TimeCodeDisplay slave in tcd.m_SlaveList)
                         {
-                            slave.CurrentForegroundColor = tcd.m_fiveBrush;
+                            slave.CurrentForegroundColor = tcd.m_fiveBrush ?? slave.m_fiveBrush;
                             slave._TimecodeBrush = TimecodeBrush.FiveBrush;
                         }
                         stringChanged = true;
@@ -786,7 +786,7 @@ namespace Components.UI.Controls
 
                         foreach (TimeCodeDisplay slave in tcd.m_SlaveList)
                         {
-                            slave.CurrentForegroundColor = tcd.m_normalBrush;
+                            slave.CurrentForegroundColor = tcd.m_normalBrush ?? slave.m_normalBrush;
                             slave._TimecodeBrush = TimecodeBrush.NormalBrush;
 
                         }
@@ -805,7 +805,7 @@ namespace Components.UI.Controls
 
                     foreach (TimeCodeDisplay slave in tcd.m_SlaveList)
                     {
-                        slave.CurrentForegroundColor = tcd.m_normalBrush;
+                        slave.CurrentForegroundColor = tcd.m_normalBrush ?? slave.m_normalBrush;
                         slave._TimecodeBrush = TimecodeBrush.NormalBrush;
                     }
                     stringChanged = true;
@@ -1302,9 +1302,11 @@ namespace Components.UI.Controls
             }
 
 
+            // Counting up, relative text ("+1") and text that is no time code start from the
+            // shown offset, since the minimum is added back below.
             double newSeconds = TimeCodeUtilities.ConvertStringToSeconds(str,
                                                                          FrameRate,
-                                                                         Seconds);
+                                                                         (CountsUpFromMinimum && !(IsCountdown && CanCountdown)) ? Seconds - CalculatedMinimum : Seconds);
             // Typed text is in displayed units. For example, take Maximum 120 and
             // DisplayMultiplier 2, so CalculatedMaximum is 60, and suppose the text converts to 10
             // in countdown. Then 10 / 2 = 5, and Seconds becomes 60 - 5 = 55. That displays again
@@ -1317,6 +1319,10 @@ namespace Components.UI.Controls
             if (IsCountdown && CanCountdown)
             {
                 newSeconds = CalculatedMaximum - newSeconds;
+            }
+            else if (CountsUpFromMinimum)
+            {
+                newSeconds += CalculatedMinimum;
             }
 
             if (newSeconds < CalculatedMinimum)
@@ -1400,6 +1406,10 @@ namespace Components.UI.Controls
         }
         public void ClearSlaves(TimeCodeDisplay slaveToAdd)
         {
+            foreach (TimeCodeDisplay slave in m_SlaveList)
+            {
+                slave.IsSlave = false;
+            }
             m_SlaveList.Clear();
         }
 
