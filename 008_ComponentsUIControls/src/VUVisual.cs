@@ -181,14 +181,14 @@ namespace Components.UI.Controls
         }
 
         /// <summary>
-        /// SetVu accepts only indexes 0 to 3 and returns true only when the value changes. It marks
+        /// SetVu accepts only indexes within the Ratio array and returns true only when the value changes. It marks
         /// the meter for refresh but does not redraw; the caller must call RenderRectangle.
         /// </summary>
         public Boolean SetVu(int index, double value)
         {
             Boolean retVal = false;
 
-            if (index < 4 && Ratio[index] != value)
+            if (index < Ratio.Length && Ratio[index] != value)
             {
                 Ratio[index] = value;
                 m_requiresRefresh = true;
