@@ -79,6 +79,7 @@ namespace Components.UI.Controls
                         {
                             if (thumb.Name.Contains("Top") || thumb.Name.Contains("Bottom"))
                             {
+                                thumb.DragDelta -= HandleResize;
                                 thumb.DragDelta += HandleResize;
                                 thumb.IsEnabled = true;
                             }
@@ -87,6 +88,7 @@ namespace Components.UI.Controls
                         {
                             if (thumb.Name.Equals("Top") || thumb.Name.Equals("Bottom"))
                             {
+                                thumb.DragDelta -= HandleResize;
                                 thumb.DragDelta += HandleResize;
                                 thumb.IsEnabled = true;
                             }
@@ -126,6 +128,7 @@ namespace Components.UI.Controls
                         {
                             if (thumb.Name.Contains("Left") || thumb.Name.Contains("Right"))
                             {
+                                thumb.DragDelta -= HandleResize;
                                 thumb.DragDelta += HandleResize;
                                 thumb.IsEnabled = true;
                             }
@@ -134,6 +137,7 @@ namespace Components.UI.Controls
                         {
                             if (thumb.Name.Equals("Left") || thumb.Name.Equals("Right"))
                             {
+                                thumb.DragDelta -= HandleResize;
                                 thumb.DragDelta += HandleResize;
                                 thumb.IsEnabled = true;
                             }
