@@ -457,7 +457,7 @@ namespace Components.UI.Controls
                 TheMenu.Items.Insert(index, mi);
 
                 int i = 0;
-                while (index - i > 0
+                while (index + i > 0
                     && m_SelectableItemList[index + i].Tag != ((MenuItem)TheMenu.Items[index - 1]).Tag)
                 {
                     --i;
@@ -512,6 +512,9 @@ namespace Components.UI.Controls
         /// <param name="parentMenuItem">The menu item whose submenus should be cleared</param>
         public void ClearCategory(MenuItem parentMenuItem)
         {
+            var selected = SelectedItem;
+            bool selectedRemoved = selected != null && parentMenuItem.Items.Contains(selected);
+
             foreach (var item in parentMenuItem.Items)
             {
                 MenuItem mi;
@@ -530,6 +533,15 @@ namespace Components.UI.Controls
             }
 
             parentMenuItem.Items.Clear();
+
+            if (selectedRemoved)
+            {
+                SelectedItem = null;
+            }
+            else if (selected != null)
+            {
+                SelectedIndex = m_SelectableItemList.IndexOf(selected);
+            }
         }
 
         /// <summary>
@@ -1136,7 +1148,11 @@ namespace Components.UI.Controls
 
                 if (mi != null)
                 {
-                    if (hc.ShowFullPath)
+                    if (mi.Header is ColorGroupItem)
+                    {
+                        hc.UpdateContent();
+                    }
+                    else if (hc.ShowFullPath)
                     {
                         if (mi.Tag != null && mi.Tag.GetType() == typeof(string))
                         {
@@ -1182,6 +1198,7 @@ namespace Components.UI.Controls
             private Func<object, bool> _isSeparator;
             private object _selectedItem;
             private bool _checkable;
+            private int _itemCount;
 
             /// <summary>
             /// A handler ViewModels can listen to in order to update the SelectedItem when it changes.
@@ -1291,6 +1308,8 @@ namespace Components.UI.Controls
                     menuItem.IsCheckable = _checkable;
                     ParentItem.Items.Insert(Index + index + i, menuItem);
                 }
+
+                _itemCount += items.Count;
             }
 
             private void collection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -1306,6 +1325,7 @@ namespace Components.UI.Controls
                         {
                             ParentItem.Items.RemoveAt(Index + e.OldStartingIndex);
                         }
+                        _itemCount -= e.OldItems.Count;
 
                         if (SelectedItem != null && e.OldItems.Cast<object>().Any(x => (object)x == SelectedItem))
                         {
@@ -1325,7 +1345,12 @@ namespace Components.UI.Controls
                         }
                         break;
                     case NotifyCollectionChangedAction.Reset:
-                        ParentItem.Items.Clear();
+                        for (int i = 0; i < _itemCount; ++i)
+                        {
+                            ParentItem.Items.RemoveAt(Index);
+                        }
+                        _itemCount = 0;
+                        InsertItems(0, Collection.Cast<object>().ToArray());
                         break;
                 }
             }
