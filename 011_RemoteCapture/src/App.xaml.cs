@@ -168,7 +168,7 @@ namespace RemoteCapture {
             //  set the no of switcher internal inputs from no of external inputs
             //  + 1 for license (NDI)
             //
-            m_no_switcher_inputs = m_no_inputs + (HasFourInputs ? 1 : 0);
+            m_no_switcher_inputs = m_no_inputs + (HasPgmReturn ? 1 : 0);
 
             m_TeeConfig = new TeeConfig();
 
