@@ -43,12 +43,20 @@ namespace Components.UI.WindowedControls
 
             this.HaveDownload = false;
 
-            IServiceProvider serviceProvider = (IServiceProvider)TheWebBrowser.Document;
-            Guid serviceGuid = SID_SWebBrowserApp;
-            Guid iid         = typeof(IWebBrowser2).GUID;
+            this.TheWebBrowser.Navigated += (s, args) =>
+            {
+                if (this.myWebBrowser2 != null || TheWebBrowser.Document == null)
+                {
+                    return;
+                }
 
-            this.myWebBrowser2        = (IWebBrowser2)serviceProvider.QueryService(ref serviceGuid, ref iid);
-            this.myWebBrowser2.Silent = true;
+                IServiceProvider serviceProvider = (IServiceProvider)TheWebBrowser.Document;
+                Guid serviceGuid = SID_SWebBrowserApp;
+                Guid iid         = typeof(IWebBrowser2).GUID;
+
+                this.myWebBrowser2        = (IWebBrowser2)serviceProvider.QueryService(ref serviceGuid, ref iid);
+                this.myWebBrowser2.Silent = true;
+            };
         }
         #endregion
 
@@ -122,7 +130,7 @@ namespace Components.UI.WindowedControls
                             if (ea.UrlString.StartsWith(this.CancelURL))
                             {
                                 e.Cancel = true;
-                                myWebBrowser2.Stop();
+                                if (myWebBrowser2 != null) myWebBrowser2.Stop();
                             }
                         }
                     }
@@ -135,7 +143,7 @@ namespace Components.UI.WindowedControls
                 if (uri.Contains(this.FileToDownload) || Regex.IsMatch(uri, @".*\.(?:msi|exe|dmg|zip)"))
                 {
                     e.Cancel = true;
-                    myWebBrowser2.Stop();
+                    if (myWebBrowser2 != null) myWebBrowser2.Stop();
 
                     DisplayMode displayMode = DisplayManager.PrimaryDisplay.CurrentDisplayMode;
 
@@ -223,9 +231,12 @@ namespace Components.UI.WindowedControls
             {                
                 this.progressdialog.Close();
                 this.progressdialog = null;
-                this.HaveDownload = true;
-                Thread.Sleep(500);
-                this.Close();
+                this.HaveDownload = e.Error == null && !e.Cancelled;
+                if (this.HaveDownload)
+                {
+                    Thread.Sleep(500);
+                    this.Close();
+                }
             }
         }
 
