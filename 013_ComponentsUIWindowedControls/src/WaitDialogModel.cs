@@ -12,10 +12,10 @@ namespace Components.UI.WindowedControls {
         public string Message { get; set; }
 
         /// <summary>
-        /// Produces a MessageDialogModel carrying the same title and message.
+        /// Produces a WaitDialogModel carrying the same title and message.
         /// </summary>
         public override object Clone() {
-            return new MessageDialogModel(Title, Message);
+            return new WaitDialogModel(Title, Message);
         }
     }
 }

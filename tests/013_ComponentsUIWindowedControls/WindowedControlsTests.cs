@@ -70,11 +70,11 @@ namespace Components.UI.WindowedControls.Tests
         }
 
         [Fact]
-        public void WaitDialogCloneIsAMessageDialogWithTheSameText()
+        public void WaitDialogCloneIsAWaitDialogWithTheSameText()
         {
             var clone = new WaitDialogModel("Please Wait", "Sending...").Clone();
 
-            var message = Assert.IsType<MessageDialogModel>(clone);
+            var message = Assert.IsType<WaitDialogModel>(clone);
             Assert.Equal("Please Wait", message.Title);
             Assert.Equal("Sending...", message.Message);
         }
