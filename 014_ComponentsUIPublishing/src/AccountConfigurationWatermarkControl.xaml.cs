@@ -226,7 +226,7 @@ namespace Components.UI.Publishing
                         }
                     }
                 }
-                else if (item.Content as string == "None")
+                else if (object.Equals(item.Content, LocalizedString.GetStringResource("None")))
                 {
                     Location = string.Empty;
                 }
