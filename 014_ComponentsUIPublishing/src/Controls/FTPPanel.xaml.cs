@@ -52,7 +52,9 @@ namespace Components.UI.Publishing.Controls
         /// </summary>
         private void Authenticate()
         {
-            // Reads Account.SiteID before the null check below, so a null Account fails here.
+            // Nothing to authenticate without an account.
+            if (Account == null) return;
+
             Site site = SiteManager.Sites.Where(aSite => aSite.Identifier == Account.SiteID).FirstOrDefault();
 
             if (Account != null)
