@@ -127,13 +127,14 @@ namespace Components.UI.Publishing.Controls
                     Account = (this.DataContext as Account);
                     Account.PropertyChanged += OnAccountPropertyChanged;
 
-                    // Overwritten below once the site's web sign-in setting is known.
+                    // Replaced below when the site uses web sign-in.
                     Auth_btn.IsEnabled = !Account.IsAuthorizing && !Account.IsAuthenticated && !string.IsNullOrEmpty(Account.UserName) && !string.IsNullOrEmpty(Account.Auth);
 
-                    // Assumes a site with this SiteID exists; no match throws on Metadata.
+                    // A SiteID with no matching site leaves web sign-in off.
                     Site site = SiteManager.Sites.Where(aSite => aSite.Identifier == Account.SiteID).FirstOrDefault();
-                    UseWebAuthentication = site.Metadata.UseWebAuthentication;
-                    Auth_btn.IsEnabled = UseWebAuthentication && !String.IsNullOrEmpty(PresetName_tb.Text) && !Account.IsAuthenticated;
+                    UseWebAuthentication = site != null && site.Metadata.UseWebAuthentication;
+                    if (UseWebAuthentication)
+                        Auth_btn.IsEnabled = !String.IsNullOrEmpty(PresetName_tb.Text) && !Account.IsAuthenticated;
 
 
                 }
@@ -171,7 +172,7 @@ namespace Components.UI.Publishing.Controls
                         Auth_btn.IsEnabled = !Account.IsAuthenticated && !string.IsNullOrEmpty(Account.UserName) && !string.IsNullOrEmpty(Account.Auth);
 
                         Site site = SiteManager.Sites.Where(aSite => aSite.Identifier == Account.SiteID).FirstOrDefault();
-                        UseWebAuthentication = site.Metadata.UseWebAuthentication;
+                        UseWebAuthentication = site != null && site.Metadata.UseWebAuthentication;
                     }
                 }
            
