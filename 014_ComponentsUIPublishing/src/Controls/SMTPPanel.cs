@@ -237,6 +237,9 @@ namespace Components.UI.Publishing.Controls
         /// </summary>
         private async void Authenticate()
         {
+            if (this.Account == null)
+                return;
+
             if (this.Account != null)
             {
                 this.Account.HasError = false;
@@ -325,7 +328,34 @@ namespace Components.UI.Publishing.Controls
 
             if (e.NewValue != null && e.NewValue is Account)
             {
-                this.Account = e.NewValue as Account;
+                // Fields are filled while this.Account is still null, so the checkbox handlers
+                // do not save a half-loaded state.
+                Account newAccount = e.NewValue as Account;
+                if (!string.IsNullOrEmpty(newAccount.RemoteMediaLocation))
+                {
+                    SMTPData smtpdata = SMTPData.FromExportLocation(newAccount.RemoteMediaLocation);
+                    this.Host_tb.Text = smtpdata.Host;
+                    this.Port_tb.Text = smtpdata.Port.ToString();
+                    this.Sender_tb.Text = smtpdata.Sender;
+                    this.Recipient_tb.Text = smtpdata.Recipient;
+                    this.UseAuthentication_cb.IsChecked = smtpdata.UseAuthentication;
+                    this.EnableSSL_cb.IsChecked = smtpdata.EnableSSL;
+                    this.Username_tb.Text = smtpdata.Username;
+                    this.Password_tb.Text = smtpdata.Password;
+                }
+                else
+                {
+                    this.Host_tb.Text = LocalizedString.GetStringResource("SmtpPeriodSomewherePeriodCom");
+                    this.Port_tb.Text = LocalizedString.GetStringResource("Num25");
+                    this.Sender_tb.Text = "noreply@publisher.example";
+                    this.Recipient_tb.Text = "recipient@mail.example";
+                    this.UseAuthentication_cb.IsChecked = false;
+                    this.EnableSSL_cb.IsChecked = false;
+                    this.Username_tb.Text = string.Empty;
+                    this.Password_tb.Text = string.Empty;
+                }
+
+                this.Account = newAccount;
                 this.Account.PropertyChanged += OnAccountPropertyChanged;
                 // Unlike OnLoaded, this check uses only the account's stored credentials and does
                 // not look at the host, port or address fields.
