@@ -210,11 +210,11 @@ namespace Components.UI.Publishing.Data
                     _ShouldQueueCellWidth = value;
                 }
 
-                // Only this instance is notified here, unlike the other widths, so other views
-                // bound to their own GridHandler do not see a change to this column.
+                // Every registered instance is notified here, as with the other widths, so other views
+                // bound to their own GridHandler see a change to this column.
                 if (ForceNotifications || oldValue != this.ShouldQueueCellWidth)
                 {
-                    NotifyPropertyChanged("ShouldQueueCellWidth");
+                    TriggerPropertyChangedNotification("ShouldQueueCellWidth");
                 }
             }
         }
