@@ -205,8 +205,11 @@ namespace Components.UI.Publishing.Data
                     }
 
                     // Blocks until the reader raises its initialization callback. If the reader
-                    // type was not found, no callback comes and this wait never returns.
-                    InitializedResetEvent.WaitOne();
+                    // type was not found, no callback comes, so the wait is skipped.
+                    if (FileReader != null)
+                    {
+                        InitializedResetEvent.WaitOne();
+                    }
                 }
                 else
                 {
