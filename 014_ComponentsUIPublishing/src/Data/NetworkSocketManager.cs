@@ -53,11 +53,13 @@ namespace Components.UI.Publishing.Data
                                 socket.EndConnect(beginConnectResult);
 
                                 // With 1024 bytes of buffer available, let's wait for the SMTP server to send back some information.
+                                DateTime greetingDeadline = DateTime.UtcNow + TimeSpan.FromSeconds(10);
                                 while (socket.Available == 0)
                                 {
-                                    // This wait has no timeout. A server that accepts the
-                                    // connection but never sends a greeting keeps this thread
-                                    // polling forever.
+                                    // This wait is bounded to ten seconds. A server that never
+                                    // sends a greeting ends up in the catch and gives false.
+                                    if (DateTime.UtcNow > greetingDeadline)
+                                        throw new TimeoutException();
                                     Task.Delay(100).Wait();
                                 }
 
@@ -78,8 +80,11 @@ namespace Components.UI.Publishing.Data
                                     byte[] sendData = Encoding.ASCII.GetBytes(String.Format("HELO {0}\r\n", Dns.GetHostName()));
                                     socket.Send(sendData, 0, sendData.Length, SocketFlags.None);
 
+                                    DateTime replyDeadline = DateTime.UtcNow + TimeSpan.FromSeconds(10);
                                     while (socket.Available == 0)
                                     {
+                                        if (DateTime.UtcNow > replyDeadline)
+                                            throw new TimeoutException();
                                         System.Threading.Tasks.Task.Delay(100).Wait();
                                     }
 
