@@ -342,7 +342,7 @@ namespace Components.UI.Publishing
                     // Keeps decoding until the cache stops changing, so fast scrubbing skips stale
                     // positions and only shows the latest one. currentPosition starts at -1 so the
                     // loop runs at least once.
-                    while (currentPosition != cachedPosition && ContentReader != null)
+                    while (currentPosition != GetCachedPosition() && ContentReader != null)
                     {
                         cachedPosition = GetCachedPosition();
                         ContentReader.UpdateCurrentFrame(cachedPosition);
