@@ -63,7 +63,7 @@ namespace Components.UI.Publishing
             {
                 if (DataContext as Account is Account account)
                 {
-                    _CanChangeSelection = !account.IsReadOnly;
+                    _CanChangeSelection = !account.IsDefault;
                 }
             }
             else
