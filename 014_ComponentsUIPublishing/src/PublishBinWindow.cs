@@ -304,6 +304,8 @@ namespace Components.UI.Publishing
 
                     if (item.IsRecording)
                         AddRecordingItem(myRecordingItem);
+                    else
+                        myRecordingItem.Dispose();
                 }
             }).ConfigureAwait(false);
         }
@@ -353,7 +355,10 @@ namespace Components.UI.Publishing
                 // An item leaves the poll list as soon as its file reports that it is no longer
                 // recording. Its last Update has already written the final duration.
                 if (item.QueueItem.IsRecording == false)
+                {
                     RemoveRecordingItem(item);
+                    item.Dispose();
+                }
             }
         }
 
@@ -368,11 +373,13 @@ namespace Components.UI.Publishing
                 this.Loaded += OnLoaded;
 
                 // The share shortcut selects the last queue item and starts on its comment cell.
-                // Last() throws if the queue is empty.
+                // Nothing happens if the queue is empty.
                 ShortcutManager.OnShareShortcutTriggered += () =>
                 {
+                    QueueItem item = QueueManager.QueueItems.LastOrDefault();
+                    if (item == null)
+                        return;
                     QueueManager.ClearSelections();
-                    QueueItem item = QueueManager.QueueItems.Last();
                     QueueManager.SelectItem(item);
 
                     item.IsCommentSelected = true;
