@@ -38,7 +38,8 @@ namespace Components.UI.CG.GDI
         }
 
         /// <summary>
-        /// Null, empty or unknown names return an empty MappedFont, never null.
+        /// Null or empty names return an empty MappedFont; an unknown name returns null, which
+        /// the editors take as a font that is not installed.
         /// </summary>
         public MappedFont GetMapped(string gdiName)
         {
