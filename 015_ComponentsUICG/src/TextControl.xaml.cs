@@ -461,9 +461,9 @@ namespace Components.UI.CG
         #region Resizing
         private void Width_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
         {
-            // The width is not clamped here; a drag that would make it negative is not guarded
-            // against. WidthUpdated is raised only once, on release, not on every delta.
-            this.Width = this.Width + e.HorizontalChange;
+            // The width is clamped at zero so a drag cannot make it negative. WidthUpdated is
+            // raised only once, on release, not on every delta.
+            this.Width = Math.Max(0, this.Width + e.HorizontalChange);
         }
         private void Width_DragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
         {
