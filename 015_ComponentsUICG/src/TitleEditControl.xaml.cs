@@ -1097,7 +1097,7 @@ namespace Components.UI.CG
 			}
 			if (imageControl.Tag != null)
 			{
-				args.SetValue("tag", imageControl.ToString());
+				args.SetValue("tag", imageControl.Tag.ToString());
 			}
 			Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 
@@ -1121,7 +1121,7 @@ namespace Components.UI.CG
 			args.SetValue("value", imageControl.Image.IsClickable.ToString());
 			if (imageControl.Tag != null)
 			{
-				args.SetValue("tag", imageControl.ToString());
+				args.SetValue("tag", imageControl.Tag.ToString());
 			}
 			Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 			UpdatePreview();
@@ -1257,12 +1257,12 @@ namespace Components.UI.CG
 					loadingState = false;
 				}
 				// Animated titles also need their layer visibility applied to the preview.
-				if (fileItem.IsAnimated == true)
+				if (fileItem.IsAnimated == true && fileItem.LayerStates.Count > 0)
 				{
 					// add the states to the preview
 					foreach (CgLayer x in fileItem.LayerStates.Last<CgState>().Layers)
 					{
-						m_preview.UpdateGroup(x.Name, x.IsVisible);
+						m_preview.UpdateGroup(x.Name, !x.IsVisible);
 					}
 				}
 				UpdatePreview();
@@ -1415,7 +1415,7 @@ namespace Components.UI.CG
 			{
 				IsAnimated = false;
 				// Load the playlist item's title data into the preview, including its layer states.
-				if (CurrentPlaylistItem.GetType() == typeof(FBBinDataItem))
+				if (CurrentPlaylistItem != null && CurrentPlaylistItem.GetType() == typeof(FBBinDataItem))
 				{
 					var fileItem = CurrentPlaylistItem as FBBinDataItem;
 					if (fileItem != null && fileItem.ExtraData != null)
@@ -1804,7 +1804,7 @@ namespace Components.UI.CG
 		{
 			if (Closed != null)
 			{
-				this.RaiseEvent(new RoutedEventArgs());
+				Closed(this, EventArgs.Empty);
 			}
 		}
 	}
