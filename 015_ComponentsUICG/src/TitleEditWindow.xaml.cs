@@ -808,7 +808,7 @@ namespace Components.UI.CG
         /// <summary>
         /// Called by the data link. It redraws only when a tracked key's value differs from the
         /// snapshot taken at attach time. With nothing tracked it returns at once. The redraw is
-        /// sent to the UI thread while the lock is held.
+        /// sent to the UI thread after the lock is released.
         /// </summary>
         public void OnDataLinkChanged()
         {
@@ -829,14 +829,14 @@ namespace Components.UI.CG
                         break;
                     }
                 }
-                if (changed)
+            }
+            if (changed)
+            {
+                NetUtilities.InvokeIfNecessary(() =>
                 {
-                    NetUtilities.InvokeIfNecessary(() =>
-                    {
-                        UpdatePreview();
-                    });
+                    UpdatePreview();
+                });
 
-                }
             }
         }
 
@@ -1777,17 +1777,20 @@ namespace Components.UI.CG
             if (imageControl == null)
                 return;
 
-            var itemIndex = TitleHost.GetItemIndex(this);
-            ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
-            shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-            shortcutArgs.SetValue("playlist_index", itemIndex);
-            shortcutArgs.SetValue("image_number", imageControl.Index);
-            shortcutArgs.SetValue("property", "FillFilename");
-            shortcutArgs.SetValue("value", imageControl.Image.Filename);
-            if (!string.IsNullOrEmpty(imageControl.Image.Tag))
-                shortcutArgs.SetValue("tag", imageControl.Image.Tag);
+            if (TitleHost != null)
+            {
+                var itemIndex = TitleHost.GetItemIndex(this);
+                ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
+                shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+                shortcutArgs.SetValue("playlist_index", itemIndex);
+                shortcutArgs.SetValue("image_number", imageControl.Index);
+                shortcutArgs.SetValue("property", "FillFilename");
+                shortcutArgs.SetValue("value", imageControl.Image.Filename);
+                if (!string.IsNullOrEmpty(imageControl.Image.Tag))
+                    shortcutArgs.SetValue("tag", imageControl.Image.Tag);
 
-            Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+                Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+            }
 
             AttachDataLinkHandlers();
             UpdatePreview();
@@ -1800,30 +1803,33 @@ namespace Components.UI.CG
             if (imageControl == null)
                 return;
 
-            var itemIndex = TitleHost.GetItemIndex(this);
-            ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
-            shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-            shortcutArgs.SetValue("playlist_index", itemIndex);
-            shortcutArgs.SetValue("image_number", imageControl.Index);
-            shortcutArgs.SetValue("property", "ImageStretch");
-
-            // Maps the renderer fill mode to the stretch names the host accepts. Every mode other
-            // than FILL and UNIFORM is sent as UniformToFill.
-            if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL)
+            if (TitleHost != null)
             {
-                shortcutArgs.SetValue("value", "Fill");
-            }
-            else if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.UNIFORM)
-            {
-                shortcutArgs.SetValue("value", "Uniform");
-            }
-            else
-                shortcutArgs.SetValue("value", "UniformToFill");
+                var itemIndex = TitleHost.GetItemIndex(this);
+                ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
+                shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+                shortcutArgs.SetValue("playlist_index", itemIndex);
+                shortcutArgs.SetValue("image_number", imageControl.Index);
+                shortcutArgs.SetValue("property", "ImageStretch");
 
-            if (imageControl.Tag != null)
-                shortcutArgs.SetValue("tag", imageControl.ToString());
+                // Maps the renderer fill mode to the stretch names the host accepts. Every mode other
+                // than FILL and UNIFORM is sent as UniformToFill.
+                if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL)
+                {
+                    shortcutArgs.SetValue("value", "Fill");
+                }
+                else if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.UNIFORM)
+                {
+                    shortcutArgs.SetValue("value", "Uniform");
+                }
+                else
+                    shortcutArgs.SetValue("value", "UniformToFill");
 
-            Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+                if (imageControl.Tag != null)
+                    shortcutArgs.SetValue("tag", imageControl.ToString());
+
+                Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+            }
 
             AttachDataLinkHandlers();
             UpdatePreview();
@@ -1837,17 +1843,20 @@ namespace Components.UI.CG
             if (imageControl == null)
                 return;
 
-            var itemIndex = TitleHost.GetItemIndex(this);
-            ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
-            shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-            shortcutArgs.SetValue("playlist_index", itemIndex);
-            shortcutArgs.SetValue("image_number", imageControl.Index);
-            shortcutArgs.SetValue("property", "IsClickable");
-            shortcutArgs.SetValue("value", imageControl.Image.IsClickable.ToString());
-            if (imageControl.Tag != null)
-                shortcutArgs.SetValue("tag", imageControl.ToString());
+            if (TitleHost != null)
+            {
+                var itemIndex = TitleHost.GetItemIndex(this);
+                ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
+                shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+                shortcutArgs.SetValue("playlist_index", itemIndex);
+                shortcutArgs.SetValue("image_number", imageControl.Index);
+                shortcutArgs.SetValue("property", "IsClickable");
+                shortcutArgs.SetValue("value", imageControl.Image.IsClickable.ToString());
+                if (imageControl.Tag != null)
+                    shortcutArgs.SetValue("tag", imageControl.ToString());
 
-            Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+                Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+            }
 
             UpdatePreview();
         }
@@ -2589,6 +2598,13 @@ namespace Components.UI.CG
         {
             _thumbsDirty = true;
             _thumbWaitHandle.Set();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            _thumbThreadExit = true;
+            _thumbWaitHandle.Set();
+            base.OnClosed(e);
         }
 
         // this method intentionally does not rely on UI thread for anything thread-intensive
