@@ -160,7 +160,7 @@ public partial class BorderProject : INotifyPropertyChanged, IDisposable
             if(m_overlay_file != value)
             {
                 m_overlay_file = value;
-                String name = "OverlayFile";
+                String name = "OverlaylayFile";
                 var eventArgs = new PropertyChangedEventArgs(name);
                 raise_PropertyChanged(this, eventArgs);
             };
