@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Xml;
 using System.Xml.Linq;
 using System.IO;
 
@@ -98,7 +99,7 @@ namespace Modules2.Replay.WPF
                                 // Only an angle inside the input range produces a response;
                                 // otherwise the response stays empty for this item, and a later
                                 // item on the output can still overwrite it.
-                                if (angle >= 0 && angle < Model.NumInputs)
+                                if (angle >= 1 && angle <= Model.NumInputs)
                                     response = GetQueryInfoOnDelayed(outputIndex, angle, timecode, item.IsNative ? string.Empty : item.FilePath);
                             }
                         }
@@ -229,7 +230,7 @@ namespace Modules2.Replay.WPF
             double timecode = 0.0;
 
             // A missing or unparsable count leaves it at zero, so nothing is loaded; a section
-            // with an empty path or timecode, or an unparsable timecode, is skipped, which shifts
+            // with an empty or unparsable timecode is skipped, which shifts
             // the index of every later entry down by one.
             for (int i = 0; i < count; i++)
             {
@@ -238,7 +239,7 @@ namespace Modules2.Replay.WPF
                 string path = sh.GetAttribute("path", section);
                 string tc = sh.GetAttribute("timecode", section);
 
-                if (string.IsNullOrEmpty(path) == false && string.IsNullOrEmpty(tc) == false)
+                if (string.IsNullOrEmpty(tc) == false)
                     if (double.TryParse(tc, out timecode))
                     {
                         QueryClipInfo info = new QueryClipInfo { Path = path, CurrentTC = timecode };
@@ -510,9 +511,16 @@ namespace Modules2.Replay.WPF
                         }
                     case CueItemType.XML:
                         {
-                            // XElement.Parse throws on malformed XML, which ends the whole loop;
-                            // the null check does not catch that case.
-                            XElement x = XElement.Parse(item);
+                            // Malformed XML skips only this item; the rest are still added.
+                            XElement x;
+                            try
+                            {
+                                x = XElement.Parse(item);
+                            }
+                            catch (XmlException)
+                            {
+                                continue;
+                            }
                             if (x != null)
                             {
                                 // A root element named "playlist" asks LoadAmpXml to create a new
