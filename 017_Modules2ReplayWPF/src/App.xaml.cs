@@ -519,6 +519,7 @@ namespace Modules2.Replay.WPF
 			shareProcess.StartInfo.Arguments = string.Format("share \"{0}\" /d /y", shareName);
 			shareProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 			shareProcess.Start();
+			shareProcess.WaitForExit();
 		}
 
 		public static void CreateLink(String sourcePath, String destPath)
@@ -634,7 +635,7 @@ namespace Modules2.Replay.WPF
 					foreach (var drive in volume_to_camera_input_column_array)
 					{
 						int[] sorted_input_column = drive.ToArray();
-						for (int i = 0; i < sorted_input_column.Length/2; ++i)
+						for (int i = 0; i < (sorted_input_column.Length + 1)/2; ++i)
 						{
 							Components.UI.Config.Config2.ShowDrive drive_pair = new Components.UI.Config.Config2.ShowDrive(); // creates a new camera group
 							drive_pair.m_camA = sorted_input_column[i * 2] + 1;
