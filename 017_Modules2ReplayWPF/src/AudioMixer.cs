@@ -514,13 +514,13 @@ namespace Modules2.Replay.WPF
             // Both lists are taken from the state before the swap, so the inputs of rowTo and
             // rowFrom trade places without one change feeding into the other. An input that feeds
             // both rows stays active on both. This is because of the order of the checks: the
-            // first branch does not change it, and the else-branch does not reach it.
+            // first branch skips it, and the else-branch keeps it active.
             for (int i = 0; i < m_Mappings.Count; ++i)
             {
                 var mapping = m_Mappings[i];
                 if (mapping.OutputNum == rowTo)
                 {
-                    if (oldInputTo.Contains(mapping.InputNum))
+                    if (oldInputTo.Contains(mapping.InputNum) && !oldInputFrom.Contains(mapping.InputNum))
                     {
                         mapping.Speed = speed;
                         mapping.Active = false;
@@ -533,7 +533,7 @@ namespace Modules2.Replay.WPF
                 }
                 else if (mapping.OutputNum == rowFrom)
                 {
-                    if (oldInputFrom.Contains(mapping.InputNum))
+                    if (oldInputFrom.Contains(mapping.InputNum) && !oldInputTo.Contains(mapping.InputNum))
                     {
                         mapping.Speed = speed;
                         mapping.Active = false;
