@@ -30,7 +30,7 @@ namespace Modules2.Replay.WPF
         public CompositeCollectionEx( ObservableCollection<CollectionType> collections )
         {
             m_Collections = collections;
-            m_Collections.CollectionChanged += OnCollectionChanged;
+            CollectionChangedEventManager.AddHandler( m_Collections, OnCollectionChanged );
 
             m_IgnoreSourceChanges = true;
 
@@ -137,7 +137,7 @@ namespace Modules2.Replay.WPF
 		{
             CollectionEntry collectionEntry = new CollectionEntry( collection );
             m_CollectionEntries.Insert( index, collectionEntry );
-            collection.CollectionChanged += OnSubCollectionChanged;
+            CollectionChangedEventManager.AddHandler( collection, OnSubCollectionChanged );
 
             int insertionOffset = GetItemsOffset( index );
             for ( int i = 0; i < collection.Count; i++ )
@@ -154,7 +154,7 @@ namespace Modules2.Replay.WPF
             for ( int i = 0; i < m_CollectionEntries[index].Count; i++ )
                 RemoveAt( offset );
 
-            m_CollectionEntries[index].Collection.CollectionChanged -= OnSubCollectionChanged;
+            CollectionChangedEventManager.RemoveHandler( m_CollectionEntries[index].Collection, OnSubCollectionChanged );
             m_CollectionEntries.RemoveAt( index );
         }
 
@@ -269,7 +269,7 @@ namespace Modules2.Replay.WPF
                 // here.
                 case NotifyCollectionChangedAction.Reset:
                     foreach ( var item in m_CollectionEntries )
-                        item.Collection.CollectionChanged -= OnSubCollectionChanged;
+                        CollectionChangedEventManager.RemoveHandler( item.Collection, OnSubCollectionChanged );
 
                     m_CollectionEntries.Clear();
                     Clear();
