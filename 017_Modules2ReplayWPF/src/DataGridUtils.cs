@@ -47,9 +47,9 @@ namespace Modules2.Replay.WPF
             {
                 SelectedClip clipAngles = null;
 
-                // DisplayIndex is the on-screen position, so angle indices follow the column order
-                // the user sees, not the declared order.
-                int columnIndex = cell.Column.DisplayIndex;
+                // The index in Columns is the declared position, so angle indices stay the same
+                // when the user reorders columns on screen.
+                int columnIndex = dg.Columns.IndexOf( cell.Column );
                 int angleColumnIndex = columnIndex - angleColumnOffset;
                 var clip = cell.Item as Clip;
 
