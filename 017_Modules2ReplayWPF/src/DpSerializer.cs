@@ -132,7 +132,7 @@ namespace Modules2.Replay.WPF
                 if (obj != null)
                 {
                     SessionHandler.GetSessionHandler().SetAttribute(dp.Name.ToLower(),
-                        obj.ToString(), this.m_serializationName, false);
+                        Convert.ToString(obj, m_USCulture), this.m_serializationName, false);
                 }
             }
 
