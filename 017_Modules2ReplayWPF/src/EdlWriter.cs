@@ -20,13 +20,14 @@ namespace Modules2.Replay.WPF {
         }
 
         private static string m_EdlDirectory;
+        private static string m_EdlSessionName;
         /// <summary>
-        /// Built once from the playlist directory's parent, then "EDL", then the session name, and
-        /// cached for the process.
+        /// Built from the playlist directory's parent, then "EDL", then the session name, and
+        /// cached until the session name changes.
         /// </summary>
         public static string EdlDirectory {
             get {
-                if (!String.IsNullOrEmpty(m_EdlDirectory))
+                if (!String.IsNullOrEmpty(m_EdlDirectory) && m_EdlSessionName == SessionHandler.GetSessionHandler().GetSessionName())
                     return m_EdlDirectory;
 
                 var playlistDir = DirectoryProperties.GetDirectory(DirectoryProperties.ShortcutType.Playlist);
@@ -48,6 +49,7 @@ namespace Modules2.Replay.WPF {
                 // So, we call SessionHandler.GetSessionHandler().GetSessionName() which returns what's been saved in the replay.session file.
                 // We can also call UiUtils.GetSessionName but we don't want references to anything in the UI project.
                 var sessionName = SessionHandler.GetSessionHandler().GetSessionName();
+                m_EdlSessionName = sessionName;
 
                 return m_EdlDirectory = Path.Combine(Path.Combine(parentDir, "EDL"), sessionName);
             }
