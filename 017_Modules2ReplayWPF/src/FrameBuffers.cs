@@ -379,14 +379,17 @@ namespace Modules2.Replay.WPF
 
 						if (infoElement.Attribute("playback_mode") != null && !string.IsNullOrEmpty(infoElement.Attribute("playback_mode").Value))
 							spb = infoElement.Attribute("playback_mode").Value.ToLower().Contains("single");
-
-						// IsSingleShot changes only when the info element has attributes.
-						// Otherwise, the previous value is kept.
-						model.IsSingleShot = spb;
 					}
+
+					// A file without a single playback_mode loops.
+					model.IsSingleShot = spb;
 				}
 				catch
 				{ }
+			}
+			else
+			{
+				model.IsSingleShot = false;
 			}
 		}
 
