@@ -132,12 +132,11 @@ namespace Modules2.Replay.WPF
       {
         int ch = m_AudioOuts[out_index].Channel;
 
-        // The ltc output is matched by comparing input channels with LTCInputIndex, which is an
-        // input index. The two only agree when an input's channel number equals its index.
+        // The ltc output takes the channel of the input at LTCInputIndex.
         if (out_index == LTCOutputIndex &&
           LTCInputIndex > -1)
         {
-          ch = LTCInputIndex;
+          ch = m_AudioIns[LTCInputIndex].Channel;
         }
 
         if (ch > -1)
