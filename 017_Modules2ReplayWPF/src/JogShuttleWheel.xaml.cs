@@ -170,7 +170,7 @@ namespace Modules2.Replay.WPF
                     JogEvent(this, new JogEventArgs(notchmoved));
                 }
             }
-            else if (WheelState == WheelStates.Shuttling)
+            else if (WheelState == WheelStates.Shuttling && m_ShuttleSpeeds.Count > 0)
             {
                 int notchcurr = m_ShuttleNotchPos + notchmoved;
                 int prevnotch = m_ShuttleNotchPos;
