@@ -477,9 +477,9 @@ namespace Modules2.Replay.WPF
                 }
                 else
                 {
-                    // When the last item is already at the end, slot is set from the selection
-                    // count rather than the end index.
-                    slot = selectedModels.Count - 1;
+                    // When the last item is already at the end it stays put, and the rest pack in
+                    // just above it.
+                    slot = model.Count - 2;
                 }
 
                 for (int i = selectedModels.Count - 2; i >= 0; --i)
@@ -577,10 +577,10 @@ namespace Modules2.Replay.WPF
             // The program should always span the entire desktop [I've seen negative values, which is valid and indicates that a display is to the left or top of the main display]
             double left = leftMostDisplays[0].CurrentDisplayMode.Left;
             double top = topMostDisplays[0].CurrentDisplayMode.Top;
-            // Only the width and height are divided by scale. The left and top offsets are used as
-            // they are, and the scale comes from the leftmost display only.
-            double width = rightMostDisplays.Last().CurrentDisplayMode.Left + rightMostDisplays.Last().CurrentDisplayMode.Width / scale - left;
-            double height = bottomMostDisplays.Last().CurrentDisplayMode.Top + bottomMostDisplays.Last().CurrentDisplayMode.Height / scale - top;
+            // The width and height spans are in pixels. The window's own size takes them divided by
+            // scale, which comes from the leftmost display only; SetWindowPos takes pixels.
+            double width = rightMostDisplays.Last().CurrentDisplayMode.Left + rightMostDisplays.Last().CurrentDisplayMode.Width - left;
+            double height = bottomMostDisplays.Last().CurrentDisplayMode.Top + bottomMostDisplays.Last().CurrentDisplayMode.Height - top;
 
             IntPtr hWnd = GetParentHwnd();
             // Without a parent window this window is sized directly. Otherwise the parent is moved
@@ -589,8 +589,8 @@ namespace Modules2.Replay.WPF
             {
                 this.Left = left;
                 this.Top = top;
-                this.Width  = width;
-                this.Height = height;
+                this.Width  = width / scale;
+                this.Height = height / scale;
             }
             else
             {
@@ -683,10 +683,11 @@ namespace Modules2.Replay.WPF
 
             this.WindowStartupLocation = WindowStartupLocation.Manual;
 
-            this.ResizeMode = ResizeMode.NoResize;
-            // Both modes start borderless, so IsInWindowMode is false right after this line.
+            this.ResizeMode = windowMode ? ResizeMode.CanResize : ResizeMode.NoResize;
+            // Window mode gets a bordered window, otherwise it is borderless, so IsInWindowMode
+            // matches windowMode right after this line.
             // OnWindowModeSizeChanged is only hooked up when windowMode is true.
-            this.WindowStyle = WindowStyle.None;
+            this.WindowStyle = windowMode ? WindowStyle.SingleBorderWindow : WindowStyle.None;
             this.WindowState = WindowState.Normal;
 
             AdjustDisplaySizes();
@@ -711,7 +712,7 @@ namespace Modules2.Replay.WPF
                 // Don't enable unless there's actually a monitor attached
                 if (DisplayManager.MultiviewDisplays.Count > value)
                 {
-                    // IsInWindowMode is read after WindowStyle was set to None above.
+                    // IsInWindowMode is read after WindowStyle was set above.
                     enableVgaWorkspaceMonitorMenus = DisplayManager.MultiviewDisplays[value].IsAttached && (DisplayManager.MultiviewDisplays[value].SupportedDisplayModes != null) && !IsInWindowMode();
                 }
 
