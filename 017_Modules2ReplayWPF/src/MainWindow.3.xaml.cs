@@ -231,7 +231,9 @@ namespace Modules2.Replay.WPF
 				}
 				else
 				{
-					// This assumes some cell is selected whenever there is no current cell.
+					// Without a current cell, the last selected cell is used; with none, nothing changes.
+					if (activeClipsGrid.SelectedCells.Count == 0)
+						return;
 					angle = activeClipsGrid.SelectedCells[activeClipsGrid.SelectedCells.Count-1].Column.DisplayIndex + offset;
 				}
 
@@ -609,7 +611,7 @@ namespace Modules2.Replay.WPF
                         List<MpgItem> items = new List<MpgItem>();
                         // Only the first index entry is requested; its timecode marks the start of
                         // the file.
-                        if (!IndexLoader.Load<MpgHeader, MpgItem>(key + ":Mpeg_LiveIndex24", ref header, items, 1) && items.Count <= 0)
+                        if (!IndexLoader.Load<MpgHeader, MpgItem>(key + ":Mpeg_LiveIndex24", ref header, items, 1) || items.Count <= 0)
                         {
                             return clip.StartTC;
                         }
