@@ -183,10 +183,9 @@ namespace Modules2.Replay.WPF
                 Array.ForEach<ReplayDataGrid>(m_playlist_spreadsheets, p => p.CancelEdit());
                 m_playlist_spreadsheets[outputNum].ItemsSource = (IEnumerable)output.Playlist;
                 m_playlist_grid_selections[outputNum].m_empty = true;
-                // The active output's mode decides here, not this output's mode, so a playlist
-                // swap on the inactive output re-renders only if the active output is in playlist
-                // mode.
-                if (GetCurrentOutputActiveMode() == OutputModel.Mode.ePlaylist)
+                // This output's own mode decides here, so a playlist swap re-renders only if
+                // this output is in playlist mode.
+                if (output.ActiveMode == OutputModel.Mode.ePlaylist)
                 {
                     pc.RenderPlaylist(output.Playlist);
                 }
