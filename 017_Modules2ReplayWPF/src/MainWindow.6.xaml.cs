@@ -141,14 +141,13 @@ namespace Modules2.Replay.WPF
 
         private void OnMusicTrackChanged(object sender, EventArgs e)
         {
-            // While this flag is set, IsMusicTrackChanging stays true, because the reset below is
-            // skipped.
+            CurrentPlaylistModel.IsMusicTrackChanging = false;
+
+            // While this flag is set, the track change is not passed on to playback.
             if (m_IgnoreMusicTrackChanges)
             {
                 return;
             }
-
-            CurrentPlaylistModel.IsMusicTrackChanging = false;
 
             // If not in Playlist Mode, don't do anything
             if (GetCurrentOutputActiveMode() != OutputModel.Mode.ePlaylist) { return; }
@@ -211,7 +210,7 @@ namespace Modules2.Replay.WPF
                 // negative event id.
                 event_id = (int)char.GetNumericValue(UniversalTextEntries.First(), 0);
 
-                if (event_id < 0 && change_clip.ParentID != event_id)
+                if (event_id < 0 || change_clip.ParentID != event_id)
                 {
                     return;
                 }
@@ -224,10 +223,9 @@ namespace Modules2.Replay.WPF
 
                 if (IsSearchTabChecked[m_main_model.ActiveOutput])
                 {
-                    // This branch runs only when nothing is selected, so the filter over sel_clips
-                    // always yields an empty list. The edited clip then becomes the only entry
-                    // passed to SelectAndFocusCells.
-                    if (sel_clips.Count == 0)
+                    // This branch runs only when clips are selected. The edited clip leads the
+                    // list passed to SelectAndFocusCells, and the other selected clips follow.
+                    if (sel_clips.Count > 0)
                     {
                         List<Clip> sel_temp = sel_clips.Where(item => item.Clip != change_clip).Select(item => item.Clip).ToList();
 
