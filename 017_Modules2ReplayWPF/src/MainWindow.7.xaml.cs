@@ -435,7 +435,7 @@ namespace Modules2.Replay.WPF
 					audio_level = (focused_row as Clip).AudioLevel;
 				}
 			}
-			else if (rows.Count > 1)
+			else if (rows.Count > 1 && !datagrid.IsPlaylist)
 			{
 				// Use the value of another selected row
 				foreach (object o in rows)
@@ -730,7 +730,7 @@ namespace Modules2.Replay.WPF
 		public void SetFocusOnWindow(bool evilly = false)
 		{
 			IntPtr active_window = NativeMethods.GetActiveWindow();
-			StringBuilder sb = new StringBuilder();
+			StringBuilder sb = new StringBuilder(256);
 			NativeMethods.GetWindowText(active_window, sb, 255);
 
 			FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput(sb.ToString(), "UIWIND");
