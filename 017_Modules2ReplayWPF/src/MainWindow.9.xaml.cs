@@ -438,14 +438,20 @@ namespace Modules2.Replay.WPF
                 processInfo.WindowStyle = ProcessWindowStyle.Normal;
 
                 // The UI thread blocks until the tool exits, and the wait cursor shows this.
-                Process restartProc = Process.Start(processInfo);
+                Process restartProc = null;
+
+                try
+                {
+                    restartProc = Process.Start(processInfo);
+                }
+                catch (Win32Exception) { }
 
                 if (restartProc != null && !restartProc.HasExited)
                     restartProc.WaitForExit();
 
                 // An exit code of 0 is taken as a successful eject; any other code reports that
                 // the device is in use.
-                if (restartProc.ExitCode == 0)
+                if (restartProc != null && restartProc.ExitCode == 0)
                 {
                     NotificationSystem.Instance.AddMessage("Your external device can now be safely removed from the system.",
                                                            PriorityLevel.Medium);
