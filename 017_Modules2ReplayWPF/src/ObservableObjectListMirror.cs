@@ -56,20 +56,28 @@ namespace Modules2.Replay.WPF
 
             // Names that are not public instance properties of T, including an empty "all changed"
             // name, are ignored.
+            if ( e.PropertyName == null )
+                return;
+
             PropertyInfo pi = typeof( T ).GetProperty( e.PropertyName, BindingFlags.Public | BindingFlags.Instance );
-            if ( pi == null )
+            if ( pi == null || !pi.CanWrite )
                 return;
 
             object value = pi.GetValue( sender, null );
             m_IsChanging = true;
 
-            foreach ( T item in m_Items )
+            try
             {
-                if ( sender != ((object) item) )
-                    pi.SetValue( item, value, null );
+                foreach ( T item in m_Items )
+                {
+                    if ( sender != ((object) item) )
+                        pi.SetValue( item, value, null );
+                }
             }
-
-            m_IsChanging = false;
+            finally
+            {
+                m_IsChanging = false;
+            }
         }
     }
 }
