@@ -66,7 +66,8 @@ namespace Modules2.Replay.WPF
         {
           ch = ActiveOutputChannel;
         }
-        if (ch > -1 )
+        string cat = m_VideoOuts[i].Category;
+        if (ch > -1 && !(RenderPlaylistToggle && (cat == "sdi" || cat == "ndi")))
         {
           XElement assign = new XElement("assign");
           assign.Add(new XAttribute("out", i));
@@ -99,7 +100,8 @@ namespace Modules2.Replay.WPF
         {
           ch = ActiveOutputChannel;
         }
-        if (ch > -1)
+        string cat = m_AudioOuts[i].Category;
+        if (ch > -1 && !(RenderPlaylistToggle && (cat == "sdi" || cat == "ndi" || cat == "analog")))
         {
           XElement assign = new XElement("assign");
           assign.Add(new XAttribute("out", i));
