@@ -212,7 +212,10 @@ namespace Modules2.Replay.WPF
 
                 UpdateDskSourcesSelectedIndex();             
                 UpdateBindings();
-                UpdateOutputSourceBindings(m_OutputMenu);
+                if (m_OutputMenu != null)
+                {
+                  UpdateOutputSourceBindings(m_OutputMenu);
+                }
               }));
     }
 
