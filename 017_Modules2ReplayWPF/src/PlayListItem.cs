@@ -320,7 +320,7 @@ namespace Modules2.Replay.WPF
                         // timecode.
                         double n_end_timecode = GetEndTimecode();
                         // The out edit is checked against the end first, then against in. Duration
-                        // is not recomputed on this branch.
+                        // is then kept equal to out minus in.
                         if (m_out_timecode > n_end_timecode) {
                             m_out_timecode = n_end_timecode;
                             change_error = "Out point after end timecode.";
@@ -330,6 +330,12 @@ namespace Modules2.Replay.WPF
                             change_error = "Out point before in point.";
                         }
                         NotifyPropertyChanged("OutTimecode");
+
+                        var n_duration = m_out_timecode - m_in_timecode;
+                        if (n_duration != m_duration) {
+                            m_duration = n_duration;
+                            NotifyPropertyChanged("Duration");
+                        }
                     }
                 }
                 else if (name == "Duration") {
@@ -714,7 +720,7 @@ namespace Modules2.Replay.WPF
             playlist_elt.SetAttributeValue("transition_default_name", PlayListItem.ms_transition_name);
             playlist_elt.SetAttributeValue("effect_audio_default_path", PlayListItem.ms_default_EffectAudioFilePath);
             // This writes the shared default multiplier, not this item's multiplier. On load the
-            // per-item multiplier is not restored.
+            // per-item multiplier is rebuilt from the transition duration and default length.
             playlist_elt.SetAttributeValue("transition_multiplier", PlayListItem.ms_default_transition_multiplier);
             playlist_elt.SetAttributeValue("effect_audio_filepath", EffectAudioFilePath);
             playlist_elt.SetAttributeValue("effect_reverse_audio_filepath", EffectReverseAudioFilePath);
@@ -761,6 +767,7 @@ namespace Modules2.Replay.WPF
             playlist_item.m_transition_name = (string)playlist_elt.Attribute("transition_name");
             playlist_item.m_transition_default_length = (double?)playlist_elt.Attribute("transition_default_length") ?? 0.0;
             playlist_item.m_transition_reverse = (bool?)playlist_elt.Attribute("reverse") ?? false;
+            playlist_item.m_transition_multiplier = (0.0 == playlist_item.m_transition_default_length) ? 1.0 : playlist_item.m_transition_duration / playlist_item.m_transition_default_length;
             // Duration is not saved but rebuilt from in and out, so the two always agree after a
             // load.
             playlist_item.m_duration = playlist_item.m_out_timecode - playlist_item.m_in_timecode;
@@ -822,6 +829,7 @@ namespace Modules2.Replay.WPF
             playlist_item.m_transition_name = (string)playlist_elt.Attribute("transition_name");
             playlist_item.m_transition_default_length = (double?)playlist_elt.Attribute("transition_default_length") ?? 0.0;
             playlist_item.m_transition_reverse = (bool?)playlist_elt.Attribute("reverse") ?? false;
+            playlist_item.m_transition_multiplier = (0.0 == playlist_item.m_transition_default_length) ? 1.0 : playlist_item.m_transition_duration / playlist_item.m_transition_default_length;
             playlist_item.m_duration = playlist_item.m_out_timecode - playlist_item.m_in_timecode;
 
 
