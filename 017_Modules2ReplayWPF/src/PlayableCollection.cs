@@ -30,8 +30,8 @@ namespace Modules2.Replay.WPF
         private T m_ItemOnOutput;
 
         private const int DEFAULTLIMIT = 1;
-        public UndoRedoStack<IUndoRedo> UndoStack { get { return m_undoStack; } }
-        public UndoRedoStack<IUndoRedo> RedoStack { get { return m_redoStack; } }
+        public UndoRedoStack<IUndoRedo> UndoStack { get { return m_undoStack ?? ( m_undoStack = new UndoRedoStack<IUndoRedo>( DEFAULTLIMIT ) ); } }
+        public UndoRedoStack<IUndoRedo> RedoStack { get { return m_redoStack ?? ( m_redoStack = new UndoRedoStack<IUndoRedo>( DEFAULTLIMIT ) ); } }
         public bool CanUndo { get { return UndoStack.Count != 0; } }
         public bool CanRedo { get { return RedoStack.Count != 0; } }
 
@@ -68,12 +68,18 @@ namespace Modules2.Replay.WPF
 
         protected override void ClearItems()
         {
+            T playing = m_ItemOnOutput;
             base.ClearItems();
+            if ( playing != null )
+                IsCurrentModelOnOutput( playing );
         }
 
         protected override void RemoveItem( int index )
         {
+            T removed = this[index];
             base.RemoveItem( index );
+            if ( m_ItemOnOutput != null && m_ItemOnOutput.Equals( removed ) )
+                IsCurrentModelOnOutput( removed );
         }
 
         protected override void SetItem( int index, T item)
@@ -147,7 +153,16 @@ namespace Modules2.Replay.WPF
                 m_ItemOnOutput = default(T);
             }
 
-            IsOnOutput[outputId] = m_ItemOnOutput != null;
+            IsOnOutput[outputId] = this.Any( i => IsItemOnOutput( i, outputId ) );
+        }
+
+        private bool IsItemOnOutput( T item, int outputId )
+        {
+            if ( item is Clip )
+                return ( item as Clip ).IsOnOutput( outputId );
+            if ( item is PlayListItem )
+                return ( item as PlayListItem ).IsOnOutput( outputId );
+            return false;
         }
 
         #endregion // Misc
