@@ -135,7 +135,9 @@ namespace Modules2.Replay.WPF
 
                     // The two DSK columns sit after the input columns. A FrameBuffer source lights
                     // the last column and any other source type lights the one before it.
-                    if (m_dsk_models[i].Source.Type == DSKSource.TypeEnum.FrameBuffer)
+                    if (m_dsk_models[i] == null)
+                        columnToColor = -1;
+                    else if (m_dsk_models[i].Source.Type == DSKSource.TypeEnum.FrameBuffer)
                         columnToColor = numColumns - 1;
                     else
                         columnToColor = numColumns - 2;
