@@ -89,6 +89,7 @@ namespace Modules2.Replay.WPF
                 m_pb_controller.PropertyChanged -= PropertyChangedNotification_pbc;
                 m_hud.UpdatedEvent -= UpdatedEvent_hud;
                 m_pb_controller.EndFileRender(m_playlist);
+                m_pb_controller = null;
             }
 
             this.Close();
@@ -111,6 +112,12 @@ namespace Modules2.Replay.WPF
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (null != m_pb_controller)
+            {
+                m_pb_controller.PropertyChanged -= PropertyChangedNotification_pbc;
+                m_hud.UpdatedEvent -= UpdatedEvent_hud;
+                m_pb_controller.EndFileRender(m_playlist);
+            }
             m_playlist = null;
             m_pb_controller = null;
             m_hud = null;
