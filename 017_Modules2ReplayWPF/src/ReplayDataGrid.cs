@@ -45,6 +45,7 @@ namespace Modules2.Replay.WPF
         private DataGridCell m_ClickedCell;
         private DataGridCell m_LastMouseOverCell;
         private Boolean m_RedirectWeirdMouseDown;
+        private Boolean m_CopySucceeded;
 
         [Serializable]
         public struct DragDropItem<T> : IEquatable<DragDropItem<T>>
@@ -784,9 +785,8 @@ namespace Modules2.Replay.WPF
 
             // Clipboard calls can throw when another process holds the clipboard; a failed copy is
             // ignored rather than surfacing an error.
-            Clipboard.Clear();
             // false keeps the data only while the application is running.
-            try { Clipboard.SetDataObject(cbData, false); }
+            try { Clipboard.Clear(); Clipboard.SetDataObject(cbData, false); m_CopySucceeded = true; }
             catch { }
         }
         protected virtual void OnCanExecuteCut(CanExecuteRoutedEventArgs e)
@@ -803,9 +803,11 @@ namespace Modules2.Replay.WPF
         }
         protected virtual void OnExecutedCut(ExecutedRoutedEventArgs e)
         {
-            // Cut is copy followed by delete; if the copy produces nothing, the delete still runs
-            // on the current selection.
+            // Cut is copy followed by delete; the delete runs only if the copy reached the
+            // clipboard.
+            m_CopySucceeded = false;
             CopyCommand.Execute(null, this);
+            if (!m_CopySucceeded) { return; }
             DeleteCommand.Execute(null, this);
         }
         protected virtual void OnCanExecutePaste(CanExecuteRoutedEventArgs e)
@@ -1323,9 +1325,9 @@ namespace Modules2.Replay.WPF
                             if (Columns[column].Visibility == Visibility.Visible && data.ClipsData[itemIndex].Columns.IndexOf(column) < 0) { data.ClipsData[itemIndex].Columns.Add(column); }
                         }
                     }
-                    else if (data.ClipsData[itemIndex].Columns.IndexOf(cellInfo.Column.DisplayIndex) < 0)
+                    else if (data.ClipsData[itemIndex].Columns.IndexOf(Columns.IndexOf(cellInfo.Column)) < 0)
                     {
-                        data.ClipsData[itemIndex].Columns.Add(cellInfo.Column.DisplayIndex);
+                        data.ClipsData[itemIndex].Columns.Add(Columns.IndexOf(cellInfo.Column));
                     }
                 }
             }
@@ -1348,7 +1350,7 @@ namespace Modules2.Replay.WPF
                     Int32 itemIndex = data.PlaylistData.IndexOf(item);
                     if (itemIndex < 0) { data.PlaylistData.Add(new DragDropItem<PlayListItem>(playlistItem)); itemIndex = data.PlaylistData.Count - 1; }
 
-                    if (data.PlaylistData[itemIndex].Columns.IndexOf(cellInfo.Column.DisplayIndex) < 0) { data.PlaylistData[itemIndex].Columns.Add(cellInfo.Column.DisplayIndex); }
+                    if (data.PlaylistData[itemIndex].Columns.IndexOf(Columns.IndexOf(cellInfo.Column)) < 0) { data.PlaylistData[itemIndex].Columns.Add(Columns.IndexOf(cellInfo.Column)); }
                 }
             }
         }
@@ -1831,7 +1833,7 @@ namespace Modules2.Replay.WPF
                 // Store row index before moving
                 foreach (var item in items)
                 {
-                    if (srcList.Contains(item.Item)) { itemIndex = srcList.IndexOf(item.Item); }
+                    if (srcList != null && srcList.Contains(item.Item)) { itemIndex = srcList.IndexOf(item.Item); }
                     if (itemIndex >= 0)
                     {
                         m_UndoRedo.UndoRowIndexes.Add(itemIndex);
