@@ -46,10 +46,10 @@ namespace Modules2.Replay.WPF
 		private static readonly string ms_SelectTransitionGroupName   = @"select-transition";
 		/// <summary>
 		/// Mirrors the Windows key-repeat settings. KeyboardDelay 0..3 maps to 250..1000 ms, and
-		/// KeyboardSpeed is used directly as repeats per second.
+		/// KeyboardSpeed is used directly as repeats per second, with at least one per second.
 		/// </summary>
 		private static readonly TimeSpan ms_RepeatingShortcutDelay    = TimeSpan.FromMilliseconds((SystemParameters.KeyboardDelay + 1) * 250.0);
-		private static readonly TimeSpan ms_RepeatingShortcutSpeed    = TimeSpan.FromMilliseconds(1000.0 / SystemParameters.KeyboardSpeed);
+		private static readonly TimeSpan ms_RepeatingShortcutSpeed    = TimeSpan.FromMilliseconds(1000.0 / Math.Max(1, SystemParameters.KeyboardSpeed));
 		private static readonly bool ms_WrapTabNavigation             = false;
 		private static readonly bool ms_WrapTagTabNavigation          = true;
 		private List<int>        m_TagDigitsQueue                     = new List<int>();
@@ -2459,7 +2459,7 @@ namespace Modules2.Replay.WPF
 					}
 					else if(output.ActiveMode == OutputModel.Mode.ePlaylist)
 					{
-						playa.Skip(next);
+						playback.Skip(next);
 					}
 					else if (main_window.IsSearchTabChecked[offset] == true)
 					{
