@@ -121,14 +121,15 @@ namespace Modules2.Replay.WPF.Switcher40
 			double? value = e.Value as double?;
 			if (value != null)
 				{
-				// Stays 0.0 when the value is filtered out, so the end check below then tests 0.0
-				// rather than the pushed value.
+				// Stays 0.0 when the value is filtered out; the end check below then runs only for
+				// values that were passed on.
 				double convertedValue = 0.0;
 
 				// if this event was NOT triggered by delegate, then pass it on to program model to pass on to switcher
 				// else we have checked to see if it has already been initiated, is the same value, and if so ignore it
 
-				if (e.CreatedByDelegate == false  ||  MainController.Model.AutoTransParams.Fader.FilterSurfaceTbar( SurfaceTbarPos, value.Value ) )
+				bool passedOn = e.CreatedByDelegate == false  ||  MainController.Model.AutoTransParams.Fader.FilterSurfaceTbar( SurfaceTbarPos, value.Value );
+				if (passedOn)
 					{
 					// values are passed as 0-100.0 double so will need to convert to between 0 and 1 for switchcontrol
 					convertedValue = m_parent.Model.AutoTransParams.Fader.ProcessBkgdSurfaceTbarValue( value.Value );
@@ -137,7 +138,7 @@ namespace Modules2.Replay.WPF.Switcher40
 					SwitControl.MainTbar( convertedValue / 100.0 );
 					}
 					
-				if (m_parent.Model.AutoTransParams.Fader.IsTbarAtTopOrBottom (convertedValue))
+				if (passedOn  &&  m_parent.Model.AutoTransParams.Fader.IsTbarAtTopOrBottom (convertedValue))
 					{
 					m_parent.Model.AutoTransParams.Fader.AutoTakeApplied ();						// let the fader know so it can set itself to bottom if it was inverse
 					// Reaching an end of travel counts as a completed transition, so a take is
@@ -182,7 +183,7 @@ namespace Modules2.Replay.WPF.Switcher40
 			if (value != null)
 				{
 				// if this FTB TBAR is maxed at the ends, then set correct lighting - if this is software trigger of HW then ignore
-				m_parent.Model.AutoTransParams.Fader.Inverse = ( (value == 100.0) ? true : false );
+				m_parent.Model.FaderToBlack.Inverse = ( (value == 100.0) ? true : false );
 
 				if (e.CreatedByDelegate == false  ||  MainController.Model.FaderToBlack.FilterSurfaceTbar( SurfaceTbarPos, value.Value ) )			// if NOT triggered by delegate then set the switcher
 					SwitControl.SetFadeToBlackTbar(value.Value / 100.0);
