@@ -484,7 +484,7 @@ namespace Modules2.Replay.WPF
 				new XAttribute("main_source", (m_preview_output_num == m_duplicating_output_num) ? preview_source : main_source),
 				new XAttribute("preview_source", (m_main_output_num == m_duplicating_output_num) ? main_source : preview_source),
 				new XAttribute("effect", PrimaryFXPath),
-				GetXmlForFadeToBlackTbar(),
+				GetXmlForFadeToBlackTbar().Element("switcher_overlays"),
 				inputObjects,
 				outputObjects);
 
@@ -1197,7 +1197,7 @@ namespace Modules2.Replay.WPF
 
 			int outputNum = dsk.OutputIndex;
 			// These properties change nothing in the overlay XML, so they are not resent.
-			if (e.PropertyName != "FXPath" && e.PropertyName != "DefaultLength" && e.PropertyName != "LengthMultiplier" && e.PropertyName != "TbarState")
+			if (e.PropertyName != "DefaultLength" && e.PropertyName != "LengthMultiplier" && e.PropertyName != "TbarState")
 			{
 				// The thumbnail source is updated before the overlay XML is built, since that XML
 				// reads the playback's thumbnail angle.
