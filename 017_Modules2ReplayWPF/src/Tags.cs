@@ -479,9 +479,8 @@ namespace Modules2.Replay.WPF
         }
       }
 
-      // The row goes through string.Format, so a brace in any name can make it throw or garble the
-      // output.
-      WriteLine(string.Format(line.ToString(), Environment.NewLine));
+      // The row is written as it stands, so braces in names are kept as they are.
+      WriteLine(line.ToString());
     }
   }
 
