@@ -185,9 +185,12 @@ namespace Modules2.Replay.WPF
             // Remove the old binding
             if (m_TextBlock != null)
                 BindingOperations.ClearBinding(m_TextBlock, TextBlock.TextProperty);
+            if (m_TextBox != null)
+                BindingOperations.ClearBinding(m_TextBox, TextBox.TextProperty);
 
             // Get/validate our template objects
             m_TextBlock = GetTemplateChild(TextBlockTemplateName) as TextBlock;
+            m_TextBox = GetTemplateChild(TextBlockTemplateName) as TextBox;
 
             // Add a new binding to any bound text box
             if (m_TextBlock != null)
@@ -199,6 +202,8 @@ namespace Modules2.Replay.WPF
                 binding.Mode = BindingMode.TwoWay;
                 m_TextBlock.SetBinding(TextBlock.TextProperty, binding);
             }
+            else if (m_TextBox != null)
+                m_TextBox.SetBinding(TextBox.TextProperty, new Binding("Text") { Source = this, Mode = BindingMode.TwoWay });
         }
 
         /// <summary>
@@ -506,5 +511,6 @@ namespace Modules2.Replay.WPF
 
         // Local object used to bind to a textbox
         private TextBlock m_TextBlock;
+        private TextBox m_TextBox;
     }
 }
