@@ -220,9 +220,11 @@ namespace Modules2.Replay.WPF
             else if (timeSeconds > Maximum)
                 timeSeconds = Maximum;
                     
-            // Setting Seconds redraws the text through the property callback, so the edited text
-            // is replaced by its normalised form before listeners are told.
+            // Setting Seconds redraws the text through the property callback only when it changes,
+            // so the display is redrawn here too and the edited text is replaced by its normalised
+            // form before listeners are told.
             Seconds = timeSeconds;
+            UpdateDisplay();
 
             if (TimeCodeUpdated != null)
                 TimeCodeUpdated(this, new EventArgs());
