@@ -226,8 +226,9 @@ namespace Modules2.Replay.WPF
 
             // Actually set the new value for seconds
             Seconds = new_seconds;
+            UpdateDisplay();
 
-            // Setting Seconds has already redrawn the text through the callback, so listeners see
+            // The text has been redrawn from Seconds, so listeners see
             // the clipped, reformatted value.
             if (TimeCodeUpdated != null)
                 TimeCodeUpdated(this, new EventArgs());
