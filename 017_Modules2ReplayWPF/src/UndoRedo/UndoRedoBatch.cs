@@ -4,8 +4,8 @@ using System.Windows;
 namespace Modules2.Replay.WPF.UndoRedo
 {
     /// <summary>
-    /// Groups several property edits into one undo step. Undo and Redo apply them in insertion
-    /// order.
+    /// Groups several property edits into one undo step. Redo applies them in insertion
+    /// order and Undo in reverse order.
     /// </summary>
     public class UndoRedoBatch<T> : IUndoRedo
     {
@@ -23,9 +23,9 @@ namespace Modules2.Replay.WPF.UndoRedo
         #region Methods
         public void Undo()
         {
-            foreach (UndoRedoProperties<T> undoProperty in _batchUndoRedo)
+            for (int i = _batchUndoRedo.Count - 1; i >= 0; i--)
             {
-                undoProperty.Undo();
+                _batchUndoRedo[i].Undo();
             }
         }
 
