@@ -64,6 +64,7 @@ namespace Framework.UI.Video.AutoColor
         {
             // Grows InputConfigs to match InputTypes but never shrinks it, so extra configs stay
             // after types are removed.
+            int oldCount = InputConfigs.Count;
             for (int i = 0; i < InputTypes.Count; i++)
             {
                 while (i >= InputConfigs.Count)
@@ -78,14 +79,18 @@ namespace Framework.UI.Video.AutoColor
                 // so the change ends because the values match.
                 InputConfigs[i].InputType = InputTypes[i];
             }
+            if (InputConfigs.Count != oldCount)
+                InputConfigs = new List<InputAutoColorConfig>(InputConfigs);
         }
 
         void OnConfigTypeChanged(object sender, EventArgs args)
         {
             InputAutoColorConfig config = sender as InputAutoColorConfig;
-            // Lookup by reference; a config not in the list gives -1, and the indexer below would
-            // throw.
+            // Lookup by reference; a config not in the list gives -1, and configs beyond
+            // InputTypes have no type to update.
             int i = this.InputConfigs.IndexOf(config);
+            if (i < 0 || i >= this.InputTypes.Count)
+                return;
             this.InputTypes[i] = this.InputConfigs[i].InputType;
 
         }
