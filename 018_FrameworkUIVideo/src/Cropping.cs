@@ -239,7 +239,8 @@ namespace Framework.UI.Video
                 }
                 // A smoothing value copied here becomes the single feathering value that
                 // ApplyUiValues then writes back to both smoothing directions.
-                UiFeathering = SmoothHorizontal;
+                if (IsUiEnabled)
+                    UiFeathering = SmoothHorizontal;
                 ApplyUiValues();
 
             }
@@ -261,7 +262,8 @@ namespace Framework.UI.Video
                     _SmoothVertical = 0.0f;
                     return;
                 }
-                UiFeathering = SmoothVertical;
+                if (IsUiEnabled)
+                    UiFeathering = SmoothVertical;
                 ApplyUiValues();
 
             }
