@@ -136,6 +136,7 @@ namespace Framework.UI.Video.DataLink
 
             do
             {
+                keys = new Dictionary<string, string>(keysd);
                 settings.Builder dataLinkData = m_dataLinkData.GetData();
 
                 for (int i = 0; i < dataLinkData.DatabaseCount; i++)
