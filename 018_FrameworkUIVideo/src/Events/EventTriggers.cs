@@ -113,6 +113,7 @@ namespace Framework.UI.Video.Events
 			// A trigger with an empty ID never runs, even when both enabled flags are set.
 			if (!IsGloballyEnabled || !IsEnabled || ID == Guid.Empty)
 			{
+				ClearTimer();
 				return false;
 			}
 
