@@ -330,6 +330,7 @@ namespace Framework.UI.Video
                 if (_HotSpots != null)
                 {
                     SetUpHotspots();
+                    CheckIfAnyHotspotsAreEnabled();
                     // Removing before adding keeps exactly one subscription, even if the same
                     // collection is reassigned. Handlers on a collection that is replaced are not
                     // removed.
