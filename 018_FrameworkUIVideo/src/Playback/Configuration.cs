@@ -185,9 +185,9 @@ namespace Framework.UI.Video.Playback
             {
                 if ((object)this._audioDestinations == (object)value) return;
                 this._audioDestinations = value;
-                // Notifies using the binding name "AudioDestinationsList" rather than the property
-                // name "AudioDestinations".
-                this.NotifyPropertyChanged("AudioDestinationsList");
+                // Notifies using the property name "AudioDestinations" rather than the binding
+                // name "AudioDestinationsList".
+                this.NotifyPropertyChanged("AudioDestinations");
             }
         }
     }
