@@ -53,6 +53,8 @@ namespace Framework.UI.Video.TalkShow.Audio
                 }
                 _Level = value;
                 NotifyPropertyChanged("Level");
+                if (LevelChanged != null)
+                    LevelChanged(this, EventArgs.Empty);
                 UseInputBackChannels = Connection == connection_enum.sdi_3_4;
             }
         }
@@ -69,8 +71,8 @@ namespace Framework.UI.Video.TalkShow.Audio
                 }
                 _Equalizer = value;
                 NotifyPropertyChanged("Equalizer");
-                // Listeners of LevelChanged are raised here when the equalizer object is replaced,
-                // not from the Level setter.
+                // Listeners of LevelChanged are also raised here when the equalizer object is
+                // replaced, as well as from the Level setter.
                 if (LevelChanged != null)
                     LevelChanged(this, EventArgs.Empty);
                 UseInputBackChannels = Connection == connection_enum.sdi_3_4;
