@@ -6,6 +6,7 @@ namespace Framework.UI.Video
     using Google.ProtocolBuffers;
     using System;
     using System.Collections;
+    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Collections.Specialized;
     using System.ComponentModel;
@@ -36,7 +37,7 @@ namespace Framework.UI.Video
         protected List<ViewModel> _slaves = new List<ViewModel>();
         private Dictionary<Type, PropertyInfo[]> _dataPropInfos = new Dictionary<Type, PropertyInfo[]>();
         protected bool _isInitialized = false;
-        private static Dictionary<Type, VmClassInfo> _ClassInfo = new Dictionary<Type, VmClassInfo>();
+        private static ConcurrentDictionary<Type, VmClassInfo> _ClassInfo = new ConcurrentDictionary<Type, VmClassInfo>();
         private static object _ClassInfoLock = new object();
         protected bool _sendDpChangesToData = true;
         protected bool _spoofDpChangesAsShortcuts = true;
@@ -483,6 +484,12 @@ namespace Framework.UI.Video
                 {
                     SetNewData(null, building);
                 }
+            }
+
+            // Shortcuts are registered now that bindings exist.
+            if (_ShortcutsPrefix != null)
+            {
+                ProcessShortcutsPrefixChanged(_ShortcutsPrefix, null);
             }
 
             // bindings are populated
@@ -1189,7 +1196,7 @@ namespace Framework.UI.Video
                                     {
                                         // Otherwise the last view model is removed until the
                                         // counts match.
-                                        viewmodels.Remove(viewmodels[viewmodels.Count - 1]);
+                                        viewmodels.RemoveAt(viewmodels.Count - 1);
                                     }
                                 }
                                 
@@ -1545,15 +1552,12 @@ namespace Framework.UI.Video
         {
             // ViewModelClass names the concrete view-model type; it is never mirrored to followers
             // or published as a shortcut.
-            if (string.Equals(propertyName, "ViewModelClass", StringComparison.OrdinalIgnoreCase))
-            {
-                return;
-            }
+            bool isViewModelClass = string.Equals(propertyName, "ViewModelClass", StringComparison.OrdinalIgnoreCase);
 
             // Followers get the change before this model's own data is touched, so a follower sees
             // every value its leader is given, whether or not the leader's data write goes
             // through.
-            foreach (var viewmodel in _slaves)
+            foreach (var viewmodel in _slaves.Where((s) => !isViewModelClass))
             {
                 viewmodel.BaseProcessProperty(propertyName, newValue);
             }
@@ -1608,7 +1612,7 @@ namespace Framework.UI.Video
 
                 // Shortcut state and macro messages are only produced once a non-empty prefix
                 // exists, because every shortcut name is the prefix followed by a suffix.
-                if (!string.IsNullOrEmpty(ShortcutsPrefix))
+                if (!string.IsNullOrEmpty(ShortcutsPrefix) && !isViewModelClass)
                 {
                     foreach (var binding in _bindings.ToList())
                     {
