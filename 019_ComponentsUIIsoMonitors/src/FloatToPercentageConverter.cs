@@ -21,10 +21,10 @@ namespace Components.UI.IsoMonitors
 					newval = ((double)value * 100);
 
 				}
-				// Zero is shown as 100 rather than 0.
+				// Zero is shown as 0.
 				if (newval == 0)
 				{
-					return 100.0;
+					return 0.0;
 				}
 				return Framework.UI.FixedConvert.ToDouble(newval);
 			}
