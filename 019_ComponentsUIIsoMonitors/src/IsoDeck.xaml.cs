@@ -320,7 +320,7 @@ namespace Components.UI.IsoMonitors
             // is a 50 px foreground.
             double progressRatio = (double)elapsedSeconds / TimeCodeOverlord.CalculatedMaximum;
 
-            ProgressForeground.Width = ProgressBackground.ActualWidth * progressRatio;
+            ProgressForeground.Width = Math.Max(0, ProgressBackground.ActualWidth * progressRatio);
 
             if (TimeCodeOverlord.TimecodeBrush == TimecodeBrush.TenSeconds)
             {
