@@ -129,6 +129,10 @@ namespace Components.UI.IsoMonitors
                 m_scopesVisual = null;
             }
             NetList = null;
+            foreach (ColorInputSource colorInputSource in ColorGroupInputs.Instance.ColorSources)
+            {
+                colorInputSource.SourceChanged -= ColorSourceChanged;
+            }
         }
 
         private void ColorSourceChanged(object sender, EventArgs e)
@@ -889,7 +893,7 @@ namespace Components.UI.IsoMonitors
         {
             ComboBoxItem item = WpfUtilities.FindVisualParent<ComboBoxItem>(sender as DependencyObject);
             Components.UI.VideoControls.DisplayNetItem di = (Components.UI.VideoControls.DisplayNetItem)item.Content;
-            if ((di != null) && (di.Item.Type == Components.UI.VideoControls.NetItem.ItemType.EditBox) || di.Item.Type == Components.UI.VideoControls.NetItem.ItemType.EditBigBox)
+            if ((di != null) && (di.Item.Type == Components.UI.VideoControls.NetItem.ItemType.EditBox || di.Item.Type == Components.UI.VideoControls.NetItem.ItemType.EditBigBox || di.Item.Type == Components.UI.VideoControls.NetItem.ItemType.EditFileMediaBox))
             {
                 if (ipDialog == null)
                 {
@@ -2024,7 +2028,7 @@ namespace Components.UI.IsoMonitors
                     {
                         if (OpenGLPreview != null)
                         {
-                            if (IsoMonitorData.ScopeType == ScopeType.ScopePreview)
+                            if (IsoMonitorData.ScopeType == ScopeType.ScopePreview && ColumnList.GetColumnList().GetColumn(m_storedPreviewIndex) != null)
                             {
                                 Column c = ColumnList.GetColumnList().GetColumn(m_storedPreviewIndex);
                                 OpenGLPreview.Input = c.SwitcherInputNumber.Value;
