@@ -104,22 +104,22 @@ namespace Components.UI.IsoMonitors
                         "\" color=\"" +
                         (!WaveformSettings.IsMonochrome).ToString().ToLower() +
                         "\" r=\"" +
-                        Convert.ToInt32(WaveformSettings.Col.R) / 255.0 +
+                        FixedConvert.ToString(Convert.ToInt32(WaveformSettings.Col.R) / 255.0) +
                         "\" g=\"" +
-                        Convert.ToInt32(WaveformSettings.Col.G) / 255.0 +
+                        FixedConvert.ToString(Convert.ToInt32(WaveformSettings.Col.G) / 255.0) +
                         "\" b=\"" +
-                        Convert.ToInt32(WaveformSettings.Col.B) / 255.0 +
+                        FixedConvert.ToString(Convert.ToInt32(WaveformSettings.Col.B) / 255.0) +
 
                         "\"/><vectorscope brightness=\"" +
                         FixedConvert.ToString(VectorscopeSettings.Brightness) +
                         "\" color=\"" +
                         (!VectorscopeSettings.IsMonochrome).ToString().ToLower() +
                         "\" r=\"" +
-                        Convert.ToInt32(VectorscopeSettings.Col.R) / 255.0 +
+                        FixedConvert.ToString(Convert.ToInt32(VectorscopeSettings.Col.R) / 255.0) +
                         "\" g=\"" +
-                        Convert.ToInt32(VectorscopeSettings.Col.G) / 255.0 +
+                        FixedConvert.ToString(Convert.ToInt32(VectorscopeSettings.Col.G) / 255.0) +
                         "\" b=\"" +
-                        Convert.ToInt32(VectorscopeSettings.Col.B) / 255.0 +
+                        FixedConvert.ToString(Convert.ToInt32(VectorscopeSettings.Col.B) / 255.0) +
                         "\"/></waveform_vectorscope>";
 
             // Throws if the built string is not well-formed XML, which would also abort the setter
