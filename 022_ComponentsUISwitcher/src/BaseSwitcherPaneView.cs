@@ -481,9 +481,10 @@ namespace Components.UI.Switcher
 
             //update is prv paste
             if (m_ViewModel.SwitcherPaneType != eSwitcherPaneType.PreViz
-                && xeDeserialize != null && xeDeserialize.Element(_siminp).Element(_simulated_input).IsXAttributeExistAndNotNull(_simulated_input_number))
+                && xeDeserialize != null && xeDeserialize.Element(_siminp) != null && xeDeserialize.Element(_siminp).Element(_simulated_input) != null
+                && xeDeserialize.Element(_siminp).Element(_simulated_input).IsXAttributeExistAndNotNull(_simulated_input_number))
             {
-                if (m_ColumnList.GetColumnByName("PREVIZ").SwitcherInputNumber.HasValue)
+                if (m_ColumnList.GetColumnByName("PREVIZ") != null && m_ColumnList.GetColumnByName("PREVIZ").SwitcherInputNumber.HasValue)
                 {
                     m_ViewModel.TheSwitcherPaneData.IsPreVizPasting = (int)xeDeserialize.Element(_siminp).Element(_simulated_input).Attribute(_simulated_input_number) == m_ColumnList.GetColumnByName("PREVIZ").SwitcherInputNumber.Value;
                 }
@@ -1126,7 +1127,7 @@ namespace Components.UI.Switcher
                 {
                     // Background and DSK1 are always evaluated. This assumes DSKs holds at least
                     // two models and _dSK1_Control is set, or the call fails.
-                    DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.BKGD_DSK_ShortCutName, 0, m_ViewModel.TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.Value, m_ViewModel.TheSwitcherPaneData.DSKs.First());
+                    DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.BKGD_DSK_ShortCutName, 0, m_ViewModel.TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.GetValueOrDefault(), m_ViewModel.TheSwitcherPaneData.DSKs.First());
                     DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.DSK1_DSK_ShortCutName, _dSK1_Control.Model.LayerIndex, m_ViewModel.TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(1), m_ViewModel.TheSwitcherPaneData.DSKs.ElementAt(1));
                     // DSK2 to DSK4 are evaluated only when their control exists and the configured
                     // DSK count for this pane kind covers them. DSKs must then hold an entry at
