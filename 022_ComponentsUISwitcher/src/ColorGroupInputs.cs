@@ -60,7 +60,10 @@ namespace Components.UI.Switcher
             {
                 return;
             }
-            SelectedFXIndex = 0;
+            if (DefinedInputSources.Length > 0)
+            {
+                SelectedFXIndex = 0;
+            }
             Instance = new ColorGroupInputs();
 
             ShortcutsHandler.AttachToShortcut("main_fx_select_named_input", FXHandler);
