@@ -955,9 +955,8 @@ namespace Components.UI.Switcher
             if (String.IsNullOrEmpty(columnName))
                 return null;
 
-            // This throws NullReferenceException when no audio column exists, since FirstOrDefault
-            // returns null.
-            if (columnName.Equals(MyColumns.FirstOrDefault(col => col.Type == Constants.ColumnType.Audio).CustomLongName, StringComparison.OrdinalIgnoreCase))
+            // When no audio column exists, this check does not match and the search goes on.
+            if (columnName.Equals(MyColumns.Where(col => col.Type == Constants.ColumnType.Audio).Select(col => col.CustomLongName).FirstOrDefault(), StringComparison.OrdinalIgnoreCase))
                 return MyColumns.FirstOrDefault(col => col.Type == Constants.ColumnType.Audio);
 
             // A column whose CustomLongName is null throws here.
@@ -971,9 +970,9 @@ namespace Components.UI.Switcher
             if (String.IsNullOrEmpty(columnName))
                 return null;
 
-            // The same audio-first check applies as in the long-name lookup. It throws if there is
-            // no audio column.
-            if (columnName.Equals(MyColumns.FirstOrDefault(col => col.Type == Constants.ColumnType.Audio).CustomShortName, StringComparison.OrdinalIgnoreCase))
+            // The same audio-first check applies as in the long-name lookup. It does not match if
+            // there is no audio column.
+            if (columnName.Equals(MyColumns.Where(col => col.Type == Constants.ColumnType.Audio).Select(col => col.CustomShortName).FirstOrDefault(), StringComparison.OrdinalIgnoreCase))
                 return MyColumns.FirstOrDefault(col => col.Type == Constants.ColumnType.Audio);
 
 
@@ -984,8 +983,8 @@ namespace Components.UI.Switcher
 
         public Column GetColumnByInternalSwitcherModuleId(string int_swit_mod_name)
         {
-            // The audio column is checked first. This throws if there is none.
-            if (!string.IsNullOrEmpty(int_swit_mod_name) && int_swit_mod_name.Equals(MyColumns.FirstOrDefault(col => col.Type == Constants.ColumnType.Audio).SwitcherModuleId, StringComparison.OrdinalIgnoreCase))
+            // The audio column is checked first. This does not match if there is none.
+            if (!string.IsNullOrEmpty(int_swit_mod_name) && int_swit_mod_name.Equals(MyColumns.Where(col => col.Type == Constants.ColumnType.Audio).Select(col => col.SwitcherModuleId).FirstOrDefault(), StringComparison.OrdinalIgnoreCase))
                 return MyColumns.FirstOrDefault(col => col.Type == Constants.ColumnType.Audio);
 
             if (!string.IsNullOrEmpty(int_swit_mod_name))
