@@ -163,7 +163,7 @@ namespace Components.UI.Switcher
         {
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
-            DSK_Control.SetupDSKSourcesStatic(DSK_Source_Combobox, ref _colorGroupsItemIndex, this, includeOnyxDSK3: true, pip: Model.IsPip);
+            DSK_Control.SetupDSKSourcesStatic(DSK_Source_Combobox, ref _colorGroupsItemIndex, this, includeOnyxDSK3: true, pip: Model != null && Model.IsPip);
         }
 		void SourceIndexChanged(object sender, EventArgs e)
 		{
