@@ -442,6 +442,7 @@ namespace Components.UI.Switcher
             Switcher.ListOfTheSwitcherViewModels.ForEach(switMod =>
             {
                 xeCurrentPresetState = switMod.BuildAndGetCurrentPresetState(SimulatedInputData.SaveSourceAsInputName.No, true);
+                if (xeCurrentPresetState == null) return;
                 try
                 {
                     // When the preset has no siminp/simulated_input element, the
@@ -486,7 +487,7 @@ namespace Components.UI.Switcher
                 {
                     // The loop bound is this view model's row count, but the rows read come from
                     // switMod. Rows past either count are not synced.
-                    if (i < ListOfSwitcherRows.Count() && switMod.ListOfSwitcherRows.ElementAt(i).ColorInputSource != null)
+                    if (i < ListOfSwitcherRows.Count() && i < switMod.ListOfSwitcherRows.Count() && switMod.ListOfSwitcherRows.ElementAt(i).ColorInputSource != null)
                     {
                         int sel = switMod.ListOfSwitcherRows.ElementAt(i).ColorInputSource.Index;
                         int? selectedInput = switMod.ListOfSwitcherRows.ElementAt(i).ColorInputSource.SelectedInput;
