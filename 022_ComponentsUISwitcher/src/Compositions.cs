@@ -164,7 +164,6 @@ namespace Components.UI.Switcher
 				CompositionActinStatus = CompositionEventArgs.CompositionAction.AutoStarted;
 				SwitcherPaneMode = _mameSimInpData.SwitcherPaneMode;
 				CompAutoStart(filePath);
-				ResetStatus();
 			}
 		}
 		internal void CompStart()
@@ -205,12 +204,12 @@ namespace Components.UI.Switcher
 			// Only malformed XML is swallowed here, and it leaves the previously loaded preset in
 			// place. Other exceptions from Load still propagate.
 			try { _xeCompBinItemPreset = XElement.Load(filePath); }
-			catch (XmlException) { return; }
+			catch (XmlException) { ResetStatus(); return; }
 			bool CompBinFileIsLiveSet = _xeCompBinItemPreset.Element("configmode") != null ? _xeCompBinItemPreset.Element("configmode").Value.Equals("LiveSet") : false;
             // Without CompWithKeys only LiveSet files are applied. A missing configmode element
             // counts as not LiveSet, and any file that is not LiveSet is treated as a Dsk
             // composition.
-            if (Entities.Versioning.CompWithKeys == false && CompBinFileIsLiveSet == false) return;
+            if (Entities.Versioning.CompWithKeys == false && CompBinFileIsLiveSet == false) { ResetStatus(); return; }
             CompBinItemPresetSwitMode = (CompBinFileIsLiveSet ? SwitcherConfigurationMode.LiveSet : SwitcherConfigurationMode.Dsk);
 			XElement xeCompBinItemSimInp = _xeCompBinItemPreset.Element("siminp").Element("simulated_input");
 			if (xeCompBinItemSimInp != null)
@@ -252,6 +251,8 @@ namespace Components.UI.Switcher
 				// been set.
 				this._mameSimInpData.SwitModel.DeferSaveToPreset();
 			}
+			else
+				ResetStatus();
 		}
         /// <summary>
         /// Indexes outside 1 to 4 are ignored.
