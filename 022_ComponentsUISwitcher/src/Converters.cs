@@ -97,6 +97,8 @@ namespace Components.UI.Switcher
                         // Turns the line break back into a space before saving, so the stored name
                         // stays on one line, then pushes the change to the column list. The value
                         // passed on to the source is the column number, not the text.
+                        if (ColumnList.GetColumnList().GetColumn(columnNumber) == null)
+                            return null;
                         ColumnList.GetColumnList().GetColumn(columnNumber).CustomShortName = (value as string).Replace('\n', ' ');
                         ColumnList.GetColumnList().UpdateColumn(columnNumber);
                         return columnNumber;
