@@ -290,6 +290,13 @@ namespace Components.UI.Switcher
                 }
 
 
+                for (; dd < 4; dd++)
+                {
+                    BindingOperations.ClearBinding(cpButtonList[dd], ContentProperty);
+                    cpButtonList[dd].ColumnId = null;
+                    cpButtonList[dd].IsSelected = false;
+                }
+
                 // Buttons 0 to 3 are assumed to be taken by outputs; with more than four named
                 // outputs, buttons from 4 onward are overwritten here.
                 for (int i = 4; i < 24; i++)
@@ -328,6 +335,13 @@ namespace Components.UI.Switcher
 
                     }
 
+                }
+
+                for (; dd < 4; dd++)
+                {
+                    BindingOperations.ClearBinding(cpButtonList[dd], ContentProperty);
+                    cpButtonList[dd].ColumnId = null;
+                    cpButtonList[dd].IsSelected = false;
                 }
 
                 // Bank 1 shows filtered entries 20 to 39, for example button 4 gets entry 20.
