@@ -58,7 +58,11 @@ namespace Components.UI.Switcher {
 
         public ObservableCollection<CrosspointRowModel> Crosspoints {
             get { return _Crosspoints; }
-            set { _Crosspoints = value; }
+            set {
+                if (_Crosspoints != null) _Crosspoints.CollectionChanged -= OnCrosspointsCollectionChanged;
+                _Crosspoints = value;
+                if (_Crosspoints != null) _Crosspoints.CollectionChanged += OnCrosspointsCollectionChanged;
+            }
         }
         private ObservableCollection<CrosspointRowModel> _Crosspoints = new ObservableCollection<CrosspointRowModel>() { null, null, null, null };
 
