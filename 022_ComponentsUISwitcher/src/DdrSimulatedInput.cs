@@ -17,7 +17,16 @@ namespace Components.UI.Switcher
         private Procamp _DefaultProcamp;
         private Matte   _DefaultMatte;
 
-        public static readonly DependencyProperty HotspotsEnabledGloballyProperty = DependencyProperty.Register("HotspotsEnabledGlobally", typeof(bool), typeof(DdrSimulatedInput), new PropertyMetadata(false));
+        public static readonly DependencyProperty HotspotsEnabledGloballyProperty = DependencyProperty.Register("HotspotsEnabledGlobally", typeof(bool), typeof(DdrSimulatedInput), new PropertyMetadata(false, OnHotspotsEnabledGloballyChanged));
+
+        private static void OnHotspotsEnabledGloballyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            DdrSimulatedInput input = (DdrSimulatedInput)d;
+            if (input._SourceA != null)
+            {
+                input._SourceA.HotspotsEnabledGlobally = (bool)e.NewValue;
+            }
+        }
 
         public DdrSimulatedInput(RootViewModel owner, ViewModel parent)
             : base(owner, parent)
@@ -51,10 +60,13 @@ namespace Components.UI.Switcher
             // Defaults need to be restored after a short delay
             System.Threading.Tasks.Task.Delay(2000).ContinueWith(_ =>
             {
-                // Runs on a thread-pool thread about two seconds after Init, not on the UI thread,
-                // and throws if either default is still null by then.
-                DefaultProcamp.RestoreDefaults(false);
-                DefaultMatte.RestoreDefaults(false);
+                // Runs about two seconds after Init and is marshalled to the UI thread; a default
+                // that is still null by then is skipped.
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (DefaultProcamp != null) DefaultProcamp.RestoreDefaults(false);
+                    if (DefaultMatte != null) DefaultMatte.RestoreDefaults(false);
+                }));
             });
         }
 
@@ -98,8 +110,8 @@ namespace Components.UI.Switcher
                     _SourceA.IsAtLeastOneHotspotEnabledChanged -= SourceAIsAtLeastOneHotspotEnabledChanged;
                     // Matte and ObjectTracking still resolve to the old SourceA here, because
                     // _SourceA has not been reassigned yet.
-                    BindingOperations.ClearBinding(Matte, Matte.IsColorPickingProperty);
-                    BindingOperations.ClearBinding(ObjectTracking, ObjectTracking.IsColorPickingProperty);
+                    if (Matte != null) BindingOperations.ClearBinding(Matte, Matte.IsColorPickingProperty);
+                    if (ObjectTracking != null) BindingOperations.ClearBinding(ObjectTracking, ObjectTracking.IsColorPickingProperty);
                 }
 
                 // Assign new value
@@ -119,6 +131,7 @@ namespace Components.UI.Switcher
                     // Keeps SourceA's shortcut prefix in step with this input;
                     // ProcessShortcutsPrefixChanged handles later changes.
                     _SourceA.ShortcutsPrefix = ShortcutsPrefix;
+                    _SourceA.HotspotsEnabledGlobally = HotspotsEnabledGlobally;
 
                     //Spoof Crop as we disable it for audio
                     if (_SourceA.Crop != null) _SourceA.Crop.IsActive = _SourceA.Crop.SpoofChangesAsShortcuts = false;
