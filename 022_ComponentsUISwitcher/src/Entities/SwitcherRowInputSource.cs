@@ -126,11 +126,12 @@ namespace Components.UI.Switcher.Entities
     {
       if (inputSource == null || !this._attachedInputSources.Contains(inputSource))
         return;
-      // Clearing this source's own AttachedTo as well raises Released on the leader too, even when
-      // it is not attached to anything.
+      // When this source follows no leader, clearing its own AttachedTo as well raises Released on
+      // the leader too.
       this._attachedInputSources.Remove(inputSource);
       inputSource.AttachedTo = (IInputSource) null;
-      this.AttachedTo = (IInputSource) null;
+      if (this._attachedTo == null)
+        this.AttachedTo = (IInputSource) null;
     }
 
     public void Detach()
