@@ -260,9 +260,8 @@ namespace Components.UI.Switcher
             Shortcuts.Shortcuts.GetShortcuts().SetState("framebuffer_select", m_selectedBuffer);
             foreach (var pair in m_fbItems)
             {
-                // Compares the column-index key with the buffer number, so highlighting only
-                // matches when column indices equal buffer numbers.
-                pair.Value.IsSelected = (pair.Key == m_selectedBuffer);
+                // Compares each item's buffer number with the selected buffer number.
+                pair.Value.IsSelected = (pair.Value.BufferNumber == m_selectedBuffer);
             }
 
             // Created last so file-loading messages cannot arrive for items that do not exist yet.
@@ -370,7 +369,7 @@ namespace Components.UI.Switcher
 
                             foreach (var pair in m_fbItems)
                             {
-                                pair.Value.IsSelected = (pair.Key == m_selectedBuffer);
+                                pair.Value.IsSelected = (pair.Value.BufferNumber == m_selectedBuffer);
                             }
                             // Persisted so the selection survives a restart; read back in the
                             // constructor.
