@@ -241,7 +241,7 @@ namespace Components.UI.Switcher
                 {
                     // connect bin item to the column
                     if (FBColumn != null)
-                        FBColumn.BufferDataItem = _fbDataItem;
+                        FBColumn.BufferDataItem = value;
                     _fbDataItem = value;
                     NotifyPropertyChanged("FbDataItem");
                 }
@@ -340,7 +340,7 @@ namespace Components.UI.Switcher
             var droppedFilePaths = e.Data.GetData(DataFormats.FileDrop) as string[];
 
             if (droppedFilePaths == null)
-                return;
+                droppedFilePaths = new string[0];
 
             // filter files...
             var filters = ExtensionHandler.GetExtensionHandler().GetExtensions(ExtensionHandler.FilterType.OUTPUT);
@@ -711,7 +711,7 @@ namespace Components.UI.Switcher
                 if (_fbDataItem.LayerStates != null && e.HasValue("value") && e.GetValue("value").GetType() == typeof (bool))
                 {
                     layerEnabled = (bool) e.GetValue("value");
-                    var currentPresetState = _fbDataItem.LayerStates.Last();
+                    var currentPresetState = _fbDataItem.LayerStates.LastOrDefault();
                     if (currentPresetState != null)
                     {
                         if (currentPresetState.Layers != null && currentPresetState.Layers.Any())
