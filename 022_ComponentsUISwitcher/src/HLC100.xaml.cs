@@ -213,7 +213,7 @@ namespace Components.UI.Switcher
                 // In LiveSet mode the active sources are the LiveSet's source count, or 0 when it
                 // has no info. Otherwise the count is 2.
                 int i = (m_ViewModel.TheSwitcherPaneData.FXMIXModel.Mode == SwitcherConfigurationMode.LiveSet) ? ((m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info == null) ? 0 : m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info.SourcesCount) : 2;
-                return ((IVirtualInput)this).InputSources.Take(i).ToArray();
+                return (((IVirtualInput)this).InputSources ?? new IInputSource[0]).Take(i).ToArray();
             }
         }
 
@@ -2552,7 +2552,7 @@ namespace Components.UI.Switcher
                 // follow is pointed at that input with a plain fade as the default background
                 // effect.
                 if(this.m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + this.SwitInpNum) != null && this.m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + this.SwitInpNum).Type == ColumnType.VirtualInput ||
-                    this.m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && this.m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ"))
+                    this.m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && this.m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated) != null && this.m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ"))
                 {
                     m_ViewModel.TheSwitcherPaneData.MEFollow.SourceASource = "v" + this.SwitInpNum;
                     m_ViewModel.TheSwitcherPaneData.MEFollow.BCKDEffect = string.Empty;
