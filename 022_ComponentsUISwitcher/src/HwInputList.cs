@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows;
 
@@ -100,7 +101,7 @@ namespace Components.UI.Switcher
         /// <param name="config"></param>
         public void InitializeWithConfig(XElement config)
         {
-            // Entries are appended without de-duplication, and a missing or invalid index
+            // Entries whose index is already in the list are skipped, and a missing or invalid index
             // attribute gives index 0.
             foreach(var hwInput in config.Elements("mappable_hardware_input"))
             {
@@ -108,7 +109,8 @@ namespace Components.UI.Switcher
                 int.TryParse((string)hwInput.Attribute("index"), out index);
                 string name = (string)hwInput.Attribute("name");
                 
-                Add(new HwInput() { Index = index, DisplayName = name });
+                if (!this.Any(h => h.Index == index))
+                    Add(new HwInput() { Index = index, DisplayName = name });
             }            
         }
 
