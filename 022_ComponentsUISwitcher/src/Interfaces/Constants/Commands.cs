@@ -46,10 +46,10 @@ namespace Components.UI.Switcher.Interfaces.Constants
         /// <summary>
         /// Cycles the speed presets rather than setting a value.
         /// </summary>
-        public const string SpeedCycle = "zoom_speed_next_preset";
+        public const string SpeedCycle = "speed_next_preset";
         public const string LiveSelectZoomPreset = "select_zoom_preset";
         public const string LiveSetSetSpeed = "set_zoom_duration";
-        public const string LiveSetSelectNextSpeedPreset = "speed_next_preset";
+        public const string LiveSetSelectNextSpeedPreset = "zoom_speed_next_preset";
         public const string LiveSetToggleSpeed = "toggle_animate_zoom";
         public const string LiveSetAdjustZoomSpeed = "adjust_zoom";
         public const string LiveSetAdjustSpeed = "background_adjust_speed";
