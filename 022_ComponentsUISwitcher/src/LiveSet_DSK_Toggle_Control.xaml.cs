@@ -251,8 +251,11 @@ namespace Components.UI.Switcher
                 }
 
 
-                // The column's input number is read with .Value, so a column without an input
-                // number throws here.
+                // A column without an input number leaves the preview as it is.
+                if (!col.SwitcherInputNumber.HasValue)
+                {
+                    return;
+                }
                 prev.Input = col.SwitcherInputNumber.Value;
                 prev.AudioType = FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.None;
                 prev.VideoType = col.SwitcherType == SwitcherType.Simulated ?
