@@ -1185,7 +1185,7 @@ namespace Components.UI.Switcher.Models
                 return;
             if (state == null || !(state.Value is bool))
                 return;
-            _tbar.IsReverse = false;
+            _tbar.IsReverse = true;
             _tbar.IsTaking = (bool)state.Value;
         }
 
@@ -1457,6 +1457,7 @@ namespace Components.UI.Switcher.Models
             try
             {
                 PresetIndex = Math.Min(PRESETS_COUNT - 1, index);
+                Effect = CompPresets[PresetIndex].Filename;
 
                 // While the T-bar is mid-take only PresetIndex moves. Effect, audio, reverse,
                 // ping-pong and speed stay as they are and _isTransitionOnHold is set instead.
@@ -1467,8 +1468,8 @@ namespace Components.UI.Switcher.Models
                 }
 
                 bool isCut = (index == 0);
-                // Effect was already refreshed from CompPresets[index].Filename by the PresetIndex
-                // change callback above. Moving this line above the PresetIndex assignment would
+                // Effect was already refreshed from CompPresets[index].Filename right after the
+                // PresetIndex assignment above. Moving this line above the PresetIndex assignment would
                 // make it read the previous preset's file.
                 var effect = (isCut ? "cut" : Effect);
 
