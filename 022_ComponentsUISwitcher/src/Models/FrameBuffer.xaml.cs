@@ -261,11 +261,10 @@ namespace Components.UI.Switcher.Models {
                             lnkElm.Save(_lnkXmlPath);
                         } else {
                             var lnkXml = lnkElm.Element("lnkxml");
-                            // With no lnkxml child, this returns from the whole task, so none of
-                            // the steps below run.
-                            if (lnkXml == null)
-                                return;
-                            lnkXml.Save(_lnkXmlPath);
+                            // With no lnkxml child, nothing is saved and the steps below still
+                            // run.
+                            if (lnkXml != null)
+                                lnkXml.Save(_lnkXmlPath);
                         }
                     } catch {
                     }
