@@ -489,6 +489,7 @@ namespace Components.UI.Switcher
                             {
                                 if (item.Header is string && ((string)item.Header).Equals(Strings.Configure_Ell))
                                 {
+                                    item.Click -= MenuItemRenamePress;
                                     item.Click += MenuItemRenamePress;
                                     item.Tag = sb;
                                     break;
