@@ -1423,14 +1423,18 @@ namespace Components.UI.Switcher
                             AllTypeSourcesActiveState[kv.Key].Second | SourceActive.ActiveOnPreview);
                     }
 
-                    // allInputsActiveState was filled for every column just before, so the indexer
-                    // finds the key, unless cIndex is -1 from a delegated key whose column is
-                    // unknown.
-                    if (allInputsActiveState[kv.Value] == SourceActive.NotActive)
+                    // allInputsActiveState was filled for every column just before. An index with
+                    // no entry, such as -1 from a delegated key whose column is unknown, is skipped.
+                    if (!allInputsActiveState.TryGetValue(kv.Value, out var currentInputState))
+                    {
+                        return;
+                    }
+
+                    if (currentInputState == SourceActive.NotActive)
                     {
                         allInputsActiveState[kv.Value] = SourceActive.ActiveOnPreview;
                     }
-                    else if (allInputsActiveState[kv.Value] == SourceActive.ActiveOnMain)
+                    else if (currentInputState == SourceActive.ActiveOnMain)
                     {
                         allInputsActiveState[kv.Value] = SourceActive.ActiveOnMain | SourceActive.ActiveOnPreview;
                     }
