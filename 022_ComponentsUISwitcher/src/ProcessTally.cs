@@ -107,19 +107,19 @@ namespace Components.UI.Switcher {
                                                     (Type == ColumnType.VirtualInput);
                 List<int> AlreadyProcessed = new List<int>();
                 ListOfActiveSources.Where(KV => Switcher.TheColumnList.GetColumn(KV.Key) != null && IsCorrectColumnType(Switcher.TheColumnList.GetColumn(KV.Key).Type)).ForEach(kv => {
-                    // A key at or past the number of column elements, or one already handled in
+                    // A key with no column element, or one already handled in
                     // this pass, is skipped.
-                    if (kv.Key < _xeFC3Tally.Elements("column").Count() && !AlreadyProcessed.Contains(kv.Key)) {
+                    if (_xeFC3Tally.Elements("column").Any(xe => kv.Key == (int)xe.Attribute("index")) && !AlreadyProcessed.Contains(kv.Key)) {
                         // As this could be an IP source then check to see if something is already active on this column and if it is an IP Source, if it is then mark it as not on pgm or prev so it doesnt show up on tally..
                         int Index = kv.Key;
                         SourceActive kvalue = kv.Value;
                         if (e.IpSourceNotifier != null) {
                             ISourceBase ISB = e.IpSourceNotifier.GetSourceOnSwitcher(kv.Key);
                             // When a source that is not remote sits on this column and the column
-                            // is active, the column is first cleared so the flags below start from
-                            // false.
-                            if (kv.Value != SourceActive.ActiveOnNeither && ISB != null && kv.Key < _xeFC3Tally.Elements("column").Count() && !(ISB is IRemoteSource)) {
+                            // is active, the column is cleared and treated as active on neither.
+                            if (kv.Value != SourceActive.ActiveOnNeither && ISB != null && _xeFC3Tally.Elements("column").Any(xe => kv.Key == (int)xe.Attribute("index")) && !(ISB is IRemoteSource)) {
                                 Index = kv.Key;
+                                kvalue = SourceActive.ActiveOnNeither;
                                 xeColumn = _xeFC3Tally.Elements("column").FirstOrDefault(xe => kv.Key == (int)xe.Attribute("index"));
                                 if (xeColumn != null) {
                                     xeColumn.SetAttributeValue("on_pgm", false);
