@@ -122,10 +122,12 @@ namespace Components.UI.Switcher
                     this.SetBinding(
                         EffectNameProperty,
                         new Binding { Path = new PropertyPath("EffectName"), Source = value, Mode = BindingMode.OneWay });
-                    // AddValueChanged runs even when value is null, so a null model can reach this
-                    // call.
-                    DependencyPropertyDescriptor.FromProperty(DskModel.PresetIndexProperty, typeof(DskModel))
-                        .AddValueChanged(value, this.SyncSelection);
+                    // AddValueChanged runs only when a model is assigned.
+                    if (value != null)
+                    {
+                        DependencyPropertyDescriptor.FromProperty(DskModel.PresetIndexProperty, typeof(DskModel))
+                            .AddValueChanged(value, this.SyncSelection);
+                    }
                     // The left and right choices are persisted as attributes in the model's Extra
                     // data; attributes that are absent keep the current indices (2 and 3 by
                     // default).
@@ -586,11 +588,11 @@ namespace Components.UI.Switcher
         /// <returns>Actual effect name.</returns>
         private static object EffectName_Coerce(DependencyObject d, object baseValue)
         {
-            // Item.Model is used without a null check, so coercion needs a model. When PresetIndex
+            // Without a model the incoming value is kept as is. When PresetIndex
             // is 0 or less, the incoming value is ignored and the current name is kept, except
             // that "cut" (any case) is shown as "Fade".
             var item = (RockerDsk)d;
-            if (item.Model.PresetIndex <= 0)
+            if (item.Model != null && item.Model.PresetIndex <= 0)
             {
                 var str = item.EffectName;
                 if (string.Equals(str, "cut", StringComparison.CurrentCultureIgnoreCase))
