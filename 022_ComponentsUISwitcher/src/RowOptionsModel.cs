@@ -323,15 +323,16 @@ namespace Components.UI.Switcher
         public bool SendNotificationOfSilentRowChanged(string shortcutName, object value)
         {
             bool isActive = false;
-            // IsActive is a dependency property, so it is read through InvokeIfNecessary to reach
-            // the object's own thread. Callers may be on a different thread.
-            NetUtilities.InvokeIfNecessary(new Action(() => { isActive = IsActive; }));
+            int selectedIndex = 0;
+            // IsActive and SelectedColorIndex are dependency properties, so they are read through
+            // InvokeIfNecessary to reach the object's own thread. Callers may be on a different thread.
+            NetUtilities.InvokeIfNecessary(new Action(() => { isActive = IsActive; selectedIndex = SelectedColorIndex; }));
 
             // The change is only spread to the group when the row is active and the selected index
             // lies inside the list of color sources; otherwise false is returned.
             return isActive &&
-                SelectedColorIndex < ColorGroupInputs.Instance.ColorSources.Count() &&
-                ColorGroupInputs.Instance.ColorSources[SelectedColorIndex].SynchAll(shortcutName, value);
+                selectedIndex < ColorGroupInputs.Instance.ColorSources.Count() &&
+                ColorGroupInputs.Instance.ColorSources[selectedIndex].SynchAll(shortcutName, value);
         }
 
         public bool PreviewMode
@@ -462,7 +463,7 @@ namespace Components.UI.Switcher
         {
             var ro = (RowOptionsModel)d;
             ro.ColorChanged();
-            ro.iPreviousSelectedIndex = ro.SelectedColorIndex + 1;
+            ro.iPreviousSelectedIndex = ro.SelectedColorIndex;
 
 			if (ro.ShortcutsService != null)
 				ro.ShortcutsService.UpdateState(ro, "select_color_group", (int)e.NewValue);
