@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
@@ -856,7 +857,7 @@ namespace Components.UI.Switcher
                     var TBarPosVal = TBarPos.Value;
                     if (TBarPosVal.IsNOTNullOrEmptyOrEmptySpace())
                     {
-                        var newTBarVal = Convert.ToDouble(TBarPosVal.Split(',')[0]);
+                        var newTBarVal = Convert.ToDouble(TBarPosVal.Split(',')[0], CultureInfo.InvariantCulture);
                         BKGDTBarChanged(newTBarVal);
                         DeferSaveToPreset();
                     }
@@ -2357,7 +2358,7 @@ namespace Components.UI.Switcher
         /// <param name="memPreset"></param>
         private void SaveToSessionAndMaybeToMemPreset(MemPreset memPreset, SwitcherViewModel.IsNewPreset inp = SwitcherViewModel.IsNewPreset.No)
         {
-            if (memPreset == null || m_Exiting || _ignoreSaveToPreset || m_ViewModel.TheSwitcherPaneData.IsLoadingPreset || m_ViewModel.TheSwitcherPaneData.IsModeChanging)
+            if (m_Exiting || _ignoreSaveToPreset || m_ViewModel.TheSwitcherPaneData.IsLoadingPreset || m_ViewModel.TheSwitcherPaneData.IsModeChanging)
                 return;
 
             lock (m_PresetLock)
