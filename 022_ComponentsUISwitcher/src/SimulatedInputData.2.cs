@@ -441,6 +441,7 @@ namespace Components.UI.Switcher
                         bElmName = xe.Elements().Any((XE) => 
                         {
                             return ControlsHelper.FastEquals(XE.Name.LocalName, ListOfNodeNames[Level + 1].Split('#')[0]) &&
+                                XE.Attribute("z_order_position") != null &&
                                 ControlsHelper.FastEquals(XE.Attribute("z_order_position").Value, ListOfNodeNames[Level + 1].Split('#')[1]);
                         });
                     }
