@@ -409,7 +409,7 @@ namespace Components.UI.Switcher
              if (Index == 2) { SetTBarSpeed(eElements.dsk2, 0.0, String.Empty, true); return; }
              if (Index == 3) { SetTBarSpeed(eElements.dsk3, 0.0, String.Empty, true); return; }
              if (Index == 4) { SetTBarSpeed(eElements.dsk4, 0.0, String.Empty, true); return; }
-             if (iDSKCount == Index) { SetTBarSpeed(eElements.ftb, 0.0, String.Empty, true); return; }
+             if (iFtbIndex == Index) { SetTBarSpeed(eElements.ftb, 0.0, String.Empty, true); return; }
         }
         /// <summary>
         /// Speed 1000.0 and smoothness -1.0 are the values written back when keyer animation is
@@ -650,14 +650,14 @@ namespace Components.UI.Switcher
         {
             bool bDataNotEqual = false;
 
-            double? dScaleX = (double)xePositioning.Attribute("scale_x");           double? dScaleY = (double)xePositioning.Attribute("scale_y");
-            double? dOffsetX = (double)xePositioning.Attribute("offset_x");         double? dOffsetY = (double)xePositioning.Attribute("offset_y");
-            double? dCropLeft = (double)xePositioning.Attribute("crop_left");       double? dCropRight = (double)xePositioning.Attribute("crop_right");
-            double? dCropTop = (double)xePositioning.Attribute("crop_top");         double? dCropBottom = (double)xePositioning.Attribute("crop_bottom");
-            double? dCropSmoothH = (double)xePositioning.Attribute("crop_smooth_horizontal");
-            double? dCropSmoothV = (double)xePositioning.Attribute("crop_smooth_vertical");
-            double? dRotationX = (double)xePositioning.Attribute("rotation_x");     double? dRotationY = (double)xePositioning.Attribute("rotation_y");
-            double? dRotationZ = (double)xePositioning.Attribute("rotation_z");
+            double? dScaleX = (double?)xePositioning.Attribute("scale_x");           double? dScaleY = (double?)xePositioning.Attribute("scale_y");
+            double? dOffsetX = (double?)xePositioning.Attribute("offset_x");         double? dOffsetY = (double?)xePositioning.Attribute("offset_y");
+            double? dCropLeft = (double?)xePositioning.Attribute("crop_left");       double? dCropRight = (double?)xePositioning.Attribute("crop_right");
+            double? dCropTop = (double?)xePositioning.Attribute("crop_top");         double? dCropBottom = (double?)xePositioning.Attribute("crop_bottom");
+            double? dCropSmoothH = (double?)xePositioning.Attribute("crop_smooth_horizontal");
+            double? dCropSmoothV = (double?)xePositioning.Attribute("crop_smooth_vertical");
+            double? dRotationX = (double?)xePositioning.Attribute("rotation_x");     double? dRotationY = (double?)xePositioning.Attribute("rotation_y");
+            double? dRotationZ = (double?)xePositioning.Attribute("rotation_z");
             
             SimulatedInputNS.Position posABCD = null;
 
@@ -667,6 +667,7 @@ namespace Components.UI.Switcher
             else if (iIndex == 2 && DynSimInp.overlay.Count() > 1) { posABCD = DynSimInp.overlay[1].position; }
             else if (iIndex == 3 && DynSimInp.overlay.Count() > 2) { posABCD = DynSimInp.overlay[2].position; }
             else if (iIndex == 4 && DynSimInp.overlay.Count() > 3) { posABCD = DynSimInp.overlay[3].position; }
+            if (posABCD == null) { return true; }
 
             if (dScaleX == null  || posABCD.scale_x != dScaleX)     { return true; }
             if (dScaleY == null  || posABCD.scale_y != dScaleY)     { return true; }            
@@ -693,14 +694,14 @@ namespace Components.UI.Switcher
         {
             bool bDataNotEqual = false;
 
-            double? dScaleX = (double)xePositioning.Attribute("scale_x");           double? dScaleY = (double)xePositioning.Attribute("scale_y");
-            double? dOffsetX = (double)xePositioning.Attribute("offset_x");         double? dOffsetY = (double)xePositioning.Attribute("offset_y");
-            double? dCropLeft = (double)xePositioning.Attribute("crop_left");       double? dCropRight = (double)xePositioning.Attribute("crop_right");
-            double? dCropTop = (double)xePositioning.Attribute("crop_top");         double? dCropBottom = (double)xePositioning.Attribute("crop_bottom");
-            double? dCropSmoothH = (double)xePositioning.Attribute("crop_smooth_horizontal");
-            double? dCropSmoothV = (double)xePositioning.Attribute("crop_smooth_vertical");
-            double? dRotationX = (double)xePositioning.Attribute("rotation_x");     double? dRotationY = (double)xePositioning.Attribute("rotation_y");
-            double? dRotationZ = (double)xePositioning.Attribute("rotation_z");
+            double? dScaleX = (double?)xePositioning.Attribute("scale_x");           double? dScaleY = (double?)xePositioning.Attribute("scale_y");
+            double? dOffsetX = (double?)xePositioning.Attribute("offset_x");         double? dOffsetY = (double?)xePositioning.Attribute("offset_y");
+            double? dCropLeft = (double?)xePositioning.Attribute("crop_left");       double? dCropRight = (double?)xePositioning.Attribute("crop_right");
+            double? dCropTop = (double?)xePositioning.Attribute("crop_top");         double? dCropBottom = (double?)xePositioning.Attribute("crop_bottom");
+            double? dCropSmoothH = (double?)xePositioning.Attribute("crop_smooth_horizontal");
+            double? dCropSmoothV = (double?)xePositioning.Attribute("crop_smooth_vertical");
+            double? dRotationX = (double?)xePositioning.Attribute("rotation_x");     double? dRotationY = (double?)xePositioning.Attribute("rotation_y");
+            double? dRotationZ = (double?)xePositioning.Attribute("rotation_z");
 
             SimulatedInputNS.Position posABCD = null;
 
