@@ -192,19 +192,19 @@ namespace Components.UI.Switcher
             {
                 if (iIndex > 0)
                 {
-                    if (iIndex == 1 && DynSimInp.overlay.Count > 0)
+                    if (iIndex == 1)
                     {
                         currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_a.position;
                     }
-                    else if (iIndex == 2 && DynSimInp.overlay.Count > 1)
+                    else if (iIndex == 2)
                     {
                         currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_b.position;
                     }
-                    else if (iIndex == 3 && DynSimInp.overlay.Count > 2)
+                    else if (iIndex == 3)
                     {
                         currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_c.position;
                     }
-                    else if (iIndex == 4 && DynSimInp.overlay.Count > 3)
+                    else if (iIndex == 4)
                     {
                         currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_d.position;
                     }
@@ -240,27 +240,27 @@ namespace Components.UI.Switcher
         {
             if (Priority >= 0)
             {
-                if (iIndex > 0)
+                if (iIndex > 0 && bIsMain == false)
                 {
-                    if (iIndex == 1 && DynSimInp.overlay.Count > 0)
+                    if (iIndex == 1)
                     {
                         var currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_a.position;
                         UpdateSourceABCDLayerPriority(Priority, currentSelectedPosition);
                         return true;
                     }
-                    else if (iIndex == 2 && DynSimInp.overlay.Count > 1)
+                    else if (iIndex == 2)
                     {
                         var currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_b.position;
                         UpdateSourceABCDLayerPriority(Priority, currentSelectedPosition);
                         return true;
                     }
-                    else if (iIndex == 3 && DynSimInp.overlay.Count > 2)
+                    else if (iIndex == 3)
                     {
                         var currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_c.position;
                         UpdateSourceABCDLayerPriority(Priority, currentSelectedPosition);
                         return true;
                     }
-                    else if (iIndex == 4 && DynSimInp.overlay.Count > 3)
+                    else if (iIndex == 4)
                     {
                         var currentSelectedPosition = ((SimulatedInputNS.IMESimulatedInput)DynSimInp).source_d.position;
                         UpdateSourceABCDLayerPriority(Priority, currentSelectedPosition);
