@@ -90,11 +90,9 @@ namespace Components.UI.Switcher
 
         private void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // The sender here is an ObservableCollection or an XElement and not a
-            // FrameworkElement, so the cast gives null and reading Name throws whenever there is a
-            // subscriber.
+            // The sender here is one of the collections, reported with its dependency property name.
             if (PropertyChanged != null)
-                PropertyChanged(this, new PropertyChangedEventArgs((sender as FrameworkElement).Name));
+                PropertyChanged(this, new PropertyChangedEventArgs(CollectionName(sender)));
 
             // Only added items get the Changed handler, and it is never removed from items that
             // are taken out.
@@ -111,7 +109,24 @@ namespace Components.UI.Switcher
         private void ElementChanged(object sender, XObjectChangeEventArgs e)
         {
             if (PropertyChanged != null)
-                PropertyChanged(this, new PropertyChangedEventArgs((sender as FrameworkElement).Name));
+                PropertyChanged(this, new PropertyChangedEventArgs(CollectionName(sender)));
+        }
+
+        private string CollectionName(object source)
+        {
+            DependencyProperty[] properties = { ProcampDataProperty, LiveMatteDataProperty, TrackerDataProperty, HotSpotsDataProperty, CropDataProperty, VirtualInputDataProperty };
+            object current = source;
+            while (current != null)
+            {
+                foreach (DependencyProperty property in properties)
+                {
+                    ObservableCollection<XElement> collection = (ObservableCollection<XElement>)GetValue(property);
+                    if (collection != null && (collection == current || (current is XElement && collection.Contains((XElement)current))))
+                        return property.Name;
+                }
+                current = current is XObject ? (object)((XObject)current).Parent : null;
+            }
+            return string.Empty;
         }
 
         private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
