@@ -1200,10 +1200,10 @@ namespace Components.UI.Switcher
 			if (switcher_outgoing_xml_msgs != null && AllSimulatedInputData != null)
 			{
 				SwitcherOutXmlMsg.BeginChanges();
-				// The FTB is the DSK slot right after the keys, so index iMain_num_dsks points at
+				// The FTB is the DSK slot right after the keys, so index iMain_num_dsks + 1 points at
 				// it. Position and speed 1.0 run it fully.
-				AllSimulatedInputData[eSimInpDataType.Main].SetDSKTBarPositionByIndex(iMain_num_dsks, 1.0, false /*checked by caller*/);
-				AllSimulatedInputData[eSimInpDataType.Main].SetDSKTBarSpeedByIndex(iMain_num_dsks, 1.0, false /*checked by caller*/);
+				AllSimulatedInputData[eSimInpDataType.Main].SetDSKTBarPositionByIndex(iMain_num_dsks + 1, 1.0, false /*checked by caller*/);
+				AllSimulatedInputData[eSimInpDataType.Main].SetDSKTBarSpeedByIndex(iMain_num_dsks + 1, 1.0, false /*checked by caller*/);
 				SwitcherOutXmlMsg.FinishChanges();
 			}
 		}
@@ -1772,8 +1772,8 @@ namespace Components.UI.Switcher
 				new XAttribute(preview_source, mainViewModel.TheSwitcherPaneData.OutSimInpData.Twin.SourceBSource),
 				new XAttribute(effect, " "),
 				new XElement(tbar,
-					new XAttribute(position, mainIncomingData.BKGDTBarPositionDbl),
-					new XAttribute(speed, mainIncomingData.BKGDTBarSpeedDbl)),
+					new XAttribute(position, mainIncomingData.BKGDTBarPositionDbl ?? 0.0),
+					new XAttribute(speed, mainIncomingData.BKGDTBarSpeedDbl ?? 0.0)),
 				new XElement(switcher_overlays,
 					createOverlayXml(0, null),
 					iMain_num_dsks > 1 ? createOverlayXml(1, null) : null,
