@@ -93,8 +93,8 @@ namespace Components.UI.Switcher
 		/// </summary>
 		public static void StartMinXml()
 		{
-			Interlocked.Decrement(ref IgnMinXmlCnt);
-			FinishChanges();
+			if (Interlocked.Decrement(ref IgnMinXmlCnt) >= 0)
+				FinishChanges();
 			if (IgnMinXmlCnt <= 0)
 			{
 				IgnMinXmlCnt = 0;
@@ -472,6 +472,10 @@ namespace Components.UI.Switcher
 			if (xeChanges == null)
 			{
 				return string.Empty;
+			}
+			if (xeChanges.Element("inputs") == null)
+			{
+				xeChanges.Add(new XElement("inputs"));
 			}
 			foreach (XElement el in this._xeSimulatedInputs.Reverse<XElement>())
 			{
