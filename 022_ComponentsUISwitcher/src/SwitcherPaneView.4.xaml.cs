@@ -347,11 +347,19 @@ namespace Components.UI.Switcher
             }
             else
             {
-                // Compared against the first delegate's position. This assumes that position was
-                // already set by an earlier call, which holds because the first delegate has the
-                // lower index.
+                // Compared against the first delegate's position. When the first delegate has a
+                // higher index, its position is read here, because no earlier call has set it yet.
+                double? firstDelegatePosition = TBarInfo.TBarPositionFor1stDelegate;
+                for (int i = DskKeyIndex + 1; i < _tBarsPosition.Count; i++)
+                {
+                    if (firstDelegate.Contains(_tBarsPosition[i].TBarName))
+                    {
+                        firstDelegatePosition = m_ViewModel.TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(i);
+                        break;
+                    }
+                }
                 _tBarsPosition[DskKeyIndex].IsTBarPositionEqualTo1stDelegated =
-                    _tBarsPosition[DskKeyIndex].TBarPosition == TBarInfo.TBarPositionFor1stDelegate.Value;
+                    _tBarsPosition[DskKeyIndex].TBarPosition == firstDelegatePosition;
             }
         }
 
