@@ -559,7 +559,7 @@ namespace Components.UI.Switcher
                 // source is pointed back at this pane's own virtual input and the background
                 // effect falls back to "fade".
                 if (((m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + SwitInpNum) != null) && (m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + SwitInpNum).Type == ColumnType.VirtualInput)) ||
-                    (m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ")))
+                    (m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ")))
                 {
                     m_ViewModel.TheSwitcherPaneData.MEFollow.SourceASource = "v" + SwitInpNum;
                     m_ViewModel.TheSwitcherPaneData.MEFollow.BCKDEffect = string.Empty;
@@ -629,6 +629,7 @@ namespace Components.UI.Switcher
             if (SelectedDelegates.Contains(DSK))
             {
                 SwitcherOutXmlMsg.FinishChanges();
+                m_ViewModel.ForcedDSKIndex = -1;
                 return;
             }
 
