@@ -355,10 +355,10 @@ namespace Components.UI.Switcher
                 // "IsMain" is efectively the switcher in the Program View outside of special cases since we don't support two switchers in Program co-existing...yet            
                 model.TheSwitcherPaneData.MaxNumRows = m_NumRows;
             }
-            else if (Switcher.ListOfTheSwitcherViewModels.Count != 0)
+            else if (Switcher.ListOfTheSwitcherViewModels.Count > 1)
             {
-                // The preview pane takes the second model in the list. If the list holds exactly
-                // one model, First() on the empty sequence throws InvalidOperationException.
+                // The preview pane takes the second model in the list. With fewer than two
+                // models, no model is chosen and setup is skipped.
                 model = Switcher.ListOfTheSwitcherViewModels.Skip(1).First();       // skip the first model, take the second
 
                 //the Preview's Switcher is allowed to have n Rows
