@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Diagnostics;
@@ -91,7 +92,7 @@ namespace Components.UI.Switcher
                 {
                     double speed = 0;
                     // A present but unparsable speed resets to 1, not to the previous value.
-                    if (double.TryParse(xeDeserialize.Element(@"extra_data").Attribute(@"CompBinSpeed").Value, out speed))
+                    if (double.TryParse(xeDeserialize.Element(@"extra_data").Attribute(@"CompBinSpeed").Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out speed))
                     {
                         TheSwitcherPaneData.CompSpeed.Value = speed;
                     }
