@@ -431,9 +431,9 @@ namespace Components.UI.Switcher
 
             addCommand(TheSwitcherPaneData.SwitcherName + "_delegate", GetPipedSelectedDelegates());
 
-            // .Value requires the incoming background T-bar position to be set, or it throws
-            // InvalidOperationException.
-            addCommand(TheSwitcherPaneData.SwitcherName + "_background_value", TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.Value);
+            // When the incoming background T-bar position is not set, the command is written
+            // with only its key attribute.
+            addCommand(TheSwitcherPaneData.SwitcherName + "_background_value", TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl);
 
             addCommand(TheSwitcherPaneData.SwitcherName + "_dsk1_value", TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(1));
             addCommand(TheSwitcherPaneData.SwitcherName + "_dsk2_value", TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(2));
