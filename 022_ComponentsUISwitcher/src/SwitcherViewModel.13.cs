@@ -10,6 +10,7 @@ using Components.UI.Controls;
 using Framework.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -120,6 +121,10 @@ namespace Components.UI.Switcher
                         var src = xeSimulatedInput.Attribute("preview_source").Value;
                         var cmh = _columnList.GetColumnByName(src) ?? _columnList.GetColumnByInternalSwitcherModuleId(src);
                         var sc = _columnList.GetColumnByName(Switcher.DefSourceBSource);
+                        if (cmh is { Type: ColumnType.RawDdr })
+                        {
+                            cmh = _columnList.GetColumnByName(src, ColumnType.DDR);
+                        }
                         if (cmh == null && sc != null)
                         {//The Source Column doest Exist ------
                             if (Entities.Versioning.SaveSourceAsInputName)
@@ -511,15 +516,15 @@ namespace Components.UI.Switcher
                                 // read.
                                 if ((iCountCommas = xaPos.Value.ToCharArray().Count(ch => ch.Equals(','))) > 0)
                                 {
-                                    fvaluex = Convert.ToDouble(xaPos.Value.Split(',')[0]);
+                                    fvaluex = Convert.ToDouble(xaPos.Value.Split(',')[0], CultureInfo.InvariantCulture);
                                     if (iCountCommas == 1)
                                     {
-                                        fvaluey = Convert.ToDouble(xaPos.Value.Split(',')[1]);
+                                        fvaluey = Convert.ToDouble(xaPos.Value.Split(',')[1], CultureInfo.InvariantCulture);
                                     }
                                     else if (iCountCommas == 2 || iCountCommas == 3)
                                     {
-                                        fvaluey = Convert.ToDouble(xaPos.Value.Split(',')[1]);
-                                        fvaluez = Convert.ToDouble(xaPos.Value.Split(',')[2]);
+                                        fvaluey = Convert.ToDouble(xaPos.Value.Split(',')[1], CultureInfo.InvariantCulture);
+                                        fvaluez = Convert.ToDouble(xaPos.Value.Split(',')[2], CultureInfo.InvariantCulture);
                                     }
                                 }
                                 else
