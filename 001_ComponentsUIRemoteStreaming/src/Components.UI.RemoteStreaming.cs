@@ -125,6 +125,7 @@ namespace Components.UI.RemoteStreaming
                 return false;
             }
 
+            recConfigs.ForEach((c) => { c.ResolvedRecordPath = string.Empty; });
             foreach (var c in recConfigs)
             {
                 string recordPath = c.GenerateBroadcastUrl();
