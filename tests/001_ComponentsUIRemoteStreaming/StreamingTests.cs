@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -100,6 +101,24 @@ namespace Components.UI.RemoteStreaming.Tests
             Assert.Equal(BroadcastFormat.PAL, loaded.BroadcastFormat);
             Assert.True(loaded.IsDefault);
             Assert.Equal(2, loaded.MaxChannelInstances);
+        }
+
+        // The encoder reads the frame rate with a decimal point, whatever the machine's culture.
+        [Fact]
+        public void FrameRateForTheEncoderHasAPointUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                StreamingProfile profile = new StreamingProfile();
+                profile.SetToDefaults();
+                Assert.Equal("29.97", (string)profile.GenerateStreamElement().Descendants("frame_rate").Single());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
