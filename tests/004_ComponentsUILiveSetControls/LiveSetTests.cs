@@ -61,6 +61,31 @@ namespace Components.UI.LiveSetControls.Tests
             }
         }
 
+        // A set file's factors are written with a dot, whatever the machine's language.
+        [Fact]
+        public void StartAndEndPositionsReadTheSameUnderACommaDecimalCulture()
+        {
+            string path = WriteSet(
+                "<mesh version='5.1'><info><settings xres='1920' yres='1080' max_zoom='3'/></info>" +
+                "<UI><start_position mul='1.5,2' add='0.1,-0.2'/><end_position mul='4,2.5' add='0.5,0.25'/></UI></mesh>");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var info = LiveSetConfig.Load(path);
+                Assert.Equal(2, info.UI.StartScale);
+                Assert.Equal(new Point(0.1, -0.2), info.UI.StartOffset);
+                Assert.Equal(4, info.UI.EndScale);
+                Assert.Equal(new Point(0.5, 0.25), info.UI.EndOffset);
+                Assert.Equal(4, info.Details.Settings.MaxScale);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                Directory.Delete(Path.GetDirectoryName(path), true);
+            }
+        }
+
         [Fact]
         public void UnreadableOrForeignFilesGiveDefaultsOrNothing()
         {
