@@ -80,6 +80,54 @@ namespace Components.UI.Config.Tests
             Assert.Equal("", user.GetAttribute("MediaLocationCount", "file_browser"));
         }
 
+        [Fact]
+        public void UserFileThatCannotBeReadIsKept()
+        {
+            Environment.SetEnvironmentVariable("username", "tester");
+            string users = NewDirectory();
+            UserHandler user = UserHandler.GetUserHandler();
+            user.InitUserHandler(users);
+            user.SetAttribute("MediaLocationCount", "2", "file_browser", true);
+
+            using (new FileStream(users + "tester.TCUser", FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                user.InitUserHandler(users);
+
+            user.InitUserHandler(users);
+            Assert.Equal("2", user.GetAttribute("MediaLocationCount", "file_browser"));
+        }
+
+        class Panel : DpSerializer
+        {
+            public static readonly System.Windows.DependencyProperty ZoomProperty =
+                System.Windows.DependencyProperty.Register("Zoom", typeof(double), typeof(Panel), new System.Windows.PropertyMetadata(1.0));
+
+            public Panel(string name) { m_serializationName = name; }
+        }
+
+        // Values are read back with en-US numbers (DpSerializer.Initialize), so they are written so too; one never
+        // initialized is left unsaved when cleaned up.
+        [Fact]
+        public void DpSerializerSavesNumbersAsTheyAreReadAndSkipsAnUninitializedObject()
+        {
+            SessionHandler session = SessionHandler.GetSessionHandler();
+            session.InitSessionHandler(NewDirectory(), "Show3", "");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var panel = new Panel("panel");
+                panel.SetValue(Panel.ZoomProperty, 1.5);
+                panel.SaveToSession();
+                Assert.Equal("1.5", session.GetAttribute("zoom", "panel"));
+
+                new Panel(null).Cleanup();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // As ClipInfoLoader files a loaded clip (a video as Talent, a still as Means, a title as Title) and tests it
         // against its player's content types, which DDRModel.UpdateContentTypes ORs from the names LowerTabPane gives
         // (DDRs "Clips|Stills|Audio", GFX "Stills|Titles", Sound "Audio"). DDRModel can't load under Mono (its MainDDR
