@@ -72,6 +72,35 @@ namespace Modules2.ListMedia.Tests
             }
         }
 
+        // Drives without the sessions folder are passed over, and each config gets a listing of its own.
+        [Fact]
+        public void ListingIsSentWithoutASessionsFolderAndIsNotRepeatedByTheNextConfig()
+        {
+            string folder = NewFolder();
+            Touch(Path.Combine(folder, "clips", "a.mp4"));
+            string name = "ListMedia" + Guid.NewGuid().ToString("N") + ":command";
+            string dir = "%AppDir%\\" + folder.Substring(Path.GetPathRoot(folder).Length);
+            string config = "<config session_name=\"s\"><directories><dir tag=\"clips\" path=\"" + dir + "/clips\" />"
+                + "<dir tag=\"sessions\" path=\"%AppDir%\\missing" + Guid.NewGuid().ToString("N") + "\" /></directories></config>";
+
+            using (HttpServer http = new HttpServer())
+            using (new Server("HttpServer:command", http))
+            {
+                Thread module = Launch("<module><input type=\"command\" name=\"" + name + "\" /></module>", name);
+                string first, second;
+                Assert.True(new Xml(config).Send(name));
+                Assert.True(http.Received.TryTake(out first, 10000));
+                Assert.True(new Xml(config).Send(name));
+                Assert.True(http.Received.TryTake(out second, 10000));
+
+                Assert.NotEmpty(XElement.Parse(first).Elements("video"));
+                Assert.Equal(XElement.Parse(first).Elements().Count(), XElement.Parse(second).Elements().Count());
+
+                Assert.True(new Xml("<exit/>").Send(name));
+                Assert.True(module.Join(5000));
+            }
+        }
+
         [Fact]
         public void ParamWithoutCommandInputStillWaitsAndMalformedParamThrows()
         {
