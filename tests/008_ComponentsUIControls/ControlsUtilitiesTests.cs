@@ -45,6 +45,14 @@ namespace Components.UI.Controls.Tests
             Assert.Null(StringUtilities.FirstCharToUpper(null));
         }
 
+        // As LiveTCDMon sends the tally page again only when the tally differs from the last one.
+        [Fact]
+        public void TalliesDifferingByAnAddedAttributeAreNotEqual()
+        {
+            Assert.False(ControlsHelper.XElementsEqual(System.Xml.Linq.XElement.Parse("<tally><src name='1'/></tally>"),
+                                                       System.Xml.Linq.XElement.Parse("<tally><src name='1' pgm='true'/></tally>")));
+        }
+
         [Fact]
         public void WriteLockIsReleasedWhenTheBodyThrows()
         {
