@@ -59,6 +59,9 @@ namespace Components.UI.Publishing.Controls
         /// </summary>
         private void Authenticate()
         {
+            // Nothing to authenticate without an account.
+            if (Account == null) return;
+
             Site site = SiteManager.Sites.Where(aSite => aSite.Identifier == Account.SiteID).FirstOrDefault();
 
             this.Cursor = Cursors.Wait;
