@@ -338,6 +338,7 @@ namespace Components.UI.Publishing.Data
                 if (item.QueueItem.IsRecording == false)
                 {
                     RemoveRecordingItem(item);
+                    item.Dispose();
                 }
             }
         }
@@ -352,6 +353,8 @@ namespace Components.UI.Publishing.Data
                     recordingItem.Update();
                     if (item.IsRecording)
                         AddRecordingItem(recordingItem);
+                    else
+                        recordingItem.Dispose();
                 }
             }).ConfigureAwait(false);
         }
