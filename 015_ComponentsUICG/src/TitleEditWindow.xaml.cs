@@ -288,7 +288,7 @@ namespace Components.UI.CG
                 {
                     // Only the last entry in LayerStates is treated as current.
                     foreach (var l in item.LayerStates.Last().Layers)
-                        m_preview.UpdateGroup(l.Name, l.IsVisible);
+                        m_preview.UpdateGroup(l.Name, !l.IsVisible);
                 }
 
                 UpdatePreview();
@@ -626,8 +626,7 @@ namespace Components.UI.CG
         /// <summary>
         /// Rebuilds the editor for the current Filename. Data link tracking and the selection are
         /// dropped first, and loadingState stays true while the page XML is applied. This keeps
-        /// layer clicks and style callbacks from acting on a half-loaded page. A non-empty Filename
-        /// requires CurrentPlaylistItem to be set, because its type is read directly.
+        /// layer clicks and style callbacks from acting on a half-loaded page.
         /// </summary>
         private void ChangePage()
         {
@@ -646,7 +645,7 @@ namespace Components.UI.CG
             if (Filename.Length > 0)
             {
                 IsAnimated = false;
-                if (CurrentPlaylistItem.GetType() == typeof(FBBinDataItem))
+                if (CurrentPlaylistItem != null && CurrentPlaylistItem.GetType() == typeof(FBBinDataItem))
                 {
                     PresetsPopupButton.Visibility = IsSimpleEdit ? Visibility.Collapsed : Visibility.Visible;
                     FBBinDataItem item = CurrentPlaylistItem as FBBinDataItem;
@@ -1826,7 +1825,7 @@ namespace Components.UI.CG
                     shortcutArgs.SetValue("value", "UniformToFill");
 
                 if (imageControl.Tag != null)
-                    shortcutArgs.SetValue("tag", imageControl.ToString());
+                    shortcutArgs.SetValue("tag", imageControl.Tag.ToString());
 
                 Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
             }
@@ -1853,7 +1852,7 @@ namespace Components.UI.CG
                 shortcutArgs.SetValue("property", "IsClickable");
                 shortcutArgs.SetValue("value", imageControl.Image.IsClickable.ToString());
                 if (imageControl.Tag != null)
-                    shortcutArgs.SetValue("tag", imageControl.ToString());
+                    shortcutArgs.SetValue("tag", imageControl.Tag.ToString());
 
                 Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
             }
@@ -2314,7 +2313,7 @@ namespace Components.UI.CG
                 shortcutArgs.SetValue("property", "ImageStretch");
                 shortcutArgs.SetValue("value", cgPath.ImageStretch.ToString());
                 if (cgPath.Tag != null)
-                    shortcutArgs.SetValue("tag", cgPath.ToString());
+                    shortcutArgs.SetValue("tag", cgPath.Tag.ToString());
                 Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
             }
         }
