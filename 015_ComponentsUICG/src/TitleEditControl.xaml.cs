@@ -1040,8 +1040,7 @@ namespace Components.UI.CG
 
 		#region [ImageControl events]
 		/// <summary>
-		/// These image handlers use TitleHost and its prefix without checking them, so they need a
-		/// host to be attached.
+		/// These image handlers send the change to TitleHost only when a host is attached.
 		/// </summary>
 		private void OnImageUpdated(object sender, EventArgs e)
 		{
@@ -1049,18 +1048,21 @@ namespace Components.UI.CG
 			if (imageControl == null)
 				return;
 
-			int index = TitleHost.GetItemIndex(this);
-			ShortcutEventArgs args = new ShortcutEventArgs();
-			args.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-			args.SetValue("playlist_index", index);
-			args.SetValue("image_number", imageControl.Index);
-			args.SetValue("property", "FillFilename");
-			args.SetValue("value", imageControl.Image.Filename);
-			if (!String.IsNullOrEmpty(imageControl.Image.Tag))
+			if (TitleHost != null)
 			{
-				args.SetValue("tag", imageControl.Image.Tag);
+				int index = TitleHost.GetItemIndex(this);
+				ShortcutEventArgs args = new ShortcutEventArgs();
+				args.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+				args.SetValue("playlist_index", index);
+				args.SetValue("image_number", imageControl.Index);
+				args.SetValue("property", "FillFilename");
+				args.SetValue("value", imageControl.Image.Filename);
+				if (!String.IsNullOrEmpty(imageControl.Image.Tag))
+				{
+					args.SetValue("tag", imageControl.Image.Tag);
+				}
+				Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 			}
-			Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 
 			// the image may now refer to other datalink keys
 			AttachDataLinkHandlers();
@@ -1074,32 +1076,35 @@ namespace Components.UI.CG
 			if (imageControl == null)
 				return;
 
-			int index = TitleHost.GetItemIndex(this);
-			ShortcutEventArgs args = new ShortcutEventArgs();
-			args.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-			args.SetValue("playlist_index", index);
-			args.SetValue("image_number", imageControl.Index);
-			args.SetValue("property", "ImageStretch");
-			// Converts the engine's fill mode into the name that the shortcut expects:
-			// UNIFORM_FILL sends "Fill", UNIFORM sends "Uniform", and any other mode sends
-			// "UniformToFill".
-			if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL_MODE_UNIFORM_FILL)
+			if (TitleHost != null)
 			{
-				args.SetValue("value", "Fill");
+				int index = TitleHost.GetItemIndex(this);
+				ShortcutEventArgs args = new ShortcutEventArgs();
+				args.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+				args.SetValue("playlist_index", index);
+				args.SetValue("image_number", imageControl.Index);
+				args.SetValue("property", "ImageStretch");
+				// Converts the engine's fill mode into the name that the shortcut expects:
+				// UNIFORM_FILL sends "Fill", UNIFORM sends "Uniform", and any other mode sends
+				// "UniformToFill".
+				if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL_MODE_UNIFORM_FILL)
+				{
+					args.SetValue("value", "Fill");
+				}
+				else if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL_MODE_UNIFORM)
+				{
+					args.SetValue("value", "Uniform");
+				}
+				else
+				{
+					args.SetValue("value", "UniformToFill");
+				}
+				if (imageControl.Tag != null)
+				{
+					args.SetValue("tag", imageControl.Tag.ToString());
+				}
+				Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 			}
-			else if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL_MODE_UNIFORM)
-			{
-				args.SetValue("value", "Uniform");
-			}
-			else
-			{
-				args.SetValue("value", "UniformToFill");
-			}
-			if (imageControl.Tag != null)
-			{
-				args.SetValue("tag", imageControl.Tag.ToString());
-			}
-			Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 
 			// the image may now refer to other datalink keys
 			AttachDataLinkHandlers();
@@ -1112,18 +1117,21 @@ namespace Components.UI.CG
 			if (imageControl == null)
 				return;
 
-			int index = TitleHost.GetItemIndex(this);
-			ShortcutEventArgs args = new ShortcutEventArgs();
-			args.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-			args.SetValue("playlist_index", index);
-			args.SetValue("image_number", imageControl.Index);
-			args.SetValue("property", "IsClickable");
-			args.SetValue("value", imageControl.Image.IsClickable.ToString());
-			if (imageControl.Tag != null)
+			if (TitleHost != null)
 			{
-				args.SetValue("tag", imageControl.Tag.ToString());
+				int index = TitleHost.GetItemIndex(this);
+				ShortcutEventArgs args = new ShortcutEventArgs();
+				args.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+				args.SetValue("playlist_index", index);
+				args.SetValue("image_number", imageControl.Index);
+				args.SetValue("property", "IsClickable");
+				args.SetValue("value", imageControl.Image.IsClickable.ToString());
+				if (imageControl.Tag != null)
+				{
+					args.SetValue("tag", imageControl.Tag.ToString());
+				}
+				Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 			}
-			Shortcuts.GetShortcuts().TriggerShortcut(args.ShortcutName, args);
 			UpdatePreview();
 		}
 		#endregion
@@ -1559,14 +1567,14 @@ namespace Components.UI.CG
 						break;
 					}
 				}
+			}
 
-				if (requiresPreviewRefresh)
+			if (requiresPreviewRefresh)
+			{
+				NetUtilities.InvokeIfNecessary(() =>
 				{
-					NetUtilities.InvokeIfNecessary(() =>
-					{
-						UpdatePreview();
-					});
-				}
+					UpdatePreview();
+				});
 			}
 		}
 		#endregion
