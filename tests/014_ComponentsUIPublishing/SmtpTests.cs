@@ -113,5 +113,36 @@ namespace Components.UI.Publishing.Tests
             Assert.True(await TestAgainst("220 mail.example ESMTP", "250 mail.example"));
             Assert.False(await TestAgainst("220 mail.example ESMTP", "502 not implemented"));
         }
+
+        // A server that accepts the connection but stops answering, before its greeting or after
+        // HELO, fails the test instead of leaving it waiting for ever.
+        [Fact]
+        public async Task ServerThatStopsAnsweringFailsTheTest()
+        {
+            foreach (bool greets in new[] { false, true })
+            {
+                var listener = new TcpListener(Dns.GetHostEntry("localhost").AddressList[0], 0);
+                listener.Start();
+                try
+                {
+                    Task<TcpClient> accepted = listener.AcceptTcpClientAsync();
+                    Task<bool> test = NetworkSocketManager.TestSMTP_Async(Settings("localhost", ((IPEndPoint)listener.LocalEndpoint).Port));
+                    using (TcpClient client = await accepted)
+                    {
+                        if (greets)
+                        {
+                            byte[] greeting = Encoding.ASCII.GetBytes("220 mail.example ESMTP\r\n");
+                            client.GetStream().Write(greeting, 0, greeting.Length);
+                        }
+                        Assert.Same(test, await Task.WhenAny(test, Task.Delay(TimeSpan.FromSeconds(30))));
+                        Assert.False(await test);
+                    }
+                }
+                finally
+                {
+                    listener.Stop();
+                }
+            }
+        }
     }
 }
