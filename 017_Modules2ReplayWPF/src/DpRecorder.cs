@@ -106,7 +106,7 @@ namespace Modules2.Replay.WPF
                 ShortcutEventArgs args = new ShortcutEventArgs();
                 args.ShortcutName = this.m_serializationName;
                 args.SetValue("property_name", e.Property.Name);
-                args.SetValue("property_value", e.NewValue == null ? null : e.NewValue.ToString());
+                args.SetValue("property_value", e.NewValue == null ? null : Convert.ToString(e.NewValue, FixedConvert.Cult));
                 Components.UI.Shortcuts.Shortcuts.GetShortcuts().SendShortcutToMacro(this.m_serializationName, args);
             }
             
