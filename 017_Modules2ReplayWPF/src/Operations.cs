@@ -905,7 +905,7 @@ public partial class Operations
                     return false;
                 }
                 listIndex = nid;
-                if (string.IsNullOrEmpty(cidstr) || !int.TryParse(cidstr, out nid) || nid < 0 || nid >= m_Model.NumInputs)
+                if (string.IsNullOrEmpty(cidstr) || !int.TryParse(cidstr, out nid) || nid < 1 || nid > m_Model.NumInputs)
                 {
                     return false;
                 }
