@@ -82,7 +82,7 @@ namespace Modules2.Replay.WPF.Switcher40
 			if (value != null)
 				{
 				// Only an exact 100.0 sets Inverse; any other value, including 0, clears it.
-				m_parent.MainController.Model.AutoTransParams.Fader.Inverse = ( (value == 100.0 ) ? true : false );
+				m_overlays.GetDSKOnOutput (m_outputIndex).Fader.Inverse = ( (value == 100.0 ) ? true : false );
 
 				// Values this row sent itself are forwarded only when the keyer fader's filter
 				// accepts them against the surface bar position; external pushes always pass. The
