@@ -100,9 +100,9 @@ namespace Framework.UI.Video
                         _ClassInfo[this.GetType()] = new VmClassInfo()
                         {
                             Properties = this.GetType().GetProperties(findNonStaticFlag | BindingFlags.Instance).ToList(),
-                            PropertyAttributes = new Dictionary<string, IEnumerable<Attribute>>(),
-                            PropertySetters = new Dictionary<string, MethodInfo>(),
-                            PropertyGetters = new Dictionary<string, MethodInfo>(),
+                            PropertyAttributes = new ConcurrentDictionary<string, IEnumerable<Attribute>>(),
+                            PropertySetters = new ConcurrentDictionary<string, MethodInfo>(),
+                            PropertyGetters = new ConcurrentDictionary<string, MethodInfo>(),
                         };
                         // ViewModelClass is added by hand so it is always part of the property
                         // list whatever flags were used.
@@ -134,9 +134,9 @@ namespace Framework.UI.Video
                         _ClassInfo[this.GetType()] = new VmClassInfo()
                         {
                             Properties = this.GetType().GetProperties(findNonStaticFlag | BindingFlags.Instance).ToList(),
-                            PropertyAttributes = new Dictionary<string, IEnumerable<Attribute>>(),
-                            PropertySetters = new Dictionary<string, MethodInfo>(),
-                            PropertyGetters = new Dictionary<string, MethodInfo>(),
+                            PropertyAttributes = new ConcurrentDictionary<string, IEnumerable<Attribute>>(),
+                            PropertySetters = new ConcurrentDictionary<string, MethodInfo>(),
+                            PropertyGetters = new ConcurrentDictionary<string, MethodInfo>(),
                         };
                         _ClassInfo[this.GetType()].Properties.Add(this.GetType().GetProperty("ViewModelClass"));
                     }
@@ -160,9 +160,9 @@ namespace Framework.UI.Video
                         _ClassInfo[this.GetType()] = new VmClassInfo()
                         {
                             Properties = this.GetType().GetProperties(findNonStaticFlag | BindingFlags.Instance).ToList(),
-                            PropertyAttributes = new Dictionary<string, IEnumerable<Attribute>>(),
-                            PropertySetters = new Dictionary<string, MethodInfo>(),
-                            PropertyGetters = new Dictionary<string, MethodInfo>(),
+                            PropertyAttributes = new ConcurrentDictionary<string, IEnumerable<Attribute>>(),
+                            PropertySetters = new ConcurrentDictionary<string, MethodInfo>(),
+                            PropertyGetters = new ConcurrentDictionary<string, MethodInfo>(),
                         };
                         _ClassInfo[this.GetType()].Properties.Add(this.GetType().GetProperty("ViewModelClass"));
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -16,14 +17,14 @@ namespace Framework.UI.Video
     public class VmClassInfo
     {
         private List<PropertyInfo> _Properties;
-        private Dictionary<string, IEnumerable<Attribute>> _propertyAttributes = null;
-        private Dictionary<string, MethodInfo> _propertySetters = null;
-        private Dictionary<string, MethodInfo> _propertyGetters = null;
+        private ConcurrentDictionary<string, IEnumerable<Attribute>> _propertyAttributes = null;
+        private ConcurrentDictionary<string, MethodInfo> _propertySetters = null;
+        private ConcurrentDictionary<string, MethodInfo> _propertyGetters = null;
 
         public List<PropertyInfo> Properties { get { return _Properties; } set { _Properties = value; } }
-        public Dictionary<string, IEnumerable<Attribute>> PropertyAttributes { get { return _propertyAttributes; } set { _propertyAttributes = value; } }
-        public Dictionary<string, MethodInfo> PropertySetters { get { return _propertySetters; } set { _propertySetters = value; } }
-		public Dictionary<string, MethodInfo> PropertyGetters { get { return _propertyGetters; } set { _propertyGetters = value; } }
+        public ConcurrentDictionary<string, IEnumerable<Attribute>> PropertyAttributes { get { return _propertyAttributes; } set { _propertyAttributes = value; } }
+        public ConcurrentDictionary<string, MethodInfo> PropertySetters { get { return _propertySetters; } set { _propertySetters = value; } }
+		public ConcurrentDictionary<string, MethodInfo> PropertyGetters { get { return _propertyGetters; } set { _propertyGetters = value; } }
 
     }
 
