@@ -139,7 +139,7 @@ namespace Framework.UI.Video.AudioMixer
                     new XAttribute("freq", band.Freq),
                     new XAttribute("order", 3),
                     new XAttribute("width", band.Freq / 2),
-                    new XAttribute("gain", string.Format("{0:F3}", band.Value)));
+                    new XAttribute("gain", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F3}", band.Value)));
             }
         }
 
