@@ -51,6 +51,23 @@ namespace Framework.UI.Video.Tests
         }
 
         [Fact]
+        public void CroppingKeepsTheUsersFeatheringWhenSwitchedOffAndOnAgain()
+        {
+            Cropping crop = new Cropping(null, null);
+            crop.IsUiEnabled = true;
+            crop.UiFeathering = 0.25f;
+            Assert.Equal(0.25f, crop.SmoothHorizontal);
+
+            // Off zeroes the applied smoothing; back on applies the user's feathering again.
+            crop.IsUiEnabled = false;
+            Assert.Equal(0f, crop.SmoothVertical);
+            crop.IsUiEnabled = true;
+            Assert.Equal(0.25f, crop.UiFeathering);
+            Assert.Equal(0.25f, crop.SmoothHorizontal);
+            Assert.Equal(0.25f, crop.SmoothVertical);
+        }
+
+        [Fact]
         public void TallyTriggersPrintTheNamesTheirShortcutsAreMadeOf()
         {
             // The inputs attach and match "<prefix>_state_change_<trigger>_enabled" (and the on and off
