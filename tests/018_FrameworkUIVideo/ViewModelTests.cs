@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FrameWork.Communication4.CLR;
 using Xunit;
@@ -65,6 +66,23 @@ namespace Framework.UI.Video.Tests
             Assert.Equal(0.25f, crop.UiFeathering);
             Assert.Equal(0.25f, crop.SmoothHorizontal);
             Assert.Equal(0.25f, crop.SmoothVertical);
+        }
+
+        [Fact]
+        public void EqGainIsWrittenWithAPointOnACommaLocale()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Framework.UI.Video.AudioMixer.Eq eq = new Framework.UI.Video.AudioMixer.Eq(null, null);
+                eq.Bands = new ThreadSafeObservableCollection<float> { 0.5f, -2f };
+                Assert.Equal(new[] { "0.500", "-2.000" }, eq.GetXmlElements().Select(e => (string)e.Attribute("gain")));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
