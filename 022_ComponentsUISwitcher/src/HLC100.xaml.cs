@@ -975,7 +975,7 @@ namespace Components.UI.Switcher
                             string pos = posStr.Value;
                             if (pos.IsNOTNullOrEmptyOrEmptySpace())
                             {
-                                double dPos = System.Convert.ToDouble(pos.Split(',')[0]);
+                                double dPos = System.Convert.ToDouble(pos.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
 
                                 BKGDTBarChanged(dPos);
                                 DeferSaveToPreset();
@@ -1602,6 +1602,7 @@ namespace Components.UI.Switcher
             // If this DSK is among the selected delegates, its preview setup is left as it is.
             if (delegates.Contains(LayerPrefix))
             {
+                m_ViewModel.ForcedDSKIndex = -1;
                 return;
             }
             var value = Shortcuts.Shortcuts.GetShortcuts().GetState(this.SwitcherName + "_delegate");
@@ -1895,6 +1896,7 @@ namespace Components.UI.Switcher
                                 // and only the first match gets the handler.
                                 if ((mi.Header is string) && (string)mi.Header == Framework.UI.Localization.Strings.Configure_Ell)
                                 {
+                                    mi.Click -= MenuItemRenamePress;
                                     mi.Click += MenuItemRenamePress;
                                     mi.Tag = sb;
                                     break;
@@ -2624,10 +2626,10 @@ namespace Components.UI.Switcher
 
         private void SaveToSessionAndMaybeToMemPreset(MemPreset memPreset, SwitcherViewModel.IsNewPreset inp = SwitcherViewModel.IsNewPreset.No)
         {
-            // All five conditions must hold. A null preset, an exit in progress, a preset being
-            // loaded or a mode change turns the whole call into a no-op, which keeps a load from
-            // being written back into the preset it is reading.
-            if (memPreset != null && !m_Exiting && !_ignoreSaveToPreset && !m_ViewModel.TheSwitcherPaneData.IsLoadingPreset && !m_ViewModel.TheSwitcherPaneData.IsModeChanging)
+            // An exit in progress, a preset being loaded or a mode change turns the whole call
+            // into a no-op, which keeps a load from being written back into the preset it is
+            // reading. A null preset still saves the session.
+            if (!m_Exiting && !_ignoreSaveToPreset && !m_ViewModel.TheSwitcherPaneData.IsLoadingPreset && !m_ViewModel.TheSwitcherPaneData.IsModeChanging)
             {
                 // m_PresetLock serialises session writes, so two saves cannot interleave their XML
                 // into the same preset.
@@ -2710,8 +2712,7 @@ namespace Components.UI.Switcher
                         // a new 3 s window.
                         m_DeferSaveToPresetAction.Defer(TimeSpan.FromMilliseconds(-1));
                     }
-                    // SaveToSessionAndMaybeToMemPreset with a null preset passes none of its own
-                    // guards, so this call writes nothing by itself.
+                    // With a null preset this saves the session only.
                     this.DirectPresetSave();
                     m_ViewModel.TheSwitcherPaneData.StartedSaveOnVirtualIndex = -1;
                 }
