@@ -1588,6 +1588,7 @@ namespace Components.UI.Switcher
                                 if (ssBtnItem.Header is string &&
                                     ((string)ssBtnItem.Header).Equals(Strings.Configure_Ell))
                                 {
+                                    ssBtnItem.Click -= MenuItemRenamePress;
                                     ssBtnItem.Click += MenuItemRenamePress;
                                     ssBtnItem.Tag = sb;
                                     break;
@@ -2157,7 +2158,7 @@ namespace Components.UI.Switcher
                 ConnectViewToViewModel(svm);
                 LoadSession(SwitcherViewModel.LoadSwitcherXml.FromTabChange);//M1138
                 if (m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + SwitInpNum) != null && m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + SwitInpNum).Type == ColumnType.VirtualInput ||
-                    m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ"))
+                    m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ"))
                 {
                     m_ViewModel.TheSwitcherPaneData.MEFollow.SourceASource = "v" + SwitInpNum;
                     m_ViewModel.TheSwitcherPaneData.MEFollow.BCKDEffect = string.Empty;
@@ -2193,7 +2194,10 @@ namespace Components.UI.Switcher
             var index = ((DskModel)sender).LayerIndex;
             //if current dsk delegated, don't do lookup table business
             if (PipedDelegates.Contains(dskName))
+            {
+                m_ViewModel.ForcedDSKIndex = -1;
                 return;
+            }
 
             Components.UI.Shortcuts.Shortcuts.GetShortcuts().GetState((SwitcherName + "_delegate"));
 
@@ -2673,7 +2677,7 @@ namespace Components.UI.Switcher
                 int activeCount = m_ViewModel.TheSwitcherPaneData.FXMIXModel.Mode == SwitcherConfigurationMode.LiveSet
                     ? (m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info == null ? 0 : m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info.SourcesCount)
                     : 2;
-                return ((IVirtualInput)this).InputSources.Take(activeCount).ToArray();
+                return (((IVirtualInput)this).InputSources ?? new IInputSource[0]).Take(activeCount).ToArray();
             }
         }
 
