@@ -27,7 +27,7 @@ namespace Components.UI.Switcher
                 int activeCount = m_ViewModel.TheSwitcherPaneData.FXMIXModel.Mode == SwitcherConfigurationMode.LiveSet
                     ? (m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info == null ? 0 : m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info.SourcesCount)
                     : MaximumMainSources;
-                return ((IVirtualInput)this).InputSources.Take(activeCount).ToArray();
+                return (((IVirtualInput)this).InputSources ?? new IInputSource[0]).Take(activeCount).ToArray();
             }
         }
 
