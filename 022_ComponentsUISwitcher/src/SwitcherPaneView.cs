@@ -10,6 +10,7 @@ using Processing.Text;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Automation.Peers;
@@ -105,7 +106,7 @@ namespace Components.UI.Switcher
                 if (NewValues.TryGetWrappedValue(eSimInpDataChanged.BkgdTBarPos, out ValueWrapper<string> bkgdPos) && bkgdPos.Value.IsNOTNullOrEmptyOrEmptySpace())
                 {
                     // Note that there are two pieces of data as comma separated values: 0.0,1.0
-                    BKGDTBarChanged(Convert.ToDouble(bkgdPos.Value.Split(',')[0]));
+                    BKGDTBarChanged(Convert.ToDouble(bkgdPos.Value.Split(',')[0], CultureInfo.InvariantCulture));
                     this.DeferSaveToPreset();
                 }
 
