@@ -16,6 +16,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -647,11 +648,11 @@ namespace Components.UI.Switcher
                 if (changedInput.SwitModel != null)
                 {
                     var currentTBarPosition = cBkgdTBarPos.Contains(',')
-                    ? Convert.ToDouble(cBkgdTBarPos.Split(',')[0])
-                    : Convert.ToDouble(cBkgdTBarPos);
+                    ? Convert.ToDouble(cBkgdTBarPos.Split(',')[0], CultureInfo.InvariantCulture)
+                    : Convert.ToDouble(cBkgdTBarPos, CultureInfo.InvariantCulture);
                     var prevTBarPosition = pBkgdTBarPos.Contains(',')
-                        ? Convert.ToDouble(pBkgdTBarPos.Split(',')[0])
-                        : Convert.ToDouble(pBkgdTBarPos);
+                        ? Convert.ToDouble(pBkgdTBarPos.Split(',')[0], CultureInfo.InvariantCulture)
+                        : Convert.ToDouble(pBkgdTBarPos, CultureInfo.InvariantCulture);
 
 
                     if (changedInput.SwitModel.TheSwitcherPaneData.SwitcherPaneMode == SwitcherConfigurationMode.Dsk)
