@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Components.UI.CG;
@@ -210,13 +211,13 @@ namespace Components.UI.Switcher
             if (DataChanged.TryGetWrappedValue(eSimInpDataChanged.BkgdTBarPos, out newKeyValue)
                 && PreviousData.TryGetWrappedValue(eSimInpDataChanged.BkgdTBarPos, out prevKeyValue))
             {
-                double _currPos = Convert.ToDouble(newKeyValue.Value.Split(',')[0]);
+                double _currPos = Convert.ToDouble(newKeyValue.Value.Split(',')[0], CultureInfo.InvariantCulture);
                 // An empty or whitespace previous value counts as position 0, so the first report
                 // still gets a direction; the new value has no such guard and must hold a number
                 // before the first comma.
                 double _prevPos = prevKeyValue.Value.IsNullEmptyEmptySpace()
                     ? 0
-                    : Convert.ToDouble(prevKeyValue.Value.Split(',')[0]);
+                    : Convert.ToDouble(prevKeyValue.Value.Split(',')[0], CultureInfo.InvariantCulture);
 
                 shortCuts.SetState(TheSwitcherPaneData.SwitcherName + "_background_value", _currPos, "Module.Switcher::Response");
                 // The direction must be worked out from both positions before BKGDTBarChanged
@@ -231,11 +232,11 @@ namespace Components.UI.Switcher
                     // 0.
                     double _zoom =
                         (newKeyValue.Value.Contains(',') && newKeyValue.Value.Split(',').Count() > 1 && (newKeyValue.Value.Split(',')[1]).NotNullEmptyWhiteSpace())
-                        ? Convert.ToDouble(newKeyValue.Value.Split(',')[1])
+                        ? Convert.ToDouble(newKeyValue.Value.Split(',')[1], CultureInfo.InvariantCulture)
                         : 0;
                     double _rot =
                         (newKeyValue.Value.Contains(',') && newKeyValue.Value.Split(',').Count() > 2 && (newKeyValue.Value.Split(',')[2]).NotNullEmptyWhiteSpace())
-                        ? Convert.ToDouble(newKeyValue.Value.Split(',')[2])
+                        ? Convert.ToDouble(newKeyValue.Value.Split(',')[2], CultureInfo.InvariantCulture)
                         : 0;
                     // First() throws if LiveSet is empty, so LiveSet mode needs at least one entry
                     // here.
