@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using System.Xml.Linq;
@@ -1006,7 +1007,7 @@ namespace Components.UI.Switcher
         {
             get
             {
-                return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[0]);
+                return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[0], CultureInfo.InvariantCulture);
             }
         }
 
@@ -1016,7 +1017,7 @@ namespace Components.UI.Switcher
             {
                 if (BKGDTBarPositionStr.Split(',').Count() > 1)
                 {
-                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[1]);
+                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[1], CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -1031,7 +1032,7 @@ namespace Components.UI.Switcher
             {
                 if (BKGDTBarPositionStr.Split(',').Count() > 2)
                 {
-                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[2]);
+                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[2], CultureInfo.InvariantCulture);
                 }
                 else
                 {
