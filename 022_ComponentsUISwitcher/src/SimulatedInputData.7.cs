@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using System.Xml.Linq;
 using System.Collections.Concurrent;
 
@@ -603,9 +604,9 @@ namespace Components.UI.Switcher {
                     return 0;
                 } else {
                     if (!DynSimInp.tbar.position.Contains(",")) {
-                        return Convert.ToDouble(DynSimInp.tbar.position);
+                        return Convert.ToDouble(DynSimInp.tbar.position, CultureInfo.InvariantCulture);
                     } else {
-                        return Convert.ToDouble(DynSimInp.tbar.position.Split(',')[0]);
+                        return Convert.ToDouble(DynSimInp.tbar.position.Split(',')[0], CultureInfo.InvariantCulture);
                     }
                 }
             } else if (TBarName.Equals(SimulatedInputData.eElements.dsk1) && DynSimInp.overlay.Count > 0) {
