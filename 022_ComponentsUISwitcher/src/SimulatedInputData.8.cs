@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
@@ -221,9 +222,9 @@ namespace Components.UI.Switcher
             {
                 TBarValue = DynSimInp.tbar.speed;
                 if (TBarValue.Contains(','))
-                    return Convert.ToDouble(TBarValue.Split(',')[0]);
+                    return Convert.ToDouble(TBarValue.Split(',')[0], CultureInfo.InvariantCulture);
                 else
-                    return Convert.ToDouble(TBarValue);
+                    return Convert.ToDouble(TBarValue, CultureInfo.InvariantCulture);
             }
             else if (TBarName.Equals(eElements.dsk1) && DynSimInp.overlay.Count > 0)
             {
