@@ -81,8 +81,8 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Removes the share without confirmation (/y). The command runs without waiting, and its
-        /// exit result is not checked.
+        /// Removes the share without confirmation (/y). It waits for the command to end, so a share
+        /// made next is not removed by it; its exit result is not checked.
         /// </summary>
         public static void UnshareShareName(string shareName)
         {
@@ -96,6 +96,7 @@ namespace Modules.UI
                 p.StartInfo.Arguments = String.Format(@"share ""{0}"" /d /y", shareName);
                 p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 p.Start();
+                p.WaitForExit();
             }
             catch
             {
