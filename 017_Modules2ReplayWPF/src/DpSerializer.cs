@@ -67,7 +67,8 @@ namespace Modules2.Replay.WPF
         /// </summary>
         public void Cleanup()
         {
-            this.SaveToSession();
+            if (this.m_serializationName != null)
+                this.SaveToSession();
             SessionHandler.GetSessionHandler().SaveForExit -= new EventHandler(OnAppExit);
             SessionHandler.GetSessionHandler().Initialized -= new EventHandler(OnSessionInitialized);
         }
