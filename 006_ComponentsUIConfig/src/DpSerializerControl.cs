@@ -85,7 +85,7 @@ namespace Components.UI.Config
 			{
 				var val = GetValue(prop);
 				if (val != null)
-					SessionHandler.GetSessionHandler().SetAttribute(prop.Name.ToLower(), val.ToString(), m_serializationName, false);
+					SessionHandler.GetSessionHandler().SetAttribute(prop.Name.ToLower(), Convert.ToString(val, m_USCulture), m_serializationName, false);
 			}
 		}
 
