@@ -45,7 +45,7 @@ namespace Components.UI.Shortcuts
                 var args = new ShortcutEventArgs();
                 args.ShortcutName = m_serializationName;
                 args.SetValue("property_name", e.Property.Name);
-                args.SetValue("property_value", e.NewValue == null ? null : e.NewValue.ToString());
+                args.SetValue("property_value", e.NewValue == null ? null : System.Convert.ToString(e.NewValue, FixedConvert.Cult));
 
                 if (SuppressMacrosSpoofing == false)
                 {
