@@ -678,9 +678,7 @@ namespace Components.UI.Switcher
                             XElement simulated_inputEle = xeDeserialize.Element(_siminp).Element(_simulated_input);
                             if (simulated_inputEle != null)
                             {
-                                // This assumes every overlay element carries a z_order_position
-                                // attribute.
-                                var overlayEle = simulated_inputEle.Elements("overlay").FirstOrDefault(xe => xe.Attribute("z_order_position").Value.Equals((index - 1).ToString()));
+                                var overlayEle = simulated_inputEle.Elements("overlay").FirstOrDefault(xe => xe.Attribute("z_order_position") != null && xe.Attribute("z_order_position").Value.Equals((index - 1).ToString()));
                                 if(overlayEle != null && overlayEle.Element("position") != null)
                                 {
                                     overlayEle.Element("position").SetAttributeValue("border_name", border_name);
