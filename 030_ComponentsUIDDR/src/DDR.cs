@@ -523,7 +523,7 @@ namespace Components.UI.DDR
         // Only the first comma-separated field is read. A value below 0.5 means on air, and 0.5 or
         // above means preview. For example, "0.2,x" sets on air. A value that cannot be parsed
         // throws here.
-        double resultDouble = Convert.ToDouble(newDataValue.Value.Split(',')[0]); 
+        double resultDouble = Convert.ToDouble(newDataValue.Value.Split(',')[0], FixedConvert.Cult); 
 
         // The status is written only when it changes, so setting the same value again raises no
         // updates.
