@@ -1733,7 +1733,7 @@ namespace Components.UI.Switcher
                     Switcher.ListOfAvaileDSKs.Any(eDsk => eDsk.ToString().ToLower().Equals(IsMain ? value.Substring("main_".ToCharArray().Count()) : value.ToLower()))
                 )
                 {
-                    DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.BKGD_DSK_ShortCutName, 0, m_ViewModel.TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.Value, m_ViewModel.TheSwitcherPaneData.DSKs.First());
+                    DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.BKGD_DSK_ShortCutName, 0, m_ViewModel.TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.GetValueOrDefault(), m_ViewModel.TheSwitcherPaneData.DSKs.First());
                     DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.DSK1_DSK_ShortCutName, PiP_Control.Model.LayerIndex, m_ViewModel.TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(1), m_ViewModel.TheSwitcherPaneData.DSKs.ElementAt(1));
                     if (Titles_Control != null)
                     {
