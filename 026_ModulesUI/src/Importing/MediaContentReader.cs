@@ -107,7 +107,10 @@ namespace Modules.UI.Importing
                     // 
                     // Wait until we've recieved initialization from reader data
                     // 
-                    _InitializedResetEvent.WaitOne();
+                    if (FileReader != null)
+                    {
+                        _InitializedResetEvent.WaitOne();
+                    }
                 }
                 else // File does not exist
                 {
