@@ -29,6 +29,7 @@ namespace Modules2.Replay.WPF
 		{
 			if(IgnoreMouseActivity)
 			{
+				e.Handled = true;
 				return;
 			}
 			base.OnPreviewMouseLeftButtonUp(e);
