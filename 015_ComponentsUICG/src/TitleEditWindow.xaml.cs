@@ -288,7 +288,7 @@ namespace Components.UI.CG
                 {
                     // Only the last entry in LayerStates is treated as current.
                     foreach (var l in item.LayerStates.Last().Layers)
-                        m_preview.UpdateGroup(l.Name, l.IsVisible);
+                        m_preview.UpdateGroup(l.Name, !l.IsVisible);
                 }
 
                 UpdatePreview();
@@ -626,8 +626,7 @@ namespace Components.UI.CG
         /// <summary>
         /// Rebuilds the editor for the current Filename. Data link tracking and the selection are
         /// dropped first, and loadingState stays true while the page XML is applied. This keeps
-        /// layer clicks and style callbacks from acting on a half-loaded page. A non-empty Filename
-        /// requires CurrentPlaylistItem to be set, because its type is read directly.
+        /// layer clicks and style callbacks from acting on a half-loaded page.
         /// </summary>
         private void ChangePage()
         {
@@ -646,7 +645,7 @@ namespace Components.UI.CG
             if (Filename.Length > 0)
             {
                 IsAnimated = false;
-                if (CurrentPlaylistItem.GetType() == typeof(FBBinDataItem))
+                if (CurrentPlaylistItem != null && CurrentPlaylistItem.GetType() == typeof(FBBinDataItem))
                 {
                     PresetsPopupButton.Visibility = IsSimpleEdit ? Visibility.Collapsed : Visibility.Visible;
                     FBBinDataItem item = CurrentPlaylistItem as FBBinDataItem;
@@ -808,7 +807,7 @@ namespace Components.UI.CG
         /// <summary>
         /// Called by the data link. It redraws only when a tracked key's value differs from the
         /// snapshot taken at attach time. With nothing tracked it returns at once. The redraw is
-        /// sent to the UI thread while the lock is held.
+        /// sent to the UI thread after the lock is released.
         /// </summary>
         public void OnDataLinkChanged()
         {
@@ -829,14 +828,14 @@ namespace Components.UI.CG
                         break;
                     }
                 }
-                if (changed)
+            }
+            if (changed)
+            {
+                NetUtilities.InvokeIfNecessary(() =>
                 {
-                    NetUtilities.InvokeIfNecessary(() =>
-                    {
-                        UpdatePreview();
-                    });
+                    UpdatePreview();
+                });
 
-                }
             }
         }
 
@@ -1777,17 +1776,20 @@ namespace Components.UI.CG
             if (imageControl == null)
                 return;
 
-            var itemIndex = TitleHost.GetItemIndex(this);
-            ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
-            shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-            shortcutArgs.SetValue("playlist_index", itemIndex);
-            shortcutArgs.SetValue("image_number", imageControl.Index);
-            shortcutArgs.SetValue("property", "FillFilename");
-            shortcutArgs.SetValue("value", imageControl.Image.Filename);
-            if (!string.IsNullOrEmpty(imageControl.Image.Tag))
-                shortcutArgs.SetValue("tag", imageControl.Image.Tag);
+            if (TitleHost != null)
+            {
+                var itemIndex = TitleHost.GetItemIndex(this);
+                ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
+                shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+                shortcutArgs.SetValue("playlist_index", itemIndex);
+                shortcutArgs.SetValue("image_number", imageControl.Index);
+                shortcutArgs.SetValue("property", "FillFilename");
+                shortcutArgs.SetValue("value", imageControl.Image.Filename);
+                if (!string.IsNullOrEmpty(imageControl.Image.Tag))
+                    shortcutArgs.SetValue("tag", imageControl.Image.Tag);
 
-            Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+                Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+            }
 
             AttachDataLinkHandlers();
             UpdatePreview();
@@ -1800,30 +1802,33 @@ namespace Components.UI.CG
             if (imageControl == null)
                 return;
 
-            var itemIndex = TitleHost.GetItemIndex(this);
-            ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
-            shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-            shortcutArgs.SetValue("playlist_index", itemIndex);
-            shortcutArgs.SetValue("image_number", imageControl.Index);
-            shortcutArgs.SetValue("property", "ImageStretch");
-
-            // Maps the renderer fill mode to the stretch names the host accepts. Every mode other
-            // than FILL and UNIFORM is sent as UniformToFill.
-            if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL)
+            if (TitleHost != null)
             {
-                shortcutArgs.SetValue("value", "Fill");
-            }
-            else if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.UNIFORM)
-            {
-                shortcutArgs.SetValue("value", "Uniform");
-            }
-            else
-                shortcutArgs.SetValue("value", "UniformToFill");
+                var itemIndex = TitleHost.GetItemIndex(this);
+                ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
+                shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+                shortcutArgs.SetValue("playlist_index", itemIndex);
+                shortcutArgs.SetValue("image_number", imageControl.Index);
+                shortcutArgs.SetValue("property", "ImageStretch");
 
-            if (imageControl.Tag != null)
-                shortcutArgs.SetValue("tag", imageControl.ToString());
+                // Maps the renderer fill mode to the stretch names the host accepts. Every mode other
+                // than FILL and UNIFORM is sent as UniformToFill.
+                if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.FILL)
+                {
+                    shortcutArgs.SetValue("value", "Fill");
+                }
+                else if (imageControl.Image.FillMode == Processing.Text.CLR.Image.fill_mode.UNIFORM)
+                {
+                    shortcutArgs.SetValue("value", "Uniform");
+                }
+                else
+                    shortcutArgs.SetValue("value", "UniformToFill");
 
-            Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+                if (imageControl.Tag != null)
+                    shortcutArgs.SetValue("tag", imageControl.Tag.ToString());
+
+                Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+            }
 
             AttachDataLinkHandlers();
             UpdatePreview();
@@ -1837,17 +1842,20 @@ namespace Components.UI.CG
             if (imageControl == null)
                 return;
 
-            var itemIndex = TitleHost.GetItemIndex(this);
-            ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
-            shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
-            shortcutArgs.SetValue("playlist_index", itemIndex);
-            shortcutArgs.SetValue("image_number", imageControl.Index);
-            shortcutArgs.SetValue("property", "IsClickable");
-            shortcutArgs.SetValue("value", imageControl.Image.IsClickable.ToString());
-            if (imageControl.Tag != null)
-                shortcutArgs.SetValue("tag", imageControl.ToString());
+            if (TitleHost != null)
+            {
+                var itemIndex = TitleHost.GetItemIndex(this);
+                ShortcutEventArgs shortcutArgs = new ShortcutEventArgs();
+                shortcutArgs.ShortcutName = TitleHost.ShortcutsPrefix + "_title_set_image_property";
+                shortcutArgs.SetValue("playlist_index", itemIndex);
+                shortcutArgs.SetValue("image_number", imageControl.Index);
+                shortcutArgs.SetValue("property", "IsClickable");
+                shortcutArgs.SetValue("value", imageControl.Image.IsClickable.ToString());
+                if (imageControl.Tag != null)
+                    shortcutArgs.SetValue("tag", imageControl.Tag.ToString());
 
-            Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+                Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
+            }
 
             UpdatePreview();
         }
@@ -2305,7 +2313,7 @@ namespace Components.UI.CG
                 shortcutArgs.SetValue("property", "ImageStretch");
                 shortcutArgs.SetValue("value", cgPath.ImageStretch.ToString());
                 if (cgPath.Tag != null)
-                    shortcutArgs.SetValue("tag", cgPath.ToString());
+                    shortcutArgs.SetValue("tag", cgPath.Tag.ToString());
                 Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(shortcutArgs.ShortcutName, shortcutArgs);
             }
         }
@@ -2589,6 +2597,13 @@ namespace Components.UI.CG
         {
             _thumbsDirty = true;
             _thumbWaitHandle.Set();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            _thumbThreadExit = true;
+            _thumbWaitHandle.Set();
+            base.OnClosed(e);
         }
 
         // this method intentionally does not rely on UI thread for anything thread-intensive

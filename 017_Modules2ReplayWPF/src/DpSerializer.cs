@@ -67,7 +67,8 @@ namespace Modules2.Replay.WPF
         /// </summary>
         public void Cleanup()
         {
-            this.SaveToSession();
+            if (this.m_serializationName != null)
+                this.SaveToSession();
             SessionHandler.GetSessionHandler().SaveForExit -= new EventHandler(OnAppExit);
             SessionHandler.GetSessionHandler().Initialized -= new EventHandler(OnSessionInitialized);
         }
@@ -132,7 +133,7 @@ namespace Modules2.Replay.WPF
                 if (obj != null)
                 {
                     SessionHandler.GetSessionHandler().SetAttribute(dp.Name.ToLower(),
-                        obj.ToString(), this.m_serializationName, false);
+                        Convert.ToString(obj, m_USCulture), this.m_serializationName, false);
                 }
             }
 

@@ -16,6 +16,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -647,11 +648,11 @@ namespace Components.UI.Switcher
                 if (changedInput.SwitModel != null)
                 {
                     var currentTBarPosition = cBkgdTBarPos.Contains(',')
-                    ? Convert.ToDouble(cBkgdTBarPos.Split(',')[0])
-                    : Convert.ToDouble(cBkgdTBarPos);
+                    ? Convert.ToDouble(cBkgdTBarPos.Split(',')[0], CultureInfo.InvariantCulture)
+                    : Convert.ToDouble(cBkgdTBarPos, CultureInfo.InvariantCulture);
                     var prevTBarPosition = pBkgdTBarPos.Contains(',')
-                        ? Convert.ToDouble(pBkgdTBarPos.Split(',')[0])
-                        : Convert.ToDouble(pBkgdTBarPos);
+                        ? Convert.ToDouble(pBkgdTBarPos.Split(',')[0], CultureInfo.InvariantCulture)
+                        : Convert.ToDouble(pBkgdTBarPos, CultureInfo.InvariantCulture);
 
 
                     if (changedInput.SwitModel.TheSwitcherPaneData.SwitcherPaneMode == SwitcherConfigurationMode.Dsk)
@@ -1423,14 +1424,18 @@ namespace Components.UI.Switcher
                             AllTypeSourcesActiveState[kv.Key].Second | SourceActive.ActiveOnPreview);
                     }
 
-                    // allInputsActiveState was filled for every column just before, so the indexer
-                    // finds the key, unless cIndex is -1 from a delegated key whose column is
-                    // unknown.
-                    if (allInputsActiveState[kv.Value] == SourceActive.NotActive)
+                    // allInputsActiveState was filled for every column just before. An index with
+                    // no entry, such as -1 from a delegated key whose column is unknown, is skipped.
+                    if (!allInputsActiveState.TryGetValue(kv.Value, out var currentInputState))
+                    {
+                        return;
+                    }
+
+                    if (currentInputState == SourceActive.NotActive)
                     {
                         allInputsActiveState[kv.Value] = SourceActive.ActiveOnPreview;
                     }
-                    else if (allInputsActiveState[kv.Value] == SourceActive.ActiveOnMain)
+                    else if (currentInputState == SourceActive.ActiveOnMain)
                     {
                         allInputsActiveState[kv.Value] = SourceActive.ActiveOnMain | SourceActive.ActiveOnPreview;
                     }

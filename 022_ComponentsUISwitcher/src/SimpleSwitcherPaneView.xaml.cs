@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
@@ -856,7 +857,7 @@ namespace Components.UI.Switcher
                     var TBarPosVal = TBarPos.Value;
                     if (TBarPosVal.IsNOTNullOrEmptyOrEmptySpace())
                     {
-                        var newTBarVal = Convert.ToDouble(TBarPosVal.Split(',')[0]);
+                        var newTBarVal = Convert.ToDouble(TBarPosVal.Split(',')[0], CultureInfo.InvariantCulture);
                         BKGDTBarChanged(newTBarVal);
                         DeferSaveToPreset();
                     }
@@ -1429,7 +1430,7 @@ namespace Components.UI.Switcher
                 var IsMain = value.Contains("main_");
                 if (value.Contains("_background") || value.Contains("_ftb") || Switcher.ListOfAvaileDSKs.Any(eDsk => eDsk.ToString().ToLower().Equals(IsMain ? value.Substring("main_".ToCharArray().Count()) : value.ToLower())))
                 {
-                    DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.BKGD_DSK_ShortCutName, 0, m_ViewModel.TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.Value, m_ViewModel.TheSwitcherPaneData.DSKs.First());
+                    DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.BKGD_DSK_ShortCutName, 0, m_ViewModel.TheSwitcherPaneData.IncSimInpData.BKGDTBarPositionDbl.GetValueOrDefault(), m_ViewModel.TheSwitcherPaneData.DSKs.First());
                     DelegateSelection(del, value, m_ViewModel.TheSwitcherPaneData.DSK1_DSK_ShortCutName, DSK1_Control.Model.LayerIndex, m_ViewModel.TheSwitcherPaneData.IncSimInpData.GetDSKTBarPositionByIndex(1), m_ViewModel.TheSwitcherPaneData.DSKs.ElementAt(1));
 
                     if (DSK2_Control != null)
@@ -1587,6 +1588,7 @@ namespace Components.UI.Switcher
                                 if (ssBtnItem.Header is string &&
                                     ((string)ssBtnItem.Header).Equals(Strings.Configure_Ell))
                                 {
+                                    ssBtnItem.Click -= MenuItemRenamePress;
                                     ssBtnItem.Click += MenuItemRenamePress;
                                     ssBtnItem.Tag = sb;
                                     break;
@@ -2156,7 +2158,7 @@ namespace Components.UI.Switcher
                 ConnectViewToViewModel(svm);
                 LoadSession(SwitcherViewModel.LoadSwitcherXml.FromTabChange);//M1138
                 if (m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + SwitInpNum) != null && m_ColumnList.GetColumnByInternalSwitcherModuleId("v" + SwitInpNum).Type == ColumnType.VirtualInput ||
-                    m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ"))
+                    m_ColumnList.GetColumnByColumnIndex(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated) != null && m_ColumnList.GetColumnBySwitcherInputNumber(m_ViewModel.TheSwitcherPaneData.iSimulatedInputNumber, SwitcherType.Simulated).Id.Equals("PREVIZ"))
                 {
                     m_ViewModel.TheSwitcherPaneData.MEFollow.SourceASource = "v" + SwitInpNum;
                     m_ViewModel.TheSwitcherPaneData.MEFollow.BCKDEffect = string.Empty;
@@ -2192,7 +2194,10 @@ namespace Components.UI.Switcher
             var index = ((DskModel)sender).LayerIndex;
             //if current dsk delegated, don't do lookup table business
             if (PipedDelegates.Contains(dskName))
+            {
+                m_ViewModel.ForcedDSKIndex = -1;
                 return;
+            }
 
             Components.UI.Shortcuts.Shortcuts.GetShortcuts().GetState((SwitcherName + "_delegate"));
 
@@ -2357,7 +2362,7 @@ namespace Components.UI.Switcher
         /// <param name="memPreset"></param>
         private void SaveToSessionAndMaybeToMemPreset(MemPreset memPreset, SwitcherViewModel.IsNewPreset inp = SwitcherViewModel.IsNewPreset.No)
         {
-            if (memPreset == null || m_Exiting || _ignoreSaveToPreset || m_ViewModel.TheSwitcherPaneData.IsLoadingPreset || m_ViewModel.TheSwitcherPaneData.IsModeChanging)
+            if (m_Exiting || _ignoreSaveToPreset || m_ViewModel.TheSwitcherPaneData.IsLoadingPreset || m_ViewModel.TheSwitcherPaneData.IsModeChanging)
                 return;
 
             lock (m_PresetLock)
@@ -2672,7 +2677,7 @@ namespace Components.UI.Switcher
                 int activeCount = m_ViewModel.TheSwitcherPaneData.FXMIXModel.Mode == SwitcherConfigurationMode.LiveSet
                     ? (m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info == null ? 0 : m_ViewModel.TheSwitcherPaneData.LiveSet.First().Info.SourcesCount)
                     : 2;
-                return ((IVirtualInput)this).InputSources.Take(activeCount).ToArray();
+                return (((IVirtualInput)this).InputSources ?? new IInputSource[0]).Take(activeCount).ToArray();
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using System.Xml.Linq;
@@ -441,6 +442,7 @@ namespace Components.UI.Switcher
                         bElmName = xe.Elements().Any((XE) => 
                         {
                             return ControlsHelper.FastEquals(XE.Name.LocalName, ListOfNodeNames[Level + 1].Split('#')[0]) &&
+                                XE.Attribute("z_order_position") != null &&
                                 ControlsHelper.FastEquals(XE.Attribute("z_order_position").Value, ListOfNodeNames[Level + 1].Split('#')[1]);
                         });
                     }
@@ -1005,7 +1007,7 @@ namespace Components.UI.Switcher
         {
             get
             {
-                return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[0]);
+                return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[0], CultureInfo.InvariantCulture);
             }
         }
 
@@ -1015,7 +1017,7 @@ namespace Components.UI.Switcher
             {
                 if (BKGDTBarPositionStr.Split(',').Count() > 1)
                 {
-                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[1]);
+                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[1], CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -1030,7 +1032,7 @@ namespace Components.UI.Switcher
             {
                 if (BKGDTBarPositionStr.Split(',').Count() > 2)
                 {
-                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[2]);
+                    return Convert.ToDouble(BKGDTBarPositionStr.Split(',')[2], CultureInfo.InvariantCulture);
                 }
                 else
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FrameWork.Communication4.CLR;
 using Xunit;
@@ -48,6 +49,40 @@ namespace Framework.UI.Video.Tests
                 list.Add(level);
             Assert.Equal(4, list.Count);
             Assert.Throws<InvalidCastException>(() => list.Add("loud"));
+        }
+
+        [Fact]
+        public void CroppingKeepsTheUsersFeatheringWhenSwitchedOffAndOnAgain()
+        {
+            Cropping crop = new Cropping(null, null);
+            crop.IsUiEnabled = true;
+            crop.UiFeathering = 0.25f;
+            Assert.Equal(0.25f, crop.SmoothHorizontal);
+
+            // Off zeroes the applied smoothing; back on applies the user's feathering again.
+            crop.IsUiEnabled = false;
+            Assert.Equal(0f, crop.SmoothVertical);
+            crop.IsUiEnabled = true;
+            Assert.Equal(0.25f, crop.UiFeathering);
+            Assert.Equal(0.25f, crop.SmoothHorizontal);
+            Assert.Equal(0.25f, crop.SmoothVertical);
+        }
+
+        [Fact]
+        public void EqGainIsWrittenWithAPointOnACommaLocale()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Framework.UI.Video.AudioMixer.Eq eq = new Framework.UI.Video.AudioMixer.Eq(null, null);
+                eq.Bands = new ThreadSafeObservableCollection<float> { 0.5f, -2f };
+                Assert.Equal(new[] { "0.500", "-2.000" }, eq.GetXmlElements().Select(e => (string)e.Attribute("gain")));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
