@@ -226,7 +226,7 @@ namespace Components.UI.Switcher
             if (rowOptsElement.Elements("rowopt").All(xe => xe.HasAttributes) == false)
                 return;
 
-            var simInpData = xeStartup.Element("siminp").Element("simulated_input");
+            var simInpData = xeStartup.Element("siminp") == null ? null : xeStartup.Element("siminp").Element("simulated_input");
 
             // performed by Switcher after creating the new sim input so we're passed the new sim input.
             // we just need to return the state of the positioning data or the sim input may not contain,
@@ -397,7 +397,7 @@ namespace Components.UI.Switcher
                             UndoStack.Peek().First().Value.AddAnnotation(SaveOriginatingFrom.MainSourceA.ToString());
                             Debug.WriteLine("UndoStack.Peek().Value.AddAnnotation(SaveOriginatingFrom.MainSourceA.ToString());");
                         }
-                        else if (urss.SICT == SaveOriginatingFrom.MainPresetLoad && urss.URST == UndoRedoSaveState.UndoRedoSaveType.None)
+                        else if (urss.SICT == SaveOriginatingFrom.MainPresetLoad)
                         {
                             UndoStack.Peek().First().Value.AddAnnotation(SaveOriginatingFrom.MainPresetLoad.ToString());
                             Debug.WriteLine("UndoStack.Peek().Value.AddAnnotation(SaveOriginatingFrom.MainPresetLoad.ToString());");
