@@ -55,7 +55,7 @@ namespace Components.UI.Switcher
                 TheSwitcherPaneData.OutSimInpData.BKGDTBarSpeedDbl = 0;
                 //Swap PGM and PREV:
                 TheSwitcherPaneData.OutSimInpData.SourceASource = colNewB.SwitcherModuleId;
-                TheSwitcherPaneData.OutSimInpData.SourceBSource = colPgm.SwitcherModuleId;
+                if (null != colPgm) TheSwitcherPaneData.OutSimInpData.SourceBSource = colPgm.SwitcherModuleId;
             }
             else if (null != colPgm && ControlsHelper.FastEquals(colNewB.Id, colPgm.Id))
             {
@@ -86,7 +86,7 @@ namespace Components.UI.Switcher
             }
             var colPgm = TheSwitcherPaneData.IncSimInpData.SourceAColumn();
             var colNewB = TheSwitcherPaneData.SourceASourceB.First;
-            if (ControlsHelper.FastNotEquals(colPgm.Id, colNewB.Id))
+            if (null == colPgm || ControlsHelper.FastNotEquals(colPgm.Id, colNewB.Id))
             {
                 SwitcherOutXmlMsg.BeginChanges();
                 TheSwitcherPaneData.OutSimInpData.SourceBSource = colNewB.SwitcherModuleId;
@@ -400,11 +400,10 @@ namespace Components.UI.Switcher
         {
             get
             {
-                // The null return happens only when there are no DSKs and an FX/MIX model is
-                // present. With no DSKs and no model, the code below dereferences a null
-                // FXMIXModel.
+                // Returns null when there are no DSKs and an FX/MIX model is present, or when
+                // there is no FX/MIX model at all.
                 if (TheSwitcherPaneData == null || TheSwitcherPaneData.DSKs == null || (TheSwitcherPaneData.DSKs.Count < 1 &&
-                        TheSwitcherPaneData.FXMIXModel != null))
+                        TheSwitcherPaneData.FXMIXModel != null) || TheSwitcherPaneData.FXMIXModel == null)
                 {
                     return null;
                 }
