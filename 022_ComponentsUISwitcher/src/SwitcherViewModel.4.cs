@@ -365,7 +365,7 @@ namespace Components.UI.Switcher
                     // it always resets speed, barrier and smoothing.
                     if (ShortcutName.Equals(this.TheSwitcherPaneData.SwitcherName + "_background_value"))
                     {
-                        if (SwitcherPaneMode == SwitcherConfigurationMode.Dsk && (Double)Value != 1.0)
+                        if (SwitcherPaneMode != SwitcherConfigurationMode.Dsk || (Double)Value != 1.0)
                         {
                             inpData_.BKGDTBarPositionDbl = (Double)Value;
                         }
