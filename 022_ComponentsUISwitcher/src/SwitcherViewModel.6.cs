@@ -461,15 +461,14 @@ namespace Components.UI.Switcher
             }
 
             SwitcherOutXmlMsg.BeginChanges();
+            // The flag is reset once for the whole batch, so a change in any item decides whether
+            // FinishChanges is sent or the batch is finished silently.
+            _positioningDataChanged = false;
             foreach (var item in siDataList)
             {
                 // A row index, when given, takes precedence over the DSK index.
                 bool bIsForDSK = (iDSKIndex != -1 && iRowIndex == -1);
                 int iSendingIndex = -1;
-
-                // The flag is reset for each item, so only the last item's result decides whether
-                // FinishChanges is sent or the batch is finished silently.
-                _positioningDataChanged = false;
 
                 // While a composition auto is running, only the Z index and the tracking-enable
                 // edits still pass.
@@ -487,9 +486,8 @@ namespace Components.UI.Switcher
                         theMothod = item.SetSourceABCDPositionByIndex;
                     }
 
-                    // Position is assigned with = rather than |=, as the first change for this
-                    // item.
-                    _positioningDataChanged = theMothod(iSendingIndex, positioning.Position.X, positioning.Position.Y);
+                    // Position is combined with |= so changes from earlier items are kept.
+                    _positioningDataChanged |= theMothod(iSendingIndex, positioning.Position.X, positioning.Position.Y);
                 }
 
                 if (!bCompActStatInProcess && (ChangeType & PositioningChangeType.Scale) == PositioningChangeType.Scale)
