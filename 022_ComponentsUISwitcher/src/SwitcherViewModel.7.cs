@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -292,7 +293,7 @@ namespace Components.UI.Switcher
 						double num = double.IsNaN(num9 / transitionSpeed) ? 0.0 : (num9 / transitionSpeed);
 						if (TheSwitcherPaneData.bDragModeEnabled || e.IsTracking)
 						{
-							string InBKGD_NEW_TBarPositionStr = string.Format("{0:0.000},{1:0.000},{2:0.000},0.000", e.NewScale, e.NewOffset.X, e.NewOffset.Y);
+							string InBKGD_NEW_TBarPositionStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", e.NewScale, e.NewOffset.X, e.NewOffset.Y);
 							theSimulatedInputData.BKGDTBarPositionStr = InBKGD_NEW_TBarPositionStr;
 							theSimulatedInputData.BKGDTBarSpeedDbl = new double?(0.0);
 							theSimulatedInputData.BKGDTBarBarrierStr = "-1";
@@ -312,8 +313,8 @@ namespace Components.UI.Switcher
 						}
 						else
 						{
-							string InBKGD_NEW_TBarSpeedStr = string.Format("{0:0.000},{1:0.000},{2:0.000},0.000", num10, num12, num);
-							string InBKGD_NEW_TBarBarrierStr = string.Format("{0:0.000},{1:0.000},{2:0.000},0.000", e.NewScale, e.NewOffset.X, e.NewOffset.Y);
+							string InBKGD_NEW_TBarSpeedStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", num10, num12, num);
+							string InBKGD_NEW_TBarBarrierStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", e.NewScale, e.NewOffset.X, e.NewOffset.Y);
 							theSimulatedInputData.BKGDTBarSpeedStr = InBKGD_NEW_TBarSpeedStr;
 							theSimulatedInputData.BKGDTBarBarrierStr = InBKGD_NEW_TBarBarrierStr;
 							theSimulatedInputData.BKGDTBarSmoothStr = "2,2,2,2";
@@ -335,7 +336,7 @@ namespace Components.UI.Switcher
 		{
 			if (sid != null)
 			{
-				string InBKGD_NEW_TBarPositionStr = string.Format("{0:0.000},{1:0.000},{2:0.000},0.000", NewScale, NewOffsetX, NewOffsetY);
+				string InBKGD_NEW_TBarPositionStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", NewScale, NewOffsetX, NewOffsetY);
 				// Each property is written only when it differs, so the message batch only carries
 				// real changes.
 				if (sid.BKGDTBarPositionStr.NotEquals(InBKGD_NEW_TBarPositionStr))
@@ -376,7 +377,7 @@ namespace Components.UI.Switcher
 				}
 				else
 				{
-					TheSwitcherPaneData.OutSimInpData.BKGDTBarSpeedStr = string.Format("{0:0.000},{1:0.000},{2:0.000},0.000", e.ZoomSpeed, e.PanXSpeed, e.PanYSpeed);
+					TheSwitcherPaneData.OutSimInpData.BKGDTBarSpeedStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", e.ZoomSpeed, e.PanXSpeed, e.PanYSpeed);
 					// The smoothing time is the inverse of the zoom speed. A zoom speed of 0 gives
 					// infinity.
 					TheSwitcherPaneData.OutSimInpData.SetBKGDTBarSmooth("2,2,2,2", new double?(1.0 / e.ZoomSpeed));
