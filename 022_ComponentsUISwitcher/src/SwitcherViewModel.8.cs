@@ -307,22 +307,21 @@ namespace Components.UI.Switcher
         Column colDef = null;
 
         #region If Click on Switcher A|B|C|D and nNamedInput Row:
-        // The && binds tighter than ||, so only the row 0 test is tied to the int type check and
-        // the mapping lookup; a match on rows 1 to 3 enters this branch even for a string value,
-        // and whichSource then stays empty unless the lookup ran.
+        // The type check and the mapping lookup apply to every row, so a row test only matches
+        // when the value has the expected type and the name is mapped to a source.
         if (E.Value is int && SwitcherBtnShrtCt2SrcNameMapping.TryGetValue(E.ShortcutName, out whichSource)
-           && VerifyListOfSwitcherRows(0) && ListOfSwitcherRows[0].RowInput.Equals(E.ShortcutName)
-          || (VerifyListOfSwitcherRows(1) && ListOfSwitcherRows[1].RowInput.Equals(E.ShortcutName)
-           || (VerifyListOfSwitcherRows(2) && ListOfSwitcherRows[2].RowInput.Equals(E.ShortcutName)
-           || (VerifyListOfSwitcherRows(3) && ListOfSwitcherRows[3].RowInput.Equals(E.ShortcutName))))) {
+           && ((VerifyListOfSwitcherRows(0) && ListOfSwitcherRows[0].RowInput.Equals(E.ShortcutName))
+          || (VerifyListOfSwitcherRows(1) && ListOfSwitcherRows[1].RowInput.Equals(E.ShortcutName))
+           || (VerifyListOfSwitcherRows(2) && ListOfSwitcherRows[2].RowInput.Equals(E.ShortcutName))
+           || (VerifyListOfSwitcherRows(3) && ListOfSwitcherRows[3].RowInput.Equals(E.ShortcutName)))) {
           index = (int)E.Value;
           colDef = _columnList.GetColumn(index);
         }
         else if (E.Value is string && SwitcherBtnShrtCt2SrcNameMapping.TryGetValue(E.ShortcutName, out whichSource)
-           && VerifyListOfSwitcherRows(0) && ListOfSwitcherRows[0].RowNamedInput.Equals(E.ShortcutName)
-          || (VerifyListOfSwitcherRows(1) && ListOfSwitcherRows[1].RowNamedInput.Equals(E.ShortcutName)
-           || (VerifyListOfSwitcherRows(2) && ListOfSwitcherRows[2].RowNamedInput.Equals(E.ShortcutName)
-           || (VerifyListOfSwitcherRows(3) && ListOfSwitcherRows[3].RowNamedInput.Equals(E.ShortcutName))))) {
+           && ((VerifyListOfSwitcherRows(0) && ListOfSwitcherRows[0].RowNamedInput.Equals(E.ShortcutName))
+          || (VerifyListOfSwitcherRows(1) && ListOfSwitcherRows[1].RowNamedInput.Equals(E.ShortcutName))
+           || (VerifyListOfSwitcherRows(2) && ListOfSwitcherRows[2].RowNamedInput.Equals(E.ShortcutName))
+           || (VerifyListOfSwitcherRows(3) && ListOfSwitcherRows[3].RowNamedInput.Equals(E.ShortcutName)))) {
           typedName = (string)E.Value;
           colDef = _columnList.GetColumnByName(typedName);
         }
