@@ -62,7 +62,7 @@ namespace Components.UI.Switcher
             // Only a pipe-separated string of selected delegates that does not name the background
             // DSK is checked; any other case leaves the result null, so callers must treat null as
             // "not applicable" rather than false.
-            if (!(CheckingDelagate is string) || !((string)CheckingDelagate).Contains(TheSwitcherPaneData.BKGD_DSK_ShortCutName))
+            if (CheckingDelagate is string && !((string)CheckingDelagate).Contains(TheSwitcherPaneData.BKGD_DSK_ShortCutName))
             {
                 // Each entry is tested against the four DSK names in turn; an entry matching none
                 // of them, or whose T-bar check fails, keeps d at zero and so counts as at zero.
