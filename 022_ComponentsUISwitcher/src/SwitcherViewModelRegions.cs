@@ -215,9 +215,8 @@ public partial class SwitcherRow : IViewModelSwitcherRow {
    /// Detaches this instance from the color input source.
    /// </summary>
    public void Detach() {
-    // Clearing the source through the property already raises ColorGroupDetached before the next
-    // line runs.
-    this.ColorInputSource = null;
+    // Clearing the backing field does not raise ColorGroupDetached; the next line raises it once.
+    m_ColorInputSource = null;
     OnColorGroupDetached();
    }
 
