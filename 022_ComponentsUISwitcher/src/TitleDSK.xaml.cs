@@ -175,11 +175,13 @@ namespace Components.UI.Switcher
 
 				_model = value;
 
-				// This dereferences the new model before the null check below, so assigning null
-				// throws here.
-				_frameBuffer = new StaticFrameBuffer(_model.BufferNumber);
-				_frameBuffer.Model = _model;
-				_frameBuffer.DataItems = DataItems;
+				// A null model leaves no frame buffer, so the slots below stay empty.
+				_frameBuffer = _model != null ? new StaticFrameBuffer(_model.BufferNumber) : null;
+				if (_frameBuffer != null)
+				{
+					_frameBuffer.Model = _model;
+					_frameBuffer.DataItems = DataItems;
+				}
 
 				if (_model != null)
 				{
@@ -202,7 +204,7 @@ namespace Components.UI.Switcher
 				for (int i = 0; i < NUMPRESETS; i++)
 				{
 					var item = new FBBinDataItem() { Index = i + 1 };
-					var xml = SessionHandler.GetSessionHandler().GetXmlElement(string.Format("{0}_{1}_{2}", _frameBuffer.ShortcutsPrefix, "snapshot", item.Index));
+					var xml = _frameBuffer == null ? null : SessionHandler.GetSessionHandler().GetXmlElement(string.Format("{0}_{1}_{2}", _frameBuffer.ShortcutsPrefix, "snapshot", item.Index));
 					if (xml != null)
 					{
 						// Only the "lnkxml" child of the stored element is applied. A key with no
