@@ -46,7 +46,7 @@ namespace Components.UI.Switcher
             {
                 // An empty value means "not set yet", so the first read falls back to the XML
                 // path. After Clear empties it, the next read refills it the same way.
-                if (_filename.Equals(string.Empty))
+                if (string.IsNullOrEmpty(_filename))
                     Filename = SavedXmlFilename;
                 return _filename;
             }
