@@ -1042,6 +1042,10 @@ namespace Components.UI.Switcher
 			}
 
 			var column = m_ColumnList.FirstOrDefault(x => x.Id.Equals(DskModel.SourceComboboxMapping[Model.SourceIndex], StringComparison.OrdinalIgnoreCase));
+			if (column != null)
+			{
+				TitleTextBlock.SetBinding(TextBlock.TextProperty, new Binding("ColumnList[" + column.Id + "].CustomLongName") { Source = _columnListSource });
+			}
 		}
 
 		#endregion Public Methods
