@@ -52,8 +52,9 @@ namespace Components.UI.Services.Entities
         /// </summary>
         public IViewStateElement GetChild(string name, bool create)
         {
-            if (_children.ContainsKey(name))
+            if (_children.ContainsKey(name) && _children[name].XElement.Parent == XElement)
                 return _children[name];
+            _children.Remove(name);
 
             var xElement = XElement.Element(name);
 
@@ -134,7 +135,10 @@ namespace Components.UI.Services.Entities
             // An XElement value is wrapped in a "value" child, and GetValue(typeof(XElement))
             // reads it back as that child's first node.
             if (value is XElement)
+            {
+                XElement.Elements("value").Remove();
                 XElement.Add(new XElement("value", value));
+            }
             else
                 XElement.SetValue(value);
             IsDirty = true;
