@@ -18,9 +18,9 @@ namespace Components.UI.Services.Interfaces.Services
         {
             if (instance == null) return;
 
-            _instances.Add(typeof(IT), instance);
             lock (_notifiers)
             {
+                _instances.Add(typeof(IT), instance);
                 if (!_notifiers.ContainsKey(typeof(IT))) return;
 
                 var list = _notifiers[typeof(IT)];
@@ -43,14 +43,20 @@ namespace Components.UI.Services.Interfaces.Services
 
         public static void Unregister<IT>()
         {
-            _instances.Remove(typeof(IT));
+            lock (_notifiers)
+            {
+                _instances.Remove(typeof(IT));
+            }
         }
 
         public static IT ResolveService<IT>()
         {
-            if(_instances.ContainsKey(typeof(IT)))
+            lock (_notifiers)
             {
-                return (IT)_instances[typeof(IT)];
+                if(_instances.ContainsKey(typeof(IT)))
+                {
+                    return (IT)_instances[typeof(IT)];
+                }
             }
 
             return default(IT);
@@ -60,16 +66,16 @@ namespace Components.UI.Services.Interfaces.Services
         {
             if (action == null) return;
 
-            var service = ResolveService<IT>();
-            if (service != null)
-            {
-                action(service);
-                return;
-            }
-
             List<object> list = null;
             lock (_notifiers)
             {
+                var service = ResolveService<IT>();
+                if (service != null)
+                {
+                    action(service);
+                    return;
+                }
+
                 if (!_notifiers.ContainsKey(typeof(IT)))
                 {
                     list = new List<object>();
