@@ -161,7 +161,7 @@ namespace Components.UI.Services.Services
                                     // the split moves there, so "A B CD" becomes "A B" / "CD".
                                     var locOfSecSpc = trimmed.IndexOf(' ', locOfFrstSpc + 1 - AfterIndexESpaces) + AfterIndexESpaces;
 
-                                    if (locOfSecSpc >= 0 && locOfSecSpc <= NumCharsAllowedPerSection)
+                                    if (locOfSecSpc >= AfterIndexESpaces && locOfSecSpc <= NumCharsAllowedPerSection)
                                     {
                                         locOfFrstSpc = locOfSecSpc;
                                     }
