@@ -86,14 +86,16 @@ namespace Components.UI.Services.Services
 				{
 					try
 					{
+						bool sent;
 						lock (c)
 						{
 							// A failed send drops the client, so a client that stops listening is
 							// unregistered on the next event it subscribed to.
-							if (!message.Send(c.Name))
-							{
-								RemoveClient(c.Name);
-							}
+							sent = message.Send(c.Name);
+						}
+						if (!sent)
+						{
+							RemoveClient(c.Name);
 						}
 					}
 					catch
