@@ -190,7 +190,7 @@ namespace Components.UI.Services.Services
 
         public virtual void BindDependencyProperties(IViewStateRequester viewStateRequester, string prefix, object component, bool mapUnmarkedMembers, params string[] membersName)
         {
-            if (viewStateRequester == null || component == null || component as DependencyObject == null) return;
+            if (viewStateRequester == null || component == null) return;
 
             var componentType = component.GetType();
 
@@ -198,24 +198,24 @@ namespace Components.UI.Services.Services
             for (var lI = 0; lI < fields.Length; lI++)
             {
                 var fieldInfo = fields[lI];
-                if (fieldInfo.FieldType != typeof(DependencyProperty)) continue;
+                if (fieldInfo.FieldType != typeof(DependencyProperty) || component as DependencyObject == null) continue;
 
                 var dp = ((DependencyProperty)fieldInfo.GetValue(viewStateRequester));
                 if (membersName != null && membersName.Length > 0 && !membersName.Any(x => x == fieldInfo.Name || x == dp.Name)) continue;
 
                 var attributes = fieldInfo.GetCustomAttributes(typeof(ViewStateAutoAttribute), true);
-                if (attributes == null || attributes.Count() < 1) continue;
+                if ((attributes == null || attributes.Count() < 1) && !mapUnmarkedMembers) continue;
 
-                var attribute = ((ViewStateAutoAttribute)attributes.First());
+                var attribute = ((ViewStateAutoAttribute)attributes.FirstOrDefault());
                 if (attribute == null && !mapUnmarkedMembers) continue;
 
-                attribute = new ViewStateAutoAttribute
+                if (attribute == null) attribute = new ViewStateAutoAttribute
                 {
                     Name = dp.Name,
                     Serialize = !dp.PropertyType.IsPrimitive && dp.PropertyType != typeof(string) && dp.PropertyType.IsSerializable,
                 };
 
-                var vname = string.IsNullOrEmpty(attribute.Name) ? fieldInfo.Name.ToLower() : attribute.Name.ToLower();
+                var vname = string.IsNullOrEmpty(attribute.Name) ? dp.Name.ToLower() : attribute.Name.ToLower();
                 if (!string.IsNullOrEmpty(prefix)) vname = string.Format("{0}_{1}", prefix, vname);
 
                 var dpss = GetAutoProperties(viewStateRequester, true);
@@ -234,12 +234,12 @@ namespace Components.UI.Services.Services
                 if (membersName != null && membersName.Length > 0 && !membersName.Any(x => x == propInfo.Name)) continue;
 
                 var attributes = propInfo.GetCustomAttributes(typeof(ViewStateAutoAttribute), true);
-                if (attributes == null || attributes.Count() < 1) continue;
+                if ((attributes == null || attributes.Count() < 1) && !mapUnmarkedMembers) continue;
 
-                var attribute = ((ViewStateAutoAttribute)attributes.First());
+                var attribute = ((ViewStateAutoAttribute)attributes.FirstOrDefault());
                 if (attribute == null && !mapUnmarkedMembers) continue;
 
-                attribute = new ViewStateAutoAttribute
+                if (attribute == null) attribute = new ViewStateAutoAttribute
                 {
                     Name = propInfo.Name,
                     Serialize = !propInfo.PropertyType.IsPrimitive && propInfo.PropertyType != typeof(string) && propInfo.PropertyType.IsSerializable,
