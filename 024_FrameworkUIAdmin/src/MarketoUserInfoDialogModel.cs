@@ -96,10 +96,12 @@ namespace Framework.UI.Admin
             }
 
             DialogResult = true;
-            TemplatedDialog.DialogResult = true;
 		
             if ( TemplatedDialog != null )
+            {
+                TemplatedDialog.DialogResult = true;
                 TemplatedDialog.Close();
+            }
         }
 		
         #endregion
@@ -117,7 +119,7 @@ namespace Framework.UI.Admin
             get
             {
                 //Simple regex to validate email
-                Regex emailRegex = new Regex(@"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?");
+                Regex emailRegex = new Regex(@"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?", RegexOptions.IgnoreCase);
                 // The pattern is not anchored, so any matching substring within Email is enough to
                 // pass. A null Email is invalid.
                 return Email != null && emailRegex.IsMatch(Email);
