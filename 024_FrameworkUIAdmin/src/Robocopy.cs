@@ -102,8 +102,16 @@ namespace Framework.UI.Admin
                     if (isSuccessful)
                     {
                         // move the completely copied file to the output location
-                        File.Move(Path.GetFullPath(Path.Combine(tempPath, sourceFileName)), Path.GetFullPath(Path.Combine(outFolder, destFileName)));
-                        TriggerCopyProgressEvent(new FileCopy.CopyProgressEventArgs(100));
+                        try
+                        {
+                            File.Move(Path.GetFullPath(Path.Combine(tempPath, sourceFileName)), Path.GetFullPath(Path.Combine(outFolder, destFileName)));
+                        }
+                        catch
+                        {
+                            isSuccessful = false;
+                        }
+                        if (isSuccessful)
+                            TriggerCopyProgressEvent(new FileCopy.CopyProgressEventArgs(100));
                     }
 
                     TriggerFileCopyCompletedEvent(isSuccessful);
