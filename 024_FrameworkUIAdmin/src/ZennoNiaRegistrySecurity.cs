@@ -1,4 +1,5 @@
 using System.Security.AccessControl;
+using System.Security.Principal;
 using Microsoft.Win32;
 
 namespace Framework.UI.Admin
@@ -14,7 +15,7 @@ namespace Framework.UI.Admin
                 m_RegistrySecurity = new RegistrySecurity();
 
                 // grant the Everyone identity read, write and delete access
-                RegistryAccessRule ar = new RegistryAccessRule("Everyone",
+                RegistryAccessRule ar = new RegistryAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
                     RegistryRights.ReadKey | RegistryRights.WriteKey | RegistryRights.Delete,
                     InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
 
