@@ -146,6 +146,7 @@ namespace Framework.UI.Admin
               }
               else
               {
+                ExitCode = 1;
                 MessageBox.Show("Not enough space on drive to complete Session archive operation.");
               }
             }
@@ -164,6 +165,7 @@ namespace Framework.UI.Admin
               }
               else
               {
+                ExitCode = 1;
                 MessageBox.Show("Not enough space on drive to complete Session archive operation.");
               }
             }
