@@ -2255,9 +2255,9 @@ namespace Components.UI.AudioMixer
                         var vu2 = vu1;
                         if (((IList<vu_level>)m_VuMeters.GetData().InputList)[vuIndex].LevelCount >= 2)
                         {
-                            // The second level is read from index 2 although only 2 levels are
-                            // required. That path can fail with a count of exactly 2.
-                            vu2 = AudioUtilities.RatioToDB(((IList<vu_level>)m_VuMeters.GetData().InputList)[vuIndex].GetLevel(2));
+                            // The second level is read from index 1 when at least 2 levels are
+                            // present.
+                            vu2 = AudioUtilities.RatioToDB(((IList<vu_level>)m_VuMeters.GetData().InputList)[vuIndex].GetLevel(1));
                         }
                         VuLookup[output] = Math.Max(vu1, vu2);
                     }
