@@ -19,6 +19,7 @@ namespace Components.UI.AudioMixer
             // Subscribed before InitializeComponent so a DataContext inherited during construction
             // is not missed.
             DataContextChanged += OnDataContextChanged;
+            Unloaded += OnUnloaded;
             InitializeComponent();
             // The panes show the inputs and outputs of the mixer's active preset.
             InputsPanel.SetBinding(ItemsControl.ItemsSourceProperty, "AudioMixerConfig.ActivePreset.Inputs");
@@ -63,12 +64,21 @@ namespace Components.UI.AudioMixer
                 // 33 ms gives roughly 30 redraws a second.
                 _RenderTimer.Interval = TimeSpan.FromMilliseconds(33);
                 _RenderTimer.Tick += OnTick;
-                _RenderTimer.Start();
 
                 _IsLoaded = true;
             }
 
+            _RenderTimer.Start();
+
             RefreshPaneLists();
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs args)
+        {
+            if (_RenderTimer != null)
+            {
+                _RenderTimer.Stop();
+            }
         }
 
         /// <summary>
