@@ -828,6 +828,11 @@ namespace Components.UI.AudioMixer
 
 		public void ClearSlaves()
 		{
+			foreach (var slave in m_SlaveList)
+			{
+				slave.IsSlave = false;
+				slave.ClearVU();
+			}
 			m_SlaveList.Clear();
 		}
 
