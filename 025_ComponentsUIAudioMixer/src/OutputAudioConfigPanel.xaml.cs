@@ -65,7 +65,7 @@ namespace Components.UI.AudioMixer
             bool showForAllOutputs = FrameWork.Versions.CLR.Access.Setting("/features/audio_outputs_out_to_ext_all_outputs").Equals("true");
             // With the feature on but the all-outputs setting off, only the streams with Id
             // "master" or "aux1" get external routing; a null stream always hides it.
-            bool showForThisOutput = externalIoEnabled && panel.AudioStream != null && (showForAllOutputs || panel.AudioStream.Id == "master" || panel.AudioStream.Id == "aux1");
+            bool showForThisOutput = externalIoEnabled && panel.AudioStream != null && (showForAllOutputs || string.Equals(panel.AudioStream.Id, "master", StringComparison.OrdinalIgnoreCase) || string.Equals(panel.AudioStream.Id, "aux1", StringComparison.OrdinalIgnoreCase));
             panel.ExtOutputContainer.Visibility = showForThisOutput ? Visibility.Visible : Visibility.Collapsed;
 
             // The layout binds to the new stream directly, so the whole panel follows whichever
