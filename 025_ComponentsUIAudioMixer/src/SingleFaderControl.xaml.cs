@@ -578,6 +578,8 @@ namespace Components.UI.AudioMixer
 
         public void ClearSlaves()
         {
+            foreach (IVUControl slave in m_SlaveList)
+                slave.IsSlave = false;
             m_SlaveList.Clear();
         }
 
