@@ -18,7 +18,7 @@ namespace Modules.UI
         /// or report.
         /// </summary>
         [DllImport("dwmapi.dll", PreserveSig = false)]
-        static extern int DwmEnableComposition(bool fEnable);
+        static extern void DwmEnableComposition(bool fEnable);
 
         [DllImport("dwmapi.dll")]
         static extern IntPtr DwmIsCompositionEnabled(out bool pfEnabled);
