@@ -240,7 +240,7 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Only the two wait handles are released here.
+        /// Only the two wait handles are released here; the update thread is told to end.
         /// </summary>
         private void Dispose(bool disposing)
         {
@@ -248,6 +248,7 @@ namespace Modules.UI
             {
                 if (disposing)
                 {
+                    m_IsExiting = true;
                     _ThrottleResetEvent.Dispose();
                     _DeltaResetEvent.Dispose();
                 }
@@ -316,7 +317,8 @@ namespace Modules.UI
                 if (_MeDelegate.InPtzMode &&
                     (e.ShortcutName.EndsWith("_x")
                      || e.ShortcutName.EndsWith("_y")
-                     || e.ShortcutName.EndsWith("_z")))
+                     || e.ShortcutName.EndsWith("_z")
+                     || e.ShortcutName.EndsWith("_z_alt")))
                 {
                     StringBuilder chatShortcut = new StringBuilder()
                                     .Append(e.ShortcutName)
@@ -531,7 +533,7 @@ namespace Modules.UI
             while (!m_IsExiting)
             {
                 // Exceptions are logged so that a single failed update does not end the thread.
-                // The loop stops only after the session raises SaveForExit.
+                // The loop stops after the session raises SaveForExit or the delegate is disposed.
                 ExceptionLogger.PerformActionAndLogExceptions(UpdateDeltas);
             }
         }
