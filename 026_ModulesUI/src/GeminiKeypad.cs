@@ -256,6 +256,7 @@ namespace Modules.UI
             else
             {
                 // Each new digit before the third restarts the timeout window.
+                _KeypadTimeoutTimer.Stop();
                 _KeypadTimeoutTimer.Start();
             }
         }
