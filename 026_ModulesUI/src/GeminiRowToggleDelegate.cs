@@ -358,6 +358,7 @@ namespace Modules.UI
 
                 IEnumerable<DelegateOption> new_opts = SelectedOptions;
                 SendStates();
+                OnSelectionChanged(old_opts, new_opts);
             }
         }
 
