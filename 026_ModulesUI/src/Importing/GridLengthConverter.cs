@@ -24,9 +24,8 @@
                 // to the default length.
                 if ( ( value != null ) && ( value.GetType() == typeof( double ) ) )
                 {
-                    // The width becomes a star size, so a value of 96 means 96 shares of the
-                    // remaining space, not 96 pixels.
-                    return new GridLength( (double)value, GridUnitType.Star );
+                    // The width becomes a pixel size, so a value of 96 means 96 pixels.
+                    return new GridLength( (double)value, GridUnitType.Pixel );
                 }
 
                 // The default GridLength is one star, so a missing or non-double width gives that
