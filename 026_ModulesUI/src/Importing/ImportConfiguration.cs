@@ -1085,6 +1085,8 @@ namespace Modules.UI.Importing
                         }
                         catch
                         {
+                            if (importItem.State != ImportProcessingState.Completed)
+                                importItem.State = ImportProcessingState.Stopped;
                         }
                     }
                     // Otherwise we need to convert the file
@@ -1243,6 +1245,9 @@ namespace Modules.UI.Importing
                                                }
                                                catch
                                                {
+                                                   if (item.State != ImportProcessingState.Completed)
+                                                       item.State = ImportProcessingState.Stopped;
+                                                   item.IsProcessing = false;
                                                }
 
                                                // Only items that completed are pushed to bins.
