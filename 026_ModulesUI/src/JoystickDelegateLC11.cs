@@ -207,7 +207,8 @@ namespace Modules.UI
             "joysticklc11_0_virtual_zoom",
             "joysticklc11_1_panx",
             "joysticklc11_0_reset_vectors",
-            "joysticklc11_1_pany"
+            "joysticklc11_1_pany",
+            "joysticklc11_1_reset_vectors"
 		};
         // The prefix selected by the main 'toggle' checkbox for each joystick.
         private static readonly String[] SelectedOptionPrefix = new[] {
