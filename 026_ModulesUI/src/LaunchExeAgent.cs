@@ -93,18 +93,20 @@ namespace Modules.UI
                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 process.StartInfo.CreateNoWindow = true;
                 process.StartInfo.ErrorDialog = false;
-                // Shell execute must be off for stream redirection; only standard error is read,
-                // so standard output is redirected but never drained.
+                // Shell execute must be off for stream redirection; standard output and standard
+                // error are both read and written to the log.
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.RedirectStandardOutput = true;
                 process.StartInfo.RedirectStandardError = true;
 
                 process.ErrorDataReceived += OnDataReceived;
+                process.OutputDataReceived += OnDataReceived;
                 process.EnableRaisingEvents = true;
 
                 process.Start();
 
                 process.BeginErrorReadLine();
+                process.BeginOutputReadLine();
                 // Blocks the shortcut handler until the program exits, so the exit code is known
                 // before the result is logged and announced.
                 process.WaitForExit();
