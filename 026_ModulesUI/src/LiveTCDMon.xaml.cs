@@ -89,14 +89,16 @@ namespace Modules.UI
 									}
 								}
 
-								// First() throws if no entry matches. This holds when Col.Id is
-								// non-empty, because the step above adds one, but not when Col.Id
-								// is null or empty.
+								// FirstOrDefault() gives null if no entry matches, as when Col.Id
+								// is empty and the step above adds none.
 								Framework.UI.Video.VideoSourceDesc theSource =
 									_TcModel.SettingsUi.VideoSources.Where(vsource =>
-										vsource.DefaultName.ToLower().Equals(Col.Id.ToLower())).First();
-								theSource.Tally.IsOnPreview = onprv;
-								theSource.Tally.IsOnProgram = onpgm;
+										vsource.DefaultName.ToLower().Equals(Col.Id.ToLower())).FirstOrDefault();
+								if (theSource != null)
+								{
+									theSource.Tally.IsOnPreview = onprv;
+									theSource.Tally.IsOnProgram = onpgm;
+								}
 							}
 						});
 						// The copy is taken after the build, so on the first pass old and new are
@@ -137,9 +139,12 @@ namespace Modules.UI
 
 								Framework.UI.Video.VideoSourceDesc theSource =
 									_TcModel.SettingsUi.VideoSources.Where(vsource =>
-										vsource.DefaultName.ToLower().Equals(Col.Id.ToLower())).First();
-								theSource.Tally.IsOnPreview = onprv;
-								theSource.Tally.IsOnProgram = onpgm;
+										vsource.DefaultName.ToLower().Equals(Col.Id.ToLower())).FirstOrDefault();
+								if (theSource != null)
+								{
+									theSource.Tally.IsOnPreview = onprv;
+									theSource.Tally.IsOnProgram = onpgm;
+								}
 							}
 						});
 					}
