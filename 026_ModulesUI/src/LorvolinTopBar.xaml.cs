@@ -267,7 +267,7 @@ namespace Modules.UI
 
         public override void AddValueChangedToBoostNonNative(object sender, EventHandler handler)
         {
-            DependencyPropertyDescriptor.FromProperty(BoostNonNativeClipsDbProperty, typeof(ZennoniaTopBar)).AddValueChanged(sender, handler);
+            DependencyPropertyDescriptor.FromProperty(BoostNonNativeClipsDbProperty, typeof(LorvolinTopBar)).AddValueChanged(sender, handler);
         }
 
         #endregion
@@ -427,11 +427,11 @@ namespace Modules.UI
                 var driveNumberList = new List<int>();
                 
                 String drivePath = DirectoryProperties.GetDrive(DirectoryProperties.ShortcutType.Logo);
+                if (string.IsNullOrEmpty(drivePath))
+                    return;
                 drivePath = drivePath.ToLower();
 
                 driveNumberList.Add(FrameWork.Win32Utilities.Utilities.GetDriveNumber(drivePath[0]));
-                if (string.IsNullOrEmpty(drivePath))
-                    return;
 
                 // Old entries are cleared before the drives are listed again.
                 parentMenu.Items.Clear();
@@ -520,6 +520,8 @@ namespace Modules.UI
                         if (!System.IO.File.Exists(cmdString))
                             cmdString = buildPath + "..\\..\\Common\\Bin\\Debug\\Utilities\\RemoveDrive.exe";
                     Mouse.OverrideCursor = Cursors.Wait;
+                    try
+                    {
                     ProcessStartInfo processStartInfo = new ProcessStartInfo();
                     processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     processStartInfo.RedirectStandardOutput = true;
@@ -546,7 +548,16 @@ namespace Modules.UI
                                                                 PriorityLevel.High);
                     }
 
-                    Mouse.OverrideCursor = null;
+                    }
+                    catch (Exception)
+                    {
+                        NotificationSystem.Instance.AddMessage("Your external device could not be ejected.  Please check that it is not in use.", 
+                                                                PriorityLevel.High);
+                    }
+                    finally
+                    {
+                        Mouse.OverrideCursor = null;
+                    }
                 }
             }
         }
