@@ -121,12 +121,16 @@ namespace Modules.UI
 
 
                     // DDR List
-                    DdrData ddrData = new DdrData(ddr, columnList.GetColumnByName(ddr.Name).ColumnIndex);
-                    DdrList.Add(ddrData);
-                    // A negative switcher index means the column has no switcher input, so the tab
-                    // is never marked program or preview for it.
-                    if (0 <= ddrData.SwitIndex)
-                        tabItemToInit.SourcesList.Add(ddrData.SwitIndex);
+                    Column ddrColumn = columnList.GetColumnByName(ddr.Name);
+                    if (ddrColumn != null)
+                    {
+                        DdrData ddrData = new DdrData(ddr, ddrColumn.ColumnIndex);
+                        DdrList.Add(ddrData);
+                        // A negative switcher index means the column has no switcher input, so the tab
+                        // is never marked program or preview for it.
+                        if (0 <= ddrData.SwitIndex)
+                            tabItemToInit.SourcesList.Add(ddrData.SwitIndex);
+                    }
 
                     Column colDDR = Components.UI.Switcher.ColumnList.GetColumnList().GetColumnByName(ddrName);
 
