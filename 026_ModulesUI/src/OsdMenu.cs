@@ -56,6 +56,7 @@ namespace Modules.UI
 
         public override void ExitMenu()
         {
+            _IsActive = false;
             var config = Config.Singleton;
 
             if (SelectedCameraIndex >= 0 && SelectedCameraIndex < config.Cameras.Count)
