@@ -644,7 +644,7 @@ namespace Modules.UI.OutputConfig
     private IColorInputSource _videoColorSource;
     internal string _sourceName;
     private string _audio;
-    private bool _connectionTypeComponent;
+    private bool _connectionTypeComponent = true;
     private string _signalType;
     private bool _enabled;
     private bool _isSD;
