@@ -17,7 +17,7 @@ namespace Modules.UI.OutputConfig
       // Empty is compared by reference; a null item also fails here and reaches the next check.
       if (configRow == OutputConfigRow.Empty)
         templateKey = "SeparatorTemplate";
-      else if (configRow.OutputIndex.HasValue)
+      else if (configRow == null || configRow.OutputIndex.HasValue)
         templateKey = "OutputConfigRowTemplate";
       else if (configRow.DisplayIndex.HasValue)
         templateKey = "DisplayTemplate";
@@ -26,7 +26,7 @@ namespace Modules.UI.OutputConfig
       else if (configRow.StreamingIndex.HasValue)
         templateKey = "StreamingTemplate";
 
-      var template = element.TryFindResource(templateKey) as DataTemplate;
+      var template = templateKey == null ? null : element.TryFindResource(templateKey) as DataTemplate;
 
       // A missing or unmatched key falls back to the standard output row layout.
       if (template == null)
