@@ -57,17 +57,17 @@ namespace Modules.UI
         /// MaxNumberOfStreamings.
         /// </summary>
         public static int NumberOfStreamings = Math.Min(MaxNumberOfStreamings, ExtraConfigurableEncoders + (string.IsNullOrEmpty(FrameWork.Versions.CLR.Access.Setting("/streaming/num_configurable_encoders")) ? 0 : int.Parse(FrameWork.Versions.CLR.Access.Setting("/streaming/num_configurable_encoders"))));
-        public static bool HDMIOnly = FrameWork.Versions.CLR.Access.Setting("/hardware/hdmi_only").Equals("true", StringComparison.OrdinalIgnoreCase);
+        public static bool HDMIOnly = string.Equals(FrameWork.Versions.CLR.Access.Setting("/hardware/hdmi_only"), "true", StringComparison.OrdinalIgnoreCase);
         /// <summary>
         /// Interlaced SD is assumed supported when the setting is absent.
         /// </summary>
         public static bool SupportsInterlacedSD = FrameWork.Versions.CLR.Access.Setting("/hardware/supports_interlaced_sd") == null || FrameWork.Versions.CLR.Access.Setting("/hardware/supports_interlaced_sd").Equals("true", StringComparison.OrdinalIgnoreCase);
-        public static bool SDIOnly = FrameWork.Versions.CLR.Access.Setting("/hardware/sdi_only").Equals("true") || HDMIOnly;
+        public static bool SDIOnly = string.Equals(FrameWork.Versions.CLR.Access.Setting("/hardware/sdi_only"), "true") || HDMIOnly;
         public static readonly bool IsHLC = FrameWork.Versions.CLR.Access.ProductType() == ProductType.HLC;
         public static int NumberOfNetworkOutputs = Components.UI.VideoControls.Interfaces.Constants.NumberOfNetworkOutputs;
         public static bool IsVMC1 = FrameWork.Versions.CLR.Access.ProductType() == ProductType.VMC1;
-        public static bool SupportsGenlock = FrameWork.Versions.CLR.Access.Setting("/output_hw/genlock").Equals("true") && OutputHardwareExists;
-        public static bool SupportsFailsafe = FrameWork.Versions.CLR.Access.Setting("/output_hw/fail_safe").Equals("true") && OutputHardwareExists;
+        public static bool SupportsGenlock = string.Equals(FrameWork.Versions.CLR.Access.Setting("/output_hw/genlock"), "true") && OutputHardwareExists;
+        public static bool SupportsFailsafe = string.Equals(FrameWork.Versions.CLR.Access.Setting("/output_hw/fail_safe"), "true") && OutputHardwareExists;
         public static bool IsSwitcherHD = SwitcherProperties.YRes > 576;
         public static string NewtworkAddress = "http://" + NetworkUtilities.GetComputerName() + ":49480/TCXD.mpg";
 
@@ -768,6 +768,8 @@ namespace Modules.UI
 
             int? temp;
             var source = GetVideoSource(row, true, out temp);
+            if (source == null)
+                return;
 
             if (source.Bus != null)
             {
@@ -900,8 +902,8 @@ namespace Modules.UI
 
             // The position in FollowSourceIndecies equals the followed output number, because
             // CreateSourcesList adds one follow entry per network output in order.
-            var follows = row.FollowSourceIndecies.Select(i => row.SourcesList[i]).ToList();
-            if (follows.Contains(row.VideoSource))
+            var follows = row.FollowSourceIndecies.Select(i => i == 0 ? null : row.SourcesList[i]).ToList();
+            if (row.VideoSource != null && follows.Contains(row.VideoSource))
             {
                 followOutput = follows.IndexOf(row.VideoSource);
                 if (referToFollowing)
