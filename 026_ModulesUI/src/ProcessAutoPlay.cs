@@ -150,7 +150,7 @@ namespace Modules.UI
             {
                 if (colindex.Value == CameON)
                 {
-                    if (m_ColumnList.GetColumnByColumnIndex(colindex.Key).IsUserDdr)
+                    if (m_ColumnList.GetColumnByColumnIndex(colindex.Key) != null && m_ColumnList.GetColumnByColumnIndex(colindex.Key).IsUserDdr)
                     {
                         var ddr = m_DDRList.FirstOrDefault(x => x.Key.Equals(colindex.Key));
                         // The player is started or stopped only once the special preset load has
