@@ -46,7 +46,7 @@ namespace Modules.UI
 
 
             // Background thread so it never keeps the process alive; it loops until the exit event
-            // sets IsExiting.
+            // or disposal sets IsExiting.
             var deltasThread = new Thread(UpdateDeltasThreadProc)
             {
                 IsBackground = true,
@@ -444,12 +444,12 @@ namespace Modules.UI
                         double shortcutValue = Convert.ToDouble(e.Value);
 
                         // A value of 127 or 128 counts as center and gives 0. A value of 255 gives
-                        // 128 rather than about 1. Anything else maps as (v - 128) / 128; for
+                        // 1. Anything else maps as (v - 128) / 128; for
                         // example 64 gives -0.5.
                         if (shortcutValue >= 127 && shortcutValue <= 128) // work around devices that send 128 for a center value instead of the 127 in the spec
                             val = 0;
                         else if (shortcutValue == 255)
-                            val = 128.0;
+                            val = 1.0;
                         else
                             val = (shortcutValue - 128.0) / 128.0;
                         // make sure the value has actually changed
@@ -478,16 +478,14 @@ namespace Modules.UI
                                         return false;
 
                                     // Inverted so that pushing the joystick forward tilts in the
-                                    // expected direction. The value is negated again for each
-                                    // selected option, so with two selected options the second
-                                    // gets the opposite sign.
-                                    val = -val;
+                                    // expected direction. The sign is applied when the value
+                                    // is set, so every selected option gets the same sign.
                                     shortcut.ShortcutName = option.Prefix + "_set_tilt_speed";
                                     break;
                                 default: shortcut.ShortcutName = option.Prefix + (FocusMode ? "_set_focus_delta" : "_set_zoom_speed");
                                     break;
                             }
-                            shortcut.Value = val;
+                            shortcut.Value = item == "y" ? -val : val;
                             shortcut.CreatedByDelegate = true;
                             e.Delegated = true;
 
@@ -582,6 +580,7 @@ namespace Modules.UI
                 if (disposing)
                 {
                 }
+                IsExiting = true;
                 _ThrottleTimer.Dispose();
                 _ThrottleResetEvent.Dispose();
                 _Disposed = true;
