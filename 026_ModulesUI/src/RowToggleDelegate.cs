@@ -61,16 +61,17 @@ namespace Modules.UI
             {
                string del_shortcutName = e.ShortcutName.ReplaceFirst(m_delegatePrefix, selectedOption.Prefix);
 
+               ShortcutEventArgs del_e = e.Clone();
+
                // Selecting the colour group a row already has sends -1 instead, so a second press
-               // clears it; the rewritten e.Value then carries over to the rows that follow.
+               // clears it; only that row's event is rewritten.
                if (del_shortcutName.Contains("color_group"))
                {
                   object state = Shortcuts.GetShortcuts().GetState(del_shortcutName);
                   if (state is int && e.Value is int && (int)state == (int)e.Value)
-                     e.Value = -1;
+                     del_e.Value = -1;
                }
 
-               ShortcutEventArgs del_e = e.Clone();
                del_e.ShortcutName = del_shortcutName;
                del_e.CreatedByDelegate = true;
                e.Delegated = true;
