@@ -452,6 +452,9 @@ namespace Modules.UI
                 {
                     Column column = (Column)sender;
                     int index = column.ColumnIndex;
+                    HardwareItem storedItem = HardwareItems.Find(h => h.Name == column.Id);
+                    if (storedItem != null)
+                        storedItem.Alias = column.CustomLongName;
                     // Sends the rename keyed by ColumnIndex, not by the Id used as the name in the
                     // hardware configuration.
                     hardwareName.Add(new XElement("hardware", new XAttribute("index", index.ToString()), new XAttribute("name", column.CustomLongName)));
