@@ -52,9 +52,10 @@ namespace Modules.UI
                     #region for sharing path with share name
                     Process p = new Process();
                     p.StartInfo.FileName = "net.exe";
-                    // The parent of fullPath is shared, not the path itself. For example,
-                    // "C:\Media\Macros\x" shares "C:\Media\Macros".
-                    p.StartInfo.Arguments = String.Format(@"share ""{0}""=""{1}"" /Grant:Everyone,Full /unlimited", shareName, System.IO.Path.GetDirectoryName(fullPath));
+                    // fullPath itself is shared, without a trailing separator. For example,
+                    // "C:\Media\Macros\" shares "C:\Media\Macros".
+                    string sharedPath = fullPath.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
+                    p.StartInfo.Arguments = String.Format(@"share ""{0}""=""{1}"" /Grant:Everyone,Full /unlimited", shareName, sharedPath);
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.Start();
                     // Waits at most one second before setting permissions. If net.exe is still
@@ -67,7 +68,7 @@ namespace Modules.UI
                     p1.StartInfo.FileName = @"Icacls.exe";
                     // (OI)(CI) makes files and subfolders inherit full control, /T applies it
                     // recursively, and /C keeps going past errors.
-                    p1.StartInfo.Arguments = String.Format(@"""{0}"" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", System.IO.Path.GetDirectoryName(fullPath));
+                    p1.StartInfo.Arguments = String.Format(@"""{0}"" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", sharedPath);
                     p1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p1.Start();
                     #endregion
