@@ -240,17 +240,18 @@ namespace Modules.UI.Shortcut_Delegates.Gemini
         {
             int? bank = Switcher.GeminiBank;
             // The value must be a numeric string, and int.Parse throws on anything else. The
-            // position is a zero-based index into the bank table, and ElementAt throws when it is
-            // past the end.
+            // position is a zero-based index into the bank table, and a press past the end is
+            // ignored.
             int position = int.Parse((string)args.Value);
             // Only banks 1 to 3 have tables, so with no bank or another bank the press is ignored.
             if (!bank.HasValue || bank.Value < 1 || bank.Value > 3) return;
 
             string source = string.Empty;
             if (args.ShortcutName.EndsWith("_crosspoint_source"))
-                source = OutTable[bank.Value].ElementAt(position);
+                source = OutTable[bank.Value].ElementAtOrDefault(position);
             else
-                source = MixTable[bank.Value].ElementAt(position);
+                source = MixTable[bank.Value].ElementAtOrDefault(position);
+            if (source == null) return;
 
             ShortcutEventArgs forwarded = args.Clone();
             // Removes this strip's prefix, e.g. "strip2_x_crosspoint_source" becomes
@@ -277,7 +278,8 @@ namespace Modules.UI.Shortcut_Delegates.Gemini
             string source = (string)args.Value;
 
             // When a bank is known, only that table is searched. A bank value outside 1 to 3 has
-            // no key here, and the indexer throws.
+            // no table here, and the change is ignored.
+            if (bank.HasValue && (bank.Value < 1 || bank.Value > 3)) return;
             if (bank.HasValue)
             {
                 if (args.ShortcutName.EndsWith("_crosspoint_source"))
