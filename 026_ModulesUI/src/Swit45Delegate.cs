@@ -414,7 +414,7 @@ namespace Modules.UI
                         {
                             foreach(string overlayPrefix in OverlayPrefixes)
                             {
-                                if ((ms_shortcuts.GetState("swit45_transition_delegate") as string).Contains(overlayPrefix))
+                                if (((ms_shortcuts.GetState("swit45_transition_delegate") as string) ?? "").Contains(overlayPrefix))
                                 {
                                     string overlaySelectShortcutName = shortcutName.Replace(overlaySelectSuffix, overlayPrefix + "_select");
                                     ShortcutEventArgs newEvent = e.Clone();
@@ -425,8 +425,8 @@ namespace Modules.UI
                                     ms_shortcuts.TriggerShortcut(overlaySelectShortcutName, newEvent, ShortcutProcessing.EnforceDelegateOptions, false);
                                 }
                             }
-                            if ((ms_shortcuts.GetState("swit45_transition_delegate") as string).Contains("background") ||
-                                (ms_shortcuts.GetState("swit45_transition_delegate") as string).Contains("ftb"))
+                            if (((ms_shortcuts.GetState("swit45_transition_delegate") as string) ?? "").Contains("background") ||
+                                ((ms_shortcuts.GetState("swit45_transition_delegate") as string) ?? "").Contains("ftb"))
                             {
                                 string backgroundDelegateShortcutName = "main_fx_select_named_input";
                                 ShortcutEventArgs newEvent = e.Clone();
@@ -444,8 +444,8 @@ namespace Modules.UI
                         }
                     }
                 }
-                else if (e.ShortcutName.Contains("_overlay_take") ||
-                    e.ShortcutName.Contains("_overlay_auto"))
+                else if (i == 0 && (e.ShortcutName.Contains("_overlay_take") ||
+                    e.ShortcutName.Contains("_overlay_auto")))
                 {
                     foreach (DelegateOption o in SelectedOptions)
                     {
