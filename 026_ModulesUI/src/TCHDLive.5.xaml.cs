@@ -362,10 +362,10 @@ namespace Modules.UI
                             // For output-audio previews, AudioRowNum maps to a logical output id.
                             // That id may name an output or, failing that, an input acting as
                             // master, and the slider updates only when the changed Index matches.
-                            if ((preview.VideoSource.AudioType == FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.outputaudioon)
+                            if (preview.VideoSource != null && ((preview.VideoSource.AudioType == FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.outputaudioon)
                                 || (preview.VideoSource.AudioType == FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.outputaudioonnostream)
                                 || (preview.VideoSource.AudioType == FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.outputaudioonwithdvetobil)
-                                || (preview.VideoSource.AudioType == FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.outputaudioonwithdve))
+                                || (preview.VideoSource.AudioType == FrameWork.Data.Switcher.display_settings.Types.video_source_type.Types.audio_source_enum.outputaudioonwithdve)))
                             {
                                 string outputId = m_AudioMixer.GetLogicalOutput(preview.VideoSource.AudioRowNum);
                                 OutputStream output = m_AudioMixer.AudioMixerConfig.ActivePreset.Outputs.Where(outp => outp.Id == outputId).FirstOrDefault();
