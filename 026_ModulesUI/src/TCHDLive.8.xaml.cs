@@ -188,7 +188,7 @@ namespace Modules.UI
 				var key = string.Format("WebKey {0:00}", i);
 
 				//IF the key has no current value
-				if(!currentkeys.Contains(key))
+				if(!currentkeys.Contains(key) && !notReset.ContainsKey(key))
 				{
 					//Add blank key and value
 					notReset.Add(key, "");
