@@ -282,6 +282,7 @@ namespace Modules.UI
                                // The new process reports its own exit to this same handler, so the
                                // helper is restarted again each time it exits.
                                process.Exited += OnMacroApplicationExited;
+                               process.EnableRaisingEvents = true;
                                process.StartInfo = psi;
                                process.Start();
                            }) { Name = "UI.OnMacroApplicationExited", IsBackground = true }.Start();
@@ -372,7 +373,8 @@ namespace Modules.UI
 
             // The show tab goes at position 1 in the area's children, after the switcher pane of
             // either kind has been removed.
-            Main_Switcher_Area.Children.Insert(1, _showTab);
+            if (!Main_Switcher_Area.Children.Contains(_showTab))
+                Main_Switcher_Area.Children.Insert(1, _showTab);
         }
 
         internal void SetupMainSwitcherPaneView()
