@@ -109,9 +109,9 @@ namespace Modules.UI
       // Now auto-record/stream settings
 
       b = false;
-      // When the auto_record_and_stream feature is on, the saved rec/strm flags are not read, so
+      // When the auto_record_and_stream feature is off, the saved rec/strm flags are not read, so
       // m_recStart, m_recEnd, m_strmStart and m_strmEnd stay false from the reset above.
-      if (! FrameWork.Versions.CLR.Access.Setting("/features/auto_record_and_stream").Equals("true")) { 
+      if (FrameWork.Versions.CLR.Access.Setting("/features/auto_record_and_stream").Equals("true")) { 
         bool.TryParse(sh.GetAttribute("rec_start_enabled", SESSION), out m_recStart);
         this.AutoRecordStart.IsChecked = m_recStart;
         bool.TryParse(sh.GetAttribute("rec_end_enabled", SESSION), out m_recEnd);
@@ -139,8 +139,8 @@ namespace Modules.UI
       sh.SetAttribute("end_time_enabled", EndTimecodeEnabled.IsChecked.Value.ToString(), SESSION, false);
       sh.SetAttribute("subtract_enabled", Subtract12Checkbox.IsChecked.Value.ToString(), SESSION, false);
       
-      // The four auto flags are saved only when the feature is off, which matches LoadTimecode.
-      if (! FrameWork.Versions.CLR.Access.Setting("/features/auto_record_and_stream").Equals("true")) {
+      // The four auto flags are saved only when the feature is on, which matches LoadTimecode.
+      if (FrameWork.Versions.CLR.Access.Setting("/features/auto_record_and_stream").Equals("true")) {
         sh.SetAttribute("rec_start_enabled", AutoRecordStart.IsChecked.Value.ToString(), SESSION, false);
         sh.SetAttribute("rec_end_enabled", AutoRecordEnd.IsChecked.Value.ToString(), SESSION, false);
         sh.SetAttribute("strm_start_enabled", AutoStreamStart.IsChecked.Value.ToString(), SESSION, false);
