@@ -57,18 +57,21 @@ namespace Modules.UI
                 bool bExist = false;
                 if (messageElement.Attribute("name") != null)
                 {
-                    foreach (DdrTcClient client in m_DdrTcClients)
+                    lock (m_DdrTcClients)
                     {
-                        if (client.Name == messageElement.Attribute("name").Value)
+                        foreach (DdrTcClient client in m_DdrTcClients)
                         {
-                            bExist = true;
-                            break;
+                            if (client.Name == messageElement.Attribute("name").Value)
+                            {
+                                bExist = true;
+                                break;
+                            }
                         }
-                    }
 
-                    if (!bExist)
-                    {
-                        m_DdrTcClients.Add(new DdrTcClient(messageElement.Attribute("name").Value));
+                        if (!bExist)
+                        {
+                            m_DdrTcClients.Add(new DdrTcClient(messageElement.Attribute("name").Value));
+                        }
                     }
                 }
             }
@@ -77,10 +80,13 @@ namespace Modules.UI
             {
                 if (messageElement.Attribute("name") != null)
                 {
-                    List<DdrTcClient> lstRemove = m_DdrTcClients.Where(client => (messageElement.Attribute("name").Value == client.Name)).ToList();
-                    foreach (DdrTcClient tcUpdate in lstRemove)
+                    lock (m_DdrTcClients)
                     {
-                        m_DdrTcClients.Remove(tcUpdate);
+                        List<DdrTcClient> lstRemove = m_DdrTcClients.Where(client => (messageElement.Attribute("name").Value == client.Name)).ToList();
+                        foreach (DdrTcClient tcUpdate in lstRemove)
+                        {
+                            m_DdrTcClients.Remove(tcUpdate);
+                        }
                     }
                 }
             }
@@ -90,18 +96,25 @@ namespace Modules.UI
                 bool bExist = false;
                 if (messageElement.Attribute("name") != null)
                 {
-                    foreach (DdrTcClient client in m_DdrPlaylistClients)
+                    lock (m_DdrPlaylistClients)
                     {
-                        if (client.Name == messageElement.Attribute("name").Value)
+                        foreach (DdrTcClient client in m_DdrPlaylistClients)
                         {
-                            bExist = true;
-                            break;
+                            if (client.Name == messageElement.Attribute("name").Value)
+                            {
+                                bExist = true;
+                                break;
+                            }
+                        }
+
+                        if (!bExist)
+                        {
+                            m_DdrPlaylistClients.Add(new DdrTcClient(messageElement.Attribute("name").Value));
                         }
                     }
 
                     if (!bExist)
                     {
-                        m_DdrPlaylistClients.Add(new DdrTcClient(messageElement.Attribute("name").Value));
                         // A new playlist client needs the full current state, so every last-known
                         // playlist is queued again and reaches all playlist clients, not only the
                         // new one.
@@ -114,10 +127,13 @@ namespace Modules.UI
             {
                 if (messageElement.Attribute("name") != null)
                 {
-                    List<DdrTcClient> lstRemove = m_DdrPlaylistClients.Where(client => (messageElement.Attribute("name").Value == client.Name)).ToList();
-                    foreach (DdrTcClient tcUpdate in lstRemove)
+                    lock (m_DdrPlaylistClients)
                     {
-                        m_DdrPlaylistClients.Remove(tcUpdate);
+                        List<DdrTcClient> lstRemove = m_DdrPlaylistClients.Where(client => (messageElement.Attribute("name").Value == client.Name)).ToList();
+                        foreach (DdrTcClient tcUpdate in lstRemove)
+                        {
+                            m_DdrPlaylistClients.Remove(tcUpdate);
+                        }
                     }
                 }
             }
@@ -233,9 +249,8 @@ namespace Modules.UI
                     playlistUpdates.Enqueue(item);
                 }
 
-                // Clearing means the merged page is rebuilt from scratch as the queued updates
-                // arrive again. Until then the stored set is empty, so a resend before the next
-                // update leaves nothing stored.
+                // The stored set is refilled from the queue as the timecode thread sends these
+                // again, so the merged page keeps every player's playlist.
                 lastPlaylistUpdates.Clear();
             }
         }
@@ -266,7 +281,12 @@ namespace Modules.UI
 
                     while (playlistUpdates.Count > 0)
                     {
-                        SendToClients(playlistUpdates.Dequeue().ToString(), MessageType.Playlist);
+                        XElement playlistUpdate = playlistUpdates.Dequeue();
+                        if (playlistUpdate.Elements().Count() > 0)
+                        {
+                            lastPlaylistUpdates[playlistUpdate.Elements().First().Name.ToString()] = playlistUpdate;
+                        }
+                        SendToClients(playlistUpdate.ToString(), MessageType.Playlist);
                     }
                 }
             }
@@ -472,7 +492,8 @@ namespace Modules.UI
             {
                 //this ci update
 
-                if (m_IntervalTriggerTimes[i] < m_TimeClient.CurrentTS)
+                if (m_IntervalTriggerTimes[i] < m_TimeClient.CurrentTS ||
+                    m_IntervalTriggerTimes[i] - m_TimeClient.CurrentTS > TimeSpan.FromSeconds(INTERVALS[i]))
                 {
                     schedulerMessage.Add(
                         new XElement("scheduler_trigger",
@@ -485,7 +506,8 @@ namespace Modules.UI
                     m_IntervalTriggerTimes[i] = m_TimeClient.CurrentTS.Add(TimeSpan.FromSeconds(INTERVALS[i]));
                 }
 
-                if (m_RandomIntervalTriggerTimes[i] < m_TimeClient.CurrentTS)
+                if (m_RandomIntervalTriggerTimes[i] < m_TimeClient.CurrentTS ||
+                    m_RandomIntervalTriggerTimes[i] - m_TimeClient.CurrentTS > TimeSpan.FromSeconds(INTERVALS[i] * (1 + RAND_FACTOR)))
                 {
                     schedulerMessage.Add(
                         new XElement("scheduler_trigger",
@@ -541,7 +563,12 @@ namespace Modules.UI
                 String dataString = xmlMsg.GetDataString();
                 List<DdrTcClient> lstCloseClients = new List<DdrTcClient>();
 
-                List<DdrTcClient> activeClients = messageType == MessageType.Playlist ? m_DdrPlaylistClients : m_DdrTcClients;
+                List<DdrTcClient> clientList = messageType == MessageType.Playlist ? m_DdrPlaylistClients : m_DdrTcClients;
+                List<DdrTcClient> activeClients;
+                lock (clientList)
+                {
+                    activeClients = clientList.ToList();
+                }
 
                 foreach (DdrTcClient ddrClient in activeClients)
                 {
@@ -568,7 +595,10 @@ namespace Modules.UI
                 {
                     var clients = messageType == MessageType.Playlist ? m_DdrPlaylistClients : m_DdrTcClients;
 
-                    clients.Remove(ddrClient);
+                    lock (clients)
+                    {
+                        clients.Remove(ddrClient);
+                    }
                 }
             }
         }
