@@ -43,14 +43,13 @@ namespace Modules.UI
         /**************************************************************************/
         static public void FindSpecificParentAndDoAction<T>(FrameworkElement obj, Action<T> action) where T : DependencyObject
         {
-            // The walk starts from the parent's parent, so the direct parent itself is never
-            // tested against T.
+            // The walk starts from the direct parent, which is tested against T first.
             DependencyObject parent = obj.Parent;
             if (parent == null) return;
-            do 
+            while (parent != null && (parent as T) == null)
             {
                 parent = LogicalTreeHelper.GetParent(parent);
-            } while (parent != null && (parent as T) == null);
+            }
             
             // Action runs only when an ancestor of type T was found; a null parent does not match.
             if ((parent as T) is T)
@@ -65,14 +64,14 @@ namespace Modules.UI
         static public Window GetTopParent(FrameworkElement obj)
         {
 
-            // Climbs until an element whose direct base type is Window, so a type deriving Window
-            // through another class is not matched.
+            // Climbs from the direct parent until an element that is a Window, including types
+            // deriving Window through another class.
             DependencyObject parent = obj.Parent;
 
-            do
+            while (!(parent is Window))
             {
                 parent = LogicalTreeHelper.GetParent(parent);
-            } while (parent.GetType().BaseType != typeof(Window));
+            }
 
 
             return parent as Window;
