@@ -780,7 +780,7 @@ namespace Modules.UI
                 // goes to the A or B row. Because 3 is already caught by the first test, only 2
                 // reaches the C or D branch. Replace swaps every occurrence of "ac" or "bd" in the
                 // name, not only the row token.
-                int? acbdState = (int?)ms_shortcuts.GetState("virtualinputs_select_rowtoggle_acbd_delegate_flags");
+                int? acbdState = (int?)ms_shortcuts.GetState(Prefix + "_select_rowtoggle_acbd_delegate_flags");
                 if (acbdState.HasValue)
                 {
                     string id = string.Empty;
@@ -809,7 +809,7 @@ namespace Modules.UI
             }
             else if (e.ShortcutName.EndsWith("_bd_switch_color_group") && e.Value != null)
             {
-                int? acbdState = (int?)ms_shortcuts.GetState("virtualinputs_select_rowtoggle_acbd_delegate_flags");
+                int? acbdState = (int?)ms_shortcuts.GetState(Prefix + "_select_rowtoggle_acbd_delegate_flags");
                 if (acbdState.HasValue)
                 {
                     string id = string.Empty;
@@ -881,6 +881,7 @@ namespace Modules.UI
                             id = selectedDelegate + "_select_index";
                         }
                     }
+                    newEventArgs.ShortcutName = id;
                     ms_shortcuts.TriggerShortcut(id, newEventArgs, ShortcutProcessing.DelegatedFlags, e.IsLogged);
                 }
 
