@@ -349,13 +349,13 @@ namespace Modules.UI
 		public void LoadSavedSlot()
 		{
 			// If the saved index is missing or unparsable, slot 0 is used. An index past the end
-			// of InterfaceSlots also resets to 0.
+			// of the slot menu items also resets to 0.
 			string selectedIndex = session.GetAttribute(m_Name + "_selectedslot", "workspaces");
 			int index = 0;
 			if (!string.IsNullOrEmpty(selectedIndex))
 				Int32.TryParse(selectedIndex, out index);
 
-			if (index >= InterfaceSlots.Count)
+			if (index >= m_slots.Count)
 				index = 0;
 
 			// Checking the item raises OnSlotChecked, which selects the slot and loads its
@@ -847,11 +847,11 @@ namespace Modules.UI
 									parent.ColumnDefinitions[column + 1].Width = new GridLength(m_splitterDefaults[currSplitter].Second, GridUnitType.Star);
 									SessionHandler.GetSessionHandler().SetAttribute(
 										SelectedInterfaceSlot.SavePrefix + "splitter_first_" + modeStr + "_" + counter,
-										parent.ColumnDefinitions[column].Width.Value.ToString(),
+										parent.ColumnDefinitions[column].Width.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 										"workspace_splitters", false);
 									SessionHandler.GetSessionHandler().SetAttribute(
 										SelectedInterfaceSlot.SavePrefix + "splitter_second_" + modeStr + "_" + counter,
-										parent.ColumnDefinitions[column + 1].Width.Value.ToString(),
+										parent.ColumnDefinitions[column + 1].Width.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 										"workspace_splitters", false);
 								}
 							}
@@ -869,11 +869,11 @@ namespace Modules.UI
 									parent.RowDefinitions[row + 1].Height = new GridLength(m_splitterDefaults[currSplitter].Second, GridUnitType.Star);
 									SessionHandler.GetSessionHandler().SetAttribute(
 										SelectedInterfaceSlot.SavePrefix + "splitter_first_" + modeStr + "_" + counter,
-										parent.RowDefinitions[row].Height.Value.ToString(),
+										parent.RowDefinitions[row].Height.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 										"workspace_splitters", false);
 									SessionHandler.GetSessionHandler().SetAttribute(
 										SelectedInterfaceSlot.SavePrefix + "splitter_second_" + modeStr + "_" + counter,
-										parent.RowDefinitions[row + 1].Height.Value.ToString(),
+										parent.RowDefinitions[row + 1].Height.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 										"workspace_splitters", false);
 								}
 							}
@@ -922,11 +922,11 @@ namespace Modules.UI
 							{
 								SessionHandler.GetSessionHandler().SetAttribute(
 									SelectedInterfaceSlot.SavePrefix + "splitter_first_" + modeStr + "_" + counter,
-									parent.ColumnDefinitions[column].Width.Value.ToString(),
+									parent.ColumnDefinitions[column].Width.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 									"workspace_splitters", false);
 								SessionHandler.GetSessionHandler().SetAttribute(
 									SelectedInterfaceSlot.SavePrefix + "splitter_second_" + modeStr + "_" + counter,
-									parent.ColumnDefinitions[column + 1].Width.Value.ToString(),
+									parent.ColumnDefinitions[column + 1].Width.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 									"workspace_splitters", false);
 							}
 						}
@@ -939,11 +939,11 @@ namespace Modules.UI
 							{
 								SessionHandler.GetSessionHandler().SetAttribute(
 									SelectedInterfaceSlot.SavePrefix + "splitter_first_" + modeStr + "_" + counter,
-									parent.RowDefinitions[row].Height.Value.ToString(),
+									parent.RowDefinitions[row].Height.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 									"workspace_splitters", false);
 								SessionHandler.GetSessionHandler().SetAttribute(
 									SelectedInterfaceSlot.SavePrefix + "splitter_second_" + modeStr + "_" + counter,
-									parent.RowDefinitions[row + 1].Height.Value.ToString(),
+									parent.RowDefinitions[row + 1].Height.Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
 									"workspace_splitters", false);
 							}
 						}
