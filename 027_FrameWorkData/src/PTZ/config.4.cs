@@ -629,7 +629,7 @@ namespace FrameWork.Data.PTZ {
         /// example, ModelName is 1 &lt;&lt; 3 | 2 = 10, LeftDegree is 2 &lt;&lt; 3 | 1 = 17 and
         /// CanChangeImageFlipMode is 7 &lt;&lt; 3 | 0 = 56.
         /// </summary>
-        private static readonly uint[] _cameraSpecsFieldTags = new uint[] { 56, 33, 17, 49, 10, 64, 25, 72, 41 };
+        private static readonly uint[] _cameraSpecsFieldTags = new uint[] { 56, 41, 17, 49, 10, 64, 25, 72, 33 };
         
         public const int ModelNameFieldNumber = 1;
         private bool hasModelName;
