@@ -42,6 +42,8 @@ namespace Application.UI.NDIRouting
             int ix = -1;
             bool ready2Update;
 
+            lock (_protoLock)
+            {
             do
             {
                 ready2Update = false;
@@ -128,6 +130,7 @@ namespace Application.UI.NDIRouting
                 }
             }
             while(!_State.ChangedAndSync());
+            }
         }
 
         public void ClearRoute(RxTreeItemVM receiverVM)
