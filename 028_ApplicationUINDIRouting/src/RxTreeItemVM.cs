@@ -80,6 +80,7 @@ namespace Application.UI.NDIRouting
                 if (_ConnectedTo != value)
                 {
                     _ConnectedTo = value;
+                    NotifyPropertyChanged("Status");
                     NotifyPropertyChanged("ConnectedTo");
                 }
             }
