@@ -119,12 +119,22 @@ namespace Application.UI.NDIRouting
             //--- At this point _viewModel should contain all the items we want, so iteratively 'merging' them in
 
             int jx;
-            // Inserts or merges by position, assuming surviving hosts keep their order.
-            for (jx = 0; jx < _ViewModel.Count; jx++)
+            // Inserts or merges by position, moving surviving hosts into the new order.
+            for (jx = 0; jx < _ViewModel.Count && jx < hostItems.Count; jx++)
             {
                 if (_ViewModel[jx].HostName != hostItems[jx].HostName)
                 {
-                    _ViewModel.Insert(jx, hostItems[jx]);
+                    var existing = _ViewModel.Skip(jx + 1).FirstOrDefault(v => v.HostName == hostItems[jx].HostName);
+                    if (existing != null)
+                    {
+                        _ViewModel.Remove(existing);
+                        _ViewModel.Insert(jx, existing);
+                        existing.Merge(hostItems[jx].Senders);
+                    }
+                    else
+                    {
+                        _ViewModel.Insert(jx, hostItems[jx]);
+                    }
                 }
                 else
                 {
