@@ -80,13 +80,15 @@ namespace Application.UI.NDIRouting
             int idx0 = 0;
             // Assumes the surviving senders are already in the same relative order as newSenders.
             // Matching items are left as they are, and their FullName is never refreshed.
-            for ( ; idx0 < _Senders.Count; idx0++)
+            for ( ; idx0 < _Senders.Count && idx0 < newSenders.Count; idx0++)
             {
                 if (_Senders[idx0].Label != newSenders[idx0].Label)
                     _Senders.Insert(idx0, newSenders[idx0]);
             }
             while (idx0 < newSenders.Count)
                 _Senders.Add(newSenders[idx0++]);
+            while (_Senders.Count > newSenders.Count)
+                _Senders.RemoveAt(_Senders.Count - 1);
         }
 
         public ObservableCollection<TxTreeItemVM> Senders
