@@ -174,8 +174,8 @@ namespace FrameWork.Communication3.CLR.Experimental
         Xml Processed_Xml = new Xml(message.GetDataString());
 
         CommunicationsMessageEventHandler eh;
-        // Handlers receive the incoming message itself in the event args.
-        CommunicationsMessageEventArgs args = new CommunicationsMessageEventArgs(message); 
+        // Handlers receive a copy of the incoming message in the event args.
+        CommunicationsMessageEventArgs args = new CommunicationsMessageEventArgs(Processed_Xml); 
         eh = this._CommunicationsReceived;
         if (eh != null){
           eh(this, args);
