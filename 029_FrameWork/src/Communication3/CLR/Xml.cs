@@ -101,6 +101,7 @@ public partial class Xml : IDisposable {
       if (this.m_pUnmanagedXml != null) {
         FrameWork_Communication3_xml_message___dtor_xml(this.m_pUnmanagedXml);
         WRAP_DELETE(this.m_pUnmanagedXml);
+        this.m_pUnmanagedXml = null;
       }
     }
   }
