@@ -74,6 +74,7 @@ public partial class XmlTree : IDisposable {
       if (this.m_pUnmanagedXmlTree != null) {
         FrameWork_xml_tree___dtor_xml(this.m_pUnmanagedXmlTree);
         WRAP_delete(this.m_pUnmanagedXmlTree);
+        this.m_pUnmanagedXmlTree = null;
       }
     }
   }
