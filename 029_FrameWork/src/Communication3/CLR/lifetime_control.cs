@@ -19,7 +19,7 @@ public partial class lifetime_control : IDisposable {
   /// </summary>
   public void shutdown() {
     this.m_b_shutdown = true;
-    this.m_thread.Join();
+    this.m_thread?.Join();
     this.m_thread = null;
   }
   
