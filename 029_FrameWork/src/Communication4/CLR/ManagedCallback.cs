@@ -48,6 +48,7 @@ namespace FrameWork.Communication4.CLR
             unmanaged_callback *pUnmanagedCallback_s = m_unmanagedCallback;
             if (pUnmanagedCallback_s != null){
                 unmanaged_callback *returnValue = pUnmanagedCallback_s;
+                m_unmanagedCallback = null;
                 FrameWork_Communication4_implementation_unmanaged_callback___dtor_callback(returnValue);
                 WRAP_delete(returnValue);
             }
