@@ -23,6 +23,7 @@ namespace FrameWork.Communication4.CLR
                 pull *returnValue = pm_raw_pull_s;
                 FrameWork_Communication3_raw_pull___dtor_xml(returnValue);
                 WRAP_delete(returnValue);
+                m_raw_pull = null;
             }
         }
 
