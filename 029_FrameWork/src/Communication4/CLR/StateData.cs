@@ -157,6 +157,7 @@ namespace FrameWork.Communication4.CLR
         {
             if (this.SyncNeeded())
             {
+                m_sync_needed = false;
                 return base.Sync();
             }
             return false;
