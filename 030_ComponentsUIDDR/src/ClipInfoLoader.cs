@@ -159,7 +159,10 @@ namespace Components.UI.DDR
 
             public override void ProcessXml(Xml p_msg)
             {
-                ProcessXml(XElement.Parse(p_msg.GetDataString()));
+                XElement xml;
+                try { xml = XElement.Parse(p_msg.GetDataString()); }
+                catch (System.Xml.XmlException) { xml = new XElement("clips_loaded_list"); }
+                ProcessXml(xml);
             }
 
             public void ProcessXml(XElement xml)
@@ -478,7 +481,7 @@ namespace Components.UI.DDR
         private bool CreateClient(KeyValuePair<ClipModel, string>[] clips,Action finished)
         {
             lock (_clients)
-                if (_clients.All(client => client.Busy))
+                if (_clients.All(client => client.Busy) || (_isHlcPlayback && (DDRModel._info_player == null)))
                     return false;
                 else
                 {
