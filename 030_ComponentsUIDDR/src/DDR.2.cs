@@ -380,8 +380,10 @@ namespace Components.UI.DDR
                     return;
 
                 int itemwidth = (int)lvi.ActualWidth;
+                if (itemwidth <= 0)
+                    return;
                 // Stops if no whole item fits in a row, which also covers a viewer narrower than
-                // one item. An item width of zero would throw here.
+                // one item. An item width of zero has already stopped above.
                 int ItemsPerRow = (int)_scrollViewer.ActualWidth / itemwidth;
                 if (ItemsPerRow < 1)
                     return;
