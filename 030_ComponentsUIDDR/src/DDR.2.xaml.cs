@@ -211,15 +211,15 @@ namespace Components.UI.DDR
 			// Loading is set before the background task starts, so a second call made before the
 			// task runs is still rejected. It is cleared only in the LoadClipsInfo callback.
 			Model.CurrentPreset.Loading = true;
-			// The adds run on a worker thread, so the caller returns before any clip exists. Use
+			// The adds are queued on the dispatcher, so the caller returns before any clip exists. Use
 			// the loaded callback to act on the result.
-			Task.Run(
+			Dispatcher.BeginInvoke(new Action(
 				() =>
 				{
 					AddFilesInternal(index, autoClipForTransitions, files, true, loaded);
 					if (spoofShortcut)
 						SendAddClipsToMacro(files);
-				});
+				}));
 		}
 
 		private bool AddFilesInternal(int? index, bool autoClipForTransitions, string[] files, bool convertPath, Action loaded = null)
