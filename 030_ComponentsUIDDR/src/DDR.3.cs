@@ -382,7 +382,11 @@ namespace Components.UI.DDR
                 {
                     // A clip_tag matches only the first clip carrying that tag, and clip_index is
                     // then ignored.
-                    clipsList.Add(Model.CurrentPreset.Clips.FirstOrDefault(x => x.Tag == e.GetValue("clip_tag").ToString()));
+                    var taggedClip = Model.CurrentPreset.Clips.FirstOrDefault(x => x.Tag == e.GetValue("clip_tag").ToString());
+                    if (taggedClip != null)
+                    {
+                        clipsList.Add(taggedClip);
+                    }
                 }
                 else if(e.HasValue("clip_index"))
                 {
