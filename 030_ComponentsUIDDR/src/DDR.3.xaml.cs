@@ -94,9 +94,8 @@ namespace Components.UI.DDR
                 ? Visibility.Visible
                 : Visibility.Collapsed;
 
-            // This visibility is worked out before the item is rebuilt below, so it lands on the
-            // instance from the previous opening. The freshly created item keeps its default
-            // visibility.
+            // This visibility is worked out before the item is rebuilt below. It is applied to the
+            // instance from the previous opening here, and again to the freshly created item.
             Visibility showAddToPublishMenu = MyListBox.SelectedItems.Count > 0 && MyListBox.SelectedItems.Cast<ClipModel>().Any(x => x.IsTransition == false) ? Visibility.Visible : Visibility.Collapsed;
             if (addToPublishMenuItem != null)
                 addToPublishMenuItem.Visibility = showAddToPublishMenu;
@@ -196,6 +195,7 @@ namespace Components.UI.DDR
                     addToPublishMenuItem.Header = Framework.UI.Localization.LocalizedString.GetStringResource("AddToShareQueue");
                     addToPublishMenuItem.Click += new RoutedEventHandler(Share_Click);
                     addToPublishMenuItem.Tag = null;
+                    addToPublishMenuItem.Visibility = showAddToPublishMenu;
                     cm.Items.Add(addToPublishMenuItem);
                 }
             }
@@ -214,6 +214,7 @@ namespace Components.UI.DDR
                     {
                         addToBuffersMenuItem = new System.Windows.Controls.MenuItem();
                         addToBuffersMenuItem.Header = Framework.UI.Localization.LocalizedString.GetStringResource("SendTo");
+                        addToBuffersMenuItem.Visibility = MyListBox.SelectedItems.Count == 1 && (selectedClip.Type == DirectoryProperties.ShortcutType.Still || selectedClip.Type == DirectoryProperties.ShortcutType.Color) ? Visibility.Visible : Visibility.Collapsed;
                         // Enabled state is bound to the selected clip's IsTransition through an
                         // inverter. Sending to a buffer is disabled while a transition is
                         // selected, and the binding tracks later selection changes without
