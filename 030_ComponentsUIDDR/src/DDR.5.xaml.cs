@@ -137,7 +137,7 @@ namespace Components.UI.DDR
 						}
 					);
 				
-					Model.CurrentPreset.LoadClipsInfo(Model.CurrentPreset.Clips, clips =>
+					model.LoadClipsInfo(model.Clips, clips =>
 					{
 						// This callback runs after the clip info loads. It picks the first clip
 						// only if this preset is still the selected one, since the selection may
