@@ -289,8 +289,8 @@ namespace Components.UI.DDR
                                 break;
                         }
                         // One default clip is added per copied clip and then filled by index,
-                        // which assumes the list was emptied first; if clips were left over, index
-                        // i points at an old clip instead of the new one.
+                        // offset past any old clips that could not be removed.
+                        var first = preset.Clips.Count;
                         for (var i = 0; i < Clips.Length; i++)
                         {
                             var dp = preset.AddDefaultClip(preset.Clips);
@@ -298,7 +298,7 @@ namespace Components.UI.DDR
                             // fewer clips than were copied.
                             if (dp == null)
                                 break;
-                            Clips[i].SetToClip(preset.Clips[i]);
+                            Clips[i].SetToClip(preset.Clips[first + i]);
                         }
 
                         // The loaded flag is reset so LoadClipsInfo runs again for the replaced
