@@ -114,6 +114,7 @@ namespace Components.UI.DDR
             }
             catch (Exception ex)
             {
+                NotificationSystem.Instance.AddMessage("Unhandled Filebrowser Exception: " + ex.Message, PriorityLevel.Warning);
             }
         }
 
