@@ -313,8 +313,9 @@ namespace Components.UI.DDR
 			Model.AttachToShortcut(prefix + "_play_file", (sender, e) => { if (Model != null) Model.PlayFile(FindClips(e).FirstOrDefault()); });
 			Model.AttachToShortcut(prefix + "_select_file", (sender, e) => { if (Model != null) Model.SelectFile(FindClips(e).FirstOrDefault()); });
 
-			// Sets one property on the first clip matching by path (case-insensitive), by index
-			// "current", or on the clip that is playing. The key argument is not used by the body.
+			// Sets one property on the first clip matching by path (case-insensitive), by
+			// playlist_index (a number or "current"), or, with no valid index, on the clip that is
+			// playing. The key argument is not used by the body.
 			Action<ShortcutEventArgs, string, Action<ClipModel, object>> SetClipProperty = (e, key, action) =>
 			{
 				string path = e.GetValue("path") as string;
@@ -325,13 +326,10 @@ namespace Components.UI.DDR
 				int playlist_index = -1;
 				if (!string.IsNullOrEmpty(playlist_index_str))
 				{
-					// "current" resolves to the selected clip index and sets match_found up front.
-					// The first clip visited then matches, which is the first clip of the first
-					// preset.
+					// "current" resolves to the selected clip index of the current preset.
 					if (string.Equals(playlist_index_str, "current") && Model != null)
 					{
 						playlist_index = Model.CurrentPreset.SelectedClipIndex;
-						match_found = true;
 					}
 					else
 					{
@@ -342,6 +340,8 @@ namespace Components.UI.DDR
 					}
 				}
 
+				ClipModel indexed_clip = (Model != null && Model.CurrentPreset != null && playlist_index >= 0 && playlist_index < Model.CurrentPreset.Clips.Count) ? Model.CurrentPreset.Clips[playlist_index] : null;
+
 				// Only check until the first match is found
 				Action<ClipModel> SetProperty = new Action<ClipModel>(x =>
 				{
@@ -349,7 +349,7 @@ namespace Components.UI.DDR
 					{
 						// Once match_found is set, every later call also applies the action; the
 						// breaks after each call keep it to a single clip.
-						if (System.String.Equals(x.Path, path, System.StringComparison.OrdinalIgnoreCase) || match_found == true || x == Model.PlayingClip)
+						if (System.String.Equals(x.Path, path, System.StringComparison.OrdinalIgnoreCase) || match_found == true || (indexed_clip == null && x == Model.PlayingClip) || x == indexed_clip)
 						{
 							match_found = true;
 							action(x, value);
@@ -373,6 +373,7 @@ namespace Components.UI.DDR
 								if (match_found) break;
 							}
 						}
+						if (match_found) break;
 					}
 			};
 
@@ -420,9 +421,9 @@ namespace Components.UI.DDR
 						for (int i = 0; i < Model.CurrentPreset.Clips.Count; i++)
 						{
 							ClipModel clip = Model.CurrentPreset.Clips[i];
-							// The index arrives as an int or a double; anything else becomes 0. -1
-							// means every clip in the current preset.
-							int index = (index_obj is int) ? (int)index_obj : (int)(index_obj as double? ?? 0.0);
+							// The index arrives as an int or a double; a missing index means -1 and
+							// anything else becomes 0. -1 means every clip in the current preset.
+							int index = (index_obj == null) ? -1 : (index_obj is int) ? (int)index_obj : (int)(index_obj as double? ?? 0.0);
 							if (index == -1 || index == i)
 							{
 								clip.IsSelected = is_selected;
