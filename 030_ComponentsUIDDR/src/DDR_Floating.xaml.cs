@@ -1424,7 +1424,7 @@ namespace Components.UI.DDR
             var playListItem = DDR.FindItemFromVisual(sender);
             // A speaker click on a clip that is not selected makes that clip the whole selection,
             // because the level is applied to every selected clip.
-            if (!SelectedItems.Contains(playListItem))
+            if (!MyListBox.SelectedItems.Contains(playListItem))
             {
                 MyListBox.SelectedItems.Clear();
                 MyListBox.SelectedItem = playListItem;
