@@ -363,6 +363,7 @@ namespace Components.UI.DDR {
                 }
                 else {
                     _mouseDown = true;
+                    _mouseDownPos = e.GetPosition(MyListBox);
                     _selectingItemOnMouseUp = clip;
                 }
                 e.Handled = true;
@@ -488,7 +489,9 @@ namespace Components.UI.DDR {
             UpdateTimeElipseUI(position);
             ScrubBar.Value = position;
             // Need to update the clip when we advance to the next clip
-            ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
+            if (Model != null && Model.PlayingPreset != null) {
+                ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
+            }
             NotifyPropertyChanged("Thumbnail");
         }
         #endregion overrides
