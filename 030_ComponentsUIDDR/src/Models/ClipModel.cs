@@ -695,8 +695,8 @@ namespace Components.UI.DDR.Models
                 {
                     Preset.DDR.NLEUpdateDatalink();
                 }
-                // The comment is forwarded only after info has loaded. With a tag set, no clip
-                // address is added to the shortcut.
+                // The comment is forwarded only after info has loaded. The clip is addressed by
+                // its tag when it has one, otherwise by its index in the preset.
                 if (!this.InfoLoaded)
                 {
                     return;
@@ -706,6 +706,10 @@ namespace Components.UI.DDR.Models
                 if (String.IsNullOrEmpty(Tag))
                 {
                     args.SetValue("clip_index", Preset.Clips.IndexOf(this));
+                }
+                else
+                {
+                    args.SetValue("clip_tag", Tag);
                 }
                 args.SetValue("comment", value ?? String.Empty);
                 Shortcuts.GetShortcuts().SendShortcutToMacro(args.ShortcutName, args);
@@ -954,7 +958,8 @@ namespace Components.UI.DDR.Models
                 NotifyPropertyChanged("ThumbnailPath", true);
 
                 // Delete old Hard-Linked Screen-Grab, because no reference is pointing to it anymore and it's no longer needed.
-                if (!String.IsNullOrEmpty(oldPath) && System.IO.File.Exists(oldPath))
+                string linkFolder = System.IO.Path.Combine(SessionDir, "presets") + "\\";
+                if (!String.IsNullOrEmpty(oldPath) && oldPath.StartsWith(linkFolder, StringComparison.OrdinalIgnoreCase) && System.IO.File.Exists(oldPath))
                 {
                     try
                     {
