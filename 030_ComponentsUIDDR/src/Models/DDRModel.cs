@@ -1908,6 +1908,7 @@ namespace Components.UI.DDR.Models
                         // start processing queue
                         if (!_processingMacros)
                         {
+                            _processingMacros = true;
                             System.Threading.Tasks.Task.Run(() =>
                             {
                                 CommandItem[] items = null;
@@ -1918,9 +1919,8 @@ namespace Components.UI.DDR.Models
                                     {
                                         lock (_shortcutsQueue)
                                         {
-                                            // _processingMacros is set inside the first drain, so
-                                            // a call that arrives between Task.Run and this point
-                                            // can start a second worker.
+                                            // _processingMacros is already set before Task.Run, so
+                                            // later calls only queue while this worker drains.
                                             _processingMacros = true;
                                             items = _shortcutsQueue.ToArray();
                                             _shortcutsQueue.Clear();
@@ -3740,7 +3740,17 @@ namespace Components.UI.DDR.Models
                     // Unlike the fields above, speed is cast without a type check, so a value that
                     // is not a double throws.
                     if (e.HasValue("speed"))
-                        clip.Speed = (double)e.GetValue("speed");
+                    {
+                        try
+                        {
+                            clip.Speed = (double)e.GetValue("speed");
+                        }
+                        catch
+                        {
+                            preset.Loading = false;
+                            throw;
+                        }
+                    }
 
                     clip.JustAdded = true;
                     syncData.Add(clip);
@@ -3777,6 +3787,8 @@ namespace Components.UI.DDR.Models
                         });
                     });
                 }
+                else
+                    preset.Loading = false;
             }
 
             // defer thumbnail
@@ -4341,6 +4353,8 @@ namespace Components.UI.DDR.Models
             // state update maps playing preset, otherwise it won't work on PLAY/STOP because pop-up is a selected-based master play button, on default preset pop up proceeds nothing.
             // so we have to bind the playing preset. it's the same rule as other DDR channels and macros.
             preset = PlayingPreset;
+            if (preset == null)
+                return;
             // Autoplay
             if (string.IsNullOrEmpty(property) || property == "AutoPlayEnabled")
                 Shortcuts.Shortcuts.GetShortcuts().SetAndSendState(ShortcutsPrefix + "_autoplay_mode_toggle", preset.AutoPlayEnabled);
