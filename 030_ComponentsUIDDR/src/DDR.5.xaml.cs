@@ -119,21 +119,15 @@ namespace Components.UI.DDR
 					// own directory.
 					string presetFolderName = Regex.Match (pres.Filename, @"Preset\d+").Value;
 					var presetDirectoryInfo = new DirectoryInfo (Path.Combine (basePath, presetFolderName));
-					// NOTE: Operator != for FileInfo compares reference equality, not equal paths.
 					model.SetXML (xmlDocument,
 						path => {
 							if (String.IsNullOrEmpty (path)) {
 								return path;
 							}
-							FileInfo fi = new FileInfo (path);
-							// Contains matches the preset folder anywhere in the full path. Only
-							// that folder prefix, without its trailing backslash, becomes
-							// "%preset%", so the stored path stays valid if the preset folder
-							// moves.
-							if (fi.FullName.Contains (presetDirectoryInfo.FullName)) {
-								return fi.FullName.Replace (presetDirectoryInfo.FullName.TrimEnd (new[] { '\\' }), "%preset%");
-							}
-							return path;
+							// "%preset%", written by SerializePreset in place of the preset folder,
+							// is turned back into this folder, so the stored path stays valid if
+							// the preset folder moves.
+							return path.Replace ("%preset%", presetDirectoryInfo.FullName.TrimEnd (new[] { '\\' }));
 						}
 					);
 				
@@ -177,8 +171,8 @@ namespace Components.UI.DDR
 								return path;
 							}
 							FileInfo fi = new FileInfo (path);
-							// Uses the same rewrite rule as loading, so saved paths and loaded
-							// paths round-trip through the same "%preset%" token.
+							// Loading turns "%preset%" back into the preset folder, so saved paths
+							// round-trip through the token.
 							if (fi.FullName.Contains (presetDirectoryInfo.FullName)) {
 								return fi.FullName.Replace (presetDirectoryInfo.FullName.TrimEnd (new[] { '\\' }), "%preset%");
 							}

@@ -913,12 +913,12 @@ namespace Components.UI.DDR.Models
 				new_count++;
 				if (index < count)
 				{
-					Clips[index++].SetXML(socket);
+					Clips[index++].SetXML(socket, path_converter);
 					continue;
 				}
 
 				var socket_new = new ClipModel(Owner, this);
-				socket_new.SetXML(socket);
+				socket_new.SetXML(socket, path_converter);
 				Clips.Add(socket_new);
 			}
 
