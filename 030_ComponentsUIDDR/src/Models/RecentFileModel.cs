@@ -104,6 +104,8 @@ namespace Components.UI.DDR.Models
 
 			BaseReader Reader = null;
 
+			try
+			{
 			if (FileReaderType != null)
 			{
 				// The handler is bound through reflection because the reader's constructor takes
@@ -134,9 +136,14 @@ namespace Components.UI.DDR.Models
 				Reader.OnThumbnailUpdated -= OnThumbnailGenerationComplete;
 				Reader.Dispose();
 				Reader = null;
+			}
+			}
+			finally
+			{
+				if (Reader != null)
+					Reader.Dispose();
 
-				// Released only inside this branch, so when no reader was created the gate stays
-				// unsignalled.
+				// Released whether or not a reader was created, so later callers are not blocked.
 				ImageProcessingEvent.Set();
 			}
 
