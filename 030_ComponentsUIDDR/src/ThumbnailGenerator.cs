@@ -214,7 +214,7 @@ namespace Components.UI.DDR
 
         /// <summary>
         /// The file is only deleted at least 10 seconds after this call, and only when the worker
-        /// next wakes. Nothing runs on a timer, so the deletion waits for some later signal.
+        /// next wakes. While deletions are pending, the worker wakes periodically to check them.
         /// </summary>
         public void DeferedDeleteThumbnail(string path)
         {
@@ -252,7 +252,18 @@ namespace Components.UI.DDR
             while (!this.exit)
             {
                 {
-                    System.Threading.WaitHandle.WaitAny(this.ThumbnailEvents);
+                    int pending;
+                    lock (this._deferedThumbnails)
+                    {
+                        pending = this._deferedThumbnails.Count;
+                    }
+                    lock (this._deletingThumbnails)
+                    {
+                        pending += this._deletingThumbnails.Count;
+                    }
+
+                    // While deferred work is waiting, the worker also wakes periodically to recheck it.
+                    System.Threading.WaitHandle.WaitAny(this.ThumbnailEvents, pending > 0 ? 1000 : System.Threading.Timeout.Infinite);
 
                     DeferedThumbnail[] deferedThumbnails = null;
 
