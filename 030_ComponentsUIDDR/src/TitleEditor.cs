@@ -542,8 +542,8 @@ namespace Components.UI.DDR
                     index = (int)e.GetValue("playlist_index");
 
                     // -1 picks the last title clip and -2 the first, matched by ".cgxml" in the
-                    // path. The -2 loop stops before the last clip, and if nothing matches, the
-                    // negative index remains and the clip is ignored.
+                    // path. If nothing matches, the negative index remains and the clip is
+                    // ignored.
                     if (index == -1)
                     {
                         for (int i = clips.Length - 1; i > -1; i--)
@@ -557,7 +557,7 @@ namespace Components.UI.DDR
                     }
                     else if (index == -2)
                     {
-                        for (int i = 0; i < (clips.Length - 1); i++)
+                        for (int i = 0; i < clips.Length; i++)
                         {
                             if (clips[i].Path.ToLower().Contains(".cgxml"))
                             {
