@@ -39,6 +39,10 @@ namespace Components.UI.DDR
         /// </summary>
         private SortedDictionary<int, double> m_completed = new SortedDictionary<int, double>();
         private List<ProcessState> m_processes = new List<ProcessState>();
+        /// <summary>
+        /// Sources taken from m_list whose start task has not yet added a process or failed.
+        /// </summary>
+        private int m_starting;
 
         private ITranscodingService m_transcoder;
         private bool m_exit;
@@ -364,10 +368,11 @@ namespace Components.UI.DDR
             {
                 lock (m_lock)
                 {
-                    if (m_transcoder == null || m_processes.Count >= NUM_CONCURRENT_TRANSCODERS || m_list.Count < 1) return;
+                    if (m_transcoder == null || m_processes.Count + m_starting >= NUM_CONCURRENT_TRANSCODERS || m_list.Count < 1) return;
 
                     trans = m_list.First();
                     m_list.Remove(trans.Value.Key);
+                    m_starting++;
                 }
 
                 // Transcode is called outside the lock because it touches the disk.
@@ -379,7 +384,7 @@ namespace Components.UI.DDR
                 {
                     // IsTranscodingChanged fires only on a change of state. Clearing m_completed
                     // when going idle makes the next batch's progress start from zero.
-                    bool transcoding = m_processes.Count > 0;
+                    bool transcoding = m_processes.Count + m_starting > 0;
                     if (transcoding != IsTranscoding)
                     {
                         if (!transcoding) m_completed.Clear();
@@ -435,8 +440,9 @@ namespace Components.UI.DDR
             bool error = false, onlyPreview = false;
             lock (m_lock)
             {
-                if (m_exit) return;
+                if (m_exit) { m_starting--; return; }
                 if (m_items.ContainsKey(path.Key)) list = m_items[path.Key];
+                else m_starting--;
             }
             
             if (list != null)
@@ -458,6 +464,7 @@ namespace Components.UI.DDR
                             // On a failed start the source's entry is removed from m_items and its
                             // clips are flagged for conversion again.
                             m_items.Remove(path.Key);
+                            m_starting--;
                         }
 
                         foreach (ClipModel clip in list)
@@ -480,6 +487,7 @@ namespace Components.UI.DDR
                     lock (m_lock)
                     {
                         m_processes.Add(process);
+                        m_starting--;
                     }
 
                     item.ProgressChanged += (s, e) =>
