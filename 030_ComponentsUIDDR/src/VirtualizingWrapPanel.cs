@@ -388,7 +388,7 @@ namespace Components.UI.DDR
                 bool visibilityChanged = false;
                 using (_generator.StartAt(generatorPositionFromIndex, GeneratorDirection.Forward, true))
                 {
-                    for (int i = firstIndex; i <= lastIndex; ++i, ++childIndex)
+                    for (int i = firstIndex; i <= lastIndex; ++i)
                     {
                         Rect bound = GetItemBoundRect(tilesPadding, Margin, itemWidth, itemHeight, cols, i);
 
@@ -437,6 +437,7 @@ namespace Components.UI.DDR
                                 (child as FrameworkElement).Tag = bound;
                             }
                         }
+                        ++childIndex;
                     }
                 }
 
@@ -493,7 +494,7 @@ namespace Components.UI.DDR
             {
                 ContentControl child = _children[nChild] as ContentControl;
                 if (child != null && (_itemsControl.Items[itemIndex] != child.Content)) continue;
-                ArrangeChild(child, tilesPadding, Margin, itemWidth, itemHeight, cols, itemIndex);
+                ArrangeChild(_children[nChild], tilesPadding, Margin, itemWidth, itemHeight, cols, itemIndex);
                 nChild++;
             }
         }
@@ -580,12 +581,12 @@ namespace Components.UI.DDR
 
         protected virtual int GetAboveIndex(int index)
         {
-            return (_itemsControl.Items.CurrentPosition - GetColumnsCount()) - 1;
+            return (_itemsControl.Items.CurrentPosition - GetColumnsCount());
         }
 
         protected virtual int GetBelowIndex(int index)
         {
-            return (_itemsControl.Items.CurrentPosition + GetColumnsCount()) + 1;
+            return (_itemsControl.Items.CurrentPosition + GetColumnsCount());
         }
 
         protected virtual int GetNextPageIndex(int index)
