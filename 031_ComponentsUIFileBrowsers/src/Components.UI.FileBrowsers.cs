@@ -308,8 +308,8 @@ namespace Components.UI.FileBrowsers {
                         // A session's own Scene or Logos folder, one whose path ends in
                         // SessionName\Scene or SessionName\Logos, is labelled with the session
                         // name instead.
-                        if (cf.TheCat == ShortcutType.ShortcutScene && cf.TreeViewItemName.TrimEnd(new char[] { '\\' }).EndsWith((SessionName + "\\" + ShortcutType.ShortcutScene))
-                            || cf.TheCat == ShortcutType.ShortcutLogos && cf.TreeViewItemName.TrimEnd(new char[] { '\\' }).EndsWith((SessionName + "\\" + ShortcutType.ShortcutLogos))){
+                        if (cf.TheCat == ShortcutType.ShortcutScene && cf.TreeViewItemName.TrimEnd(new char[] { '\\' }).EndsWith((SessionName + "\\" + "Scene"))
+                            || cf.TheCat == ShortcutType.ShortcutLogos && cf.TreeViewItemName.TrimEnd(new char[] { '\\' }).EndsWith((SessionName + "\\" + "Logos"))){
                             tvit.Header = new TextBlock { Text = SessionName };
                         }
                     }
