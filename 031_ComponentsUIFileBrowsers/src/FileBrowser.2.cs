@@ -391,7 +391,7 @@ namespace Components.UI.FileBrowsers {
 						var suffixSpacedDriveLetter = " " + Path.GetPathRoot(wbus.uri.LocalPath).First().ToString().ToLower();
 						// Stills live one folder below the capture folder, so step up one level
 						// before checking the folder name against _capture.
-						if (DirectoryWbus.Contains("\\Stills\\") && DirectoryWbus.Contains("\\Capture\\")) {
+						if ((DirectoryWbus + "\\").Contains("\\Stills\\") && DirectoryWbus.Contains("\\Capture\\")) {
 							DirectoryWbus = Path.GetDirectoryName(DirectoryWbus);
 							correctThumbSuffixMayBeNeeded = Path.GetFileName(DirectoryWbus).Equals(_capture);
 						}
