@@ -287,9 +287,9 @@ namespace Components.UI.FileBrowsers
             if (IsMultiRecGrab)
             {
                 CatTVINameFilesPerExpander catTVINameFilesPerExpander = null;
-                // Reuses the session's existing expander set for the current category, if there is
+                // Reuses the session's existing expander set for this folder's category, if there is
                 // one, so that several capture folders fill a single tree item.
-                if (LookUpMama()) catTVINameFilesPerExpander = LookUpMotherListByTreeViewItemName[SessionName].FirstOrDefault(CCC => CCC.TheCat == FileBrowser.CurrentCategory);
+                if (LookUpMama()) catTVINameFilesPerExpander = LookUpMotherListByTreeViewItemName[SessionName].FirstOrDefault(CCC => CCC.TheCat == TheCategory);
                 if (catTVINameFilesPerExpander == null) CTNFPE.TreeViewItemName = SessionName;
                 else CTNFPE = catTVINameFilesPerExpander;
                 CTNFPE.InitDir = TheCategory == DirectoryProperties.ShortcutType.Clips ? CaptureClips : CaptureStills;
