@@ -100,10 +100,17 @@ namespace Components.UI.FileBrowsers
                                 // The directory is moved on disk before any in-memory state
                                 // changes, so if Move throws, the lists still describe the old
                                 // folder.
-                                Directory.Move(OldPath, NewPath);
+                                try
+                                {
+                                    Directory.Move(OldPath, NewPath);
+                                }
+                                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                                {
+                                    return;
+                                }
                                 exp.Header = ((TextBoxPopup)(((Popup)zender).Child)).txtbx.Text;
-                                // The entry is replaced rather than edited: the old one is removed
-                                // here and a new one built from the moved files is added below.
+                                // The entry is removed here and added back below, its maps rekeyed
+                                // from the old folder path to the new one.
                                 TheMotherList.Remove(qq);
                                 Dictionary<string, string> NewFileLocation = new Dictionary<string, string>();
                                 StringBuilder sberZ = new StringBuilder();
@@ -124,11 +131,15 @@ namespace Components.UI.FileBrowsers
                                         NewFileLocation.Add(sberZ.ToString(), newFile);//old=>new, The filename is the same
                                     }
                                 });
-                                ConcurrentDictionary<string, HashSet<string>> qqq = new ConcurrentDictionary<string, HashSet<string>>();
-                                // The new entry's expander map is keyed by the new folder path and
-                                // holds only the matched new file paths.
+                                ConcurrentDictionary<string, HashSet<string>> qqq = qq.TheFilesPerExpander;
+                                HashSet<string> oldFiles; qqq.TryRemove(OldPath, out oldFiles);
+                                // The renamed folder's entry in the expander map is keyed by the
+                                // new folder path and holds only the matched new file paths.
                                 qqq.AddOrUpdate(NewPath, new HashSet<string>(NewFileLocation.Values));
-                                TheMotherList.Add(new CatTVINameFilesPerExpander { TheFilesPerExpander = qqq, TheCat = Category, TreeViewItemName = TreeViewItemName });
+                                AsyncObservableCollection<WriteableBitmapUriSource> wbusList;
+                                if (null != qq.TheWBUSListPerExpander && qq.TheWBUSListPerExpander.TryRemove(OldPath, out wbusList))
+                                    qq.TheWBUSListPerExpander[NewPath] = wbusList;
+                                TheMotherList.Add(qq);
                                 // Thumbnails already shown in this Expander are updated in place,
                                 // so the panel does not have to be reloaded.
                                 IEnumerable<WriteableBitmapUriSource> wbuss = ((ListBox)exp.Content).Items.SourceCollection.Cast<WriteableBitmapUriSource>();
@@ -208,7 +219,14 @@ namespace Components.UI.FileBrowsers
                         {
                             // The recursive delete runs first. The entries for this folder are
                             // dropped from both per-expander maps only after it succeeds.
-                            Directory.Delete(FurtherParentPath, true);
+                            try
+                            {
+                                Directory.Delete(FurtherParentPath, true);
+                            }
+                            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                            {
+                                return;
+                            }
                             HashSet<string> trash; CatTVINFPE.TheFilesPerExpander.TryRemove(FurtherParentPath, out trash);
                             AsyncObservableCollection<WriteableBitmapUriSource> TrashHeap; CatTVINFPE.TheWBUSListPerExpander.TryRemove(FurtherParentPath, out TrashHeap);
                             LookUpMama();
