@@ -417,8 +417,8 @@ namespace Components.UI.FileBrowsers
                                     expander.Header = _complete;
                                 else if (DirPath.FastEquals(_inProgress))
                                     expander.Header = _inProgress;
-                                // this if statement combines the sub folder name and the session folder name in the expander header
-                                // for easier distinguishing of whose session it is.
+                                // this if statement combines the sub folder name and its drive in the expander header, as the
+                                // session records into a folder on each drive set for the kind.
                                 else if (FolderName.FastEquals(SessionName) && AllowedSessionSubFolderNames.Count() != 0 && AllowedSessionSubFolderNames.Any(folderName => DirPath.Split('\\').Last().EndsWith(folderName)))
                                     expander.Header = DirPath.Split('\\').Last() +  " on " + DirPath.Split('\\').First();
                                 // otherwise just show the folder name for the header's title
@@ -792,10 +792,11 @@ namespace Components.UI.FileBrowsers
 
             // no longer do we preserve the aspect ration here - since we have two defined points and we do not want to preserve the aspect ratio since
             // we will do it manually 
-            var scaleFactorX = (double)(isSameAspectRatio ? size.cx : (inputBitmapSource.PixelWidth * destinationHeight) / sourceBitmapHeight) / sourceBitmapWidth;
+            var fitScale = Math.Min((double)size.cx / sourceBitmapWidth, (double)destinationHeight / sourceBitmapHeight);
+            var scaleFactorX = isSameAspectRatio ? (double)size.cx / sourceBitmapWidth : fitScale;
 
             // but we do need to preserve the aspect ratio - otherwise it just looks like hel
-            var scaleFactorY = (double)destinationHeight / sourceBitmapHeight;
+            var scaleFactorY = isSameAspectRatio ? (double)destinationHeight / sourceBitmapHeight : fitScale;
 
             var TheImage = new TransformedBitmap(inputBitmapSource, new ScaleTransform(scaleFactorX, scaleFactorY));
 
