@@ -78,8 +78,8 @@ namespace Components.UI.FileBrowsers {
         StringBuilder _filterText = new StringBuilder(100);
         List<string> _listOfDeletedFiles = new List<string>();
         System.Timers.Timer _addMediaWarningTimer = new System.Timers.Timer();
-        private EventWaitHandle _holdTraversalSignal = new EventWaitHandle(true, EventResetMode.ManualReset, "hold");
-        private EventWaitHandle _cancelTraversalSignal = new EventWaitHandle(false, EventResetMode.ManualReset, "cancel");
+        private EventWaitHandle _holdTraversalSignal = new EventWaitHandle(true, EventResetMode.ManualReset);
+        private EventWaitHandle _cancelTraversalSignal = new EventWaitHandle(false, EventResetMode.ManualReset);
         StringBuilder _imageDblClicked = new StringBuilder(150);
         private Dictionary<string, WriteableBitmap> _listOfFilesToProcess = new Dictionary<string, WriteableBitmap>();
         private List<int> _listOfProcessedFiles = new List<int>();
