@@ -551,7 +551,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             {
                 UserHandler.GetUserHandler().SetAttribute("Folder", fb.FolderName, NameSpaceWithParentName);
             }
-            UserHandler.GetUserHandler().SetAttribute("Size", fb.ActualWidth + "|" + fb.ActualHeight, NameSpaceWithParentName);
+            UserHandler.GetUserHandler().SetAttribute("Size", FixedConvert.ToString(fb.ActualWidth) + "|" + FixedConvert.ToString(fb.ActualHeight), NameSpaceWithParentName);
 
             // The offset goes through FixedConvert, presumably so reading it back does not depend
             // on the current culture.
@@ -577,10 +577,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
 
             foreach (var pair in fb.ListOfScrollViewerPos)
             {
-                // These are written with the culture-dependent ToString, while readers parse with
-                // FixedConvert. The Closing handler in StartDefaultBlockingFileBrowser uses
-                // FixedConvert.ToString instead.
-                sbScrollViewerPos.Append(pair.Key + "~" + pair.Value.ToString() + "|");
+                // Written with FixedConvert, as the readers parse with it.
+                sbScrollViewerPos.Append(pair.Key + "~" + FixedConvert.ToString(pair.Value) + "|");
             }
             UserHandler.GetUserHandler().SetAttribute("ListOfScrollViewerPos", sbScrollViewerPos.ToString(), NameSpaceWithParentName);
 
@@ -898,7 +896,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                 "/parent=" + strInfo);
             info.UseShellExecute = false;
             // Output is redirected so the picker's XML result can be read after exit. It is read
-            // only once WaitForExit returns, so a very large output could fill the pipe before the
+            // to the end before WaitForExit, so a very large output cannot fill the pipe before the
             // process ends.
             info.RedirectStandardOutput = true;
             info.WorkingDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
@@ -930,6 +928,14 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             // marshalled back with BeginInvokeIfNecessary before any UI state is touched.
             Task.Run(() =>
                          {
+                             string output = string.Empty;
+                             try
+                             {
+                                 output = process.StandardOutput.ReadToEnd();
+                             }
+                             catch
+                             {
+                             }
                              process.WaitForExit();
 
                              NetUtilities.BeginInvokeIfNecessary(() =>
@@ -939,7 +945,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                                  try
                                  {
                                      // create a list out of the XML
-                                     XElement resultXml = XElement.Parse(process.StandardOutput.ReadToEnd());
+                                     XElement resultXml = XElement.Parse(output);
                                      // Only a root named "clips" is accepted. Each "clip" without
                                      // a filename attribute is dropped. markin and markout become
                                      // nullable doubles, with null when they are absent.
@@ -1130,7 +1136,6 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             // example from a nested message loop during ShowDialog on the same thread.
             if (_isFileBrowserOpen)
                 return;
-            _isFileBrowserOpen = true;
 
 
 
@@ -1251,6 +1256,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
 
             bool oldStaysOpen = false;
 
+            _isFileBrowserOpen = true;
             try
             {
                 var OrigList = new List<Uri>();
@@ -1493,10 +1499,10 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                                           {
                                               UserHandler.GetUserHandler().SetAttribute("Folder", fb.FolderName, NameSpaceWithParentName);
                                           }
-                                          UserHandler.GetUserHandler().SetAttribute("Size", fb.ActualWidth + "|" + fb.ActualHeight, NameSpaceWithParentName);
+                                          UserHandler.GetUserHandler().SetAttribute("Size", FixedConvert.ToString(fb.ActualWidth) + "|" + FixedConvert.ToString(fb.ActualHeight), NameSpaceWithParentName);
                                           // Location is written here but only read into locals on
                                           // open. Changing this format does not move the window.
-                                          UserHandler.GetUserHandler().SetAttribute("Location", fb.Left + "|" + fb.Top, NameSpaceWithParentName);
+                                          UserHandler.GetUserHandler().SetAttribute("Location", FixedConvert.ToString(fb.Left) + "|" + FixedConvert.ToString(fb.Top), NameSpaceWithParentName);
                                           UserHandler.GetUserHandler().SetAttribute("ContentVerticalOffset", FixedConvert.ToString(fb.scrollViewer1.ContentVerticalOffset), NameSpaceWithParentName);
 
 
