@@ -349,13 +349,18 @@ namespace Components.UI.FileBrowsers
                     GetScrollviewer(frmEle).CaptureMouse();
                     if (frmEle is ListBox)
                     {
-                        ((ListBox)frmEle).SelectedItems.Clear();
+                        ListBox lb = (ListBox)frmEle;
+                        if (lb.SelectionMode == SelectionMode.Multiple || lb.SelectionMode == SelectionMode.Extended)
+                        {
+                            lb.SelectedItems.Clear();
+                        }
                     }
                     else
                     {
                         Components.UI.Controls.ControlsHelper.FindAllCntrlsOfTypeTAndDoAction<ListBox>(frmEle, (lb) =>
                         {
-                            lb.SelectedItems.Clear();
+                            if (lb.SelectionMode == SelectionMode.Multiple || lb.SelectionMode == SelectionMode.Extended)
+                                lb.SelectedItems.Clear();
                         });
                     }
                     // Element coordinates, the same space UpdateSelection and the scroll
