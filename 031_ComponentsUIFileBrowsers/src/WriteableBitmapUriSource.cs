@@ -144,7 +144,7 @@ namespace Components.UI.FileBrowsers
                 // Inserts before the first existing item that is older than the new one. Example:
                 // existing items at 10:05 and 10:00, new item at 10:03, inserted at index 1. An
                 // existing item with an equal time stays ahead of the new one.
-                if (_comparisonReverse(WBUSL[i], item) >= 1)
+                if (WBUSL[i].TheFileInfo != null && _comparisonReverse(WBUSL[i], item) >= 1)
                 {
                     WBUSL.Insert(i, item);
                     fadd = false;
