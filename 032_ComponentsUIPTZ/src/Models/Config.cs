@@ -110,10 +110,15 @@ namespace Components.UI.PTZ.Models
             if (switcherSettings == null || switcherSettings.VideoSources == null)
                 return;
 
-            // The cached index is used without a null check on the source or its tally; only the
-            // search loop below skips null entries.
-            if (!_tallyProgramSourceIndex.HasValue || !switcherSettings.VideoSources[_tallyProgramSourceIndex.Value].Tally.IsOnProgram)
+            // The cached index is checked against the list size and for a null source or tally
+            // before it is used; the search loop below also skips null entries.
+            if (!_tallyProgramSourceIndex.HasValue
+                || _tallyProgramSourceIndex.Value >= switcherSettings.VideoSources.Count
+                || switcherSettings.VideoSources[_tallyProgramSourceIndex.Value] == null
+                || switcherSettings.VideoSources[_tallyProgramSourceIndex.Value].Tally == null
+                || !switcherSettings.VideoSources[_tallyProgramSourceIndex.Value].Tally.IsOnProgram)
             {
+                _tallyProgramSourceIndex = null;
                 // The first source found on program wins, so if several are on program the lowest
                 // index is used.
                 for (int i = 0; i < switcherSettings.VideoSources.Count; i++)
@@ -127,8 +132,13 @@ namespace Components.UI.PTZ.Models
                     }
                 }
             }
-            if (!_tallyPreviewSourceIndex.HasValue || !switcherSettings.VideoSources[_tallyPreviewSourceIndex.Value].Tally.IsOnPreview)
+            if (!_tallyPreviewSourceIndex.HasValue
+                || _tallyPreviewSourceIndex.Value >= switcherSettings.VideoSources.Count
+                || switcherSettings.VideoSources[_tallyPreviewSourceIndex.Value] == null
+                || switcherSettings.VideoSources[_tallyPreviewSourceIndex.Value].Tally == null
+                || !switcherSettings.VideoSources[_tallyPreviewSourceIndex.Value].Tally.IsOnPreview)
             {
+                _tallyPreviewSourceIndex = null;
                 for (var i = 0; i < switcherSettings.VideoSources.Count; i++)
                 {
                     if (switcherSettings.VideoSources[i] == null) continue;
