@@ -69,7 +69,7 @@ namespace Components.UI.VideoControls.API
 
 
 
-        [DllImport("mpr.dll", EntryPoint = "WNetAddConnection3")]
+        [DllImport("mpr.dll", EntryPoint = "WNetUseConnection")]
         public static extern int WNetAddConnection3(IntPtr hWndOwner, NETRESOURCE lpNetResource, string lpPassword, string lpUserName, Int32 dwFlags, string lpAccessName, string lpBufferSize, string lpResult);
 
         [DllImport("mpr.dll", EntryPoint = "WNetCancelConnection2")]
@@ -134,7 +134,7 @@ namespace Components.UI.VideoControls.API
 
         /// <summary>
         /// Returns null on success, otherwise a message. Interactive mode passes empty credentials
-        /// and lets Windows prompt. Otherwise, the default credentials are used and the mapping is
+        /// and lets Windows prompt. Otherwise, the given credentials are used and the mapping is
         /// saved to the profile.
         /// </summary>
         public static string ConnectToRemote(string remoteUNC, string mappedDrive, string username, string password, bool promptUser)
@@ -147,7 +147,7 @@ namespace Components.UI.VideoControls.API
             if (promptUser)
                 ret = WNetAddConnection3(IntPtr.Zero, nr, "", "", CONNECT_INTERACTIVE | CONNECT_PROMPT, null, null, null);
             else
-                ret = WNetAddConnection3(IntPtr.Zero, nr, null, null, CONNECT_UPDATE_PROFILE | CONNECT_CMD_SAVECRED, null, null, null);
+                ret = WNetAddConnection3(IntPtr.Zero, nr, password, username, CONNECT_UPDATE_PROFILE | CONNECT_CMD_SAVECRED, null, null, null);
 
             if (ret == NO_ERROR) return null;
             return getErrorForNumber(ret);
