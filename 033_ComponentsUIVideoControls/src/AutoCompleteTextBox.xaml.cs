@@ -452,12 +452,6 @@ namespace Components.UI.VideoControls
                             string currentText = dispatcher.Invoke(() => { return _textBox.Text; }).ToString();
                             if (text != currentText)
                             {
-                                // This raises TextChanged from the worker thread, and it comes on
-                                // top of the TextChanged already raised at the end of this method.
-                                if (TextChanged != null)
-                                {
-                                    TextChanged(sender, e);
-                                }
                                 return;
                             }
                             dispatcher.Invoke(() => PopulatePopupList(items));
@@ -700,13 +694,15 @@ namespace Components.UI.VideoControls
                     IAutoAppendDataProvider dp = _dataProvider as IAutoAppendDataProvider;
                     if (dp != null)
                     {
-                        // The provider decides the suffix. Otherwise the first item is taken to
-                        // start with the typed text.
+                        // The provider decides the suffix. Otherwise the rest of the first item is
+                        // appended only when it starts with the typed text.
                         appendText = dp.GetAppendText(tbText, firstElement);
                     }
                     else
                     {
-                        appendText = firstElement.Substring(_textBox.Text.Length);
+                        appendText = firstElement != null && firstElement.StartsWith(_textBox.Text, StringComparison.OrdinalIgnoreCase)
+                            ? firstElement.Substring(_textBox.Text.Length)
+                            : null;
                     }
                     if (!string.IsNullOrEmpty(appendText))
                         _textBox.SelectedText = appendText;
