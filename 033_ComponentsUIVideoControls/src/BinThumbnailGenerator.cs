@@ -21,7 +21,7 @@ namespace Components.UI.VideoControls
 	public class BinThumbnailGenerator
 	{
 		/// <summary>
-		/// The cache holds at most 100 thumbnails; the first key in enumeration order is removed
+		/// The cache holds at most 100 thumbnails; the oldest added key is removed
 		/// when full.
 		/// </summary>
 		private const int MAX_IMAGE_CACHE = 100;
@@ -85,6 +85,7 @@ namespace Components.UI.VideoControls
 		/// Static and used only from the worker thread, so a plain Dictionary needs no lock here.
 		/// </summary>
 		static Dictionary<string, ImageSource> _cachedImages = new Dictionary<string, ImageSource>();
+		static List<string> _cacheOrder = new List<string>();
 
 		//
 		// Main thread loop
@@ -193,12 +194,15 @@ namespace Components.UI.VideoControls
 					if (_cachedImages.Keys.Contains(dataItem.ThumbnailFile))
 					{
 						_cachedImages.Remove(dataItem.ThumbnailFile);
+						_cacheOrder.Remove(dataItem.ThumbnailFile);
 					}
 					_cachedImages.Add(dataItem.ThumbnailFile, image);
+					_cacheOrder.Add(dataItem.ThumbnailFile);
 
 					while (_cachedImages.Count > MAX_IMAGE_CACHE)
 					{
-						_cachedImages.Remove(_cachedImages.First().Key);
+						_cachedImages.Remove(_cacheOrder[0]);
+						_cacheOrder.RemoveAt(0);
 					}
 				}
 				dataItem.IconImageSource = image;
