@@ -210,20 +210,25 @@ namespace Components.UI.VideoControls
                     IsLoading = true;
 
                     int loadTry = 0;
+                    Timer timer = null;
                     // This is a one-shot timer that rearms itself after each miss, so ticks never
                     // overlap. It retries once a second and gives up after 16 failed polls, about
                     // 16 seconds, setting HasError.
-                    _isLoadingTimer = new Timer((d) =>
+                    timer = new Timer((d) =>
                     {
                         var hasStream = FindStream(value);
                         if (hasStream)
                         {
-                            _isLoadingTimer.Dispose();
-                            _isLoadingTimer = null;
                             // The callback runs on a thread-pool thread, so property changes are
                             // marshalled back before bound UI sees them.
                             NetUtilities.InvokeIfNecessary(() =>
                             {
+                                if (_isLoadingTimer != timer)
+                                {
+                                    return;
+                                }
+                                timer.Dispose();
+                                _isLoadingTimer = null;
                                 IsLoading = false;
                             });
                             return;
@@ -232,18 +237,29 @@ namespace Components.UI.VideoControls
                         loadTry++;
                         if (loadTry > 15)
                         {
-                            _isLoadingTimer.Dispose();
-                            _isLoadingTimer = null;
                             NetUtilities.InvokeIfNecessary(() =>
                             {
+                                if (_isLoadingTimer != timer)
+                                {
+                                    return;
+                                }
+                                timer.Dispose();
+                                _isLoadingTimer = null;
                                 IsLoading = false;
                                 HasError = true;
                             });
                             return;
                         }
                         
-                        _isLoadingTimer.Change(1000, Timeout.Infinite);
+                        NetUtilities.InvokeIfNecessary(() =>
+                        {
+                            if (_isLoadingTimer == timer)
+                            {
+                                timer.Change(1000, Timeout.Infinite);
+                            }
+                        });
                     }, null, 1000, Timeout.Infinite);
+                    _isLoadingTimer = timer;
                 }
                
             }
