@@ -68,7 +68,19 @@ namespace Components.UI.VideoControls
             set { SetValue(TransitionPathProperty, value); }
         }
 
-        public eTransitionTypes TransitionType { get; set; }
+        private eTransitionTypes m_TransitionType;
+        public eTransitionTypes TransitionType
+        {
+            get { return m_TransitionType; }
+            set
+            {
+                m_TransitionType = value;
+                if ((value == eTransitionTypes.DSK) || (value == eTransitionTypes.VI_OVERLAY))
+                {
+                    Direction_Grid.Visibility = Visibility.Collapsed;
+                }
+            }
+        }
 
 
         #endregion
