@@ -61,6 +61,9 @@ namespace Components.UI.VideoControls
                     // This is reset before the extension check, because setting IsTitle to true is
                     // what turns HasConfigure back on.
                     HasConfigure = false;
+                    IsTitle = false;
+                    IsAnimated = false;
+                    HasLayers = false;
                     // An empty name means the slot is unused: every flag goes to its default and
                     // the method returns before the thumbnail generator is queued.
                     if (String.IsNullOrEmpty(_filename))
