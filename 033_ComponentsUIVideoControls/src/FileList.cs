@@ -42,9 +42,10 @@ namespace Components.UI.VideoControls
                     browser.Add(partElement);
                     foreach (var file in part.Value)
                     {
-                        // Doubled backslashes in the path are collapsed to single ones. The name
-                        // attribute is the file name without its extension.
-                        partElement.Add(new XElement("file", new XAttribute("path", file.Replace(@"\\", @"\")), new XAttribute("name", System.IO.Path.GetFileNameWithoutExtension(file))));
+                        // Doubled backslashes in the path are collapsed to single ones, except the
+                        // leading pair of a network path. The name attribute is the file name
+                        // without its extension.
+                        partElement.Add(new XElement("file", new XAttribute("path", file.StartsWith(@"\\") ? @"\\" + file.Substring(2).Replace(@"\\", @"\") : file.Replace(@"\\", @"\")), new XAttribute("name", System.IO.Path.GetFileNameWithoutExtension(file))));
                     }
 
                 }
