@@ -218,9 +218,9 @@ namespace Components.UI.VideoControls
 
             int other = Math.Abs(ind - 1);
 
-            // At or below -59.8 dB the cover closes fully on either channel, without comparing
-            // against the other channel.
-            if (val <= -59.8)
+            // The cover closes fully only when this channel and the other channel are both at or
+            // below -59.8 dB.
+            if (val <= -59.8 && m_LastValues[other] <= -59.8)
             {
                 m_VUCover.SetVu(0, 1.0);
             }
@@ -260,10 +260,15 @@ namespace Components.UI.VideoControls
         }
 
         /// <summary>
-        /// The removed controls keep IsSlave set, so they still ignore their own values.
+        /// The removed controls are released and reset to silence, as in RemoveSlave.
         /// </summary>
         public void ClearSlaves()
         {
+            foreach (IVUControl slave in m_SlaveList)
+            {
+                slave.IsSlave = false;
+                slave.ClearVU();
+            }
             m_SlaveList.Clear();
         }
 
