@@ -81,6 +81,7 @@ namespace Components.UI.VideoControls
             IpCameraPopup.Closed += this.ActivateMainWindowOnPopupClosed;
 
             m_netinput = netInput;
+            m_selected_item = null;
             // This must run before SetButtonsSettings, because ResultAddress reads m_type to build
             // the address it checks.
             SetDialogTypeUI(type);
@@ -107,8 +108,9 @@ namespace Components.UI.VideoControls
             AddButton.Visibility = Visibility.Collapsed;
             SaveButton.Visibility = Visibility.Visible;
 
-            // m_type is not set here, so the address is read under whichever type was set last,
-            // and IpAddress is written into the address box as it stands.
+            // The stored address is a full one, so it is edited under the IpCamera type, and
+            // IpAddress is written into the address box as it stands.
+            SetDialogTypeUI(DialogType.IpCamera);
             ResultName      = m_selected_item.Name;
             ResultAddress   = m_selected_item.IpAddress;
 
@@ -319,7 +321,7 @@ namespace Components.UI.VideoControls
         }
 
         /// <summary>
-        /// Enables Add and Save only when both the name and the built address are non-empty and the
+        /// Enables Add and Save only when both the name and the address box are non-empty and the
         /// name is not found on the live list. While editing, keeping the item's own name is always
         /// allowed, since the item is on the list under that name.
         /// </summary>
@@ -365,7 +367,7 @@ namespace Components.UI.VideoControls
             }
             else
             {
-                if (!String.IsNullOrEmpty(ResultName) && !String.IsNullOrEmpty(ResultAddress))
+                if (!String.IsNullOrEmpty(ResultName) && !String.IsNullOrEmpty(AddressTextBox.Text))
                 {
                     if (m_netinput != null && m_netinput.FindOnLiveList(ResultName) > 0)
                     {
