@@ -57,6 +57,8 @@ namespace Components.UI.VideoControls
         private XElement colorelm;
         private XElement spillelm;
         private XElement garbageelm;
+        private readonly Queue<string> m_pendingCommands = new Queue<string>();
+        private readonly object m_sendLock = new object();
         /// <summary>
         /// Read once per process. Every instance shares it, and changing the setting takes effect
         /// only after restart.
@@ -1301,7 +1303,12 @@ namespace Components.UI.VideoControls
                     {
 						// The message text is captured here on the UI thread. Later edits to the
 						// shared elements therefore cannot change a send that is already queued.
-						System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(TryToSendCommand), xeSwitcherUpdate.ToString());
+						// Messages go out one at a time in the order they were queued here.
+						lock (m_pendingCommands)
+						{
+							m_pendingCommands.Enqueue(xeSwitcherUpdate.ToString());
+						}
+						System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(TryToSendCommand), null);
                     }
                 }
             }
@@ -1309,18 +1316,26 @@ namespace Components.UI.VideoControls
         
         private void TryToSendCommand(object cmd)
         {
-            using (FrameWork.Communication3.CLR.Xml xml = new FrameWork.Communication3.CLR.Xml((string)cmd))
+            lock (m_sendLock)
             {
-                bool result = false;
-                // Send is retried until it returns true, which holds a pool thread for as long as
-                // the switcher refuses the message.
-                while (result == false)
+                string next;
+                lock (m_pendingCommands)
                 {
-                    result = xml.Send(m_output_server);
+                    next = m_pendingCommands.Dequeue();
                 }
-                
-                // Short pause after a successful send, before the next queued command can start.
-                System.Threading.Thread.Sleep(10);
+                using (FrameWork.Communication3.CLR.Xml xml = new FrameWork.Communication3.CLR.Xml(next))
+                {
+                    bool result = false;
+                    // Send is retried until it returns true, which holds a pool thread for as long as
+                    // the switcher refuses the message.
+                    while (result == false)
+                    {
+                        result = xml.Send(m_output_server);
+                    }
+
+                    // Short pause after a successful send, before the next queued command can start.
+                    System.Threading.Thread.Sleep(10);
+                }
             }
         }
     }
