@@ -129,11 +129,13 @@ namespace Components.UI.VideoControls
                                 // repeated passes from adding the same share twice.
                                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() =>
                                 {
+                                    bool added = false;
                                     if (!nasSource.NetShareFolderNames.Any(x => x.Equals(share.shi1_netname)))
                                     {
                                         nasSource.NetShareFolderNames.Add(share.shi1_netname);
+                                        added = true;
                                     }
-                                    if (nasSource.NetShareFolderNames != null && nasSource.NetShareFolderNames.Count > 0)
+                                    if (added && nasSource.NetShareFolderNames != null && nasSource.NetShareFolderNames.Count == 1)
                                         CanShowNASConfigPopup(nasSource);
                                 }));
                             }
