@@ -202,7 +202,8 @@ namespace Components.UI.VideoControls
                 curKey.SetValue("ip", "pluginV1:ZennoniaNETUI");
                 curKey.SetValue("url", newUrl);
 
-                m_rootKey.DeleteSubKey(editItem.Name);
+                if (!string.Equals(newName, editItem.Name, StringComparison.OrdinalIgnoreCase))
+                    m_rootKey.DeleteSubKey(editItem.Name);
             }
         }
 
@@ -287,6 +288,7 @@ namespace Components.UI.VideoControls
                 catch (Exception)
                 {
                     FrameWork.Win32Utilities.Utilities.FrameworkDebugOutput("Problem creating IP Camera Registry Entries");
+                    return;
                 }
             }
 
@@ -303,7 +305,7 @@ namespace Components.UI.VideoControls
                 appPath = defaultPath + relativePath;
             if (!File.Exists(appPath))
                 appPath = AppDomain.CurrentDomain.BaseDirectory + relativePath;
-            // If CreateSubKey failed, m_rootKey is still null here.
+            // m_rootKey is not null here; a failed CreateSubKey returns earlier.
             m_rootKey.SetValue("Application", appPath);
 
         }
@@ -344,12 +346,14 @@ namespace Components.UI.VideoControls
             if (e != null)
             {
                 string name = null;
-                // camera_name overrides name when both are given. If neither is given, the name is
-                // null.
+                // camera_name overrides name when both are given. If neither is given, no camera
+                // is added.
                 if (e.HasValue("name"))
                     name = (string)e.GetValue("name");
                 if (e.HasValue("camera_name"))
                     name = (string)e.GetValue("camera_name");
+                if (string.IsNullOrEmpty(name))
+                    return;
                 NetItem item = new NetItem(name, NetItem.ItemType.ipCamera, "", (string)e.GetValue("address"), true);
                 AddIpCamera(item);
                 // We need to trigger the netinput to make a connection after the camera becomes available
