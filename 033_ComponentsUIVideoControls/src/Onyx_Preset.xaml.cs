@@ -183,6 +183,7 @@ namespace Components.UI.VideoControls
             This.AudioPathFwd = string.Empty;
             This.AudioPathRev = string.Empty;
             This.Duration = 1.0d;
+            This.HasAudio = false;
 
             if (!string.IsNullOrEmpty(This.Path))
             {
@@ -231,8 +232,7 @@ namespace Components.UI.VideoControls
 
                         }
 
-                        // HasAudio is only ever set true here, never back to false, so a later
-                        // path without audio keeps the earlier true.
+                        // HasAudio is set true here when either audio path was found.
                         if (!string.IsNullOrEmpty(This.AudioPathFwd) || !string.IsNullOrEmpty(This.AudioPathRev))
                             This.HasAudio = true;
                     }
@@ -261,6 +261,9 @@ namespace Components.UI.VideoControls
 
             if (cut)
                 return Onyx_Preset.CutThumbnailSource;
+
+            if (placeHolder)
+                return Onyx_Preset.PlaceHolderThumbnailSource;
 
             // UNC paths are never loaded from; they get the default icon, as do missing files.
             if (IoPathUtilities.PathIsUNC(thumbnailPath)
