@@ -197,6 +197,7 @@ namespace Components.UI.VideoControls
                                                                ? DirectoryProperties.ShortcutType.EFFECTS_BACKGROUND
                                                                : DirectoryProperties.ShortcutType.EFFECTS_OVERLAY);
                     defaults = TransitionType == eTransitionTypes.BACKGROUND ? Defaults.BackgroundEffects : Defaults.OverlayEffects;
+                    anim_dirs = trans_paths;
                 }
 
                 // Slots beyond value.Length, or beyond the nine presets, are left untouched.
@@ -210,8 +211,8 @@ namespace Components.UI.VideoControls
                         else
                         {
                             // defaults[i] must exist for every slot reached, or this throws.
-                            // anim_dirs stays empty unless animation defaults apply, so outside
-                            // that case every fallback clears the slot to null. Of several
+                            // anim_dirs holds the animation directories when animation defaults
+                            // apply, otherwise the effect directories. Of several
                             // matching directories, the first in order wins.
                             var fullpath = string.IsNullOrEmpty(defaults[i]) || i < 0
                                 ? null
