@@ -27,9 +27,9 @@ namespace Components.UI.VideoControls
         /// The preset speeds are copied into DisplaySpeed when a preset is chosen, so their values
         /// are compared directly against DisplaySpeed in NextPresetSpeed.
         /// </summary>
-        public static readonly DependencyProperty SlowSpeedProperty = DependencyProperty.Register("SlowSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)0.5, new PropertyChangedCallback(OnPropertyChanged)));
-        public static readonly DependencyProperty MediumSpeedProperty = DependencyProperty.Register("MediumSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)1, new PropertyChangedCallback(OnPropertyChanged)));
-        public static readonly DependencyProperty FastSpeedProperty = DependencyProperty.Register("FastSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)2, new PropertyChangedCallback(OnPropertyChanged)));
+        public static readonly DependencyProperty SlowSpeedProperty = DependencyProperty.Register("SlowSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)50, new PropertyChangedCallback(OnPropertyChanged)));
+        public static readonly DependencyProperty MediumSpeedProperty = DependencyProperty.Register("MediumSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)100, new PropertyChangedCallback(OnPropertyChanged)));
+        public static readonly DependencyProperty FastSpeedProperty = DependencyProperty.Register("FastSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)200, new PropertyChangedCallback(OnPropertyChanged)));
         public static readonly DependencyProperty HasReverseProperty = DependencyProperty.Register("HasReverse", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(OnOptionChanged)));
         public static readonly DependencyProperty IsReversedProperty = DependencyProperty.Register("IsReversed", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(DP_IsReversedChange)));
         public static readonly DependencyProperty HasAutoPlayProperty = DependencyProperty.Register("HasAutoPlay", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(OnOptionChanged)));
