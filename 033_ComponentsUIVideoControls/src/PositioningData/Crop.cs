@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -123,12 +124,12 @@ namespace Components.UI.VideoControls.PositioningData
 
         }
         /// <summary>
-        /// ToString uses the current culture, so in a locale with a comma decimal separator 1.5
-        /// becomes "1,5" and adds extra fields that LoadSerialization then misreads.
+        /// ToString uses the invariant culture, so 1.5 stays "1.5" in every locale and adds no
+        /// extra fields for LoadSerialization to misread.
         /// </summary>
         public string GetSerialization()
         {
-            return this.Left.ToString() + "," + this.Top.ToString() + "," + this.Right.ToString() + "," + this.Bottom.ToString();
+            return this.Left.ToString(CultureInfo.InvariantCulture) + "," + this.Top.ToString(CultureInfo.InvariantCulture) + "," + this.Right.ToString(CultureInfo.InvariantCulture) + "," + this.Bottom.ToString(CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Needs at least four non-empty fields; e.g. "10,20,,40" is rejected before any edge is
