@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -69,11 +70,11 @@ namespace Components.UI.VideoControls.PositioningData
         }
 
         /// <summary>
-        /// Written as "X,Y" with culture-dependent number formatting.
+        /// Written as "X,Y" with invariant-culture number formatting.
         /// </summary>
         public string GetSerialization()
         {
-            return this.X.ToString() + "," + this.Y.ToString();
+            return this.X.ToString(CultureInfo.InvariantCulture) + "," + this.Y.ToString(CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Needs at least two non-empty fields; on rejection neither X nor Y is changed.
