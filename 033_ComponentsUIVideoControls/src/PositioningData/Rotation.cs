@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -100,11 +101,11 @@ namespace Components.UI.VideoControls.PositioningData
 
         }
         /// <summary>
-        /// Written as "X,Y,Z" with culture-dependent number formatting.
+        /// Written as "X,Y,Z" with invariant-culture number formatting.
         /// </summary>
         public string GetSerialization()
         {
-            return this.X.ToString() + "," + this.Y.ToString() + "," + this.Z.ToString();
+            return this.X.ToString(CultureInfo.InvariantCulture) + "," + this.Y.ToString(CultureInfo.InvariantCulture) + "," + this.Z.ToString(CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Needs at least three non-empty fields; e.g. "0,90" returns false and leaves all axes
