@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -101,7 +102,7 @@ namespace Components.UI.VideoControls.PositioningData
         /// </summary>
         public string GetSerialization()
         {
-            return this.X.ToString() + "," + this.Y.ToString() + "," + this.Lock.ToString();
+            return this.X.ToString(CultureInfo.InvariantCulture) + "," + this.Y.ToString(CultureInfo.InvariantCulture) + "," + this.Lock.ToString();
         }
         /// <summary>
         /// Two fields are enough so that strings without a lock value still load; Lock then keeps
