@@ -565,8 +565,8 @@ namespace Components.UI.AudioMixer
             foreach (var memPreset in memPresetsModel.MemPresets)
             {
                 var xmlPreset = new XElement("audio_bin");
-                // A thumbnail name is only published when the preset has no file.
-                xmlPreset.SetAttributeValue("thumbnail", memPreset.HasFile ? "" : memPreset.SavedThumbFilename);
+                // A thumbnail name is only published when the preset has a file.
+                xmlPreset.SetAttributeValue("thumbnail", memPreset.HasFile ? memPreset.SavedThumbFilename : "");
                 xmlPreset.SetAttributeValue("name", memPreset.DisplayName);
                 var action = "";
                 if (e != null && e.MemPresetIndex >= 0 && e.MemPresetIndex == memPresetsModel.MemPresets.IndexOf(memPreset))

@@ -349,8 +349,8 @@ namespace Components.UI.VideoControls.PresetDock
 
         public bool HasFile
         {
-            // True when the XML file does not exist, the same as IsEmpty.
-            get { return !File.Exists(this.SavedXmlFilename); }
+            // True when the XML file exists.
+            get { return File.Exists(this.SavedXmlFilename); }
         }
 
         public virtual bool IsEmpty
