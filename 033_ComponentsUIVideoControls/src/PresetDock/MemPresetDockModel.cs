@@ -77,8 +77,8 @@ namespace Components.UI.VideoControls.PresetDock
                 {
                     _MemPresets[i].PresetSaveName = _SaveName;
                 }
-                // This runs once per preset, so the same shortcut names are registered and
-                // handlers attached NumPresets times.
+                // This runs once per preset; Shortcuts adds a name and attaches a handler only
+                // once, so the repeats change nothing.
                 if (_SaveName != null)
                 {
                     // Integers are index of memory preset.
@@ -432,10 +432,12 @@ namespace Components.UI.VideoControls.PresetDock
         /// </summary>
         private void ImportPath(string path, MemPreset memPreset, bool wasMemPresetEmpty)
         {
+            string extractPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            try
+            {
             ZipFile saveFile = new ZipFile(path);
 
             // Inflate extracted files
-            string extractPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(extractPath);
             string extractRoot = Path.GetFullPath(extractPath);
             // Path.GetFullPath does not add a trailing separator, so it is appended here for the
@@ -546,6 +548,19 @@ namespace Components.UI.VideoControls.PresetDock
             catch
             {
                 NotificationSystem.Instance.AddMessage("Preset Import Failed.", PriorityLevel.High);
+            }
+            }
+            catch
+            {
+                NotificationSystem.Instance.AddMessage("Preset Import Failed.", PriorityLevel.High);
+                try
+                {
+                    if (Directory.Exists(extractPath))
+                    {
+                        Directory.Delete(extractPath, true);
+                    }
+                }
+                catch { }
             }
         }
 
