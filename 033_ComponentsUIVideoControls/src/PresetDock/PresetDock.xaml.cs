@@ -725,7 +725,7 @@ namespace Components.UI.VideoControls.PresetDock
 
             int nextPreset = this.GetSelectedIndex() + 1;
             if (nextPreset >= 0 && nextPreset < this.m_presetList.Count &&
-                nextPreset < numFit &&
+                nextPreset < numFit && nextPreset < this.NumPresets &&
                 this.m_presetList[nextPreset] != null)
             {
                 this.SelectedPreset = this.m_presetList[nextPreset] as Preset;
