@@ -52,6 +52,8 @@ namespace Components.UI.VideoControls
         #region Private fields
 
         private bool m_SessionLoaded;
+        private Color m_BaseColor = Colors.White;
+        private Color? m_TintedColor;
 
         #endregion
         #region Constructors
@@ -138,9 +140,10 @@ namespace Components.UI.VideoControls
         private void ProcessUVOffset()
         {
             // 0.0 to 1.0.
-            double R = YColor.R / 255.0;
-            double G = YColor.G / 255.0;
-            double B = YColor.B / 255.0;
+            if (m_TintedColor != YColor) m_BaseColor = YColor;
+            double R = m_BaseColor.R / 255.0;
+            double G = m_BaseColor.G / 255.0;
+            double B = m_BaseColor.B / 255.0;
 
             // Convert back to 0.0625 - 1.0
             double Y = 0.183 * R + 0.614 * G + 0.062 * B + 0.0627;
@@ -165,7 +168,8 @@ namespace Components.UI.VideoControls
             if (Blue < 0.0) Blue = 0.0;
 
             // The cast truncates, so 0.999 * 255 = 254.7 becomes 254.
-            YColor = Color.FromRgb((byte)(Red * 255), (byte)(Green * 255), (byte)(Blue * 255));
+            m_TintedColor = Color.FromRgb((byte)(Red * 255), (byte)(Green * 255), (byte)(Blue * 255));
+            YColor = m_TintedColor.Value;
         }
 
         private void ProcampPropertyChanged(object sender, PropertyChangedEventArgs e)
