@@ -602,7 +602,7 @@ namespace Components.UI.VideoControls
 					// The arrays can still hold the constructor's single slot if the list was
 					// bound before any resize ran. They are reset to defaults for every connection
 					// so that index i below is valid.
-					if(m_cEnabled.Count != Connection_List.Count)
+					if(m_cEnabled.Count != Math.Max(1, Connection_List.Count))
 					{
 						//fail due to resize event not firing before now.
 						m_cEnabled.Clear();
@@ -615,7 +615,7 @@ namespace Components.UI.VideoControls
 						m_cUoff.Clear();
 						m_cVoff.Clear();
 
-						for(int i=0; i < Connection_List.Count; i++)
+						for(int i=0; i < Math.Max(1, Connection_List.Count); i++)
 						{
 							m_cEnabled.Add(false);
 							m_cBrightness.Add(c_DEF_Brightness);
