@@ -245,6 +245,7 @@ namespace Components.UI.VideoControls
                 // FindRouter call rejects by returning null.
                 if ((tcin == null || tcin < 0 || tcin > m_connections.Length) && rout != null && rin != null && m_routers.Count > 0)
                 {
+                    tcin = null;
                     // No break, so when several inputs use this output on the first router, the
                     // last one found wins.
                     for (int i = 0; i < m_maps.Length; i++)
@@ -792,9 +793,9 @@ namespace Components.UI.VideoControls
                 return -1;
 
             int i;
-            for (i = 0; i < rtr.output_names.Length; i++)
+            for (i = 0; rtr.output_names != null && i < rtr.output_names.Length; i++)
             {
-                if (rtr.output_names[i].Equals(outputNam))
+                if (outputNam.Equals(rtr.output_names[i]))
                     return i;
             }
 
@@ -835,9 +836,8 @@ namespace Components.UI.VideoControls
 
             foreach (Nickname tag in m_input_tags)
             {
-                // Either condition is enough, so the first tag for the same router matches
-                // whatever its input number is.
-                if (tag.routerName == switcherNickname || tag.inputNum == routerInput)
+                // Both router name and input number must match; nicknames count inputs from 1.
+                if (tag.routerName == switcherNickname && tag.inputNum == routerInput + 1)
                 {
                     return tag;
                 }
@@ -854,7 +854,7 @@ namespace Components.UI.VideoControls
 
             foreach (Nickname tag in m_input_tags)
             {
-                // Both router name and input number must match here, unlike FindInputNickname.
+                // Both router name and input number must match here, as in FindInputNickname.
                 if (tag.routerName == rtrname && tag.inputNum == rtrin)
                 {
                     return tag.menuName; 
