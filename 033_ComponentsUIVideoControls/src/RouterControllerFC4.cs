@@ -334,7 +334,7 @@ namespace Components.UI.VideoControls
                         {
                             // Nicknames are found by the router's input number taken from the
                             // mapping.
-                            Nickname name = FindInputNickname(mapping.RouterName, (int) mapping.InputNo);
+                            Nickname name = FindInputNickname(mapping.RouterName, (int) mapping.InputNo + 1);
 
                             if (name != null)
                             {
@@ -693,9 +693,9 @@ namespace Components.UI.VideoControls
 
             foreach (var tag in m_input_tags)
             {
-                // Either the router name or the input number matching is enough, so the first tag
-                // that matches either is returned.
-                if ((tag.routerName == rtrNam) || (tag.inputNum == rtrIn))
+                // Both the router name and the input number must match, and the first tag that
+                // matches both is returned.
+                if ((tag.routerName == rtrNam) && (tag.inputNum == rtrIn))
                 {
                     return tag;
                 }
