@@ -86,7 +86,7 @@ namespace Components.UI.VideoControls
                 var collection = new ObservableCollection<bool>();
                 for (int inputIndex = 0; inputIndex < NumChannels; inputIndex++)
                 {
-                    collection.Add(false);
+                    collection.Add(i < 8 && inputIndex < 8 && ((Data >> (i * 8 + inputIndex)) & (ulong)1) == 1);
                 }
 
                 _Bits.Add(collection);
@@ -98,8 +98,8 @@ namespace Components.UI.VideoControls
         private static void OnDataChanged(object sender, DependencyPropertyChangedEventArgs args)
         {
             RoutingPane routingPane = sender as RoutingPane;
-            // Data set before Init has no grid to update. The grid starts all false rather than
-            // taking on the earlier value.
+            // Data set before Init has no grid to update. Init builds the grid from the current
+            // value instead.
             if (routingPane != null && routingPane._Bits != null)
             {
                 for (int valueIndex = 0; valueIndex < 64; valueIndex++)
