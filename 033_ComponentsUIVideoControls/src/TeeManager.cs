@@ -420,7 +420,7 @@ namespace Components.UI.VideoControls
                     if (callback != null)
                     {
                         var captureData = m_thumbnail_capturing[filename];
-                        captureData.Value.Add(callback);
+                        captureData.Value.Add((f, w, e, d) => callback(f, w, e, data));
                     }
 
                     return false;
@@ -440,7 +440,7 @@ namespace Components.UI.VideoControls
                 var callbacks = new List<Action<string, string, string, object>>();
                 if (callback != null)
                 {
-                    callbacks.Add(callback);
+                    callbacks.Add((f, w, e, d) => callback(f, w, e, data));
                 }
 
                 m_thumbnail_capturing[filename] = new KeyValuePair<EventWaitHandle, List<Action<string, string, string, object>>>(waitEvent, callbacks);
@@ -482,6 +482,7 @@ namespace Components.UI.VideoControls
 
             Task.Run(() =>
             {
+                int next = 0;
                 while (true)
                 {
                     KeyValuePair<string, KeyValuePair<EventWaitHandle, List<Action<string, string, string, object>>>> current;
@@ -498,12 +499,13 @@ namespace Components.UI.VideoControls
 
                         // The Count check above guarantees at least one entry here. The pair is
                         // copied out so the wait below runs without holding the lock.
-                        current = this.m_thumbnail_capturing.ElementAt(0);
+                        next = (next + 1) % this.m_thumbnail_capturing.Count;
+                        current = this.m_thumbnail_capturing.ElementAt(next);
                     }
 
                     // The wait is bounded to 100 ms so that one slow capture cannot block the
-                    // others. An unsignalled entry is removed and re-added, which is meant to
-                    // rotate the queue so the next pass looks at a different file.
+                    // others. An unsignalled entry is removed and re-added, and the next pass
+                    // looks at the following entry so a different file gets its turn.
                     var waitStatus = current.Value.Key.WaitOne(100);
                     lock (this.m_thumbnail_capturing)
                     {
