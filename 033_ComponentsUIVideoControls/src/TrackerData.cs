@@ -155,9 +155,9 @@ namespace Components.UI.VideoControls
 		public TrackerData()
 		{
 			// Cast to double before dividing so that integer division cannot truncate the ratio,
-			// for example 16/9 giving 1. The result is written using the current culture's decimal
+			// for example 16/9 giving 1. The result is written using the invariant culture's decimal
 			// format.
-			this.TrackerAspectRatio = ((double)SwitcherProperties.AspectRatioX / (double)SwitcherProperties.AspectRatioY).ToString();
+			this.TrackerAspectRatio = ((double)SwitcherProperties.AspectRatioX / (double)SwitcherProperties.AspectRatioY).ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
