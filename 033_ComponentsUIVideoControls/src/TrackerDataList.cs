@@ -246,7 +246,7 @@ namespace Components.UI.VideoControls
         {
             if (SelectedData == null) return null;
             
-            int iIndex = SelectedIndex;
+            int iIndex = InputIndex;
 
             // Colour bytes are scaled from 0-255 to 0-1, e.g. 255 becomes 1.0 and 128 becomes
             // about 0.502.
@@ -280,7 +280,7 @@ namespace Components.UI.VideoControls
                new XAttribute("preview", SelectedData.AutoPreview ? SelectedData.PreviewMode.ToLower() : "none"),
                color, crop, track_constraints);
 
-            // The number sent is SelectedIndex, not InputIndex.
+            // The number sent is InputIndex, not SelectedIndex.
             string idx = iIndex.ToString(); ;
             string inputType = "physical_input";
             string inputIndex = "physical_input_number";
