@@ -216,8 +216,10 @@ namespace Components.UI.VideoControls
             }
             if (e.ListOfAssets.Count() == 1)
             {
-                // TransitionPath is set before the effect check, so an unsupported ".effect" file
-                // still becomes the current path and only stays out of the recent list.
+                // TransitionPath is set before the effect check; an unsupported ".effect" file
+                // restores the previous path and name and stays out of the recent list.
+                string previousPath = TransitionPath;
+                string previousName = TransitionName;
                 TransitionPath = e.ListOfAssets.FirstOrDefault().Uri.LocalPath;
                 if (!String.IsNullOrEmpty(TransitionPath))
                 {
@@ -229,6 +231,8 @@ namespace Components.UI.VideoControls
                         if (Path.GetExtension(TransitionPath).ToLower() == ".effect")
                         {
                             NotificationSystem.Instance.AddMessage("Unsupported effect", PriorityLevel.Medium);
+                            TransitionPath = previousPath;
+                            TransitionName = previousName;
 
                             return;
                         }
