@@ -68,7 +68,7 @@ namespace Components.UI.VideoControls
         {
             get
             {
-                if (Framerate.Denominator <= 0 || Framerate.Numerator <= 0)
+                if (Framerate == null || Framerate.Denominator <= 0 || Framerate.Numerator <= 0)
                     return "";
                 else
                     return string.Format("{0}/{1}{2}", YRes.ToString(), (int)System.Math.Round((float)Framerate.Numerator / (float)Framerate.Denominator * (IsInterlaced ? 2d : 1d)), IsInterlaced ? "i" : "p");
@@ -425,8 +425,8 @@ namespace Components.UI.VideoControls
 
                 // Name and BroadcastFormat go through their setters and notify. The aspect ratio,
                 // resolution and interlace fields are written directly, so a single
-                // ProcessResolutionChanges call covers them. That call does not raise IsInterlaced
-                // or IsPsf notifications.
+                // ProcessResolutionChanges call covers them. The interlace and aspect ratio type
+                // notifications are raised right after that call.
                 Name = new_name;
                 BroadcastFormat = new_broadcast_format;
                 _AspectRatioType = new_aspectratio_type;
@@ -435,6 +435,9 @@ namespace Components.UI.VideoControls
                 _IsInterlaced = new_interlace;
                 _IsPsf = new_psf;
                 ProcessResolutionChanges();
+                ProcessInterlacedChanges();
+                NotifyPropertyChanged("AspectRatioType");
+                NotifyPropertyChanged("AspectRatioString");
 
                 bool framerate_set = false;
 
@@ -576,11 +579,12 @@ namespace Components.UI.VideoControls
         }
 
         /// <summary>
-        /// ShortTag also depends on Framerate but is not notified here.
+        /// ShortTag also depends on Framerate and is notified here.
         /// </summary>
         protected virtual void ProcessFramerateChanges()
         {
             NotifyPropertyChanged("Framerate");
+            NotifyPropertyChanged("ShortTag");
 
             if (FramerateChanged != null)
                 FramerateChanged(this, EventArgs.Empty);
@@ -651,7 +655,7 @@ namespace Components.UI.VideoControls
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((Numerator * 397) ^ Denominator);
         }
     }
     /// <summary>
