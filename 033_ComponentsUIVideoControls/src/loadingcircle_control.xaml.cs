@@ -19,6 +19,12 @@ namespace Components.UI.VideoControls
 
             var dp = DependencyPropertyDescriptor.FromProperty(UserControl.VisibilityProperty, typeof(LoadingCircle_Control));
             dp.AddValueChanged(this, DP_VisibilityChanged);
+            Loaded += (s, e) =>
+            {
+                dp.RemoveValueChanged(this, DP_VisibilityChanged);
+                dp.AddValueChanged(this, DP_VisibilityChanged);
+            };
+            Unloaded += (s, e) => dp.RemoveValueChanged(this, DP_VisibilityChanged);
 
         }
 
