@@ -130,7 +130,7 @@ namespace Components.UI.Macros
                                 }
                                 else
                                 {
-                                    stringValue = command.AbsDateTime.ToString(culture.DateTimeFormat.LongTimePattern);
+                                    stringValue = command.AbsDateTime.ToString("G", culture);
                                 }
                             }
                             else if (command.IsRelativeTimeSpan)
