@@ -132,6 +132,11 @@ namespace Components.UI.Macros
                 newOffset = 0;
             }
 
+            if (SelectedFolder.Children.Count == 0)
+            {
+                return;
+            }
+
             ConfigurationManager.Select(SelectedFolder.Children.ElementAt((int)newOffset));
         }
 
@@ -156,10 +161,15 @@ namespace Components.UI.Macros
                 newOffset += pageSize;
             }
 
-            // Clamps to the last child. An empty folder gives -1 here and ElementAt throws.
+            // Clamps to the last child. An empty folder has no child to select.
             if (newOffset >= SelectedFolder.Children.Count)
             {
                 newOffset = SelectedFolder.Children.Count - 1;
+            }
+
+            if (newOffset < 0)
+            {
+                return;
             }
 
             ConfigurationManager.Select(SelectedFolder.Children.ElementAt((int)newOffset));
@@ -949,7 +959,7 @@ namespace Components.UI.Macros
                                         {
                                             // Guards the index; IndexOf returns -1 for an item not
                                             // in the folder, which the loops still cover.
-                                            if (items.Count > i)
+                                            if (i >= 0 && items.Count > i)
                                             {
                                                 ForceSelect(items[i]);
                                             }
