@@ -165,9 +165,9 @@ namespace Components.UI.Macros {
         internal static void SortGestures() {
             var sortedGestures = Gestures.ToArray();
 
-            // The sort is ordinal and case-sensitive, through string.CompareTo with the current
-            // culture.
-            Array.Sort(sortedGestures, delegate(Gesture left, Gesture right) { return left.Value.CompareTo(right.Value); });
+            // The sort is ordinal and case-insensitive, the same comparison the gesture search
+            // uses.
+            Array.Sort(sortedGestures, delegate(Gesture left, Gesture right) { return string.Compare(left.Value, right.Value, StringComparison.OrdinalIgnoreCase); });
 
             // The list is rebuilt in place so that every holder of the Gestures reference sees the
             // new order.
@@ -710,9 +710,9 @@ namespace Components.UI.Macros {
             controller.IsParentDisabled = false;
 
             // Children are visited before the parent is added, so their gestures are registered
-            // first. Each child is re-added into its own Children collection.
+            // first. Each child stays where it is in its own Children collection.
             foreach (MacroController child in controller.Children)
-                LoadConfigurationItemRecursive(child, controller.Children);
+                LoadConfigurationItemRecursive(child, new ObservableCollection<MacroController>());
 
             parentCollection.Add(controller);
         }
@@ -726,7 +726,8 @@ namespace Components.UI.Macros {
 
                     // Mappings that are hidden or have no alias get a read-only hidden controller.
                     // Their keys still count in gesture matching and conflicts.
-                    if (string.IsNullOrEmpty(mapping.Alias) || mapping.IsHidden) {
+                    if ((string.IsNullOrEmpty(mapping.Alias) || mapping.IsHidden) &&
+                        (mapping.Identifier == Guid.Empty || !HiddenControllers.Any(hidden => hidden.Identifier == mapping.Identifier))) {
                         var controller = new MacroController(mapping.Identifier, false) {Name = mapping.Alias, Type = ElementType.Macro, IsReadOnly = true};
                         controller.IsLooped = false;
                         controller.IsFavorite = false;
