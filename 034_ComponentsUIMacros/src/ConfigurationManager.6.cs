@@ -775,7 +775,7 @@ namespace Components.UI.Macros
                                                     // A percent sign is stripped, so "50%" becomes 50;
                                                     // "snapshot" is stored as -1, and an unparseable
                                                     // value keeps the previous speed.
-                                                    string s_playspeed = CellValueToString(sharedStringTable, cells[1]).Replace("%", "");
+                                                    string s_playspeed = CellValueToString(sharedStringTable, cells[1])?.Replace("%", "");
                                                     if (string.Compare(s_playspeed, "snapshot", true) == 0)
                                                     {
                                                         newMacro.Playspeed = -1;
