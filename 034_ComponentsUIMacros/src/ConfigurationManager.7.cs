@@ -394,9 +394,9 @@ namespace Components.UI.Macros
 
 				foreach (var controller in Controllers)
 				{
-					if (!controller.IsHidden && controller != itemToSelect)
+					if (!controller.IsHidden)
 					{
-						if (ContainsGestureMatch(controller, gestureMatch))
+						if (controller != itemToSelect && ContainsGestureMatch(controller, gestureMatch))
 						{
 							var newIndex = GetIndexOfItem(controller);
 
