@@ -507,6 +507,8 @@ namespace Components.UI.Macros
             }
 
             IgnoreSaveRequests = true;
+            try
+            {
 
             string sessionDir = SessionHandler.GetSessionHandler().GetDirectory();
             string baseConfig = DirectoryProperties.GetDirectory(DirectoryProperties.ShortcutType.UserData) + "Macros";
@@ -596,9 +598,12 @@ namespace Components.UI.Macros
             }
 
             UpdateWebInterfaces();
-            // Reset only on the normal path; an exception before this point leaves
-            // IgnoreSaveRequests set, and every later Save then returns at once.
-            IgnoreSaveRequests = false;
+            }
+            finally
+            {
+                // Reset on every path, so an exception does not leave later saves skipped.
+                IgnoreSaveRequests = false;
+            }
         }
 
         /// <summary>
@@ -803,7 +808,7 @@ namespace Components.UI.Macros
                 // Read-only items and anything that is not a macro are never cut.
                 if (controller.IsReadOnly || controller.Type != ElementType.Macro)
                 {
-                    return;
+                    continue;
                 }
 
                 // A cut macro is stopped and taken out of the folder. Its gestures are removed
