@@ -39,6 +39,8 @@ namespace Components.UI.Macros
 			if (!DesignerProperties.GetIsInDesignMode(this))
 			{
 				this.Loaded += OnLoaded;
+				this.Loaded += OnPlayingChangedAttach;
+				this.Unloaded += OnPlayingChangedDetach;
 				this.DataContextChanged += OnDataContextChanged;
 			}
 			InitializeComponent();
@@ -82,6 +84,17 @@ namespace Components.UI.Macros
 				
 				ConfigurationManager.ControllersPlayingChanged += OnConfigurationMangerIsPlayingChanged;
 			}
+		}
+
+		private void OnPlayingChangedAttach(object sender, RoutedEventArgs e)
+		{
+			ConfigurationManager.ControllersPlayingChanged -= OnConfigurationMangerIsPlayingChanged;
+			ConfigurationManager.ControllersPlayingChanged += OnConfigurationMangerIsPlayingChanged;
+		}
+
+		private void OnPlayingChangedDetach(object sender, RoutedEventArgs e)
+		{
+			ConfigurationManager.ControllersPlayingChanged -= OnConfigurationMangerIsPlayingChanged;
 		}
 
 		/// <summary>
