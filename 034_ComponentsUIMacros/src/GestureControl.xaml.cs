@@ -315,6 +315,13 @@ namespace Components.UI.Macros
             {
                 GestureControl gestureCtrl = (GestureControl)sender;
 
+                // Once listening ends, the press handler is attached again (removed first so it is never doubled).
+                if (!gestureCtrl.IsListening && gestureCtrl.control_clickarea != null)
+                {
+                    gestureCtrl.control_clickarea.PreviewMouseLeftButtonDown -= gestureCtrl.OnPreviewMouseLeftButtonDown;
+                    gestureCtrl.control_clickarea.PreviewMouseLeftButtonDown += gestureCtrl.OnPreviewMouseLeftButtonDown;
+                }
+
                 if (!string.IsNullOrEmpty(gestureCtrl.GestureText) ||
                     gestureCtrl.IsListening)
                 {
