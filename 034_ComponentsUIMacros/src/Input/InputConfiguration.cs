@@ -450,10 +450,10 @@ namespace Components.UI.Macros.Input
             if (temp.Count > 1)
             {
                 int count = 0;
-                string[] sortedValue = new string[temp.Count];
-                // The loop runs once for each split token, and each pass writes every modifier
-                // found in temp.
-                while (count < subitems.Length)
+                string[] sortedValue = new string[temp.Distinct().Count()];
+                // Each pass writes every distinct modifier found in temp, so a single pass fills
+                // sortedValue.
+                while (count < sortedValue.Length)
                 {
                     if (temp.Contains("ALT"))
                         sortedValue[count++] = "ALT";
@@ -474,7 +474,7 @@ namespace Components.UI.Macros.Input
 
             }
             else
-                return temp[0];
+                return temp.Count > 0 ? temp[0] : null;
         }
         #endregion
 
