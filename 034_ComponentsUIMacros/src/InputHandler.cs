@@ -3,7 +3,9 @@ namespace Components.UI.Macros
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Windows;
     using System.Windows.Input;
+    using System.Windows.Media;
 
     public static class Macros
     {
@@ -16,10 +18,10 @@ namespace Components.UI.Macros
             /// <returns>0 if no matches were found, otherwise the number of matches found and triggered.</returns>
             public static int ProcessKey(Key key)
             {
-                // A synthetic event with no presentation source and a zero timestamp, so only the
+                // A synthetic event with an empty presentation source and a zero timestamp, so only the
                 // key itself feeds the match; modifiers are still read from the live keyboard
                 // state.
-                KeyEventArgs args = new KeyEventArgs(Keyboard.PrimaryDevice, null, 0, key);
+                KeyEventArgs args = new KeyEventArgs(Keyboard.PrimaryDevice, new EmptyPresentationSource(), 0, key);
                 return ProcessKeyCombo(args, string.Empty);
             }
 
@@ -433,6 +435,21 @@ namespace Components.UI.Macros
                 Key.RightShift,
                 Key.RWin
             };
+
+            /// <summary>
+            /// A presentation source with no visual, used for synthetic key events.
+            /// </summary>
+            private sealed class EmptyPresentationSource : PresentationSource
+            {
+                public override Visual RootVisual { get { return null; } set { } }
+
+                public override bool IsDisposed { get { return false; } }
+
+                protected override CompositionTarget GetCompositionTargetCore()
+                {
+                    return null;
+                }
+            }
         }
     }
 
