@@ -2286,10 +2286,11 @@ namespace Components.UI.Macros
 
                 // When playback starts partway through, such as after a break point, the position
                 // starts at the time code of the stored command just before the first one played.
-                // This relies on commands[0] being an element of Commands.
-                if (commands[0] != Commands[0])
+                // Commands that are copies not held in Commands start from zero.
+                int firstIndex = Commands.IndexOf(commands[0]);
+                if (firstIndex > 0)
                 {
-                    Playposition = Commands[Commands.IndexOf(commands[0]) - 1].TimeCode;
+                    Playposition = Commands[firstIndex - 1].TimeCode;
                 }
 
                 Task.Run(() => { PlayExecutor(sender, commands, islogged, Playposition); });
