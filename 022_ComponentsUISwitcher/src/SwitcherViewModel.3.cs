@@ -49,8 +49,8 @@ namespace Components.UI.Switcher
                 // The background speed arrives as text and is only acted on in Dsk mode.
                 if (TheSwitcherPaneData.SwitcherPaneMode == SwitcherConfigurationMode.Dsk)
                 {
-                    double new_d = Convert.ToDouble((newValue.Contains(",") ? newValue.Split(',')[0] : newValue));
-                    double prev_d = Convert.ToDouble((prevValue.Contains(",") ? prevValue.Split(',')[0] : prevValue));
+                    double new_d = Convert.ToDouble((newValue.Contains(",") ? newValue.Split(',')[0] : newValue), CultureInfo.InvariantCulture);
+                    double prev_d = Convert.ToDouble((prevValue.Contains(",") ? prevValue.Split(',')[0] : prevValue), CultureInfo.InvariantCulture);
                     // Zero to non-zero starts AUTO, non-zero to zero ends it and runs the
                     // completion step, and a change between two non-zero speeds only keeps the
                     // background AUTO state on.
