@@ -432,8 +432,8 @@ namespace Components.UI.Switcher
 					double xspeed = Double.IsNaN(xraw / Speed) ? 0 : xraw / Speed;
 					double yspeed = Double.IsNaN(yraw / Speed) ? 0 : yraw / Speed;
 					double zspeed = Double.IsNaN(zraw / Speed) ? 0 : zraw / Speed;
-					String speeddata = String.Format("{0:0.000},{1:0.000},{2:0.000},0.000", xspeed, yspeed, zspeed);
-					String barrierdata = String.Format("{0:0.000},{1:0.000},{2:0.000},0.000", xStart, yStart, zStart);
+					String speeddata = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", xspeed, yspeed, zspeed);
+					String barrierdata = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", xStart, yStart, zStart);
 					// When the file matches the current position, nothing is written and the t-bar
 					// is not grabbed.
 					if (xEnd != xStart || yEnd != yStart || zEnd != zStart)
