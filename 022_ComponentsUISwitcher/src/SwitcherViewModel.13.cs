@@ -33,7 +33,7 @@ namespace Components.UI.Switcher
 			// with.
 			if (xeDeserialize != null && xeDeserialize.HasElements && xeDeserialize.HasAttributes && xeDeserialize.Attribute("processed") is null && !IsDoRedoWithoutReCreation)
 			{
-				var xeSimulatedInput = xeDeserialize.Element("siminp").Element("simulated_input");
+				var xeSimulatedInput = xeDeserialize.Element("siminp") == null ? null : xeDeserialize.Element("siminp").Element("simulated_input");
 				if (xeSimulatedInput is null)
 				{
 					return;
@@ -438,7 +438,7 @@ namespace Components.UI.Switcher
 			// Ids are mapped before the simulated input is read, so the loaders below get current
 			// switcher module ids.
 			PrepareSources(xePreset.Element("siminp"));
-            XElement simXe = xePreset.Element("siminp").Element("simulated_input");
+            XElement simXe = xePreset.Element("siminp") == null ? null : xePreset.Element("siminp").Element("simulated_input");
 			if (simXe is null)
 			{
 				return IsHasBeenModified;
