@@ -211,7 +211,7 @@ namespace Components.UI.Switcher
             // composition.
             if (Entities.Versioning.CompWithKeys == false && CompBinFileIsLiveSet == false) { ResetStatus(); return; }
             CompBinItemPresetSwitMode = (CompBinFileIsLiveSet ? SwitcherConfigurationMode.LiveSet : SwitcherConfigurationMode.Dsk);
-			XElement xeCompBinItemSimInp = _xeCompBinItemPreset.Element("siminp").Element("simulated_input");
+			XElement xeCompBinItemSimInp = _xeCompBinItemPreset.Element("siminp") == null ? null : _xeCompBinItemPreset.Element("siminp").Element("simulated_input");
 			if (xeCompBinItemSimInp != null)
 			{
 				bool isLiveSetAnimation = false;
