@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text;
 using System.Xml.Linq;
 using Components.UI.Services.Entities;
 using Components.UI.Services.Interfaces.Constants;
@@ -142,6 +143,23 @@ namespace Components.UI.Services.Tests
                 Assert.Equal("b.avi", (string)ev.Attribute("video_file_path"));
                 Assert.False(handler.Received.TryTake(out text, 500));
             }
+        }
+
+        // A strip's labels as 026's surface delegate lays them on the control surface LCDs (column short names):
+        // a label splits at its space into a 4-char top and bottom section; a leading space stays on the top row.
+        [Fact]
+        public void LcdLabelWithLeadingSpaceSplitsAtItsOwnSpace()
+        {
+            var panels = new ControlSurfaceLCDPanels(1, 1);
+            panels.FillByStripFromList(1, new List<string> { " Cam 1", "DDR 1" });
+            Assert.Equal(" Cam DDR  ", Row(panels, "PanelsPerStripTopText").Substring(0, 10));
+            Assert.Equal("1    1    ", Row(panels, "PanelsPerStripBotText").Substring(0, 10));
+        }
+
+        static string Row(ControlSurfaceLCDPanels panels, string rows)
+        {
+            var field = typeof(ControlSurfaceLCDPanels).GetField(rows, BindingFlags.Instance | BindingFlags.NonPublic);
+            return ((Dictionary<int, List<StringBuilder>>)field.GetValue(panels))[1][0].ToString();
         }
     }
 }
