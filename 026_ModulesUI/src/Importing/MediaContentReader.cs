@@ -111,6 +111,11 @@ namespace Modules.UI.Importing
                     {
                         _InitializedResetEvent.WaitOne();
                     }
+                    else
+                    {
+                        HasError = true;
+                        ErrorMessage = String.Concat("Unable to load reader ", FileReaderDllName);
+                    }
                 }
                 else // File does not exist
                 {
