@@ -351,13 +351,15 @@ namespace Components.UI.DDR
                     {
                         // Takes at most 10 requests per pass, in queue order. Removing that many
                         // from index 0 drops exactly the ones taken, because they were the head of
-                        // the list and the lock keeps it unchanged.
+                        // the list and the lock keeps it unchanged. Any left over wake the next pass.
                         clips = (this._clips.Count < 10 ? this._clips : this._clips.Take(10)).ToArray();
 
                         for (int i = 0; i < clips.Length; i++)
                         {
                             this._clips.RemoveAt(0);
                         }
+                        if (this._clips.Count > 0)
+                            this.ThumbnailEvents[(int)ThumbnailEventTypes.ClipAdded].Set();
                     }
 
                     if (clips.Length > 0)
