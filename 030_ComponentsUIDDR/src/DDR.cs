@@ -368,7 +368,11 @@ namespace Components.UI.DDR
     ~DDR()
     {
       if (DisplayGeminiTimeCodeTimer != null)
+      {
         DisplayGeminiTimeCodeTimer.Dispose();
+        DisplayGeminiTimeCodeTimer = null;
+        GeminiConnected = false;
+      }
 
       if (_lcdTimer != null)
       {
