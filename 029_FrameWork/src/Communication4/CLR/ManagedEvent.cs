@@ -53,6 +53,7 @@ namespace FrameWork.Communication4.CLR
                 unmanaged_event *returnValue = pUnmanagedEvent_s;
                 FrameWork_Communication4_implementation_unmanaged_event___dtor_callback(returnValue);
                 WRAP_delete(returnValue);
+                m_unmanagedEvent = null;
             }
         }
 
