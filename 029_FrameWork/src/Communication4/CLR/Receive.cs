@@ -38,6 +38,7 @@ namespace FrameWork.Communication4.CLR
                 receive_implementation* returnValue = pa_expression_s;
                 FrameWork_Communication4_implementation_receive_implementation___dtor_callback(returnValue);
                 WRAP_delete(returnValue);
+                m_receive_implementation = null;
             }
         }
 
