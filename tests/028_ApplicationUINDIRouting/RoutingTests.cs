@@ -125,5 +125,23 @@ namespace Application.UI.NDIRouting.Tests
             Assert.Same(cam1, host.Receivers[0]);
             Assert.Equal("SIRIUS (Out 1)", cam1.ConnectedTo);
         }
+
+        // As a statistics update brings a route to a receiver that has not connected yet: the
+        // bound status column must hear of it.
+        [Fact]
+        public void UpdateWithAWantedSenderRefreshesTheStatus()
+        {
+            var record = router.Types.receiver_type.CreateBuilder()
+                .SetRxId(router.Types.rx_id_type.CreateBuilder().SetName("PC1 (Mic)"))
+                .SetRxBasicNfo(router.Types.rx_basic_nfo_type.CreateBuilder().SetForAudio(true));
+            var mic = new RxTreeItemVM("PC1 (Mic)", "Mic", record.Build());
+            var changed = new System.Collections.Generic.List<string>();
+            mic.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            mic.UpdateParams(record.SetRxBasicNfo(record.RxBasicNfo.ToBuilder().SetWantedSender("SIRIUS (Out 1)")).Build());
+
+            Assert.Equal("Disconnected", mic.Status);
+            Assert.Contains("Status", changed);
+        }
     }
 }
