@@ -343,7 +343,7 @@ namespace Components.UI.DDR
             if (cp == null)
                 return;
             ClipModel source = FindItemFromVisual(sender);
-            if (!SelectedItems.Contains(source))
+            if (!MyListBox.SelectedItems.Contains(source))
             {
                 MyListBox.SelectedItems.Clear();
                 MyListBox.SelectedItem = source;
