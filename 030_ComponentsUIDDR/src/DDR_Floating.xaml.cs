@@ -1088,9 +1088,8 @@ namespace Components.UI.DDR
         {
             var cur_time = Model != null && Model.PlayingPreset != null && Model.PlayingPreset.PlayingClip != null ? Model.PlayingPreset.PlayingClip.ClipIn : 0;
             UpdateTimeElipseUI(cur_time);
-            // This reads PlayingPreset without the null checks used on the line above it, so it
-            // assumes a preset is playing whenever this handler runs.
-            ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
+            if (Model != null && Model.PlayingPreset != null)
+                ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
             NotifyPropertyChanged("Thumbnail");
         }
 
