@@ -1868,7 +1868,8 @@ namespace Components.UI.DDR
                                      ? Model.PlayingPreset.PlayingClip.ClipIn
                                      : 0;
             UpdateTimeElipseUI(currentTime);
-            ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
+            if (Model != null && Model.PlayingPreset != null)
+                ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
             NotifyPropertyChanged("Thumbnail");
         }
 
