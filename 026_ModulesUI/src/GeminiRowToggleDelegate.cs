@@ -161,15 +161,15 @@ namespace Modules.UI
                     {
                         String op_ = e.ShortcutName.Substring(0, m_delegatePrefix.Length + 3);
                         string del_shortcutName = e.ShortcutName.ReplaceFirst(op_, selectedOption.Prefix);
+                        ShortcutEventArgs del_e = e.Clone();
 
                         if (del_shortcutName.Contains("color_group"))
                         {
                             object state = Shortcuts.GetShortcuts().GetState(del_shortcutName);
                             if (state is int && e.Value is int && (int)state == (int)e.Value)
-                                e.Value = -1;
+                                del_e.Value = -1;
                         }
                         
-                        ShortcutEventArgs del_e = e.Clone();
                         del_e.ShortcutName = del_shortcutName;
                         del_e.CreatedByDelegate = true;
                         e.Delegated = true;
