@@ -855,7 +855,7 @@ namespace Components.UI.VideoControls
             foreach (Nickname tag in m_input_tags)
             {
                 // Both router name and input number must match here, as in FindInputNickname.
-                if (tag.routerName == rtrname && tag.inputNum == rtrin)
+                if (tag.routerName == rtrname && tag.inputNum == rtrin + 1)
                 {
                     return tag.menuName; 
                 }
