@@ -63,6 +63,7 @@ namespace Components.UI.Macros
 			if (!DesignerProperties.GetIsInDesignMode(this))
 			{
 				Loaded += OnLoaded;
+				Loaded += OnPlayingChangedAttach;
 				DataContextChanged += OnDataContextChanged;
 			}
 
@@ -486,6 +487,13 @@ namespace Components.UI.Macros
 
 		private void OnUnloaded(object sender, RoutedEventArgs e)
 		{
+			ConfigurationManager.ControllersPlayingChanged -= OnConfigurationMangerIsPlayingChanged;
+		}
+
+		private void OnPlayingChangedAttach(object sender, RoutedEventArgs e)
+		{
+			ConfigurationManager.ControllersPlayingChanged -= OnConfigurationMangerIsPlayingChanged;
+			ConfigurationManager.ControllersPlayingChanged += OnConfigurationMangerIsPlayingChanged;
 		}
 
 		private void OnDragLeave(object sender, MouseEventArgs e)
