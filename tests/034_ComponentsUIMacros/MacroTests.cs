@@ -106,6 +106,27 @@ namespace Components.UI.Macros.Tests
             Assert.Null(ShortcutEntry.Create("not xml"));
         }
 
+        // SortModifiers reads each mapping's modifiers: "none" or a name it does not know must not
+        // throw, or Load drops the whole keyboard configuration and no macro loads.
+        [Fact]
+        public void MappingsWithNoModifierOrAnUnknownOneStillLoadTheFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            new XElement("keyboard_mappings",
+                new XElement("keyboard_mapping", new XAttribute("shortcut", "input_1"), new XAttribute("key", "F1"), new XAttribute("modifiers", "none")),
+                new XElement("keyboard_mapping", new XAttribute("shortcut", "input_2"), new XAttribute("key", "F2"), new XAttribute("modifiers", "shift+ctrl+cmd"))).Save(file);
+            try
+            {
+                KeyboardConfiguration mappings = KeyboardConfiguration.Load(file);
+                Assert.NotNull(mappings);
+                Assert.Equal(new[] { "F1", "CTRL+SHIFT+F2" }, mappings.Select(mapping => mapping.GetKeyboardShortcut()));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         // What ConfigurationManager.Load reads first (it loads nothing without it): the mappings
         // file that 026 ships, from the input-configuration folder.
         [Fact]
