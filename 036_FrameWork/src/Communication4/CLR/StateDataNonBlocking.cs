@@ -34,6 +34,7 @@ namespace FrameWork.Communication4.CLR
         {
             if (SyncNeeded())
             {
+                m_sync_needed = false;
                 return base.Sync();
             }
 
