@@ -104,6 +104,7 @@ namespace FrameWork.Communication3.CLR
                 {
                     deleteMe->Dispose();
                     message.Delete(deleteMe);
+                    m_pUnmanagedXml = null;
                 }
             }
         }
@@ -396,6 +397,7 @@ namespace FrameWork.Communication3.CLR
                 {
                     deleteMe->Dispose();
                     NativeHeap.Delete(deleteMe);
+                    m_pUnmanagedXmlTree = null;
                 }
             }
         }
@@ -566,7 +568,7 @@ namespace FrameWork.Communication3.CLR
         public void shutdown()
         {
             m_b_shutdown = true;
-            m_thread.Join();
+            m_thread?.Join();
             m_thread = null;
         }
 
