@@ -43,6 +43,7 @@ namespace FrameWork.Communication4.CLR
             {
                 deleteMe->Dispose();
                 NativeHeap.Delete(deleteMe);
+                m_unmanagedCallback = null;
             }
         }
 
@@ -108,6 +109,7 @@ namespace FrameWork.Communication4.CLR
             {
                 deleteMe->Dispose();
                 NativeHeap.Delete(deleteMe);
+                m_unmanagedEvent = null;
             }
         }
 
