@@ -27,6 +27,7 @@ namespace FrameWork.Communication4.CLR
             {
                 deleteMe->Dispose();
                 NativeHeap.Delete(deleteMe);
+                m_raw_pull = null;
             }
         }
 
