@@ -34,6 +34,7 @@ namespace FrameWork.Communication4.CLR
             {
                 deleteMe->Dispose();
                 NativeHeap.Delete(deleteMe);
+                m_receive_implementation = null;
             }
         }
 
