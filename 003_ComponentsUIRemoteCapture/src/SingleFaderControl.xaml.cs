@@ -909,6 +909,11 @@ namespace Components.UI.RemoteCapture
 
         public void ClearSlaves()
         {
+            foreach (IVUControl slave in this.m_SlaveList)
+            {
+                slave.IsSlave = false;
+                slave.ClearVU();
+            }
             this.m_SlaveList.Clear();
         }
 
