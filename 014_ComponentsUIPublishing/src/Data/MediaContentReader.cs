@@ -183,7 +183,7 @@ namespace Components.UI.Publishing.Data
                     try
                     {
                         // The reader is loaded from the folder of this assembly by file name. A
-                        // load failure leaves FileReader null and is not reported as an error.
+                        // load failure leaves FileReader null and is reported as an error below.
                         Assembly fileReader = Assembly.LoadFrom(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + FileReaderDllName);
 
                         readerType      = fileReader.GetType("Processing.FileReader.Main.CLR.Reader", false, true);
@@ -209,6 +209,11 @@ namespace Components.UI.Publishing.Data
                     if (FileReader != null)
                     {
                         InitializedResetEvent.WaitOne();
+                    }
+                    else
+                    {
+                        HasError     = true;
+                        ErrorMessage = "Unable to load reader " + FileReaderDllName;
                     }
                 }
                 else
