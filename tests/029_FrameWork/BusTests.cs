@@ -130,5 +130,25 @@ namespace FrameWork.Communication.CLR.Tests
                 Assert.Equal(new[] { 1f }, second.GetData().LevelList);
             }
         }
+
+        [Fact]
+        public void NonblockingStateSyncsOnceForEachChangeElsewhere()
+        {
+            string name = "test.state" + Guid.NewGuid().ToString("N");
+            using (StateDataNonblocking<vu_level.Builder> state = new StateDataNonblocking<vu_level.Builder>(name, vu_level.CreateBuilder()))
+            using (StateData<vu_level.Builder> other = new StateData<vu_level.Builder>(name, vu_level.CreateBuilder()))
+            {
+                other.GetData().SetIsMuted(true);
+                Assert.True(other.ChangedAndSync());
+                Assert.True(state.SyncNeeded());
+                Assert.True(state.Sync());
+                Assert.True(state.GetData().IsMuted);
+
+                Assert.False(state.SyncNeeded());
+                state.GetData().AddLevel(1f);
+                Assert.False(state.Sync());
+                Assert.Equal(new[] { 1f }, state.GetData().LevelList);
+            }
+        }
     }
 }
