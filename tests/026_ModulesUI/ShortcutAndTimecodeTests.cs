@@ -13,8 +13,8 @@ namespace Modules.UI.Tests
     // Under Mono the surface chain stops short of its ends: ShortcutTranslator's constructor runs
     // ProductSurfaceDelegate's static constructor, whose lambda class holds a PresentationFramework
     // delegate type; Shortcuts.InitShortcuts names MessageBox, so 038's Shortcuts initializes only where
-    // a test points PresentationFramework at stand-ins (038's ShortcutsFileTests), not here, and
-    // TriggerShortcut returns false; TimecodeServer has a field of 018's TimeClient, a
+    // a test points PresentationFramework at stand-ins (038's ShortcutsFileTests; here DelegateDispatchTests,
+    // whose filter takes every shortcut), and TriggerShortcut returns false; TimecodeServer has a field of 018's TimeClient, a
     // FrameworkElement. What runs is the step the dispatch rests on: a 026 delegate choosing, from
     // its "<prefix>_delegate_flags" bitmask, the targets it renames a surface shortcut to.
     [Collection("SessionHandler")]
