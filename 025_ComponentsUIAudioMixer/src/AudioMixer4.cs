@@ -565,8 +565,8 @@ namespace Components.UI.AudioMixer
             foreach (var memPreset in memPresetsModel.MemPresets)
             {
                 var xmlPreset = new XElement("audio_bin");
-                // A thumbnail name is only published when the preset has no file.
-                xmlPreset.SetAttributeValue("thumbnail", memPreset.HasFile ? "" : memPreset.SavedThumbFilename);
+                // A thumbnail name is only published when the preset has a file.
+                xmlPreset.SetAttributeValue("thumbnail", memPreset.HasFile ? memPreset.SavedThumbFilename : "");
                 xmlPreset.SetAttributeValue("name", memPreset.DisplayName);
                 var action = "";
                 if (e != null && e.MemPresetIndex >= 0 && e.MemPresetIndex == memPresetsModel.MemPresets.IndexOf(memPreset))
@@ -2255,9 +2255,9 @@ namespace Components.UI.AudioMixer
                         var vu2 = vu1;
                         if (((IList<vu_level>)m_VuMeters.GetData().InputList)[vuIndex].LevelCount >= 2)
                         {
-                            // The second level is read from index 2 although only 2 levels are
-                            // required. That path can fail with a count of exactly 2.
-                            vu2 = AudioUtilities.RatioToDB(((IList<vu_level>)m_VuMeters.GetData().InputList)[vuIndex].GetLevel(2));
+                            // The second level is read from index 1 when at least 2 levels are
+                            // present.
+                            vu2 = AudioUtilities.RatioToDB(((IList<vu_level>)m_VuMeters.GetData().InputList)[vuIndex].GetLevel(1));
                         }
                         VuLookup[output] = Math.Max(vu1, vu2);
                     }

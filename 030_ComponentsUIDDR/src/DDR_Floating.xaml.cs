@@ -1088,9 +1088,8 @@ namespace Components.UI.DDR
         {
             var cur_time = Model != null && Model.PlayingPreset != null && Model.PlayingPreset.PlayingClip != null ? Model.PlayingPreset.PlayingClip.ClipIn : 0;
             UpdateTimeElipseUI(cur_time);
-            // This reads PlayingPreset without the null checks used on the line above it, so it
-            // assumes a preset is playing whenever this handler runs.
-            ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
+            if (Model != null && Model.PlayingPreset != null)
+                ScrollToIndex(Model.PlayingPreset.Clips.IndexOf(Model.PlayingPreset.PlayingClip));
             NotifyPropertyChanged("Thumbnail");
         }
 
@@ -1424,7 +1423,7 @@ namespace Components.UI.DDR
             var playListItem = DDR.FindItemFromVisual(sender);
             // A speaker click on a clip that is not selected makes that clip the whole selection,
             // because the level is applied to every selected clip.
-            if (!SelectedItems.Contains(playListItem))
+            if (!MyListBox.SelectedItems.Contains(playListItem))
             {
                 MyListBox.SelectedItems.Clear();
                 MyListBox.SelectedItem = playListItem;

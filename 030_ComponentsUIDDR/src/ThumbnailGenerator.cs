@@ -214,7 +214,7 @@ namespace Components.UI.DDR
 
         /// <summary>
         /// The file is only deleted at least 10 seconds after this call, and only when the worker
-        /// next wakes. Nothing runs on a timer, so the deletion waits for some later signal.
+        /// next wakes. While deletions are pending, the worker wakes periodically to check them.
         /// </summary>
         public void DeferedDeleteThumbnail(string path)
         {
@@ -252,7 +252,18 @@ namespace Components.UI.DDR
             while (!this.exit)
             {
                 {
-                    System.Threading.WaitHandle.WaitAny(this.ThumbnailEvents);
+                    int pending;
+                    lock (this._deferedThumbnails)
+                    {
+                        pending = this._deferedThumbnails.Count;
+                    }
+                    lock (this._deletingThumbnails)
+                    {
+                        pending += this._deletingThumbnails.Count;
+                    }
+
+                    // While deferred work is waiting, the worker also wakes periodically to recheck it.
+                    System.Threading.WaitHandle.WaitAny(this.ThumbnailEvents, pending > 0 ? 1000 : System.Threading.Timeout.Infinite);
 
                     DeferedThumbnail[] deferedThumbnails = null;
 
@@ -340,13 +351,15 @@ namespace Components.UI.DDR
                     {
                         // Takes at most 10 requests per pass, in queue order. Removing that many
                         // from index 0 drops exactly the ones taken, because they were the head of
-                        // the list and the lock keeps it unchanged.
+                        // the list and the lock keeps it unchanged. Any left over wake the next pass.
                         clips = (this._clips.Count < 10 ? this._clips : this._clips.Take(10)).ToArray();
 
                         for (int i = 0; i < clips.Length; i++)
                         {
                             this._clips.RemoveAt(0);
                         }
+                        if (this._clips.Count > 0)
+                            this.ThumbnailEvents[(int)ThumbnailEventTypes.ClipAdded].Set();
                     }
 
                     if (clips.Length > 0)
