@@ -807,7 +807,7 @@ namespace Components.UI.Macros
                         int commandIndex;
                         ShortcutEntry currentCommand;
 
-                        for (commandIndex = Controller.Commands.Count - 1; commandIndex >= 0; commandIndex--)
+                        for (commandIndex = Controller.Commands.IndexOf(command) - 1; commandIndex >= 0; commandIndex--)
                         {
                             currentCommand = Controller.Commands[commandIndex];
                             if (!ReferenceEquals(currentCommand, command) && currentCommand.TimeCode > lastTime)
@@ -1140,6 +1140,7 @@ namespace Components.UI.Macros
             }
 
             itemsSerializing = false;
+            SaveUndo();
 
             Controller.IsApplyEnabled = true;
             if (e.RoutedEvent != null)
