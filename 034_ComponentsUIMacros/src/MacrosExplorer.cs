@@ -479,7 +479,7 @@ namespace Components.UI.Macros
                     else if (origin > v_max) {
                         view.ScrollToEnd();
                     }
-                    else if ((origin + 1) < view.VerticalOffset) {
+                    else if (origin < view.VerticalOffset) {
                         view.ScrollToVerticalOffset(origin);
                     }
                 }
