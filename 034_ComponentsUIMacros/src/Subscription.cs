@@ -110,10 +110,11 @@ namespace Components.UI.Macros
             foreach (string key in Values.Keys)
                 Shortcuts.Shortcuts.GetShortcuts().RemoveFromShortcut(key, OnShortcutTriggered);
 
-            // The list is not cleared, so a later AttachToShortcut call with the same name is
-            // skipped and that shortcut stays detached.
+            // The list is cleared, so a later AttachToShortcut call with the same name
+            // attaches that shortcut again.
             foreach (string scName in HiddenAttachedShortcuts)
                 Shortcuts.Shortcuts.GetShortcuts().RemoveFromShortcut(scName, OnShortcutTriggered);
+            HiddenAttachedShortcuts.Clear();
         }
 
         void SendMessage(XElement element, string location)
