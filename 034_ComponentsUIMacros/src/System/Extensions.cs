@@ -82,7 +82,7 @@ namespace System
                                         {
                                             pObj = (parentFrameworkElemenPropInfo.GetValue(pObj, null) as DependencyObject);
 
-                                            prevLogicalParent = System.Windows.LogicalTreeHelper.GetParent(pObj);
+                                            prevLogicalParent = pObj != null ? System.Windows.LogicalTreeHelper.GetParent(pObj) : null;
                                             if (prevLogicalParent != null)
                                             {
                                                 pObj = prevLogicalParent;
