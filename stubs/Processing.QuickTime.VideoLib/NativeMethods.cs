@@ -178,7 +178,7 @@ public static unsafe class NativeMethods
     public static void DestroyWrapper(wrapper* self) { delete(self->path); self->path = null; }
 
     /// <summary>The file can't be read in part while it is still being recorded.</summary>
-    public static bool WrapperCanReadPartial(wrapper* self) { return !Read(self->path).Complete; }
+    public static bool WrapperCanReadPartial(wrapper* self) { return Read(self->path).Complete; }
 
     /// <summary>The bytes of the file behind the range (the stand-in cuts nothing out).</summary>
     public static long WrapperSize(wrapper* self)

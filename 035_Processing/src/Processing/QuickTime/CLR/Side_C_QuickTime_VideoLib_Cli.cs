@@ -69,7 +69,7 @@ namespace Processing.QuickTime.CLR
 				return false;
 			}
 			wrapper* ptr = (wrapper*)this.m_wrapper;
-			return !NativeMethods.WrapperCanReadPartial(ptr);
+			return NativeMethods.WrapperCanReadPartial(ptr);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -155,6 +155,12 @@ namespace Processing.QuickTime.CLR
 
 		private void DestroyManaged()
 		{
+			IDisposable disposable = this.m_wrapper;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+			this.m_wrapper = null;
 			DestroyUnmanaged();
 		}
 
@@ -288,7 +294,7 @@ namespace Processing.QuickTime.CLR
 		{
 			if (frame == 0)
 			{
-				return (double)this.m_no_frames / ((double)this.m_framerate_n / (double)this.m_framerate_d);
+				return 0.0;
 			}
 			return (double)frame / ((double)this.m_framerate_n / (double)this.m_framerate_d);
 		}
