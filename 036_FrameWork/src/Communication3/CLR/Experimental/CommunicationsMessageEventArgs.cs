@@ -47,7 +47,12 @@ namespace FrameWork.Communication3.CLR.Experimental
         private void MangagedDestructor()
         {
             // Drops one reference, so callers must not use XmlData after Dispose.
-            m_Message.Release();
+            Xml msg = m_Message;
+            m_Message = null;
+            if (msg != null)
+            {
+                msg.Release();
+            }
         }
 
         #region IDisposable Members
