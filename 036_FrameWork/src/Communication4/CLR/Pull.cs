@@ -23,6 +23,7 @@ namespace FrameWork.Communication4.CLR
         private unsafe void UnmanagedDestructor()
         {
             pull* deleteMe = m_raw_pull;
+            m_raw_pull = null;
             if (deleteMe != null)
             {
                 deleteMe->Dispose();
