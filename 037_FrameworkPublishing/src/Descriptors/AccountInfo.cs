@@ -486,9 +486,12 @@ namespace Framework.Publishing.Descriptors
                 if (ForceNotifications || SelectedEncodingGroup != old)
                 {
                     NotifyPropertyChanged("SelectedEncodingGroup");
-                    // Changing the group rebuilds SelectionGroup and selects its first preset, so
-                    // any earlier SelectedEncoding is replaced.
-                    SelectPresetGroup(SelectedEncodingGroup);
+                    // Changing to a non-null group rebuilds SelectionGroup and selects its first
+                    // preset, so any earlier SelectedEncoding is replaced.
+                    if (SelectedEncodingGroup != null)
+                    {
+                        SelectPresetGroup(SelectedEncodingGroup);
+                    }
                 }
             }
         }
