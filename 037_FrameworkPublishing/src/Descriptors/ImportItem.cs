@@ -39,7 +39,7 @@ namespace Framework.Publishing.Descriptors
 			Progress = 0.0;
 			State = ProcessingState.Waiting;
 
-			ID = CreateUniqueID();
+			_ID = CreateUniqueID();
 		}//eom
 		#endregion
 
@@ -230,20 +230,20 @@ namespace Framework.Publishing.Descriptors
 			// one.
 			if (result.ID == default(Guid))
 			{
-				result.ID = result.CreateUniqueID();
+				result._ID = result.CreateUniqueID();
 			}
 
 			return result;
 		}//eom
 
 		/// <summary>
-		/// Releases the old ID from the shared list and registers the new one. If the current ID
-		/// was already registered, a freshly generated ID is stored instead of value.
+		/// Releases the old ID from the shared list and registers the new one. If value is already
+		/// registered by another item, a freshly generated ID is stored instead of value.
 		/// </summary>
 		private void SetID(Guid value)
 		{
 			Guid currID = ID;
-			bool uniqueContains = _UniqueIdentifiers.Contains(ID);
+			bool uniqueContains = currID != value && _UniqueIdentifiers.Contains(value);
 
 			lock (SyncContext)
 			{
@@ -267,7 +267,8 @@ namespace Framework.Publishing.Descriptors
 				_ID = value;
 				lock (SyncContext)
 				{
-					_UniqueIdentifiers.Add(value);
+					if (currID != value)
+						_UniqueIdentifiers.Add(value);
 				}
 			}
 
