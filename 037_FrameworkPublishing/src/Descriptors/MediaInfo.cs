@@ -482,6 +482,8 @@ namespace Framework.Publishing.Descriptors
 					{
 						Duration = element.GetValueFromAttribute<double>("duration");
 					}
+
+					ClipDuration = ClipAsStill ? Framerate : Outpoint == Inpoint ? Duration : Outpoint - Inpoint;
 				}
 				else
 				{
