@@ -1,6 +1,7 @@
 namespace Framework.Publishing.Descriptors
 {
   using System;
+  using System.Globalization;
   using System.Xml.Linq;
   using System.Linq;
   using System.Collections.ObjectModel;
@@ -275,9 +276,9 @@ namespace Framework.Publishing.Descriptors
         if (element.Attribute("progress") != null)
         {
           Double temp = 0.0;
-          // Double.TryParse uses the current culture, while Serialize writes the value through
+          // Parsed with the invariant culture to match Serialize, which writes the value through
           // XAttribute, which always uses invariant formatting.
-          if (Double.TryParse(element.Attribute("progress").Value, out temp))
+          if (Double.TryParse(element.Attribute("progress").Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp))
           {
             this.Progress = temp;
           }
@@ -313,7 +314,7 @@ namespace Framework.Publishing.Descriptors
             if (item.Attribute("progress") != null)
             {
               Double temp = 0.0;
-              if (Double.TryParse(item.Attribute("progress").Value, out temp))
+              if (Double.TryParse(item.Attribute("progress").Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp))
               {
                 account.Progress = temp;
               }
