@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace Framework.Publishing.Descriptors
@@ -940,7 +941,7 @@ namespace Framework.Publishing.Descriptors
                 {
                     _cats.Add(new XElement("category", 
                         new XAttribute("id", kvp.Key), 
-                        new XAttribute("name", kvp.Value)));
+                        kvp.Value != null ? new XAttribute("name", kvp.Value) : null));
                 }
 
                 retr.Add(_cats);
@@ -1324,9 +1325,9 @@ namespace Framework.Publishing.Descriptors
                 {
                     double _result = 0;
 
-                    // double.TryParse here uses the current culture, so how the attribute value is
-                    // read depends on the machine's settings.
-                    if (double.TryParse(element.Attribute("maxduration").Value, out _result))
+                    // double.TryParse here uses the invariant culture, matching how Serialize
+                    // writes the value.
+                    if (double.TryParse(element.Attribute("maxduration").Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _result))
                     {
                         this.MaxDuration = _result;
                     }
@@ -1344,7 +1345,7 @@ namespace Framework.Publishing.Descriptors
                 {
                     double _result = 0;
 
-                    if (double.TryParse(element.Attribute("maxsize").Value, out _result))
+                    if (double.TryParse(element.Attribute("maxsize").Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _result))
                     {
                         this.MaxFileSize = _result;
                     }
