@@ -263,8 +263,9 @@ namespace Framework.Publishing
                 else if (Keyboard.Modifiers == ModifierKeys.Shift)
                 {
                     // If the anchor was removed from the list, IndexOf returns -1 and the range
-                    // would start from -1. The loops below then index QueueItems[-1].
+                    // starts at index 0, as with a null anchor.
                     int lastIndex = (LastSelectedItem == null) ? 0 : QueueItems.IndexOf(LastSelectedItem);
+                    if (lastIndex < 0) lastIndex = 0;
                     int ItemIndex = QueueItems.IndexOf(item);
 
                     QueueItem qItem = SelectedItems.Where(qItem2 => qItem2.IsTitleEditing || qItem2.IsCommentEditing).FirstOrDefault();
@@ -924,6 +925,8 @@ namespace Framework.Publishing
         /// </summary>
         public static void SelectAll() // Ctrl + A
         {
+            if (GetProcessingState()) return;
+
             QueueItem lastSelectedItem = LastSelectedItem;
 
             ClearSelections();
@@ -1163,9 +1166,8 @@ namespace Framework.Publishing
         }
 
         /// <summary>
-        /// A flag is written only when it is true. On load, a missing attribute keeps the current
-        /// value, so a saved false for stills does not restore as false if the current value is
-        /// true.
+        /// The clips flag is written only when it is true. The stills flag is always written, so a
+        /// saved false for stills restores as false even though its default is true.
         /// </summary>
         public static XElement Serialize()
         {
@@ -1176,6 +1178,8 @@ namespace Framework.Publishing
 
             if(AutoUploadStills)
                 element.Add(new XAttribute("autostills", AutoUploadStills));
+            else
+                element.Add(new XAttribute("autostills", false));
 
             foreach (QueueItem item in QueueItems)
             {
