@@ -37,7 +37,7 @@ namespace System
                             while (parentValue.GetType() != targetType)
                             {
                                 parentValue = (DependencyObject)parentValue.GetType().GetProperty("VisualParent", BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.CreateInstance).GetValue(parentValue, null);
-                                setValue = LogicalTreeHelper.GetParent(parentValue);
+                                setValue = parentValue != null ? LogicalTreeHelper.GetParent(parentValue) : null;
                                 if (setValue != null)
                                     parentValue = setValue;
                                 if (parentValue == null)
