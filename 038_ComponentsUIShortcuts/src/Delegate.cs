@@ -269,9 +269,8 @@ namespace Components.UI.Shortcuts
             if (Disabled)
                 return;
 
-            // Not materialized, so this lazy sequence reflects the new selection by the time
-            // handlers read it.
-            var oldSelection = SelectedOptions;
+            // ToList snapshots the old selection, because SelectedOptions is evaluated lazily.
+            var oldSelection = SelectedOptions.ToList();
             if (0 <= index && index < m_optionList.Count)
             {
                 // Options whose prefix contains "empty" can never be selected by index.
