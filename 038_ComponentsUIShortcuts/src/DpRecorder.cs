@@ -76,7 +76,7 @@ namespace Components.UI.Shortcuts
                         else if (asDelta && dp.PropertyType == typeof(System.Int32))
                             this.SetValue(dp, (int)FixedConvert.ChangeType(propertyValue, dp.PropertyType) + (int)base.GetValue(dp));
                         else if (asDelta && (dp.PropertyType == typeof(System.Double) || dp.PropertyType == typeof(System.Single)))
-                            this.SetValue(dp, (double)FixedConvert.ChangeType(propertyValue, dp.PropertyType) + (double)base.GetValue(dp));
+                            this.SetValue(dp, System.Convert.ChangeType(System.Convert.ToDouble(FixedConvert.ChangeType(propertyValue, dp.PropertyType)) + System.Convert.ToDouble(base.GetValue(dp)), dp.PropertyType));
                         else
                             this.SetValue(dp, FixedConvert.ChangeType(propertyValue, dp.PropertyType));
                     }
