@@ -216,7 +216,7 @@ namespace Components.UI.Shortcuts
                         // we don't want to explode when a partial dictionary is returned
                         // we want to determine if the returned dictionary is already a subset of the current state.
                         // We only care about the contents of the passed in dictionary.
-                        if (DictionaryContains((Dictionary<string, object>)st, (Dictionary<string, object>)m_State))
+                        if (DictionaryContains((Dictionary<string, object>)m_State, (Dictionary<string, object>)st))
                         {
                             return false;
                         }
@@ -280,11 +280,12 @@ namespace Components.UI.Shortcuts
 
             // Notification runs outside the lock and is marshalled to the UI thread, and is
             // skipped when no WPF application exists.
-            if (Application.Current != null && this.StateChangedHandler != null)
+            var stateChanged = this.StateChangedHandler;
+            if (Application.Current != null && stateChanged != null)
             {
                 NetUtilities.BeginInvokeIfNecessary(() =>
                 {
-                    this.StateChangedHandler(this, fea);
+                    stateChanged(this, fea);
                 });
             }
 
@@ -354,12 +355,13 @@ namespace Components.UI.Shortcuts
 
             // A new subscriber immediately receives the current state, re-read when the queued
             // call runs, but only if a state is set.
-            if (m_State != null && Application.Current != null && this.StateChangedHandler != null)
+            var stateChanged = this.StateChangedHandler;
+            if (m_State != null && Application.Current != null && stateChanged != null)
             {
                 Framework.UI.NetUtilities.BeginInvokeIfNecessary(() =>
                 {
                     fea.Value = m_State;
-                    this.StateChangedHandler(this, fea);
+                    stateChanged(this, fea);
                 });
             }
         }
