@@ -1152,10 +1152,10 @@ namespace Components.UI.Shortcuts
                     // When min equals max there is no range. An int 0 is returned here, while the
                     // other zero case returns a double.
                     if (max - min == 0) return (int)(0);  // avoid division by zero
-                    if ((dval < min ? min : dval > max ? max : dval) == 0) return (double)(0);
+                    if ((dval < min ? min : dval > max ? max : dval) == min) return (double)(0);
 
-                    // Reverse
-                    val = (max - min) / (dval - min);
+                    // Scales the clamped value into [0,1]
+                    val = ((dval < min ? min : dval > max ? max : dval) - min) / (max - min);
                 }
             }
 
@@ -1174,7 +1174,7 @@ namespace Components.UI.Shortcuts
             string sname = e.ShortcutName;
             if (sname == "surface_macro" || sname == "record_surface_macro")
             {
-                XElement gest_item = new XElement("gesture", new object[] { new XAttribute("type", "Surface"), new XAttribute("value", e.Value) });
+                XElement gest_item = new XElement("gesture", new object[] { new XAttribute("type", "Surface"), e.Value != null ? new XAttribute("value", e.Value) : null });
 
                 // send the shortcut to the macro surface manager
                 using (Xml comm = new Xml(gest_item.ToString(SaveOptions.None)))
@@ -1587,7 +1587,10 @@ namespace Components.UI.Shortcuts
             // and returns its result.
             if (String.Equals(command.Name.LocalName, "oled_bitmap") && !ignore_oled_bitmap)
             {
-                m_SpacedOutSurfaceMessages.Enqueue(command);
+                lock (m_SpacedOutSurfaceMessages)
+                {
+                    m_SpacedOutSurfaceMessages.Enqueue(command);
+                }
                 ProcessSpacedOutSurfaceCommands();
             }
             else
@@ -1625,7 +1628,12 @@ namespace Components.UI.Shortcuts
                         {
                             // Each queued bitmap is sent and then followed by a fixed pause. For
                             // example, 10 queued bitmaps take at least 10 × 55 = 550 ms to go out.
-                            m_ShortcutsServer.SendSurfaceCommand(m_SpacedOutSurfaceMessages.Dequeue());
+                            XElement next;
+                            lock (m_SpacedOutSurfaceMessages)
+                            {
+                                next = m_SpacedOutSurfaceMessages.Dequeue();
+                            }
+                            m_ShortcutsServer.SendSurfaceCommand(next);
                             System.Threading.Thread.Sleep(MillisecondsToSpaceOutOledSurfaceMessages);
                             Utilities.FrameworkDebugOutput("Surface Msg sent: " + DateTime.Now.TimeOfDay.TotalMilliseconds.ToString(), "OLED");
                         }
