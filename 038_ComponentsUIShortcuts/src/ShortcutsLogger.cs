@@ -48,7 +48,7 @@ namespace Components.UI.Shortcuts
 			{
 				try
 				{
-					if (!Directory.Exists(Path.GetDirectoryName(LogFilePath)))
+					if (!string.IsNullOrEmpty(Path.GetDirectoryName(LogFilePath)) && !Directory.Exists(Path.GetDirectoryName(LogFilePath)))
 						Directory.CreateDirectory(Path.GetDirectoryName(LogFilePath));
 
 					if (!File.Exists(LogFilePath))
