@@ -214,16 +214,22 @@ namespace Components.UI.Shortcuts
         {
             XElement referredCommand = new XElement("referred_command", new XAttribute("name", command), attributesDictionary.Keys.Select((key) => new XAttribute(key, attributesDictionary[key])));
 
-            m_ReferMsgs[command] = referredCommand;
-            m_StateMsgResetEvent.Set();
+            lock (m_MsgsLock)
+            {
+                m_ReferMsgs[command] = referredCommand;
+                m_StateMsgResetEvent.Set();
+            }
             Utilities.FrameworkDebugOutput(referredCommand.ToString(), "REFER");
         }
 
         void OnJoystickReset(Object sender, ShortcutEventArgs e)
         {
             XElement referredCommand = new XElement("referred_command", new XAttribute("name", "joystickraw_reset"));
-            m_ReferMsgs["joystickraw_reset"] = referredCommand;
-            m_StateMsgResetEvent.Set();
+            lock (m_MsgsLock)
+            {
+                m_ReferMsgs["joystickraw_reset"] = referredCommand;
+                m_StateMsgResetEvent.Set();
+            }
         }
 
         void OnTCHDExit(Object sender, EventArgs e)
@@ -299,7 +305,7 @@ namespace Components.UI.Shortcuts
             {
                 Dictionary<string, object> inner_dictionary = e.Value as Dictionary<string, object>;
                 inner_dictionary.ToList()
-                                .ForEach((kvp) => element.Add(new XElement("entry", new XAttribute("key", kvp.Key), new XAttribute("value", kvp.Value))));
+                                .ForEach((kvp) => element.Add(new XElement("entry", new XAttribute("key", kvp.Key), new XAttribute("value", kvp.Value ?? ""))));
             }
 
             return element.ToString();
@@ -810,7 +816,10 @@ namespace Components.UI.Shortcuts
                     {
                         m_GenerateCompleteShortcutsMessage = false;
                         strMsgToSend = GenerateCompleteStatesMessage();
-                        m_StateMsgs.Clear();
+                        lock (m_MsgsLock)
+                        {
+                            m_StateMsgs.Clear();
+                        }
                     }
                     else if (m_SendBuildInfo == true)
                     {
@@ -843,7 +852,13 @@ namespace Components.UI.Shortcuts
                         strMsgToSend = root.ToString();
                     }
 
-                    m_StateMsgResetEvent.Reset();
+                    lock (m_MsgsLock)
+                    {
+                        if (m_GenerateCompleteShortcutsMessage || m_SendBuildInfo || m_StateMsgs.Count > 0 || m_ReferMsgs.Count > 0)
+                        {
+                            m_StateMsgResetEvent.Set();
+                        }
+                    }
 
                     if (strMsgToSend == null)
                     {
