@@ -198,13 +198,16 @@ namespace Components.UI.Record.Drives
 					var newStatus = dr.IsReady;
 					newDrives[i] = dr;
 					DrivesStatus[i] = newStatus;
+					bool spaceUpdated;
+					GetDriveSpaceInfo(dr.Name, out spaceUpdated);
 					// Space is compared only while the drive is ready, since size values are
 					// unavailable otherwise.
-					if (newStatus != lStatus || newStatus && (dr.AvailableFreeSpace != lDr.AvailableFreeSpace || dr.TotalSize != lDr.TotalSize))
+					if (newStatus != lStatus || newStatus && spaceUpdated)
 					{
 						fireChange = true;
 					}
 				}
+				AcceptableDrives = newDrives;
 				if (fireChange && DrivesChanged != null)
 				{
 					DrivesChanged(this, new EventArgs());
