@@ -624,10 +624,10 @@ namespace Components.UI.Record
                         return new GrabSourceItem(GrabSourceTypeEnum.SinglePreview) { IsSelected = true };
                     }
 
-                    // Duplicates are removed by type plus OutputIndex, so two different columns of
-                    // the same type share a key and only the first is kept.
+                    // Duplicates are removed by type plus OutputIndex plus column, so only repeats
+                    // of the same source are dropped.
                     return null;
-                }).Where(x => x != null).GroupBy(x => x.Type.ToString() + x.OutputIndex.ToString()).Select(x => x.First()).ToArray();
+                }).Where(x => x != null).GroupBy(x => x.Type.ToString() + "|" + x.OutputIndex.ToString() + "|" + (x.Column == null ? String.Empty : x.Column.Id)).Select(x => x.First()).ToArray();
             }
             else if(sources == null || sources.Length < 1)
             {
