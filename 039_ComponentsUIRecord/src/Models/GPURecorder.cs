@@ -515,7 +515,7 @@ namespace Components.UI.Record.Models
 
                             if(limit++ >= 10)
                             {
-                                break;
+                                return;
                             }
                         }
                     }
