@@ -47,6 +47,7 @@ namespace Components.UI.Record.Models
       // Subscribes to a shared collection, which holds a reference to this row until Dispose
       // unsubscribes.
       TranscodingServices.ConfigurationCollection.CollectionChanged += OnTranscodingConfigruationCollectionChanged;
+      this.UpdatePresetCollection ();
     }
 
     private void OnTranscodingConfigruationCollectionChanged (object sender, NotifyCollectionChangedEventArgs e)
