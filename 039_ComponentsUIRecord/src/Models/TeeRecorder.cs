@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -435,8 +436,8 @@ namespace Components.UI.Record.Models
             UpdateAudio();
 
             // Name selection, folder creation and sending run off the calling thread, and every
-            // failure inside is swallowed, so StartRecording returns before any of this finishes
-            // and RecordPath may still hold the previous path.
+            // failure inside is reported as a notification, so StartRecording returns before any
+            // of this finishes and RecordPath may still hold the previous path.
             Task.Run(() =>
                 {
                     try
@@ -492,7 +493,7 @@ namespace Components.UI.Record.Models
                         //Generate xml oder
                         XElement xml = new XElement("record",
                             new XAttribute((Row.RecordType == RecordTypeEnum.MP4) ? "filename" : "audio_ext_filename", strStreamFullName),
-                            new XAttribute("db_offset", Row.AGC ? "agc" : AudioUtilities.RatioToDB(Row.Gain).ToString()));
+                            new XAttribute("db_offset", Row.AGC ? "agc" : AudioUtilities.RatioToDB(Row.Gain).ToString(CultureInfo.InvariantCulture)));
                         if (Row.RecordType == RecordTypeEnum.MP4)
                         {
                             xml.Add(new XAttribute("defield", false),
@@ -514,8 +515,10 @@ namespace Components.UI.Record.Models
                         RecordConfiguration.AddRecordPathToSession(strStreamFullName);
                         RecordPath = strStreamFullName;
                     }
-                    catch
-                    { }
+                    catch (Exception e)
+                    {
+                        NotificationSystem.Instance.AddMessage(e.Message);
+                    }
                 });
         }
 
