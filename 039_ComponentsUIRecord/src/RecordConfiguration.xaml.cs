@@ -129,8 +129,8 @@ namespace Components.UI.Record
 
         public bool IsAddToShareEnabled
         {
-            get { return addToShareQueueItem.IsChecked; }
-            set { addToShareQueueItem.IsChecked = value; }
+            get { return addToShareQueueItem != null && addToShareQueueItem.IsChecked; }
+            set { if (addToShareQueueItem != null) addToShareQueueItem.IsChecked = value; }
         }
 
 
@@ -339,7 +339,7 @@ namespace Components.UI.Record
             try
             {
                 XElement elm = new XElement(typeof (RecordConfiguration).Namespace + ".RecordConfig",
-                                            new XAttribute("add_to_share", addToShareQueueItem.IsChecked),
+                                            new XAttribute("add_to_share", addToShareQueueItem != null && addToShareQueueItem.IsChecked),
                                             new XAttribute("comment", Comment),
                                             new XAttribute("add_to_ddr_index", AddToDDRIndex != null ? AddToDDRIndex.Value : -1),
                                             new XAttribute("perform_instant_replay", InstantReplay),
@@ -397,7 +397,7 @@ namespace Components.UI.Record
                 XElement elm = SessionHandler.GetSessionHandler().GetXmlElement(typeof(RecordConfiguration).Namespace + ".RecordConfig");
                 if (elm == null) return;
                 if (elm.Attribute("comment") != null) Comment = elm.Attribute("comment").Value;
-                if (elm.Attribute("add_to_share") != null && (bool)elm.Attribute("add_to_share")) addToShareQueueItem.IsChecked = true;
+                if (elm.Attribute("add_to_share") != null && (bool)elm.Attribute("add_to_share") && addToShareQueueItem != null) addToShareQueueItem.IsChecked = true;
                 // InstantReplay is applied before AddToDDRIndex, so the index lands in the right
                 // list ("add" or "add and show").
                 InstantReplay = elm.Attribute("perform_instant_replay") != null && (bool)elm.Attribute("perform_instant_replay");
@@ -520,7 +520,7 @@ namespace Components.UI.Record
                 var elm = SessionHandler.GetSessionHandler().GetXmlElement(typeof(RecordConfiguration).Namespace + ".RecordConfig");
                 if (elm != null)
                 {
-                    if (elm.Attribute("add_to_share") != null && (bool)elm.Attribute("add_to_share")) addToShareQueueItem.IsChecked = true;
+                    if (elm.Attribute("add_to_share") != null && (bool)elm.Attribute("add_to_share") && addToShareQueueItem != null) addToShareQueueItem.IsChecked = true;
                     if (elm.Element("media_sites") != null && elm.Element("media_sites").Elements("site") != null)
                     {
                         ControlsHelper.ForEach(elm.Element("media_sites").Elements("site"), item =>
@@ -642,7 +642,7 @@ namespace Components.UI.Record
             string alias = !string.IsNullOrEmpty(base_name) && base_name.Contains("%") ? _dataProvider.GetFinalString(base_name) : Path.GetFileNameWithoutExtension(filename);
 
             // Add to share queue
-            if (addToShareQueueItem.IsChecked)
+            if (addToShareQueueItem != null && addToShareQueueItem.IsChecked)
             {
                 var _s = Shortcuts.Shortcuts.GetShortcuts();
                 var _args = new ShortcutEventArgs();
@@ -879,7 +879,7 @@ namespace Components.UI.Record
 
         private bool AnyDestinationIsChecked()
         {
-            return addToDDR.Union(addToDDRShow).Union(new[]{ addToShareQueueItem }).Any(x => x.IsChecked);
+            return addToDDR.Union(addToDDRShow).Union(new[]{ addToShareQueueItem }).Any(x => x != null && x.IsChecked);
         }
 
 		private void OnRecordToggleShortcut(object sender, ShortcutEventArgs e)
@@ -944,7 +944,7 @@ namespace Components.UI.Record
             }
             RecordRow[] chops = ReplayRecordRows;
             // With no replay rows, chops becomes a single-element array that may hold null, so the
-            // length check below does not stop it.
+            // length check below does not stop the start; a null row is not chopped.
             if (chops.Length < 1 && start)
             {
                 var fist_availalble = ReplayRecordRows.FirstOrDefault(r=>!RecordSource.IsEmpty(r.Source));
@@ -957,7 +957,7 @@ namespace Components.UI.Record
                 if (start) StartDashboardRecording();
                 else return;
             }
-            if (rowIndex != null && rowIndex >= 0 && rowIndex < chops.Length) Chop(chops[(int)rowIndex], ignoreIn, InstantReplay);
+            if (rowIndex != null && rowIndex >= 0 && rowIndex < chops.Length && chops[(int)rowIndex] != null) Chop(chops[(int)rowIndex], ignoreIn, InstantReplay);
         }
 
         private void OnRecordStopShortcut(object sender, ShortcutEventArgs e)
@@ -1139,7 +1139,7 @@ namespace Components.UI.Record
 
             // Only the DDR target and Export are counted, so "[Multiple]" appears when both are
             // selected.
-            if ((AddToDDRIndex != null ? 1 : 0) + (addToShareQueueItem.IsChecked ? 1 : 0) > 1)
+            if ((AddToDDRIndex != null ? 1 : 0) + (addToShareQueueItem != null && addToShareQueueItem.IsChecked ? 1 : 0) > 1)
 			{
                 addToPlaylistComboBox.FormatString = "Add to [Multiple]";
 			}
@@ -1149,7 +1149,7 @@ namespace Components.UI.Record
 				{
                     addToPlaylistComboBox.SetBinding(HierarchicalCombo.FormatStringProperty, new Binding(string.Format("ColumnList[ddr{0}].CustomLongName", AddToDDRIndex.Value + 1)) { Source = _columnListSource, Converter = new Switcher.FormatConverter { FormatString = "Add to {0}" + (InstantReplay ? " and Show" : "")} });
 				}
-                else if (addToShareQueueItem.IsChecked)
+                else if (addToShareQueueItem != null && addToShareQueueItem.IsChecked)
                 {
                     addToPlaylistComboBox.FormatString = "Add to Export";
                 }
