@@ -78,6 +78,7 @@ namespace Components.UI.Record.Transcoding
                 mCancelMutex.WaitOne();
                 mCancelMutex.Close();
                 mCancelMutex.Dispose();
+                IsActive = false;
             }
         }
         /// <summary>
