@@ -27,6 +27,7 @@ namespace Components.UI.Record.Transcoding
         /// initialisation is running.
         /// </summary>
         static ManualResetEventSlim InitializedResetEvent = new ManualResetEventSlim(true);
+        static readonly object InitLock = new object();
         static ObservableCollection<PresetConfiguration> m_ConfigurationCollection = new ObservableCollection<PresetConfiguration>();
 
         public static ObservableCollection<PresetConfiguration> ConfigurationCollection 
@@ -51,17 +52,20 @@ namespace Components.UI.Record.Transcoding
         {
             // A second caller blocks here until an initialisation in progress finishes, then
             // returns because IsInitialized is already set.
-            TranscodingServices.InitializedResetEvent.Wait();
-            if (TranscodingServices.IsInitialized || TranscodingServices.IsInitializing)
-                return;
-            TranscodingServices.InitializedResetEvent.Reset();
-            TranscodingServices.IsInitializing = true;
+            lock (TranscodingServices.InitLock)
+            {
+                TranscodingServices.InitializedResetEvent.Wait();
+                if (TranscodingServices.IsInitialized || TranscodingServices.IsInitializing)
+                    return;
+                TranscodingServices.InitializedResetEvent.Reset();
+                TranscodingServices.IsInitializing = true;
 
-            TranscodingServices.UpdateCollection();
+                TranscodingServices.UpdateCollection();
 
-            TranscodingServices.IsInitialized = true;
-            TranscodingServices.IsInitializing = false;
-            TranscodingServices.InitializedResetEvent.Set();
+                TranscodingServices.IsInitialized = true;
+                TranscodingServices.IsInitializing = false;
+                TranscodingServices.InitializedResetEvent.Set();
+            }
         }
 
         private static void UpdateCollection()
