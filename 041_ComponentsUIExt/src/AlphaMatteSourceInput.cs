@@ -33,6 +33,7 @@ namespace Components.UI.Ext
         /// </summary>
         private static InputSettings m_ExtInputSettings;
         private IExtApp m_App;
+        private InputSettings m_SubscribedSettings;
 
         #endregion
 
@@ -57,6 +58,7 @@ namespace Components.UI.Ext
             if (m_ExtInputSettings != null)
             {
                 m_ExtInputSettings.DataChanged += OnExtInputSettingsDataChanged;
+                m_SubscribedSettings = m_ExtInputSettings;
                 // Called once by hand so the source list is filled before the first change event
                 // arrives.
                 OnExtInputSettingsDataChanged(m_ExtInputSettings, EventArgs.Empty);
@@ -76,6 +78,8 @@ namespace Components.UI.Ext
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (_Disposed)
+                            return;
                         // force repopulation
                         PopulateExtInputSourcesIfNecessary();
                         // Repeated after repopulating because the saved name can only match once
@@ -388,8 +392,8 @@ namespace Components.UI.Ext
         bool _Disposed = false;
 
         /// <summary>
-        /// Disposes the shared combine inputs collection that came from the configuration, not a
-        /// private copy.
+        /// Releases the reference to the shared combine inputs collection that came from the
+        /// configuration, without disposing it, as it is not a private copy.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -397,9 +401,14 @@ namespace Components.UI.Ext
             {
                 if (disposing == true)
                 {
+                    if (m_SubscribedSettings != null)
+                    {
+                        m_SubscribedSettings.DataChanged -= OnExtInputSettingsDataChanged;
+                        m_SubscribedSettings = null;
+                    }
+
                     if (m_CombineInputs != null)
                     {
-                        m_CombineInputs.Dispose();
                         m_CombineInputs = null;
                     }
 
