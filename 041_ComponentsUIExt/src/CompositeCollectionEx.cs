@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -10,7 +11,7 @@ namespace Components.UI.Ext
     /// owns it.
     /// </summary>
     public class CompositeCollectionEx<CollectionType, ItemType> :
-        ObservableCollection<ItemType>
+        ObservableCollection<ItemType>, IDisposable
          where CollectionType : ObservableCollection<ItemType> 
          where ItemType : class
     {
@@ -58,8 +59,22 @@ namespace Components.UI.Ext
         }
 
         /// <summary>
-        /// Handlers are detached only here, so the inner collections keep this object reachable
-        /// until this finalizer runs.
+        /// Detaches every handler. The inner collections keep this object reachable until this
+        /// is called.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (CollectionEntry collectionEntry in m_CollectionEntries)
+            {
+                collectionEntry.Collection.CollectionChanged -= OnSubCollectionChanged;
+            }
+            m_Collections.CollectionChanged -= OnCollectionChanged;
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Handlers are also detached here, but the inner collections keep this object reachable
+        /// until Dispose is called.
         /// </summary>
         ~CompositeCollectionEx()
         {
