@@ -99,8 +99,8 @@ namespace Components.UI.Ext
 			m_DDRIndex = index;
 		}
 		/// <summary>
-		/// Applies a full status snapshot. ProjectEnd and ProjectTime are stored without raising a
-		/// change event, so bindings to them are not refreshed.
+		/// Applies a full status snapshot. ProjectEnd and ProjectTime raise a change event when
+		/// their values change.
 		/// </summary>
 		public void UpdateFromNLE (
 			double playbackSpeed,
@@ -119,10 +119,12 @@ namespace Components.UI.Ext
 			if (projectEnd != m_ProjectEnd)
 			{
 				m_ProjectEnd = projectEnd;
+				NotifyPropertyChanged("ProjectEnd");
 			}
 			if (projectTime != m_ProjectTime)
 			{
 				m_ProjectTime = projectTime;
+				NotifyPropertyChanged("ProjectTime");
 			}
 			CurrentItemFrameRate = currentItemFrameRate;
 			// A negative timecode is treated as having no value, and the last known timecode is
