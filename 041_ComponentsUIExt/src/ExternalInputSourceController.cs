@@ -1320,8 +1320,8 @@ namespace Components.UI.Ext
         private void HandleSelectedSourceChanged(InputSourceType srcType)
         {
             SerializedObject source = GetSerializedObject();
-            // -1 when this input has no persisted entry; the writes below at sIdx then need an
-            // existing entry for this input.
+            // -1 when this input has no persisted entry; one is then appended below before the
+            // writes at sIdx.
             int sIdx = m_ActiveNDISources.IndexOf(source);
             if ((m_send_xml) && (m_SwitcherIn >= 0) && (CurrentExternalSource != null))
             {
@@ -1331,6 +1331,11 @@ namespace Components.UI.Ext
                     if (_notifier != null)
                         _notifier.SourceIsChanging(this);
                 });
+                if (sIdx < 0)
+                {
+                    m_ActiveNDISources.Add(new SerializedObject());
+                    sIdx = m_ActiveNDISources.Count - 1;
+                }
                 while (m_ActiveNDISources.Count <= sIdx) m_ActiveNDISources.Add(new SerializedObject());
 
                 SerializedObject currentObj = new SerializedObject();
@@ -1906,8 +1911,9 @@ namespace Components.UI.Ext
 
         public void ForceSetToSilence(bool set)
         {
-            // Does nothing before any source is selected, so it cannot set an initial source.
-            if (CurrentExternalSource == null)
+            // Setting silence does nothing before any source is selected; the follow default can
+            // still be set as an initial source.
+            if (set && (CurrentExternalSource == null))
                 return;
 
             if (m_ModelType != ExtInModelType.Audio)
@@ -2211,8 +2217,15 @@ namespace Components.UI.Ext
             {
                 if (disposing)
                 {
-                    // Only the network input control is released; the event subscriptions made in
-                    // the constructor are left in place.
+                    // The shared view model subscriptions made in the constructor are removed and
+                    // the network input control is released.
+                    if (null != m_ExtInputVM)
+                    {
+                        m_ExtInputVM.NDISourceListUpdated -= OnNDISourceListUpdated;
+                        m_ExtInputVM.NDISourceAppearedEvent -= DeserializedNDISourceAppearedEvent;
+                        m_ExtInputVM.NDISourceOffline -= NDISourceOfflineEvent;
+                        m_ExtInputVM.ExtInputSourceUpdated -= OnExtInputSourceUpdated;
+                    }
                     if (null != m_NetworkInputControl)
                     {
                         m_NetworkInputControl.Dispose();
