@@ -295,6 +295,7 @@ namespace Components.UI.Ext
                     continue; //If this is a "silence" or "disconnect" source, don't remove
 
                 m_ExtInSourceList.Remove(src);
+                changed = true;
             }
 
             if (changed && NDISourceListUpdated != null)
