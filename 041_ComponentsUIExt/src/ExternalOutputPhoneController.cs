@@ -69,8 +69,8 @@ namespace Components.UI.Ext
 
             if (_ExtOutputSettings != null)
             {
-                // Each instance subscribes, and Dispose does not unsubscribe, so every instance
-                // ever made keeps receiving settings changes.
+                // Each instance subscribes, and Dispose unsubscribes, so only live instances
+                // receive settings changes.
                 _ExtOutputSettings.DataChanged += OnExtOutputSettingsDataChanged;
                 // Runs the handler once at once so the FC3 destination and routing apply without
                 // waiting for a change.
@@ -113,6 +113,7 @@ namespace Components.UI.Ext
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (_Disposed) return;
                         SetExtOutputFC3Destination();
                         SendAudioRouting();
                     }));
@@ -324,10 +325,13 @@ namespace Components.UI.Ext
         {
             if (!_Disposed)
             {
-                // Only the XML server is released; the static settings subscription stays in
-                // place.
+                // The static settings subscription is removed and the XML server is released.
                 if (disposing)
                 {
+                    if (_ExtOutputSettings != null)
+                    {
+                        _ExtOutputSettings.DataChanged -= OnExtOutputSettingsDataChanged;
+                    }
                     if (_XmlServer != null)
                     {
                         _XmlServer.Dispose();
