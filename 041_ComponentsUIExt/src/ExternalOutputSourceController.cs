@@ -75,6 +75,7 @@ namespace Components.UI.Ext {
 		private int                     m_input_num = -1;
 		private string                  m_SaveName = "";
 		private bool                    _Disposed = false;
+		private bool                    m_DisplayRefCounted = false;
 		private bool                    _using_audio_ctrl_module = Access.Setting("/features/using_audio_control_module").Equals("true");
 
 		private const int NUM_SMPTE_OUT_SOURCES = 4;
@@ -297,6 +298,8 @@ namespace Components.UI.Ext {
 					var result = Application.Current.Dispatcher.BeginInvoke(new Action(
 					() =>
 					{
+						if (_Disposed)
+							return;
 						PopulateExtOutputSourcesIfNecessary();
 						PopulateInitialOfflineOutputSources();
 					}));
@@ -462,6 +465,7 @@ namespace Components.UI.Ext {
 					// Video outputs keep a display reference count on the switcher input. Choosing
 					// None gives one back here, and choosing an external device below takes one.
 					SetInputQuality(false); //There is no output configured here; decrement input's reference count accordingly
+					m_DisplayRefCounted = false;
 
 					List<ExternalSourceModel> availableSourceModels = m_ExternalOutSources.Where(x => x != null &&
 						x.InputSourceType == InputSourceType.None && x.IsFollow == false).ToList();
@@ -476,7 +480,10 @@ namespace Components.UI.Ext {
 						}
 					}
 				} else if (srcType == InputSourceType.ExtSource) {
-					SetInputQuality(true); //There is an output configured here; increment input's reference count accordingly
+					if (!m_DisplayRefCounted) {
+						SetInputQuality(true); //There is an output configured here; increment input's reference count accordingly
+						m_DisplayRefCounted = true;
+					}
 
 					List<ExternalSourceModel> availableSourceModels = m_ExternalOutSources.Where(x => x != null &&
 						x.InputSourceType == InputSourceType.ExtSource && x.IsFollow == false).ToList();
@@ -1180,8 +1187,8 @@ namespace Components.UI.Ext {
 		}
 
 		/// <summary>
-		/// Disposes only the sources list. The settings DataChanged and shortcut handlers stay
-		/// attached, and m_ExtOutputSettings is static, so it keeps this instance reachable.
+		/// Disposes the sources list and detaches from the static settings DataChanged event.
+		/// The shortcut handlers stay attached.
 		/// </summary>
 		protected virtual void Dispose( bool disposing )
 		{
@@ -1189,6 +1196,8 @@ namespace Components.UI.Ext {
 			{
 				if (disposing)
 				{
+					if (m_ExtOutputSettings != null)
+						m_ExtOutputSettings.DataChanged -= m_ExtOutputSettings_DataChanged;
 					if (m_ExternalOutSources != null)
 					{
 						m_ExternalOutSources.Dispose();
