@@ -37,6 +37,11 @@ namespace Components.UI.Ext
             if (m_App != null)
             {
                 m_XmlServer = new XmlCommunicationServer(this, xmlServerName, false);
+                string enableLtc = SessionHandler.GetSessionHandler().GetAttribute("EnableLTC");
+                if (!String.IsNullOrEmpty(enableLtc))
+                {
+                    EnableLTC = bool.Parse(enableLtc);
+                }
             }
 
         }
@@ -79,8 +84,8 @@ namespace Components.UI.Ext
         #region Implementation
 
         /// <summary>
-        /// Does nothing until a Line input id has been found. The enabled attribute is always true
-        /// here because of that guard.
+        /// Does nothing until a Line input id has been found. The enabled attribute follows the
+        /// EnableLTC setting.
         /// </summary>
         private void RouteSystemAudio(string ds_lineID)
         {
@@ -110,7 +115,7 @@ namespace Components.UI.Ext
             if (Int32.TryParse(ds_lineID, out line_id) && line_id >= 0)
             {
                 XElement elemTimecode = new XElement("timecode",
-                    new XAttribute("enabled", m_b_have_ds_input_ids),
+                    new XAttribute("enabled", _EnableLTC),
                     new XAttribute("offset_10ns", "0")
                 );
                 m_XmlServer.Send(TimeCodeServer, true, elemTimecode.ToString());
