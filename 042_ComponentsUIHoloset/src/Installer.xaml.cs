@@ -1048,6 +1048,7 @@ namespace Components.UI.Holoset
         private void InstallerWindow_Closing(object sender, CancelEventArgs e)
         {
             UserHandler.GetUserHandler().SetAttribute("InstallerCompanyName", InstallerCompanyName, MODULESETTINGS, false);
+            UserHandler.GetUserHandler().SetAttribute("InstallerEffectName", InstallerEffectName, MODULESETTINGS, false);
             UserHandler.GetUserHandler().SetAttribute("InstallerURL", InstallerURL, MODULESETTINGS, false);
             UserHandler.GetUserHandler().SetAttribute("InstallerCopyright", InstallerCopyright, MODULESETTINGS, false);
             UserHandler.GetUserHandler().SetAttribute("InstallerEULA", InstallerEULA, MODULESETTINGS, false);
