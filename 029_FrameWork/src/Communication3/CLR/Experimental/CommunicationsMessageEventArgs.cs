@@ -39,11 +39,13 @@ public sealed class CommunicationsMessageEventArgs : EventArgs, IDisposable
     }
 
     /// <summary>
-    /// Drops a native reference on the message and does not free the wrapper's storage; this throws
-    /// if _Message is null.
+    /// Drops the native reference on the message once and does not free the wrapper's storage.
     /// </summary>
     void DestructorCli(){
-      this._Message.Release();
+      Xml msg = this._Message;
+      this._Message = null;
+      if (msg != null)
+        msg.Release();
     }
 
     protected void Dispose(bool A_0){
