@@ -72,6 +72,21 @@ namespace FrameWork.Communication.CLR.Tests
             }
         }
 
+        // A handler that disposes the received args twice must leave the message's other reference alive.
+        [Fact]
+        public void MessageEventArgsReleaseTheirMessageOnce()
+        {
+            using (Xml xml = new Xml("<macro_info name=\"m\" />"))
+            {
+                xml.AddRef();
+                CommunicationsMessageEventArgs args = new CommunicationsMessageEventArgs(xml);
+                args.Dispose();
+                args.Dispose();
+                Assert.Equal("<macro_info name=\"m\" />", xml.GetDataString());
+                new CommunicationsMessageEventArgs((Xml)null).Dispose();
+            }
+        }
+
         [Fact]
         public void XmlTreeReadsBackWhatWasWritten()
         {
