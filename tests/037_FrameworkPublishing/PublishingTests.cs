@@ -189,6 +189,60 @@ namespace Framework.Publishing.Tests
             }
         }
 
+        // Serialize writes numbers invariantly; a machine with a comma decimal separator reads
+        // them back unchanged.
+        [Fact]
+        public void SavedNumbersReadBackUnderACommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                SiteMediaFormatConstraints limits;
+                Assert.True(SiteMediaFormatConstraints.TryLoad(new SiteMediaFormatConstraints { MaxDuration = 2.5, MaxFileSize = 1.5 }.Serialize(), out limits));
+                Assert.Equal(2.5, limits.MaxDuration);
+                Assert.Equal(1.5, limits.MaxFileSize);
+
+                ProgressItem progress;
+                Assert.True(ProgressItem.TryLoad(new ProgressItem { Progress = 0.5 }.Serialize(), out progress));
+                Assert.Equal(0.5, progress.Progress);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void StillsAutoUploadTurnedOffIsRestored()
+        {
+            try
+            {
+                QueueManager.AutoUploadStills = false;
+                XElement saved = QueueManager.Serialize();
+                QueueManager.AutoUploadStills = true;
+                QueueManager.Load(saved);
+                Assert.False(QueueManager.AutoUploadStills);
+            }
+            finally
+            {
+                QueueManager.AutoUploadStills = true;
+            }
+        }
+
+        // An import item keeps the ID it is given or reloaded with; a second item loaded with an
+        // ID already in use gets another one.
+        [Fact]
+        public void ImportItemIdsStayAsGivenAndUnique()
+        {
+            var item = new ImportItem(Path.Combine(folder, "clip.mov"), folder);
+            Guid id = Guid.NewGuid();
+            item.ID = id;
+            item.Reload(item.Serialize());
+            Assert.Equal(id, item.ID);
+            Assert.NotEqual(id, ImportItem.Create(item.Serialize()).ID);
+        }
+
         [Fact]
         public void UploadFailsWhenTheSitePluginIsMissing()
         {
