@@ -375,8 +375,8 @@ namespace Components.UI.Record.Models
 
         /// <summary>
         /// Returns immediately and does the work on a pool thread. IsRecording and RecordPath are
-        /// set only after the hardware settings have synced, and any exception there is swallowed,
-        /// so a failed start leaves IsRecording false.
+        /// set only after the hardware settings have synced, and any exception there is reported
+        /// as a notification, so a failed start leaves IsRecording false.
         /// </summary>
         public void StartRecording()
         {
@@ -529,7 +529,10 @@ namespace Components.UI.Record.Models
 
                     RecordConfiguration.AddRecordPathToSession(path);
                 }
-                catch { }
+                catch (Exception e)
+                {
+                    NotificationSystem.Instance.AddMessage(e.Message);
+                }
             }));
         }
 
