@@ -1,5 +1,6 @@
 using System.IO;
 using Components.UI.Record.Drives;
+using Components.UI.Record.Transcoding;
 using Xunit;
 
 namespace Components.UI.Record.Tests
@@ -30,6 +31,17 @@ namespace Components.UI.Record.Tests
             Assert.Equal("q:\\", drive);
             Assert.Equal(DriveRestriction.Ok, DriveManager.Singleton.GetDrviesRestriction(new string[0], out drive));
             Assert.Null(drive);
+        }
+
+        // Cancel disposes the cancel mutex, so a second Cancel must be a no-op, not a wait on it.
+        [Fact]
+        public void SecondCancelIsNoOp()
+        {
+            var op = TranscodeOperation.Start(new PresetConfiguration { FileRecording = "a.mov", FileName = "a.mp4", ExportLocation = Path.GetTempPath() });
+            Assert.True(op.IsActive);
+            op.Cancel();
+            op.Cancel();
+            Assert.False(op.IsActive);
         }
     }
 }
