@@ -30,5 +30,16 @@ namespace Components.UI.Ext.Tests
             Assert.False(service.GetData().GetSwitcherMapping(0).Online);
             Assert.Equal("Mic In", service.GetData().GetMixerMapping(1).InputId);
         }
+
+        [Fact]
+        public void StatusSnapshotRefreshesProjectTimeAndEnd()
+        {
+            var ddr = new DDRModel(0);
+            var changed = new System.Collections.Generic.List<string>();
+            ddr.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            ddr.UpdateFromNLE(1.0, 12.5, 60.0, 25.0, 3.0);
+            Assert.Contains("ProjectTime", changed);
+            Assert.Contains("ProjectEnd", changed);
+        }
     }
 }
