@@ -336,6 +336,7 @@ namespace Components.UI.Macros
 				// Clears any drag hook left by an earlier press before deciding whether to arm a
 				// new one.
 				Selection_Rectangle.MouseLeave -= OnDragLeave;
+				ItemName.MouseLeave -= OnDragLeave;
 
 				if (!Controller.IsSelected)
 				{
@@ -498,6 +499,13 @@ namespace Components.UI.Macros
 
 		private void OnDragLeave(object sender, MouseEventArgs e)
 		{
+			// The hook serves one press: a drag swallows the button-up that would remove it, so a
+			// later leave without a press must not start another drag.
+			if (sender is FrameworkElement)
+			{
+				((FrameworkElement)sender).MouseLeave -= OnDragLeave;
+			}
+
 			if (Controller != null)
 			{
 				// Read-only items can never be dragged.
