@@ -295,6 +295,7 @@ namespace FrameWork.Communication3.CLR
             {
                 deleteMe->m_thread.stop_and_wait();
                 NativeHeap.Delete(deleteMe);
+                m_uxi = null;
             }
         }
 
