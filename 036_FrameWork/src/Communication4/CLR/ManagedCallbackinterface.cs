@@ -183,15 +183,18 @@ namespace FrameWork.Communication4.CLR
             if (m_p_callback != null)
             {
                 unsafe { m_p_callback.RmvCallback(m_p_model_view, (model_callback_apc_interface*)m_apc_implementation); }
+                m_p_callback = null;
             }
             unsafe {
                 if (m_p_model_view != null)
                 {
                     m_p_model_view->Destroy();
+                    m_p_model_view = null;
                 }
                 if (m_p_state_data != null)
                 {
                     m_p_state_data->Destroy();
+                    m_p_state_data = null;
                 }
                 unsafe
                 {
@@ -200,12 +203,14 @@ namespace FrameWork.Communication4.CLR
                     {
                         deleteMe->Dispose();
                         NativeHeap.Delete(deleteMe);
+                        m_apc_implementation = null;
                     }
                 }
 
                 if (m_state_lock != null)
                 {
                     NativeHeap.Delete(m_state_lock);
+                    m_state_lock = null;
                 }
             }
         }
