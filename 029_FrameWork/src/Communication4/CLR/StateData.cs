@@ -31,13 +31,22 @@ namespace FrameWork.Communication4.CLR
         unsafe void DestructorInternal()
         {
             if (m_p_callback != null)
+            {
                 m_p_callback.RmvCallback(m_p_model_view, (model_callback_apc_interface *)m_apc_implementation);
+                m_p_callback = null;
+            }
 
             if (m_p_model_view != null)
+            {
                 FrameWork_Communication4_implementation_model_view_cross_process___dtor_callback(m_p_model_view);
+                m_p_model_view = null;
+            }
 
             if (m_p_state_data != null)
+            {
                 FrameWork_Communication4_implementation_state_data___dtor_callback(m_p_state_data);
+                m_p_state_data = null;
+            }
  
             apc_implementation* pmodel_s = m_apc_implementation;
             if (pmodel_s != null)
@@ -46,6 +55,7 @@ namespace FrameWork.Communication4.CLR
 
                 FrameWork_Communication3_implementation_apc___dtor_callback((apc_implementation*)returnValue);
                 WRAP_delete(returnValue);
+                m_apc_implementation = null;
             }
 
             critical_section_non_recursive *pmutex_s = m_state_lock;
@@ -53,6 +63,7 @@ namespace FrameWork.Communication4.CLR
             {
                 critical_section_non_recursive *returnValue = pmutex_s;
                 WRAP_delete(returnValue);
+                m_state_lock = null;
             }
         }
 
