@@ -98,5 +98,19 @@ namespace Modules.UI.Tests
             Assert.Equal(new[] { "main_overlay_take=", "v1_overlay_take=" }, Dispatch(swit45, "swit45_overlay_take", null));
             Assert.Equal(new[] { "main_overlay_auto=", "v1_overlay_auto=" }, Dispatch(swit45, "swit45_overlay_auto", null));
         }
+
+        // Picking one bus by index (as a rotary step does) tells the handlers which buses were selected before.
+        [Fact]
+        public void SelectingByIndexHandsHandlersTheSelectionBefore()
+        {
+            OpenSession(new XAttribute("swit45_delegate_flags", "3"));
+            var swit45 = new Swit45Delegate();
+            DelegateSelectionChangedArgs seen = null;
+            swit45.SelectionChanged += (s, e) => seen = e;
+
+            swit45.SelectDelegate(0);
+            Assert.Equal(new[] { "main", "v1" }, seen.OldSelection.Select(o => o.Prefix).ToArray());
+            Assert.Equal(new[] { "main" }, seen.NewSelection.Select(o => o.Prefix).ToArray());
+        }
     }
 }
