@@ -63,6 +63,18 @@ namespace Components.UI.Shortcuts.Tests
             Assert.Null(ShortcutsServer.GenerateShortcutStateTag(new FeedbackEventArgs { Value = 1 }));
         }
 
+        // A dictionary state that adds a key is taken; a part that already matches the state changes nothing.
+        [Fact]
+        public void DictionaryStateTakesNewKeysAndIgnoresAMatchingPart()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationFramework,") ? typeof(ShortcutsTests).Assembly : null;
+            var pair = new ShortcutHandlerPair("tally", Threaded());
+            Assert.True(pair.UpdateState(new Dictionary<string, object> { { "input", 3 } }));
+            Assert.True(pair.UpdateState(new Dictionary<string, object> { { "input", 3 }, { "on", true } }));
+            Assert.False(pair.UpdateState(new Dictionary<string, object> { { "on", true } }));
+            Assert.Equal(2, ((Dictionary<string, object>)pair.GetState()).Count);
+        }
+
         [Fact]
         public void LoggerWritesShortcutsAndPausesButNoEmptyPause()
         {
@@ -76,6 +88,16 @@ namespace Components.UI.Shortcuts.Tests
 
             Assert.Equal(new[] { "Sleep 1500", "ddr1_play 2", "ddr1_stop" }, File.ReadAllLines(path));
             Directory.Delete(Path.GetDirectoryName(path), true);
+        }
+
+        // A bare file name has no directory part: the line is still written, beside the program.
+        [Fact]
+        public void LoggerWritesToABareFileName()
+        {
+            string name = "shortcuts-" + Guid.NewGuid().ToString("N") + ".txt";
+            Assert.True(new ShortcutsLogger(name).LogShortcut(new ShortcutEventArgs("ddr1_play", 2)));
+            Assert.Equal(new[] { "ddr1_play 2" }, File.ReadAllLines(name));
+            File.Delete(name);
         }
 
         [Fact]
