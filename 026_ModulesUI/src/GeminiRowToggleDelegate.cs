@@ -292,7 +292,7 @@ namespace Modules.UI
         {
             if (Disabled) return;
 
-            IEnumerable<DelegateOption> old_opts = SelectedOptions;
+            IEnumerable<DelegateOption> old_opts = SelectedOptions.ToList();
 
             // Placeholder options whose prefix contains "empty" cannot be selected.
             if (index >= 0 && index < m_optionList.Count && m_optionList[index].Prefix.Contains("empty"))
