@@ -20,8 +20,8 @@ public abstract partial class CommunicationsServerInterface : IDisposable {
   }
 
   [HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose(bool A_0) {
-    if (A_0) {
+  protected virtual void Dispose(bool disposing) {
+    if (disposing) {
       this.DestructorCli();
     }
     else {

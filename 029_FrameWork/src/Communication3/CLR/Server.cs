@@ -27,8 +27,8 @@ public partial class Server : IDisposable {
   }
   
   [HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose(bool A_0) {
-    if (A_0) {
+  protected virtual void Dispose(bool disposing) {
+    if (disposing) {
       this.DestructorCli();
     }
     else {

@@ -155,8 +155,8 @@ public partial class Xml : IDisposable {
   /// Both dispose paths run the same native cleanup.
   /// </summary>
   [HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose(bool A_0) {
-    if (A_0) {
+  protected virtual void Dispose(bool disposing) {
+    if (disposing) {
       this.DestructorCli();
     }
     else {

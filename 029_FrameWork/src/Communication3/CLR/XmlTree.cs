@@ -166,8 +166,8 @@ public partial class XmlTree : IDisposable {
   }
 
   [HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose(bool A_0) {
-    if (A_0) {
+  protected virtual void Dispose(bool disposing) {
+    if (disposing) {
       this.DestructorCli();
     }
     else {

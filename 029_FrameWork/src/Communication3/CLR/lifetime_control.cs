@@ -35,8 +35,8 @@ public partial class lifetime_control : IDisposable {
     }
   }
   
-  protected virtual void Dispose(bool A_0) {
-    if (A_0) {
+  protected virtual void Dispose(bool disposing) {
+    if (disposing) {
       this.DestructorCli();
     }
   }

@@ -67,9 +67,9 @@ namespace FrameWork.Communication4.CLR
             FrameWork_Communication4_implementation_unmanaged_callback_RmvCallback_callback((apc_thread_pool_cache*)m_unmanagedCallback, p_model, p_callback);
         }
 
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0){
+            if (disposing){
              DestructorCli();
             }
         }

@@ -75,9 +75,9 @@ namespace FrameWork.Communication4.CLR
             return FrameWork_Communication4_implementation_unmanaged_event_Wait_experimental((apc_event*)m_unmanagedEvent,timeout);
         }
 
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0){
+            if (disposing){
              DestructorCli();
             }
         }

@@ -52,9 +52,9 @@ namespace FrameWork.Communication4.CLR
             return (ValueType)_data;
         }
 
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0) {
+            if (disposing) {
                 DestructorCli();
             }
             else {

@@ -122,9 +122,9 @@ namespace FrameWork.Communication4.CLR
          }
         }
 
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0) {
+            if (disposing) {
                DestructorInternal();
             }
             else {

@@ -48,8 +48,8 @@ public sealed class CommunicationsMessageEventArgs : EventArgs, IDisposable
         msg.Release();
     }
 
-    protected void Dispose(bool A_0){
-      if (A_0){
+    protected void Dispose(bool disposing){
+      if (disposing){
         this.DestructorCli();
       }
     }

@@ -40,14 +40,14 @@ namespace FrameWork.Communication3.CLR.Experimental
       }
     }
 
-    protected void raise_CommunicationsReceived(Object value0, CommunicationsMessageEventArgs value1)
+    protected void raise_CommunicationsReceived(Object sender, CommunicationsMessageEventArgs e)
     {
       CommunicationsMessageEventHandler eh;
       // Copies the delegate to a local first, so an unsubscribe between the null check and the
       // call cannot raise on null.
       eh = this._CommunicationsReceived;
       if (eh != null){
-        eh(value0, value1);
+        eh(sender, e);
       }
     }
 
@@ -191,8 +191,8 @@ namespace FrameWork.Communication3.CLR.Experimental
     /// Both dispose paths call Shutdown.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected void Dispose(bool A_0) {
-      if (A_0) {
+    protected void Dispose(bool disposing) {
+      if (disposing) {
         this.Shutdown();
       }
       else {
