@@ -17,12 +17,12 @@ public partial class Server : IDisposable {
   /// </summary>
   private unsafe void DestructorCli_impl() {
     receive* pUnmanagedServer = this.m_pUnmanagedServer;
-    receive* returnValue;
+    receive* deleteMe;
     if (pUnmanagedServer != null) {
-      returnValue = pUnmanagedServer;
-      FrameWork_Communication3_xml_receive___dtor_xml(returnValue);
-      WRAP_delete(returnValue);
-      this.m_pUnmanagedServer = returnValue = null;
+      deleteMe = pUnmanagedServer;
+      FrameWork_Communication3_xml_receive___dtor_xml(deleteMe);
+      WRAP_delete(deleteMe);
+      this.m_pUnmanagedServer = deleteMe = null;
     }
   }
   

@@ -25,20 +25,19 @@ public partial class Xml : IDisposable {
       m_ownsUnmanagedXml = true;
 
       // Allocates 0x38 (56) bytes of raw storage, then constructs the native message in place.
-      void* tmp = WRAP_NEW(0x38);//56
-      message* tmp2;
+      void* memory = WRAP_NEW(0x38);//56
+      message* constructed;
       try
       {
-          if (tmp != null)
-              tmp2 = FrameWork_Communication3_xml_message___ctor_xml_1(tmp, (UInt32)max_size);
+          if (memory != null)
+              constructed = FrameWork_Communication3_xml_message___ctor_xml_1(memory, (UInt32)max_size);
           else
-              tmp2 = null;
-          m_pUnmanagedXml = tmp2;
+              constructed = null;
+          m_pUnmanagedXml = constructed;
       }
       catch
       {
-          void* delptr = tmp;
-          WRAP_DELETE(delptr);
+          WRAP_DELETE(memory);
           throw;
       }
   }
@@ -47,20 +46,19 @@ public partial class Xml : IDisposable {
   {
       m_ownsUnmanagedXml = true;
 
-      void* tmp = WRAP_NEW(0x38);//56
-      message* tmp2;
+      void* memory = WRAP_NEW(0x38);//56
+      message* constructed;
       try
       {
-          if (tmp != null)
-              tmp2 = FrameWork_Communication3_xml_message___ctor_xml_2(tmp, xml_data, 0);
+          if (memory != null)
+              constructed = FrameWork_Communication3_xml_message___ctor_xml_2(memory, xml_data, 0);
           else
-              tmp2 = null;
-          m_pUnmanagedXml = tmp2;
+              constructed = null;
+          m_pUnmanagedXml = constructed;
       }
       catch
       {
-          void* delptr = tmp;
-          WRAP_DELETE(delptr);
+          WRAP_DELETE(memory);
           throw;
       }
   }
@@ -69,20 +67,19 @@ public partial class Xml : IDisposable {
   {
       m_ownsUnmanagedXml = true;
 
-      void* tmp = WRAP_NEW(0x38);//56
-      message* tmp2;
+      void* memory = WRAP_NEW(0x38);//56
+      message* constructed;
       try
       {
-          if (tmp != null)
-              tmp2 = FrameWork_Communication3_xml_message___ctor_xml_2(tmp, xml_data, 0);
+          if (memory != null)
+              constructed = FrameWork_Communication3_xml_message___ctor_xml_2(memory, xml_data, 0);
           else
-              tmp2 = null;
-          m_pUnmanagedXml = tmp2;
+              constructed = null;
+          m_pUnmanagedXml = constructed;
       }
       catch
       {
-          void* delptr = tmp;
-          WRAP_DELETE(delptr);
+          WRAP_DELETE(memory);
           throw;
       }
       

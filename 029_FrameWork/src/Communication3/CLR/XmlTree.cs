@@ -22,20 +22,19 @@ public partial class XmlTree : IDisposable {
       m_ownsUnmanagedXmlTree = true;
       // Allocates 0x70 (112) bytes and constructs the native tree in place; the -1 argument is
       // passed through to the native constructor.
-      void* tmp = WRAP_new(0x70);//112
-      tree* tmp2;
+      void* memory = WRAP_new(0x70);//112
+      tree* constructed;
       try
       {
-          if (tmp != null)
-              tmp2 = FrameWork_xml_tree___ctor_xml_2(tmp, xml_data, -1);
+          if (memory != null)
+              constructed = FrameWork_xml_tree___ctor_xml_2(memory, xml_data, -1);
           else
-              tmp2 = null;
-          m_pUnmanagedXmlTree = tmp2;
+              constructed = null;
+          m_pUnmanagedXmlTree = constructed;
       }
       catch
       {
-          void* delptr = tmp;
-          WRAP_delete(delptr);
+          WRAP_delete(memory);
           throw;
       }
 
@@ -44,20 +43,19 @@ public partial class XmlTree : IDisposable {
   public unsafe XmlTree(SByte* xml_data)
   {
       m_ownsUnmanagedXmlTree = true;
-      void* tmp = WRAP_new(0x70);//112
-      tree* tmp2;
+      void* memory = WRAP_new(0x70);//112
+      tree* constructed;
       try
       {
-          if (tmp != null)
-              tmp2 = FrameWork_xml_tree___ctor_xml_2(tmp, xml_data, -1);
+          if (memory != null)
+              constructed = FrameWork_xml_tree___ctor_xml_2(memory, xml_data, -1);
           else
-              tmp2 = null;
-          m_pUnmanagedXmlTree = tmp2;
+              constructed = null;
+          m_pUnmanagedXmlTree = constructed;
       }
       catch
       {
-          void* delptr = tmp;
-          WRAP_delete(delptr);
+          WRAP_delete(memory);
           throw;
       }
   }
@@ -111,9 +109,9 @@ public partial class XmlTree : IDisposable {
   /// Returns null for a root node instead of wrapping a null pointer.
   /// </summary>
   public unsafe XmlTree GetParent() {
-    tree* tmp = FrameWork_xml_tree_parent_node(this.m_pUnmanagedXmlTree);
-    if (tmp != null)
-      return new XmlTree(tmp);
+    tree* parent = FrameWork_xml_tree_parent_node(this.m_pUnmanagedXmlTree);
+    if (parent != null)
+      return new XmlTree(parent);
     return null; 
   }
 
@@ -146,16 +144,16 @@ public partial class XmlTree : IDisposable {
   {
       // Adds one for the terminator, then doubles for two-byte chars; e.g. an output size of 9
       // gives 10 chars, or 20 bytes.
-      UInt64 tmp = (UInt64)(FrameWork_xml_tree_out_size_node(m_pUnmanagedXmlTree) + 1);
-      UInt64 tmp2;
+      UInt64 count = (UInt64)(FrameWork_xml_tree_out_size_node(m_pUnmanagedXmlTree) + 1);
+      UInt64 byteCount;
       // Doubling above 0x7FFFFFFFFFFFFFFF would overflow, so the size saturates to the maximum
       // instead.
-      if (tmp <= 0x7FFFffffffffffff)
-          tmp2 = tmp * 2;
+      if (count <= 0x7FFFffffffffffff)
+          byteCount = count * 2;
       else
-          tmp2 = 0xFFFFffffffffffff;
+          byteCount = 0xFFFFffffffffffff;
 
-      Char* buff = (Char*)WRAP_CALL__Znwy(tmp2);
+      Char* buff = (Char*)WRAP_CALL__Znwy(byteCount);
       FrameWork_xml_tree_out_node_2(this.m_pUnmanagedXmlTree, buff);
       // Copies into a managed string before the native buffer is freed.
       String output = new String(buff);

@@ -18,20 +18,19 @@ namespace FrameWork.Communication4.CLR
         /// </summary>
         public unsafe ManagedCallback()
         {
-            void* tmp = WRAP_new(0x8);//8
-            unmanaged_callback* tmp2;
+            void* memory = WRAP_new(0x8);//8
+            unmanaged_callback* constructed;
             try
             {
-                if (tmp != null)
-                    tmp2 = FrameWork_Communication4_implementation_unmanaged_callback___ctor_callback_1(tmp, this);
+                if (memory != null)
+                    constructed = FrameWork_Communication4_implementation_unmanaged_callback___ctor_callback_1(memory, this);
                 else
-                    tmp2 = null;
-                m_unmanagedCallback = tmp2;
+                    constructed = null;
+                m_unmanagedCallback = constructed;
             }
             catch
             {
-                void* delptr = tmp;
-                WRAP_delete(delptr);
+                WRAP_delete(memory);
                 throw;
             }
         }
@@ -45,12 +44,12 @@ namespace FrameWork.Communication4.CLR
         /// </summary>
         unsafe void DestructorCli()
         {
-            unmanaged_callback *pUnmanagedCallback_s = m_unmanagedCallback;
-            if (pUnmanagedCallback_s != null){
-                unmanaged_callback *returnValue = pUnmanagedCallback_s;
+            unmanaged_callback *callback = m_unmanagedCallback;
+            if (callback != null){
+                unmanaged_callback *deleteMe = callback;
                 m_unmanagedCallback = null;
-                FrameWork_Communication4_implementation_unmanaged_callback___dtor_callback(returnValue);
-                WRAP_delete(returnValue);
+                FrameWork_Communication4_implementation_unmanaged_callback___dtor_callback(deleteMe);
+                WRAP_delete(deleteMe);
             }
         }
 

@@ -18,20 +18,19 @@ namespace FrameWork.Communication4.CLR
         /// </summary>
         public unsafe ManagedEvent()
         {
-            void* tmp = WRAP_new(0x18);// 24
-            unmanaged_event* tmp2;
+            void* memory = WRAP_new(0x18);// 24
+            unmanaged_event* constructed;
             try
             {
-                if (tmp != null)
-                    tmp2 = FrameWork_Communication4_implementation_unmanaged_event___ctor_callback_1(tmp, this);
+                if (memory != null)
+                    constructed = FrameWork_Communication4_implementation_unmanaged_event___ctor_callback_1(memory, this);
                 else
-                    tmp2 = null;
-                m_unmanagedEvent = tmp2;
+                    constructed = null;
+                m_unmanagedEvent = constructed;
             }
             catch
             {
-                void* delptr = tmp;
-                WRAP_delete(delptr);
+                WRAP_delete(memory);
                 throw;
             }
         }
@@ -47,12 +46,12 @@ namespace FrameWork.Communication4.CLR
 
         unsafe void DestructorCli()
         {
-            unmanaged_event *pUnmanagedEvent_s = m_unmanagedEvent;
-            if (pUnmanagedEvent_s != null)
+            unmanaged_event *unmanagedEvent = m_unmanagedEvent;
+            if (unmanagedEvent != null)
             {
-                unmanaged_event *returnValue = pUnmanagedEvent_s;
-                FrameWork_Communication4_implementation_unmanaged_event___dtor_callback(returnValue);
-                WRAP_delete(returnValue);
+                unmanaged_event *deleteMe = unmanagedEvent;
+                FrameWork_Communication4_implementation_unmanaged_event___dtor_callback(deleteMe);
+                WRAP_delete(deleteMe);
                 m_unmanagedEvent = null;
             }
         }

@@ -17,12 +17,12 @@ namespace FrameWork.Communication4.CLR
         /// </summary>
         private unsafe void DestructorCli()
         {
-            pull *pm_raw_pull_s = m_raw_pull;
-            if (pm_raw_pull_s != null)
+            pull *rawPull = m_raw_pull;
+            if (rawPull != null)
             {
-                pull *returnValue = pm_raw_pull_s;
-                FrameWork_Communication3_raw_pull___dtor_xml(returnValue);
-                WRAP_delete(returnValue);
+                pull *deleteMe = rawPull;
+                FrameWork_Communication3_raw_pull___dtor_xml(deleteMe);
+                WRAP_delete(deleteMe);
                 m_raw_pull = null;
             }
         }

@@ -32,12 +32,12 @@ namespace FrameWork.Communication4.CLR
         /// </summary>
         unsafe void DestructorCli()
         {
-            receive_implementation *pa_expression_s = m_receive_implementation;
-            if (pa_expression_s != null)
+            receive_implementation *receiveImplementation = m_receive_implementation;
+            if (receiveImplementation != null)
             {
-                receive_implementation* returnValue = pa_expression_s;
-                FrameWork_Communication4_implementation_receive_implementation___dtor_callback(returnValue);
-                WRAP_delete(returnValue);
+                receive_implementation* deleteMe = receiveImplementation;
+                FrameWork_Communication4_implementation_receive_implementation___dtor_callback(deleteMe);
+                WRAP_delete(deleteMe);
                 m_receive_implementation = null;
             }
         }

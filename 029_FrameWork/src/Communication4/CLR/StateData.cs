@@ -48,21 +48,21 @@ namespace FrameWork.Communication4.CLR
                 m_p_state_data = null;
             }
  
-            apc_implementation* pmodel_s = m_apc_implementation;
-            if (pmodel_s != null)
+            apc_implementation* apcImplementation = m_apc_implementation;
+            if (apcImplementation != null)
             {
-                apc_implementation* returnValue = pmodel_s;
+                apc_implementation* deleteMe = apcImplementation;
 
-                FrameWork_Communication3_implementation_apc___dtor_callback((apc_implementation*)returnValue);
-                WRAP_delete(returnValue);
+                FrameWork_Communication3_implementation_apc___dtor_callback((apc_implementation*)deleteMe);
+                WRAP_delete(deleteMe);
                 m_apc_implementation = null;
             }
 
-            critical_section_non_recursive *pmutex_s = m_state_lock;
-            if (pmutex_s != null)
+            critical_section_non_recursive *stateLock = m_state_lock;
+            if (stateLock != null)
             {
-                critical_section_non_recursive *returnValue = pmutex_s;
-                WRAP_delete(returnValue);
+                critical_section_non_recursive *deleteMe = stateLock;
+                WRAP_delete(deleteMe);
                 m_state_lock = null;
             }
         }
