@@ -31,6 +31,6 @@ public abstract partial class CommunicationsServerInterface : IDisposable {
 
   public void Dispose() {
     this.Dispose(true);
-    GC.SuppressFinalize((Object)this);
+    GC.SuppressFinalize(this);
   }
 }

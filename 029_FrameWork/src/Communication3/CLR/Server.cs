@@ -38,6 +38,6 @@ public partial class Server : IDisposable {
 
   public void Dispose() {
     this.Dispose(true);
-    GC.SuppressFinalize((Object)this);
+    GC.SuppressFinalize(this);
   }
 }

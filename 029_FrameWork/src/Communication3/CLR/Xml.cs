@@ -163,6 +163,6 @@ public partial class Xml : IDisposable {
 
   public void Dispose() {
     this.Dispose(true);
-    GC.SuppressFinalize((Object)this);
+    GC.SuppressFinalize(this);
   }
 }

@@ -175,6 +175,6 @@ public partial class XmlTree : IDisposable {
 
   public void Dispose() {
     this.Dispose(true);
-    GC.SuppressFinalize((Object)this);
+    GC.SuppressFinalize(this);
   }
 }

@@ -53,7 +53,7 @@ namespace FrameWork.Communication4.CLR
             {
                 apc_implementation* deleteMe = apcImplementation;
 
-                FrameWork_Communication3_implementation_apc___dtor_callback((apc_implementation*)deleteMe);
+                FrameWork_Communication3_implementation_apc___dtor_callback(deleteMe);
                 WRAP_delete(deleteMe);
                 m_apc_implementation = null;
             }
