@@ -236,7 +236,7 @@ namespace Components.UI.Config
                                                                                 {"sessions", "sessiondir"},
                                                                                 {"video", "clips"},
                                                                                 {"clip", "clips"},
-                                                                                // The browsers' callers' kinds (issue 82).
+                                                                                // The browsers' callers' kinds.
                                                                                 {"media", "clips"},
                                                                                 {"motiontitles", "titles"},
                                                                                 {"ilive", "gfx"},

@@ -1,3 +1,3 @@
-// Namespaces that the part's files name in using lines and that hold no types (PLAN.md rule 4).
+// Namespaces that the part's files name in using lines and that hold no types.
 namespace FrameWork.Types { }
 namespace Utilities.ProtocolBuffers.CLR { }
