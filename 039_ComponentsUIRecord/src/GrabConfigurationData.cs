@@ -577,42 +577,42 @@ namespace Components.UI.Record
                 // switcher input number. Unknown or out-of-range tokens are dropped.
                 sources = ((string)e.GetValue("sources")).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x =>
                 {
-                    int num = -1;
+                    int sourceNumber = -1;
 
                     if (x.StartsWith("output"))
                     {
                         // Output numbers have no upper bound check here, unlike the column tokens.
-                        if (int.TryParse(x.RemoveStrFromBeginning("output"), out num) && num > 0)
+                        if (int.TryParse(x.RemoveStrFromBeginning("output"), out sourceNumber) && sourceNumber > 0)
                         {
-                            return new GrabSourceItem(GrabSourceTypeEnum.SingleNetwork) { IsSelected = true, OutputIndex = num - 1 };
+                            return new GrabSourceItem(GrabSourceTypeEnum.SingleNetwork) { IsSelected = true, OutputIndex = sourceNumber - 1 };
                         }
                     }
                     else if (x.StartsWith("input"))
                     {
-                        if (int.TryParse(x.RemoveStrFromBeginning("input"), out num) && num > 0 && num <= inputColumns.Length)
+                        if (int.TryParse(x.RemoveStrFromBeginning("input"), out sourceNumber) && sourceNumber > 0 && sourceNumber <= inputColumns.Length)
                         {
-                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = inputColumns[num - 1] };
+                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = inputColumns[sourceNumber - 1] };
                         }
                     }
                     else if (x.StartsWith("me"))
                     {
-                        if (int.TryParse(x.RemoveStrFromBeginning("me"), out num) && num > 0 && num <= meColumns.Length)
+                        if (int.TryParse(x.RemoveStrFromBeginning("me"), out sourceNumber) && sourceNumber > 0 && sourceNumber <= meColumns.Length)
                         {
-                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = meColumns[num - 1] };
+                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = meColumns[sourceNumber - 1] };
                         }
                     }
                     else if (x.StartsWith("ddr"))
                     {
-                        if (int.TryParse(x.RemoveStrFromBeginning("ddr"), out num) && num > 0 && num <= ddrColumns.Length)
+                        if (int.TryParse(x.RemoveStrFromBeginning("ddr"), out sourceNumber) && sourceNumber > 0 && sourceNumber <= ddrColumns.Length)
                         {
-                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = ddrColumns[num - 1] };
+                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = ddrColumns[sourceNumber - 1] };
                         }
                     }
                     else if (x.StartsWith("framebuffer"))
                     {
-                        if (int.TryParse(x.RemoveStrFromBeginning("framebuffer"), out num) && num > 0 && num <= fbColumns.Length)
+                        if (int.TryParse(x.RemoveStrFromBeginning("framebuffer"), out sourceNumber) && sourceNumber > 0 && sourceNumber <= fbColumns.Length)
                         {
-                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = fbColumns[num - 1] };
+                            return new GrabSourceItem(GrabSourceTypeEnum.SingleTeeable) { IsSelected = true, Column = fbColumns[sourceNumber - 1] };
                         }
                     }
                     else if (x.StartsWith("program"))

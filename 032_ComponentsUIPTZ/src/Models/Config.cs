@@ -306,13 +306,13 @@ namespace Components.UI.PTZ.Models
             if (!value.StartsWith("input", StringComparison.OrdinalIgnoreCase))
                 return;
                 
-            int num;
-            if (!int.TryParse(value.Remove(0, "input".Length), out num))
+            int inputNumber;
+            if (!int.TryParse(value.Remove(0, "input".Length), out inputNumber))
                 return;
 
             for (int i = 0 ; i < Cameras.Count ; i++)
             {
-                if (Cameras[i].IsEnabled && Cameras[i].InputIndex == num-1)
+                if (Cameras[i].IsEnabled && Cameras[i].InputIndex == inputNumber-1)
                 {
                     CameraIndex = i;
                     Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut("ptzs_delegate_flags", Convert.ToInt64(Math.Pow(2, i)));
