@@ -1641,18 +1641,18 @@ namespace Components.UI.AudioMixer
 
         private bool? GetBoolFromArgs(ShortcutEventArgs e)
         {
-            bool b = false;
+            bool value = false;
             if ((e != null) && (e.Value != null))
             {
                 if (e.Value is bool)
                 {
-                    b = (bool)e.Value;
+                    value = (bool)e.Value;
                 }
                 if (e.Value is string)
                 {
-                    bool.TryParse(e.Value as string, out b);
+                    bool.TryParse(e.Value as string, out value);
                 }
-                return b;
+                return value;
             }
 
             return null;

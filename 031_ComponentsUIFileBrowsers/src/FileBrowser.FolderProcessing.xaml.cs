@@ -386,10 +386,10 @@ namespace Components.UI.FileBrowsers
                 // Prepare the second level
                 var dirsSubLevel = new string[0].ToList();
                 var dirSUBLevel = dirsSubLevel.AsEnumerable();
-                var b = Components.UI.Controls.ControlsHelper.HandleEnumerateFilesDirectoriesTryCatch(
+                var subFoldersListed = Components.UI.Controls.ControlsHelper.HandleEnumerateFilesDirectoriesTryCatch(
                         () => dirSUBLevel = Directory.EnumerateDirectories(dirTOPLevel, "*", SearchOption.TopDirectoryOnly));
 
-                if (b)
+                if (subFoldersListed)
                 {
                     foreach (var Dir2ndLevel in dirSUBLevel)
                     {
@@ -468,11 +468,11 @@ namespace Components.UI.FileBrowsers
                             dir3rdLevel = Dir3rdLevel;
                             // Records whether there was no expander set before this call, so that
                             // only one newly created by ProcessFiles takes an extra count.
-                            var f = CTNFPE == null;
+                            var hadNoExpander = CTNFPE == null;
                             CTNFPE = ProcessFiles(TheCat, theNAme, Categories, YeahProcessFiles, CTNFPE, dirTOPLevel, Dir3rdLevel);
                             if (CTNFPE != null)
                             {
-                                if (f && tvinl == TreeViewItemNameLevel.TopAndSubLevelFolders)
+                                if (hadNoExpander && tvinl == TreeViewItemNameLevel.TopAndSubLevelFolders)
                                     CTNFPE.IncrementProcessingCounter();
                                 if (IsRecGrab == false) CTNFPE.InitDir = dirTOPLevel;
                             }
