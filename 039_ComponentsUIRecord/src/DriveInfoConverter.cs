@@ -37,7 +37,7 @@ namespace Components.UI.Record
 				StrFormatByteSize((long)drive.AvailableFreeSpace, sb, sb.Capacity);
 			    return drive.IsReady
 			               ? string.Format("{0} ({1}) {2}", drive.Drive.ToUpper(), sb.ToString(), drive.VolumeLabel)
-			               : string.Format("{0} (Not ready)", (object)driveInfo.Drive.ToUpper());
+			               : string.Format("{0} (Not ready)", driveInfo.Drive.ToUpper());
 			}
 			catch
 			{

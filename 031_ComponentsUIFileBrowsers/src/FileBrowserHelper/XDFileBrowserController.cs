@@ -843,14 +843,14 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
         /// </summary>
         private static System.Windows.Controls.Primitives.Popup GetPopup(System.Windows.FrameworkElement element)
         {
-            if ((object)element == null)
+            if (element == null)
             {
                 return null;
             }
 
             System.Windows.DependencyObject dObj = element.Parent;
 
-            if ((object)dObj == null)
+            if (dObj == null)
             {
                 return null;
             }
@@ -860,7 +860,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             do
             {
                 dObj = System.Windows.LogicalTreeHelper.GetParent(dObj);
-            } while ((object)dObj != null && !(dObj is System.Windows.Controls.Primitives.Popup));
+            } while (dObj != null && !(dObj is System.Windows.Controls.Primitives.Popup));
 
             return dObj as System.Windows.Controls.Primitives.Popup;
         }
