@@ -77,7 +77,7 @@ namespace Components.UI.CG
 
 		public object CurrentPlaylistItem
 		{
-			get { return (object)GetValue(CurrentPlaylistItemProperty); }
+			get { return GetValue(CurrentPlaylistItemProperty); }
 			set { SetValue(CurrentPlaylistItemProperty, value); }
 		}
 
