@@ -982,8 +982,7 @@ namespace Components.UI.AudioMixer
         /// <param name="logicalOutputId"></param>
         public PhysicalOutput GetFirstAssignedToLogicalOutput(string logicalOutputId)
         {
-            var output = PhysicalOutputs.Where(phyOut => phyOut.LogicalSource.Equals(logicalOutputId, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
-            return output;
+            return PhysicalOutputs.Where(phyOut => phyOut.LogicalSource.Equals(logicalOutputId, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
         }
 
         public string GetLogicalOutput(int physicalOutputIdx)

@@ -652,8 +652,7 @@ namespace Components.UI.Shortcuts
                 prefix += "_";
             }
 
-            var result = str.StartsWith(prefix);
-            return result;
+            return str.StartsWith(prefix);
         }
     }
 
