@@ -387,10 +387,10 @@ namespace Components.UI.FileBrowsers
 
 		private void ResizeWindow(ResizeDirection direction)
 		{
-			// 0x112 is WM_SYSCOMMAND; 61440 is SC_SIZE, and adding the direction value makes the
+			// The message is WM_SYSCOMMAND; 61440 is SC_SIZE, and adding the direction value makes the
 			// system run its own edge-resize loop for that side.
 			if (_hwndSource != null)
-				SendMessage(_hwndSource.Handle, 0x112, (IntPtr)(61440 + (int)direction), IntPtr.Zero);
+				SendMessage(_hwndSource.Handle, WM_SYSCOMMAND, (IntPtr)(61440 + (int)direction), IntPtr.Zero);
 		}
 
 		private void FileBrowser_LocationChanged(object sender, EventArgs e)

@@ -63,8 +63,8 @@ namespace Components.UI.FileBrowsers
         /// These are the Win32 message IDs WM_SYSCOMMAND (0x0112), WM_WINDOWPOSCHANGING (0x0046)
         /// and WM_EXITSIZEMOVE (0x0232), matched in a window message hook.
         /// </summary>
-        private const int _wMSYSCOMMAND = 274;
-        private const int _wINDOWPOSCHANGING = 70;
+        private const int WM_SYSCOMMAND = 274;
+        private const int WM_WINDOWPOSCHANGING = 70;
         private const int WM_EXITSIZEMOVE = 562;
         /// <summary>
         /// This holds the HwndSource that a message hook would be attached to. It needs to stay
@@ -72,7 +72,7 @@ namespace Components.UI.FileBrowsers
         /// </summary>
         private HwndSource _hwndSource;
         private const int _mediaRecursionDepth = 1;
-        private const int _mAXTimeToRecurse = 5000;
+        private const int _maxTimeToRecurse = 5000;
         private const string _sessionRecording = "Recent";
         private const string _inProgress = "In Progress";
         private const string _complete = "Complete";
