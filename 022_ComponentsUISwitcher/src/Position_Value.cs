@@ -1,120 +1,54 @@
-using System;
+using System.ComponentModel;
 
 namespace Components.UI.Switcher
 {
     /// <summary>
-    /// Carries the new and previous T-Bar position, in that order in the constructor.
+    /// Value holder that notifies when its value changes
     /// </summary>
-    public class PositionValueEventArgs : EventArgs
+    public class Position_Value<TValue> : INotifyPropertyChanged
     {
-        public readonly double dNewValue;
-        public readonly double dOldValue;
-        
-        public PositionValueEventArgs(double newValue, double oldValue)
-        {
-            this.dNewValue = newValue;
-            this.dOldValue = oldValue;
-        }
-    }
-    /// <summary>
-    /// Exposes the position of the tbars, as they are dragged
-    /// </summary>
-    public class TBarPositionValue
-    {
-        private int _iTBarIndex;//keys tbars to sources
-        private eDSK _eDsk;
-        private eAllSwitcherSources _eASS;
-        private double _value;   //this is the value that is exposed on change of value
+        private TValue _value;
+        private string _name;
 
-        /// <summary>
-        /// Tbar index
-        /// </summary>
-        public int iTBarIndex
-        {
-            get { return _iTBarIndex; }
-            set { _iTBarIndex = value; }
-        }
-
-        /// <summary>
-        /// DSK Index
-        /// </summary>
-        public eDSK eDsk
-        {
-            get { return _eDsk; }
-            set { _eDsk = value; }
-        }
-
-        /// <summary>
-        /// Source matching the DSK, or None
-        /// </summary>
-        public eAllSwitcherSources eASS
-        {
-            get { return _eASS; }
-            set { _eASS = value; }
-        }
-
-        /// <summary>
-        /// The DSK / CanvasID positional value of the T-Bar.
-        /// </summary>
-        public double Value
+        public TValue Value
         {
             get { return _value; }
 
             set
             {
-                // The previous value is captured before overwrite so handlers receive both; the
-                // event fires on every set, even when the new value equals the old.
-                double oldValue = _value;
+                // No equality check, so assigning the same value still raises PropertyChanged and
+                // bindings refresh each time.
                 _value = value;
-                OnPropertyChanged(this._value, oldValue);
+                OnPropertyChanged("Value");
             }
         }
 
-        public TBarPositionValue(int iIndex, eDSK EDsk, double value)
+        public string Name
         {
-            _iTBarIndex = iIndex;
-            _eDsk = EDsk;
-
-            // The DSK is matched to a source by its enum member name, case-insensitively on parse;
-            // a DSK with no like-named source maps to None rather than throwing.
-            if (Enum.IsDefined(typeof(eAllSwitcherSources), _eDsk.ToString()))
-            {
-                _eASS = (eAllSwitcherSources)Enum.Parse(typeof(eAllSwitcherSources), eDsk.ToString(), true);
-            }
-            else
-            {
-                _eASS = eAllSwitcherSources.None;
-            }
-
-            // Assigned through the property so the setter runs, but no handler can be attached yet
-            // inside the constructor, so no event is raised here.
-            this.Value = value;
+            get { return _name; }
+            set { _name = value; }
         }
 
-        public event EventHandler<PositionValueEventArgs> PropertyChanged;
+        public Position_Value(TValue value)
+        {
+            Value = value;
+        }
 
-        protected void OnPropertyChanged(double newValue, double oldValue)
+        public static explicit operator TValue(Position_Value<TValue> position)
+        {
+            return position.Value;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void OnPropertyChanged(string strPropertyName)
         {
             // check if anything has attached to the event
             if (PropertyChanged != null)
             {
-                // The handler reference is read twice, so a handler detached on another thread
-                // between the check and the call could leave it null here.
-                PropertyChanged(this, new PositionValueEventArgs(newValue, oldValue));
+                // The literal must match the property name or WPF bindings to Value will not
+                // update.
+                PropertyChanged(this, new PropertyChangedEventArgs(strPropertyName));
             }
-        }
-    }
-    public class FinishedProcessingMsgsEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Reports which message direction finished processing, so listeners can act once per batch
-        /// rather than per message.
-        /// </summary>
-        public readonly ProcessSourceChanges.xml_direction Direction;
-
-        public FinishedProcessingMsgsEventArgs(ProcessSourceChanges.xml_direction direction)
-        {
-            this.Direction = direction;
         }
     }
 }
