@@ -1616,7 +1616,7 @@ internal partial class Module1
         {
             // The shared count is decremented before the app exit callbacks run. Only the domain
             // that brings it to zero runs the final cleanup after them.
-            bool last = Interlocked.Decrement(ref bkg) == 0;
+            bool last = Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (last)
             {
@@ -1636,7 +1636,7 @@ internal partial class Module1
     {
         try
         {
-            bool last = Interlocked.Decrement(ref bkg) == 0;
+            bool last = Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (last)
             {
@@ -1688,10 +1688,10 @@ internal partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref bkg);
+                Interlocked.Increment(ref domainCount);
                 flag = true;
             }
-            cce(support);
+            LoadModule(support);
         }
         catch (System.Exception ex)
         {
@@ -1770,7 +1770,7 @@ internal partial class Module1
     internal unsafe static void SetLockObject(object value)
     {
         lockHandle = null;
-        ccu(value);
+        StoreLockObject(value);
     }
 
     [DebuggerStepThrough]
@@ -1778,7 +1778,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        return ccv() != null;
+        return GetLockObject() != null;
     }
 
     /// <summary>
@@ -1806,7 +1806,7 @@ internal partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            ccw();
+            FreeLockHandle();
         }
     }
 
@@ -1814,14 +1814,14 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(ccv());
+        Monitor.Enter(GetLockObject());
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void ExitLock()
     {
-        Monitor.Exit(ccv());
+        Monitor.Exit(GetLockObject());
     }
 
     [DebuggerStepThrough]
@@ -1883,9 +1883,9 @@ internal partial class Module1
         if (InitializeLock() == flag)
         {
             IntPtr intPtr = Marshal.AllocHGlobal(256);
-            bmn = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-            bmo = bmn;
-            bmm = 32UL;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32UL;
             result = 1;
         }
         return result;

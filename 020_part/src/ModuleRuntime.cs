@@ -15,10 +15,10 @@ internal partial class Module1
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
     internal static bool bkc, bkf, bke, bko;
-    internal static int bkg;
-    internal unsafe static delegate*<void>* bmn;
-    internal unsafe static delegate*<void>* bmo;
-    internal static ulong bmm;
+    internal static int domainCount;
+    internal unsafe static delegate*<void>* __onexitbegin_m;
+    internal unsafe static delegate*<void>* __onexitend_m;
+    internal static ulong __exit_list_size;
 
     [DllImport(NativeLibrary, CallingConvention = CallingConvention.Cdecl)] internal static extern unsafe void btm(std.co* self, [MarshalAs(UnmanagedType.U1)] bool built, ulong size);
     [DllImport(NativeLibrary, CallingConvention = CallingConvention.Cdecl)] internal static extern unsafe void btu(std.dc* self, [MarshalAs(UnmanagedType.U1)] bool built, ulong size);
@@ -36,22 +36,22 @@ internal partial class Module1
     [DllImport(NativeLibrary, CallingConvention = CallingConvention.Cdecl)] internal static extern void _exit_callback();
 
     /// <summary>Loads the module in this app domain: registers for the unload events, then marks it loaded.</summary>
-    internal unsafe static void cce(b.LanguageSupport* support)
+    internal unsafe static void LoadModule(b.LanguageSupport* support)
     {
         InitializeUninitializer(support);
         initialized = 1;
     }
 
     /// <summary>The lock object, kept in a GCHandle.</summary>
-    internal unsafe static void ccu(object value) { lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer(); }
+    internal unsafe static void StoreLockObject(object value) { lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer(); }
 
-    internal static object ccv()
+    internal static object GetLockObject()
     {
         object handle = GetLockHandle();
         return handle == null ? null : ((GCHandle)handle).Target;
     }
 
-    internal unsafe static void ccw()
+    internal unsafe static void FreeLockHandle()
     {
         GCHandle.FromIntPtr(new IntPtr(lockHandle)).Free();
         lockHandle = null;
