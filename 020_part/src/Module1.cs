@@ -1671,9 +1671,9 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void LanguageSupportInitialize(b.LanguageSupport* support)
     {
-        // flag records whether the counter increment happened, so on failure Cleanup only runs
+        // incremented records whether the counter increment happened, so on failure Cleanup only runs
         // when there is a matching decrement to make.
-        bool flag = false;
+        bool incremented = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -1689,13 +1689,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref domainCount);
-                flag = true;
+                incremented = true;
             }
             LoadModule(support);
         }
         catch (System.Exception ex)
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(support, ex);
             }
@@ -1705,7 +1705,7 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(support, null);
             }
@@ -1878,9 +1878,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
-        if (InitializeLock() == flag)
+        if (InitializeLock())
         {
             IntPtr intPtr = Marshal.AllocHGlobal(256);
             __onexitbegin_m = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
@@ -1899,8 +1898,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (InitializeLock() == flag)
+        if (InitializeLock())
         {
             IntPtr intPtr = Marshal.AllocHGlobal(256);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
