@@ -16,19 +16,19 @@ namespace b {
 	internal class ModuleUninitializer : Stack {
 		[SecuritySafeCritical]
 		internal void AddHandler(EventHandler handler) {
-			// The flag records whether the lock was really taken, so the finally block exits the
+			// lockTaken records whether the lock was really taken, so the finally block exits the
 			// monitor only in that case.
-			bool flag = false;
+			bool lockTaken = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try {
 				RuntimeHelpers.PrepareConstrainedRegions();
-				Monitor.Enter(ModuleUninitializer.@lock, ref flag);
+				Monitor.Enter(ModuleUninitializer.@lock, ref lockTaken);
 				// The handler is prepared in advance so it can run during unload without needing
 				// JIT work at that point.
 				RuntimeHelpers.PrepareDelegate(handler);
 				base.Push(handler);
 			} finally {
-				if (flag) {
+				if (lockTaken) {
 					Monitor.Exit(ModuleUninitializer.@lock);
 				}
 			}
@@ -51,11 +51,11 @@ namespace b {
 		[SecurityCritical]
 		[PrePrepareMethod]
 		private void SingletonDomainUnload(object source, EventArgs arguments) {
-			bool flag = false;
+			bool lockTaken = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try {
 				RuntimeHelpers.PrepareConstrainedRegions();
-				Monitor.Enter(ModuleUninitializer.@lock, ref flag);
+				Monitor.Enter(ModuleUninitializer.@lock, ref lockTaken);
 				// The whole handler list is walked while holding the same lock used by AddHandler,
 				// so no handler can be added during the run.
 				IEnumerator enumerator = base.GetEnumerator();
@@ -70,7 +70,7 @@ namespace b {
 					}
 				}
 			} finally {
-				if (flag) {
+				if (lockTaken) {
 					Monitor.Exit(ModuleUninitializer.@lock);
 				}
 			}

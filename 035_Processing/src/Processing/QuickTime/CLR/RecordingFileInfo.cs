@@ -97,9 +97,9 @@ namespace Processing.QuickTime.CLR
 		/// Managed and finalizer disposal both perform the same native release.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.DestroyManaged();
 				return;

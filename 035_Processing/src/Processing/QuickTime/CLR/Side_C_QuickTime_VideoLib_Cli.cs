@@ -92,9 +92,9 @@ namespace Processing.QuickTime.CLR
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.DestroyManaged();
 				return;
@@ -370,10 +370,10 @@ namespace Processing.QuickTime.CLR
 						}
 						// The native bitmap width is used as the row stride for the copy. Only the
 						// m_scaled_x by m_scaled_y rectangle is written into Bitmap.
-						int num = NativeMethods.BitmapWidth(ptr);
+						int stride = NativeMethods.BitmapWidth(ptr);
 						IntPtr buffer = new IntPtr((void*)NativeMethods.BitmapGetBits(ptr, 0));
 						Int32Rect sourceRect = new Int32Rect(0, 0, this.m_scaled_x, this.m_scaled_y);
-						this.Bitmap.WritePixels(sourceRect, buffer, this.m_scaled_y * num, num);
+						this.Bitmap.WritePixels(sourceRect, buffer, this.m_scaled_y * stride, stride);
 						return true;
 					}
 				}
@@ -484,9 +484,9 @@ namespace Processing.QuickTime.CLR
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.DestroyManaged();
 				return;
