@@ -281,10 +281,10 @@ namespace Components.UI.Switcher
                                     (m_ColumnList.GetColumnByName(eDsk.ToString().Substring(0, 2)) != null)
                                     )
                                 {
-                                    var num =
+                                    var columnIndex =
                                         m_ColumnList.GetColumnByName(eDsk.ToString().Substring(0, 2))
                                             .ColumnIndex;
-                                    dict_eDSK_Mapped2_VIIndex.Add(eDsk, num);
+                                    dict_eDSK_Mapped2_VIIndex.Add(eDsk, columnIndex);
                                 }
                                 break;
                         }

@@ -749,10 +749,10 @@ namespace Components.UI.Switcher
         {
             if (!string.IsNullOrEmpty(bRow))
             {
-                var obj = _columnList.GetColumnById(bRow);
-                if (obj != null)
+                var column = _columnList.GetColumnById(bRow);
+                if (column != null)
                 {
-                    TriggerSwitcherButton(obj, IsBackgroundOnly);
+                    TriggerSwitcherButton(column, IsBackgroundOnly);
                 }
             }
 

@@ -34,12 +34,12 @@ namespace Components.UI.Switcher
 				return;
 			}
 			IsTakingFromPreViz = true;
-			SwitcherViewModel b = this;
+			SwitcherViewModel ModelTarget = this;
 			SwitcherViewModel ModelSource = Switcher.PREVIZSwitcherVIewModel;
-			Task c = null;
-			if (PrepareForPreViz(b, ModelSource, out c, false) && c != null)
+			Task TaskToDoAfter = null;
+			if (PrepareForPreViz(ModelTarget, ModelSource, out TaskToDoAfter, false) && TaskToDoAfter != null)
 			{
-				c.ContinueWith(
+				TaskToDoAfter.ContinueWith(
 					(Task ant) =>
 					{
 						// The session is copied only if the preparation task finishes within
@@ -87,12 +87,12 @@ namespace Components.UI.Switcher
 
 		public static void RefreshEffectAudio()
 		{
-			foreach (int num in _cachedAudioEffectLoadCommands.Keys)
+			foreach (int slot in _cachedAudioEffectLoadCommands.Keys)
 			{
-				string str = _cachedAudioEffectLoadCommands[num];
-				if (!string.IsNullOrEmpty(str))
+				string audioFile = _cachedAudioEffectLoadCommands[slot];
+				if (!string.IsNullOrEmpty(audioFile))
 				{
-					XElement value = new XElement("audio_effects_update", new XElement("slot", new object[] { new XAttribute("no", num), new XAttribute("filename", str) }));
+					XElement value = new XElement("audio_effects_update", new XElement("slot", new object[] { new XAttribute("no", slot), new XAttribute("filename", audioFile) }));
 					Switcher.SendFrmWrkCom3("audioeffects|1:command", value.ToString());
 				}
 			}
@@ -278,19 +278,19 @@ namespace Components.UI.Switcher
 						double newX = e.NewOffset.X;
 						double newY = e.NewOffset.Y;
 						double transitionSpeed = TheSwitcherPaneData.LiveSet.First<LiveSetModel>().TransitionSpeed;
-						double num7 = newZ - z;
-						double num8 = newX - x;
-						double num9 = newY - y;
+						double deltaZ = newZ - z;
+						double deltaX = newX - x;
+						double deltaY = newY - y;
 						// Scales the per-second speed by the largest of the three deltas, so all
 						// axes finish together. For example, a zoom delta of 0.5, a pan X delta of
 						// -0.2 and a speed of 2 give 1.0, so the speeds are 0.5, -0.2 and 0.
-						transitionSpeed = (Math.Max(Math.Abs(num7), Math.Max(Math.Abs(num8), Math.Abs(num9)))) * transitionSpeed;
+						transitionSpeed = (Math.Max(Math.Abs(deltaZ), Math.Max(Math.Abs(deltaX), Math.Abs(deltaY)))) * transitionSpeed;
 						// When every delta is zero the divisor is zero and 0/0 is NaN, so that
 						// axis speed becomes 0. A nonzero delta over zero gives infinity instead,
 						// which the cut branch below catches.
-						double num10 = double.IsNaN(num7 / transitionSpeed) ? 0.0 : (num7 / transitionSpeed);
-						double num12 = double.IsNaN(num8 / transitionSpeed) ? 0.0 : (num8 / transitionSpeed);
-						double num = double.IsNaN(num9 / transitionSpeed) ? 0.0 : (num9 / transitionSpeed);
+						double speedZ = double.IsNaN(deltaZ / transitionSpeed) ? 0.0 : (deltaZ / transitionSpeed);
+						double speedX = double.IsNaN(deltaX / transitionSpeed) ? 0.0 : (deltaX / transitionSpeed);
+						double speedY = double.IsNaN(deltaY / transitionSpeed) ? 0.0 : (deltaY / transitionSpeed);
 						if (TheSwitcherPaneData.bDragModeEnabled || e.IsTracking)
 						{
 							string InBKGD_NEW_TBarPositionStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", e.NewScale, e.NewOffset.X, e.NewOffset.Y);
@@ -307,13 +307,13 @@ namespace Components.UI.Switcher
 								TheSwitcherPaneData.LiveSet.First<LiveSetModel>().SetPreview(e.NewScale, e.NewOffset.X, e.NewOffset.Y);
 							}
 						}
-						else if (((transitionSpeed == 0.0) || IsDoubleInfinity(num10)) || (IsDoubleInfinity(num12) || IsDoubleInfinity(num)))
+						else if (((transitionSpeed == 0.0) || IsDoubleInfinity(speedZ)) || (IsDoubleInfinity(speedX) || IsDoubleInfinity(speedY)))
 						{
 							LiveSetTBarCut(theSimulatedInputData, e.NewScale, e.NewOffset.X, e.NewOffset.Y);
 						}
 						else
 						{
-							string InBKGD_NEW_TBarSpeedStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", num10, num12, num);
+							string InBKGD_NEW_TBarSpeedStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", speedZ, speedX, speedY);
 							string InBKGD_NEW_TBarBarrierStr = string.Format(CultureInfo.InvariantCulture, "{0:0.000},{1:0.000},{2:0.000},0.000", e.NewScale, e.NewOffset.X, e.NewOffset.Y);
 							theSimulatedInputData.BKGDTBarSpeedStr = InBKGD_NEW_TBarSpeedStr;
 							theSimulatedInputData.BKGDTBarBarrierStr = InBKGD_NEW_TBarBarrierStr;
@@ -512,11 +512,10 @@ namespace Components.UI.Switcher
 					if (Switcher.bLoadedAllSwitcherPreset)
 					{
 						bKGDTBarPositionDbl = theSimulatedInputData.BKGDTBarPositionDbl;
-						double num = 0.0;
 						// True when the position is null or nonzero. So after all presets have
 						// loaded, the outgoing background T-bar is always left with a value of
 						// exactly 0.
-						if (((bKGDTBarPositionDbl.GetValueOrDefault() == num) ? !bKGDTBarPositionDbl.HasValue : true))
+						if (((bKGDTBarPositionDbl.GetValueOrDefault() == 0.0) ? !bKGDTBarPositionDbl.HasValue : true))
 						{
 							theSimulatedInputData.BKGDTBarPositionDbl = 0.0;
 						}
