@@ -53,7 +53,7 @@ namespace Components.UI.Switcher.Entities
         // Reading .Value throws if any button's IsChecked is null (indeterminate), and Buttons
         // must be set, so this needs the full constructor.
         SwitcherButton switcherButton = ((IEnumerable<SwitcherButton>) this.Buttons).FirstOrDefault<SwitcherButton>((Func<SwitcherButton, bool>) (x => x.IsChecked.Value));
-        return switcherButton != null ? switcherButton.InternalName : (string) null;
+        return switcherButton != null ? switcherButton.InternalName : null;
       }
     }
 
@@ -107,14 +107,14 @@ namespace Components.UI.Switcher.Entities
       // to this one.
       if (inputSource.AttachedTo != null)
         inputSource.AttachedTo.ReleaseInputSource(inputSource);
-      inputSource.AttachedTo = (IInputSource) this;
+      inputSource.AttachedTo = this;
       // With nothing selected there is nothing to push, and the new follower keeps its own
       // selection.
       if (string.IsNullOrEmpty(this.SelectedInput))
         return;
       // The follower's named-input shortcut gets the leader's internal name, e.g. follower row 1
       // on "Main" gets "main_b_row_named_input".
-      this._shortcuts.TriggerShortcut(inputSource.ShortcutName, (object) this.SelectedInput);
+      this._shortcuts.TriggerShortcut(inputSource.ShortcutName, this.SelectedInput);
     }
 
     void IInputSource.ReleaseInputSource(IInputSource inputSource)
@@ -129,9 +129,9 @@ namespace Components.UI.Switcher.Entities
       // When this source follows no leader, clearing its own AttachedTo as well raises Released on
       // the leader too.
       this._attachedInputSources.Remove(inputSource);
-      inputSource.AttachedTo = (IInputSource) null;
+      inputSource.AttachedTo = null;
       if (this._attachedTo == null)
-        this.AttachedTo = (IInputSource) null;
+        this.AttachedTo = null;
     }
 
     public void Detach()
@@ -140,40 +140,40 @@ namespace Components.UI.Switcher.Entities
         return;
       // The leader's release already sets this AttachedTo to null, so the next line raises
       // Released a second time.
-      this.AttachedTo.ReleaseInputSource((IInputSource) this);
-      this.AttachedTo = (IInputSource) null;
+      this.AttachedTo.ReleaseInputSource(this);
+      this.AttachedTo = null;
     }
 
     public static string GetShortcutName(string switcher, int rowIndex)
     {
-      string str1 = switcher.ToLower();
+      string switcherName = switcher.ToLower();
       // Row index maps to a letter from 'A': 0 gives "a", 2 gives "c". Indexes from 26 up give
       // characters past 'Z'.
-      string str2 = new string((char) (65 + rowIndex), 1).ToLower();
+      string rowLetter = new string((char) (65 + rowIndex), 1).ToLower();
       // Example: switcher "Main", row 0 gives "main_a_row_named_input".
-      return string.Format("{0}_{1}_row_named_input", (object) str1, (object) str2);
+      return string.Format("{0}_{1}_row_named_input", switcherName, rowLetter);
     }
 
     public static string GetShortcutName2(string switcher, int rowIndex)
     {
-      string str1 = switcher.ToString().ToLower();
-      string str2 = new string((char) (65 + rowIndex), 1).ToLower();
+      string switcherName = switcher.ToString().ToLower();
+      string rowLetter = new string((char) (65 + rowIndex), 1).ToLower();
       // Example: switcher "Main", row 1 gives "main_b_row".
-      return string.Format("{0}_{1}_row", (object) str1, (object) str2);
+      return string.Format("{0}_{1}_row", switcherName, rowLetter);
     }
 
     protected virtual void OnLocked()
     {
       if (this.Locked == null)
         return;
-      this.Locked((object) this, new EventArgs());
+      this.Locked(this, new EventArgs());
     }
 
     protected virtual void OnReleased()
     {
       if (this.Released == null)
         return;
-      this.Released((object) this, new EventArgs());
+      this.Released(this, new EventArgs());
     }
 
     private void ShortcutTriggered(object sender, ShortcutEventArgs e)
