@@ -629,7 +629,7 @@ namespace Components.UI.Switcher
 				double NewDskTBarPos = (Double)xeOverlay.Element("tbar").Attribute("position");
 				double CurrentDskTBarPos = _mameSimInpData.SwitModel.TheSwitcherPaneData.OutSimInpData.GetDSKTBarPositionByIndex(DskIndex);
 				double DeltaDskTBarPos = (NewDskTBarPos - CurrentDskTBarPos);
-				double Speed = (double)_mameSimInpData.SwitModel.TheSwitcherPaneData.DSKs[DskIndex].Transition.Speed;
+				double Speed = _mameSimInpData.SwitModel.TheSwitcherPaneData.DSKs[DskIndex].Transition.Speed;
 				// Same rule as for the sources, but this uses the DSK's own transition speed
 				// instead of the composition speed.
 				double duration = Speed == 0 ? 0

@@ -68,7 +68,7 @@ namespace Components.UI.Switcher
                         // e.g. "A|B|C" sets bins 0, 1 and 2. A string with no '|' is skipped
                         // entirely, so a single alias is never applied. Extra names beyond the bin
                         // count are dropped.
-                        CompBinAliases.Split('|').Select((x, i) => new { Index = (int)i, Value = x }).ToList().ForEach((compBinName) =>
+                        CompBinAliases.Split('|').Select((x, i) => new { Index = i, Value = x }).ToList().ForEach((compBinName) =>
                         {
                             if (TheSwitcherPaneData.CompDataItems != null && compBinName.Index < TheSwitcherPaneData.CompDataItems.Count
                                 && TheSwitcherPaneData.CompDataItems[compBinName.Index].Alias != compBinName.Value)
