@@ -533,36 +533,36 @@ namespace Components.UI.Switcher
         /// </summary>
         public bool GetIfDskAutoingByIndex(int iIndex)
         {
-            bool b = false;
+            bool isAutoing = false;
             string strDummy;
             switch (iIndex)
             {
                 case 0:
-                    b = GetTBarSpeed(eElements.bkgd, out strDummy) != 0;
+                    isAutoing = GetTBarSpeed(eElements.bkgd, out strDummy) != 0;
                     break;
                 case 1:
-                    b = GetTBarSpeed(eElements.dsk1, out strDummy) != 0;
+                    isAutoing = GetTBarSpeed(eElements.dsk1, out strDummy) != 0;
                     break;
                 case 2:
                     // With iDSKCount = 1, index 2 is FTB. With iDSKCount = 2, index 3 is FTB
                     // instead of DSK3.
-                    b = GetTBarSpeed((iIndex == (iDSKCount + 1)) ? eElements.ftb : eElements.dsk2, out strDummy) != 0;
+                    isAutoing = GetTBarSpeed((iIndex == (iDSKCount + 1)) ? eElements.ftb : eElements.dsk2, out strDummy) != 0;
                     break;
                 case 3:
-                    b = GetTBarSpeed((iIndex == (iDSKCount + 1)) ? eElements.ftb : eElements.dsk3, out strDummy) != 0;
+                    isAutoing = GetTBarSpeed((iIndex == (iDSKCount + 1)) ? eElements.ftb : eElements.dsk3, out strDummy) != 0;
                     break;
                 case 4:
-                    b = GetTBarSpeed((iIndex == (iDSKCount + 1)) ? eElements.ftb : eElements.dsk4, out strDummy) != 0;
+                    isAutoing = GetTBarSpeed((iIndex == (iDSKCount + 1)) ? eElements.ftb : eElements.dsk4, out strDummy) != 0;
                     break;
                 case 5:
                     // Index 5 is always FTB, which covers the four-DSK layout.
-                    b = GetTBarSpeed(eElements.ftb, out strDummy) != 0;
+                    isAutoing = GetTBarSpeed(eElements.ftb, out strDummy) != 0;
                     break;
                 default:
-                    b = false;
+                    isAutoing = false;
                     break;
             }
-            return b;
+            return isAutoing;
         }
         #endregion
 
