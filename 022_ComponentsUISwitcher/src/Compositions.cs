@@ -361,7 +361,7 @@ namespace Components.UI.Switcher
 				if (xe1Elmts.Count == xe2Elmts.Count)
 				{
 					ControlsHelper.ForEach(
-						xe1Elmts.Select((x, i) => new h<XElement, int>(x, i)),
+						xe1Elmts.Select((x, i) => new IndexedItem<XElement, int>(x, i)),
 						(xe1Ele) =>
 						{
 							XElement xe2Ele = xe2Elmts.ElementAt(xe1Ele.Index);

@@ -206,7 +206,7 @@ namespace Components.UI.Switcher
 					// Overlays are left out, so index i of each remaining child picks the default
 					// A/B/C/D source at the same position; a fifth non-overlay child would run
 					// past the four defaults and throw.
-					xeSimulatedInput.Elements().Where(XE => XE.Name.LocalName.NotEquals("overlay")).Select<XElement, h<XElement, int>>((XElement x, int i) => new h<XElement, int>(x, i)).ForEach(xe =>
+					xeSimulatedInput.Elements().Where(XE => XE.Name.LocalName.NotEquals("overlay")).Select<XElement, IndexedItem<XElement, int>>((XElement x, int i) => new IndexedItem<XElement, int>(x, i)).ForEach(xe =>
 					 {
 						 if (xe.Value.Attribute("source") != null)
 						 {
@@ -276,7 +276,7 @@ namespace Components.UI.Switcher
 				// Overlay index i maps to the default source at the same position; the fifth entry
 				// is the FTB default.
 				var ListOfDefOverlaySources = new List<string> { Switcher.DefOvr1Source, Switcher.DefOvr2Source, Switcher.DefOvr3Source, Switcher.DefOvr4Source, Switcher.DefFTBSource };
-				xeSimulatedInput.Elements("overlay").Select<XElement, h<XElement, int>>((XElement x, int i) => new h<XElement, int>(x, i)).ForEach(overlay =>
+				xeSimulatedInput.Elements("overlay").Select<XElement, IndexedItem<XElement, int>>((XElement x, int i) => new IndexedItem<XElement, int>(x, i)).ForEach(overlay =>
 				{
 					if (overlay.Value.IsXAttributeExistAndNotNull("source"))
 					{

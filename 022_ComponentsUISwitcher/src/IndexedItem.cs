@@ -3,9 +3,9 @@ namespace Components.UI.Switcher
     /// <summary>
     /// An element with its position in the sequence it was taken from.
     /// </summary>
-    internal class h<TValue, TIndex>
+    internal class IndexedItem<TValue, TIndex>
     {
-        public h(TValue value, TIndex index)
+        public IndexedItem(TValue value, TIndex index)
         {
             Value = value;
             Index = index;
