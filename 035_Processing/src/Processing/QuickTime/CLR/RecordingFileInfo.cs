@@ -46,14 +46,12 @@ namespace Processing.QuickTime.CLR
 		/// </summary>
 		unsafe private void DestroyUnmanaged()
 		{
-			void* ptr;
 			{
-				recording_file_info* current = (recording_file_info*)(ptr = this.m_fileinfo);
+				recording_file_info* current = (recording_file_info*)this.m_fileinfo;
 				if (current != null)
 				{
-					recording_file_info* ptr2 = current;
-					NativeMethods.DestroyRecordingFileInfo(ptr2);
-					NativeMethods.delete((void*)ptr2);
+					NativeMethods.DestroyRecordingFileInfo(current);
+					NativeMethods.delete((void*)current);
 					this.m_fileinfo = null;
 				}
 			}

@@ -47,14 +47,12 @@ namespace Processing.QuickTime.CLR
 		{
 			// The native object is destroyed before its memory is deleted, and the field is
 			// cleared afterwards, so a second call finds null and does nothing.
-			void* ptr;
 			{
-				wrapper* current = (wrapper*)(ptr = this.m_wrapper);
+				wrapper* current = (wrapper*)this.m_wrapper;
 				if (current != null)
 				{
-					wrapper* ptr2 = current;
-					NativeMethods.DestroyWrapper(ptr2);
-					NativeMethods.delete((void*)ptr2);
+					NativeMethods.DestroyWrapper(current);
+					NativeMethods.delete((void*)current);
 					this.m_wrapper = null;
 				}
 			}
@@ -170,24 +168,21 @@ namespace Processing.QuickTime.CLR
 		/// </summary>
 		unsafe private void DestroyUnmanaged()
 		{
-			void* ptr;
 			{
-				NativeBitmapOp* bitmapPtr = (NativeBitmapOp*)(ptr = this.m_bitmap);
+				NativeBitmapOp* bitmapPtr = (NativeBitmapOp*)this.m_bitmap;
 				if (bitmapPtr != null)
 				{
-					NativeBitmapOp* ptr2 = bitmapPtr;
-					NativeMethods.DestroyBitmap(ptr2);
-					NativeMethods.delete((void*)ptr2);
+					NativeMethods.DestroyBitmap(bitmapPtr);
+					NativeMethods.delete((void*)bitmapPtr);
 					this.m_bitmap = null;
 				}
 			}
 			{
-				reader* readerPtr = (reader*)(ptr = this.m_reader);
+				reader* readerPtr = (reader*)this.m_reader;
 				if (readerPtr != null)
 				{
-					reader* ptr2 = readerPtr;
-					NativeMethods.DestroyReader(ptr2);
-					NativeMethods.delete((void*)ptr2);
+					NativeMethods.DestroyReader(readerPtr);
+					NativeMethods.delete((void*)readerPtr);
 					this.m_reader = null;
 				}
 			}
@@ -351,27 +346,22 @@ namespace Processing.QuickTime.CLR
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool ReadFrame(int frame_no)
 		{
-			NativeBitmapOp* ptr;
-			void* ptr2;
 			{
-				reader* readerPtr = (reader*)(ptr2 = this.m_reader);
+				reader* readerPtr = (reader*)this.m_reader;
 				if (readerPtr != null)
 				{
-					void* ptr3;
-					NativeBitmapOp* bitmapPtr = (NativeBitmapOp*)(ptr3 = this.m_bitmap);
+					NativeBitmapOp* bitmapPtr = (NativeBitmapOp*)this.m_bitmap;
 					if (bitmapPtr != null)
 					{
-						reader* nativeReader = (reader*)ptr2;
-						ptr = (NativeBitmapOp*)bitmapPtr;
-						if (!NativeMethods.ReaderReadFrame(nativeReader, frame_no, ptr))
+						if (!NativeMethods.ReaderReadFrame(readerPtr, frame_no, bitmapPtr))
 						{
 							this.m_error = true;
 							return false;
 						}
 						// The native bitmap width is used as the row stride for the copy. Only the
 						// m_scaled_x by m_scaled_y rectangle is written into Bitmap.
-						int stride = NativeMethods.BitmapWidth(ptr);
-						IntPtr buffer = new IntPtr((void*)NativeMethods.BitmapGetBits(ptr, 0));
+						int stride = NativeMethods.BitmapWidth(bitmapPtr);
+						IntPtr buffer = new IntPtr((void*)NativeMethods.BitmapGetBits(bitmapPtr, 0));
 						Int32Rect sourceRect = new Int32Rect(0, 0, this.m_scaled_x, this.m_scaled_y);
 						this.Bitmap.WritePixels(sourceRect, buffer, this.m_scaled_y * stride, stride);
 						return true;
