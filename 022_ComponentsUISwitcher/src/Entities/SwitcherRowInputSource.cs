@@ -52,7 +52,7 @@ namespace Components.UI.Switcher.Entities
       {
         // Reading .Value throws if any button's IsChecked is null (indeterminate), and Buttons
         // must be set, so this needs the full constructor.
-        SwitcherButton switcherButton = ((IEnumerable<SwitcherButton>) this.Buttons).FirstOrDefault<SwitcherButton>((Func<SwitcherButton, bool>) (x => x.IsChecked.Value));
+        SwitcherButton switcherButton = this.Buttons.FirstOrDefault<SwitcherButton>(x => x.IsChecked.Value);
         return switcherButton != null ? switcherButton.InternalName : null;
       }
     }
