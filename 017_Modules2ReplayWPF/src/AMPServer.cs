@@ -571,7 +571,7 @@ namespace Modules2.Replay.WPF
             XElement notification = new XElement("amp_response",
                 new XElement("amp_command",
                         new XAttribute("name", "query"),
-                new XAttribute("value", (object)response)));
+                new XAttribute("value", response)));
 
             Controller.SendXmlString(AmpControllerServer, notification.ToString());
         } // SendXml

@@ -84,7 +84,7 @@ namespace	Modules2	.Replay	.WPF
 			if (m_svr	==	null)
 			{
 				m_app = System.Windows.Application.Current as App;
-				if ((object)m_app == null) return;
+				if (m_app == null) return;
 				m_svr = new Server(m_svr_name, this);
 			}
 
@@ -110,7 +110,7 @@ namespace	Modules2	.Replay	.WPF
 			if (m_svr == null)
 			{
 				m_app = System.Windows.Application.Current as App;
-				if ((object)m_app == null) return;
+				if (m_app == null) return;
 				m_svr = new Server(m_svr_name, this);
 			}
 
@@ -249,7 +249,7 @@ namespace	Modules2	.Replay	.WPF
 						{
 							// Get the playlist main window
 							MainWindow playListWindow	=	m_app.Controller.TheApp.MainWindow as MainWindow;
-							if ((object)playListWindow == null) return;
+							if (playListWindow == null) return;
 
 							// get the list item ID.
 							string	id	=	playListWindow.Resources["txt_ImportedPlaylistID"] as string;
