@@ -1,4 +1,4 @@
-// Fields of the elements that InitializeComponent (TCHDLive.8.xaml.cs) creates in code.
+// Fields of the elements that InitializeComponent (TCHDLive.InitializeComponent.xaml.cs) creates in code.
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Components.UI.Controls;

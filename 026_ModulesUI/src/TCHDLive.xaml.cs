@@ -493,7 +493,7 @@ namespace Modules.UI
         #region NT WINDOW MESSAGE SUPPORT
 
 #if TCWNDPROC_ADAPTER
-        // Left out of the build: TcWndproc stands in full in TCHDLive.2.cs and TCHDLive.8.xaml.cs, with its own hook
+        // Left out of the build: TcWndproc stands in full in TCHDLive.WndProc.cs and TCHDLive.InitializeComponent.xaml.cs, with its own hook
         // and WndProc, and a class is built once; this is the other copy, an adapter to a TCHDLive.WndProc that no file holds.
         /// <summary>
         /// This adapter forwards window messages to the parent's WndProc and converts msg from int

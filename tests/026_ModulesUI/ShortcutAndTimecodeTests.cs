@@ -20,7 +20,7 @@ namespace Modules.UI.Tests
     [Collection("SessionHandler")]
     public class ShortcutAndTimecodeTests
     {
-        // The session TCHDLive opens at start (TCHDLive.2: SessionHandler.InitSessionHandler), holding
+        // The session TCHDLive opens at start (TCHDLive.Constructor.xaml.cs: SessionHandler.InitSessionHandler), holding
         // the delegate flags saved at the last exit.
         static void OpenSession(params XAttribute[] savedDelegateFlags)
         {
