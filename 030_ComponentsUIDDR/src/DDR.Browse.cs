@@ -7,7 +7,7 @@ using Components.UI.FileBrowsers.FileBrowserHelper;
 
 namespace Components.UI.DDR
 {
-    // The file browsers DDR opens: Add (PopulateClipsCallback in DDR.7 adds the chosen files, then
+    // The file browsers DDR opens: Add (PopulateClipsCallback in DDR.BrowserCallbacks.xaml.cs adds the chosen files, then
     // runs the callback) and a transition slot's Add button (OnTransitionBrowseRequested sets the
     // slot's clip path). The fields carry what those handlers read.
     public partial class DDR
