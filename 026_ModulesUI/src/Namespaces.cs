@@ -1,4 +1,4 @@
-// Namespaces that the part's files name in using lines and that hold no types (PLAN.md rule 4).
+// Namespaces that the part's files name in using lines and that hold no types.
 namespace Component.Behavior.KeyCaptureManager { }
 namespace Component.Behavior.ShortcutManager { }
 namespace Component.Behavior.ShortcutManager.Actions { }
