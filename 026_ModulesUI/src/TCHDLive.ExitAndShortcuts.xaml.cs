@@ -481,7 +481,7 @@ namespace Modules.UI
             // The window's model holds the engine's state connections (launcher, skype tally, NDI commands).
             _TcModel.Dispose();
             // The closing thread: tells the launcher that the program has ended and starts the process to launch on exit.
-            new System.Threading.Thread(mn).Start();
+            new System.Threading.Thread(ClosingThreadProc).Start();
         }
 
         /// <summary>

@@ -751,9 +751,9 @@ namespace Modules.UI
 
 		#endregion
 
-		private void mb() => InitIxteZoSession();
+		private void InitIxteZoSessionTask() => InitIxteZoSession();
 
-		private void mn()
+		private void ClosingThreadProc()
 		{
 			// Pauses the closing thread for 2 s only when the setting reads exactly "true"; any
 			// other value, including a missing one, skips the wait.
@@ -810,15 +810,15 @@ namespace Modules.UI
 		{
 			}
 		}
-		private void mw(object localSender, EventArgs localArgs)
+		private void OnRequestStreamSourceSetup(object sender, EventArgs e)
 		{
-			OnRequestOutputConfig(localSender, localArgs);
+			OnRequestOutputConfig(sender, e);
 			// The config panel is requested before the tab is selected, so the Outputs tab is
 			// chosen on the panel that was just requested.
 			TheOutputConfigPanel.SelectTab(OutputConfigPanel.OutputTabType.Outputs);
 		}
 
-		private void mx(object anonSender, EventArgs anonArgs)
+		private void OnAudioMixerCreated(object sender, EventArgs e)
 		{
 			SetUpAudiomixer();
 		}

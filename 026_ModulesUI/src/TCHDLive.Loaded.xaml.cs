@@ -296,14 +296,14 @@ namespace Modules.UI
             string sMediaPaneCollapsed = SessionHandler.GetSessionHandler().GetAttribute("media_pane_collapsed");
             string sMePaneCollapsed = SessionHandler.GetSessionHandler().GetAttribute("me_pane_collapsed");
 
-            double d1 = 0;
-            bool b1 = true, b2 = true;
+            double mediaPaneHeight = 0;
+            bool mePaneCollapsed = true, mediaPaneCollapsed = true;
             // A missing or non-numeric saved height leaves the media pane at its default height.
             if (!String.IsNullOrEmpty(sMediaPaneHeight))
             {
-                if (Framework.UI.FixedConvert.ToDoubleTry(sMediaPaneHeight, out d1))
+                if (Framework.UI.FixedConvert.ToDoubleTry(sMediaPaneHeight, out mediaPaneHeight))
                 {
-                    MediaPane.Height = d1;
+                    MediaPane.Height = mediaPaneHeight;
                 }
             }
 
@@ -322,22 +322,22 @@ namespace Modules.UI
             {
                 if (!String.IsNullOrEmpty(sMePaneCollapsed))
                 {
-                    if (Boolean.TryParse(sMePaneCollapsed, out b1))
+                    if (Boolean.TryParse(sMePaneCollapsed, out mePaneCollapsed))
                     {
                         // A saved "true" collapses the M/E pane and shows only the expander
                         // button. "false" does the reverse, and a missing or unparsable value
                         // leaves the XAML defaults unchanged.
-                        MePane.Visibility = b1 ? Visibility.Collapsed : Visibility.Visible;
-                        ME_Pane_Collapser_Button.Visibility = b1 ? Visibility.Collapsed : Visibility.Visible;
-                        ME_Pane_Expander_Button.Visibility = b1 ? Visibility.Visible : Visibility.Collapsed;
+                        MePane.Visibility = mePaneCollapsed ? Visibility.Collapsed : Visibility.Visible;
+                        ME_Pane_Collapser_Button.Visibility = mePaneCollapsed ? Visibility.Collapsed : Visibility.Visible;
+                        ME_Pane_Expander_Button.Visibility = mePaneCollapsed ? Visibility.Visible : Visibility.Collapsed;
                     }
 
                 }
 
                 // The media pane starts hidden unless the session explicitly stores "false".
-                if (!String.IsNullOrEmpty(sMediaPaneCollapsed) && Boolean.TryParse(sMediaPaneCollapsed, out b2))
+                if (!String.IsNullOrEmpty(sMediaPaneCollapsed) && Boolean.TryParse(sMediaPaneCollapsed, out mediaPaneCollapsed))
                 {
-                    if (b2) { HideMediaPane(); } else { ShowMediaPane(); }
+                    if (mediaPaneCollapsed) { HideMediaPane(); } else { ShowMediaPane(); }
                 }
                 else
                 {
