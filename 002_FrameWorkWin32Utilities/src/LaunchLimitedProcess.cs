@@ -26,23 +26,22 @@ public class LaunchLimitedProcess : IDisposable
 
 	private unsafe void ReleaseResources()
 	{
-		external_app.limits* ptr;
-		external_app.launch* ptr2 = m_p_process;
+		external_app.limits* limits;
+		external_app.launch* launch = m_p_process;
 		// The limits are freed only when a launch exists, so limits left without a launch stay
 		// allocated.
-		if (ptr2 != null)
+		if (launch != null)
 		{
-			external_app.launch* ptr3 = ptr2;
-			ExternalAppNative.DestroyLaunch(ptr3);
-			ExternalAppNative.Delete((void*)ptr3);
+			ExternalAppNative.DestroyLaunch(launch);
+			ExternalAppNative.Delete(launch);
 			// Nulling the fields makes a second release do nothing instead of freeing the same
 			// memory twice.
 			m_p_process = null;
-			ptr = m_p_process_limits;
-			if (ptr != null)
+			limits = m_p_process_limits;
+			if (limits != null)
 			{
-				ExternalAppNative.DestroyLimits(ptr);
-				ExternalAppNative.Delete((void*)ptr);
+				ExternalAppNative.DestroyLimits(limits);
+				ExternalAppNative.Delete(limits);
 			}
 			m_p_process_limits = null;
 		}
@@ -53,19 +52,18 @@ public class LaunchLimitedProcess : IDisposable
 	/// </summary>
 	private unsafe void FinalizeResources()
 	{
-		external_app.limits* ptr;
-		external_app.launch* ptr2 = m_p_process;
-		if (ptr2 != null)
+		external_app.limits* limits;
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			external_app.launch* ptr3 = ptr2;
-			ExternalAppNative.DestroyLaunch(ptr3);
-			ExternalAppNative.Delete((void*)ptr3);
+			ExternalAppNative.DestroyLaunch(launch);
+			ExternalAppNative.Delete(launch);
 			m_p_process = null;
-			ptr = m_p_process_limits;
-			if (ptr != null)
+			limits = m_p_process_limits;
+			if (limits != null)
 			{
-				ExternalAppNative.DestroyLimits(ptr);
-				ExternalAppNative.Delete((void*)ptr);
+				ExternalAppNative.DestroyLimits(limits);
+				ExternalAppNative.Delete(limits);
 			}
 			m_p_process_limits = null;
 		}
@@ -73,10 +71,10 @@ public class LaunchLimitedProcess : IDisposable
 
 	public unsafe int GetError()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			return (int)ExternalAppNative.GetError(ptr);
+			return (int)ExternalAppNative.GetError(launch);
 		}
 		// With no live launch, 1 is returned, so callers cannot tell it apart from a native error
 		// code of 1.
@@ -85,20 +83,20 @@ public class LaunchLimitedProcess : IDisposable
 
 	public unsafe void Wait(short timeout)
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
 			// A negative timeout cast to uint becomes a very large wait, e.g. -1 gives 4294967295.
-			ExternalAppNative.Wait(ptr, (uint)timeout, 0u);
+			ExternalAppNative.Wait(launch, (uint)timeout, 0u);
 		}
 	}
 
 	public unsafe void Terminate()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			ExternalAppNative.Terminate(ptr);
+			ExternalAppNative.Terminate(launch);
 		}
 	}
 
@@ -107,46 +105,46 @@ public class LaunchLimitedProcess : IDisposable
 	/// </summary>
 	public unsafe void realtime_priority()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			ExternalAppNative.SetRealtimePriority(ptr);
+			ExternalAppNative.SetRealtimePriority(launch);
 		}
 	}
 
 	public unsafe void high_priority()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			ExternalAppNative.SetHighPriority(ptr);
+			ExternalAppNative.SetHighPriority(launch);
 		}
 	}
 
 	public unsafe void normal_priority()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			ExternalAppNative.SetNormalPriority(ptr);
+			ExternalAppNative.SetNormalPriority(launch);
 		}
 	}
 
 	public unsafe void low_priority()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			ExternalAppNative.SetLowPriority(ptr);
+			ExternalAppNative.SetLowPriority(launch);
 		}
 	}
 
 	public unsafe void idle_priority()
 	{
-		external_app.launch* ptr = m_p_process;
-		if (ptr != null)
+		external_app.launch* launch = m_p_process;
+		if (launch != null)
 		{
-			ExternalAppNative.SetIdlePriority(ptr);
+			ExternalAppNative.SetIdlePriority(launch);
 		}
 	}
 
