@@ -65,12 +65,10 @@ namespace Components.UI.WindowedControls
 
         public static unsafe bool ClearCookies()
         {
-            int option = (int)3;
-            int optionTimeOutSec = 81;
+            int option = 3;
+            int suppressBehaviorOption = 81;
 
-            bool theResult = InternetSetOption(0, optionTimeOutSec, (IntPtr)(&option), 4);
-
-            return theResult;
+            return InternetSetOption(0, suppressBehaviorOption, (IntPtr)(&option), 4);
         }
 
         [DllImport("urlmon.dll", SetLastError = true, CharSet = CharSet.Auto)]

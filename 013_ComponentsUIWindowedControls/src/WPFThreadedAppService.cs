@@ -19,14 +19,14 @@ namespace Components.UI.WindowedControls
 			public EventHandler<RunWPFInThreadChangedEventArgs> DelegateToUnSubscribe;
 			public readonly string ID;
 			public readonly string Error;
-			public RunWPFInThreadChangedEventArgs(object O, string id)
+			public RunWPFInThreadChangedEventArgs(object data, string id)
 			{
-				this.returnedData = O;
+				this.returnedData = data;
 				this.ID = id;
 			}
-			public RunWPFInThreadChangedEventArgs(object O, string id, string err)
+			public RunWPFInThreadChangedEventArgs(object data, string id, string err)
 			{
-				this.returnedData = O;
+				this.returnedData = data;
 				this.ID = id;
 				this.Error = err;
 			}
