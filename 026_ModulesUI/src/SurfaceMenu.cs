@@ -382,8 +382,7 @@ namespace Modules.UI
             {
                 if (Options.Count == 1)
                 {
-                    var res = HandleOptionPressed(0);
-                    return res;
+                    return HandleOptionPressed(0);
                 }
                 else if (Options.Count == 0)
                 {

@@ -389,8 +389,8 @@ namespace Modules.UI
     {
       // Until AfterCompletelyLoaded sets this flag, size changes are ignored rather than queued.
       if (!m_completelyLoaded) return; //Not ready yet.
-      if ((object)Application.Current.MainWindow != null && Application.Current.Dispatcher.CheckAccess() &&
-          ((object)Application.Current == null || DesignerProperties.GetIsInDesignMode(Application.Current.MainWindow)))
+      if (Application.Current.MainWindow != null && Application.Current.Dispatcher.CheckAccess() &&
+          (Application.Current == null || DesignerProperties.GetIsInDesignMode(Application.Current.MainWindow)))
         return;
       Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
       {
@@ -519,7 +519,7 @@ namespace Modules.UI
       m_ErrorServer = new ErrorServer();
 
 
-      if ((object)System.Windows.Application.Current != null)
+      if (System.Windows.Application.Current != null)
       {
         //! Force focus to IxteZo UI at this point.
         System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -573,7 +573,7 @@ namespace Modules.UI
 
     private void FocusIxteZoWindow(bool evilly = false)
     {
-      if ((object)Application.Current == null || (object)Application.Current.MainWindow == null) return;
+      if (Application.Current == null || Application.Current.MainWindow == null) return;
       IntPtr curWindow = NativeMethods.GetActiveWindow();
       if (curWindow != IntPtr.Zero)
       {

@@ -261,8 +261,7 @@ namespace Modules.UI
 		{
 			// Converts the preview handle stored in the display settings into an IntPtr for native
 			// calls.
-			IntPtr hwnd = (IntPtr)_TcModel.DisplaySettings.SwitcherWindows.HwndPreviews;
-			return hwnd;
+			return (IntPtr)_TcModel.DisplaySettings.SwitcherWindows.HwndPreviews;
 		}
 
 		#endregion

@@ -172,7 +172,7 @@ namespace Components.UI.DDR.Models
 
 				if (DDR.PlayingPreset == this)
 				{
-					Shortcuts.GetShortcuts().SendShortcutToMacro(DDR.ShortcutsPrefix + "_single_mode_toggle", (object)value);
+					Shortcuts.GetShortcuts().SendShortcutToMacro(DDR.ShortcutsPrefix + "_single_mode_toggle", value);
 				}
 
 				DDR.UpdateCSStates(this, null);
