@@ -757,7 +757,7 @@ namespace Components.UI.DDR
         }
 
         /// <summary>_publish_selected_clips: each selected clip goes to the publishing queue (share_add).</summary>
-        private void ShareSelectedClips(object x, ShortcutEventArgs e)
+        private void ShareSelectedClips(object sender, ShortcutEventArgs e)
         {
             if (Model == null || Model.CurrentPreset == null)
             {
@@ -797,7 +797,7 @@ namespace Components.UI.DDR
         }
 
         /// <summary>_send_to_framebuffer: assigns the clip at playlist_index (or with clip_tag) to buffer_number.</summary>
-        private void SendClipToFramebuffer(object x, ShortcutEventArgs e)
+        private void SendClipToFramebuffer(object sender, ShortcutEventArgs e)
         {
             if (Model == null || Model.CurrentPreset == null)
             {
