@@ -657,7 +657,7 @@ namespace Modules.UI
             int dsk1Index = Options.ToList().IndexOf("dsk1");
             // "dsk1" is option 4, so the flag is 2^4 = 16. This value follows the position of
             // "dsk1" in GeminiJoystickOptions.
-            int flagValue = (int)Math.Pow((double)2, (double)dsk1Index);
+            int flagValue = (int)Math.Pow(2, dsk1Index);
             foreach (var selectedLayer in SelectedPrefixes)
                 foreach (var me in _MeDelegate.SelectedPrefixes)
                 {

@@ -435,7 +435,7 @@ namespace Modules.UI
         /// <summary>
         /// AffectsRender makes the window re-render whenever the recording state changes.
         /// </summary>
-        public static System.Windows.DependencyProperty RecordingProperty = System.Windows.DependencyProperty.Register("Recording", typeof(bool), typeof(TCHDLive), new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static System.Windows.DependencyProperty RecordingProperty = System.Windows.DependencyProperty.Register("Recording", typeof(bool), typeof(TCHDLive), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly System.Windows.DependencyProperty SwitcherTabColorProperty = System.Windows.DependencyProperty.Register("SwitcherTabColor", typeof(Brush), typeof(TCHDLive), new UIPropertyMetadata());
 

@@ -70,7 +70,7 @@ namespace Components.UI.DDR
                 // Grouping by path is used only when there are fewer than 60% as many distinct
                 // paths as clips, e.g. 10 clips over 5 paths; otherwise every clip is sent,
                 // duplicates included.
-                if (_groupedList.Length < ((double)clips.Length * .6))
+                if (_groupedList.Length < (clips.Length * .6))
                     _grouped = true;
                 else
                     _groupedList = new KeyValuePair<ClipModel, string>[][] { clips };

@@ -578,7 +578,7 @@ namespace Components.UI.DDR.Models
 
                 // start playing
                 if (secondHalf != null)
-                    NLESeek(clip, clip.SafeClipOut - (secondHalf.TransitionCalculatedDuration / (double)2) - 1, true);
+                    NLESeek(clip, clip.SafeClipOut - (secondHalf.TransitionCalculatedDuration / 2) - 1, true);
                 else
                     NLESeek(clip, true);
 
