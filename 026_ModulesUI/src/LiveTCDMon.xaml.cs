@@ -212,7 +212,7 @@ namespace Modules.UI
 				if (hw.Value != hw.Index || indexes.Count() > 1)
 				{
 					var hash = new HashSet<int>();
-					var src = (SourceActive) 0;
+					var src = SourceActive.NotActive;
 					indexes.ForEach(i =>
 					{
 						hash.Add(i);
@@ -251,7 +251,7 @@ namespace Modules.UI
 					}
 					processed.Add(TheRealIndex);
 				}
-				var src1 = (SourceActive) 0;
+				var src1 = SourceActive.NotActive;
 				// Real indexes use their own state. Duplicates use the combined state from the
 				// duplicates map, or none if no group holds them.
 				if (isRealIndex) src1 = dictSources[TheRealIndex];
