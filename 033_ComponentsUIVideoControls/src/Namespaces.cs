@@ -1,5 +1,5 @@
 // Namespaces that this part's files name in a using line and from which they use nothing
-// (PLAN.md rule 4): declared here so that those lines compile.
+// are declared here so that those lines compile.
 namespace Components.UI.Controls.Overlays { }
 namespace Components.UI.Controls.Resources { }
 namespace Components.UI.Styles.Resources { }
