@@ -195,21 +195,21 @@ namespace Components.UI.Controls
 			}
 
 			ICommand command = this.Command;
-			object obj2 = this.CommandParameter;
+			object parameter = this.CommandParameter;
 			IInputElement element = this.CommandTarget;
-			RoutedCommand command2 = command as RoutedCommand;
+			RoutedCommand routedCommand = command as RoutedCommand;
 			// A RoutedCommand is checked and run against CommandTarget, and any other command
 			// through plain ICommand. Nothing runs when CanExecute is false or no command is set.
-			if(command2 != null)
+			if(routedCommand != null)
 			{
-				if(command2.CanExecute(obj2, element))
+				if(routedCommand.CanExecute(parameter, element))
 				{
-					command2.Execute(obj2, element);
+					routedCommand.Execute(parameter, element);
 				}
 			}
-			else if(command != null && command.CanExecute(obj2))
+			else if(command != null && command.CanExecute(parameter))
 			{
-				command.Execute(obj2);
+				command.Execute(parameter);
 			}
 		}
 

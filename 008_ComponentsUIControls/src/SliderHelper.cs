@@ -22,7 +22,7 @@ namespace Components.UI.Controls
 
                 if ((bool)changeEvent.NewValue == true)
                 {
-                    slider.MouseMove += (obj2, mouseEvent) =>
+                    slider.MouseMove += (sender, mouseEvent) =>
                     {
                         // On each move while the left button is held, a synthetic left-button-down
                         // preview event is raised. This lets the slider's press handling run at
@@ -37,7 +37,7 @@ namespace Components.UI.Controls
                         }
                     };
 
-                    slider.MouseLeftButtonUp += (obj3, mouseEvent) =>
+                    slider.MouseLeftButtonUp += (sender, mouseEvent) =>
                     {
                         // On release the cursor is always set to SizeWE, whatever it was before
                         // the drag.

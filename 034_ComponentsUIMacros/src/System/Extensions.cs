@@ -271,9 +271,9 @@ namespace System
         /// </summary>
         public static bool HasFlag(this Enum variable, Enum value)
         {
-            ulong num = Convert.ToUInt64(variable);
-            ulong num2 = Convert.ToUInt64(value);
-            return (num & num2) == num2;
+            ulong variableBits = Convert.ToUInt64(variable);
+            ulong valueBits = Convert.ToUInt64(value);
+            return (variableBits & valueBits) == valueBits;
         }
         #endregion
     }
