@@ -2383,9 +2383,7 @@ public static class ControlsHelper
         // Rect.Intersect returns Rect.Empty when the two rectangles do not overlap. Rectangles
         // that only touch at an edge give a zero-size rect that is not Empty, so they count as
         // visible.
-        bool IsPartiallyVisible = !bounds.Equals(ZEROs) && intersection != Rect.Empty ? true : false;
-
-        return IsPartiallyVisible;
+        return !bounds.Equals(ZEROs) && intersection != Rect.Empty ? true : false;
     }
 
     //--------------------------------------------------------------------------------------------------------------------
@@ -3162,9 +3160,7 @@ public static class ControlsHelper
     public static Screen GetWindowScreen(IntPtr hwnd)
     {
         // The hwnd argument is not used, and the primary screen is always returned.
-        System.Windows.Forms.Screen Primary = System.Windows.Forms.Screen.PrimaryScreen;
-
-        return Primary;
+        return System.Windows.Forms.Screen.PrimaryScreen;
     }
 
     /// <summary>

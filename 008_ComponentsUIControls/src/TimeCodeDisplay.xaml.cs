@@ -417,8 +417,7 @@ namespace Components.UI.Controls
             {
                 // This is Seconds times DisplayMultiplier, so 3 and 2 give 6. Because it is
                 // computed, SecondsChangedCallBack announces it through PropertyChanged.
-                double showSeconds = (double)GetValue(DisplayMultiplierProperty) * (double)GetValue(SecondsProperty);
-                return showSeconds;
+                return (double)GetValue(DisplayMultiplierProperty) * (double)GetValue(SecondsProperty);
             }
         }
 

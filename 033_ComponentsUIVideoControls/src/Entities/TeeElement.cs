@@ -37,8 +37,7 @@ namespace Components.UI.VideoControls.Entities
 
             // Enum.Parse is case-sensitive and throws for an unknown name, and the int cast throws
             // for a non-numeric index.
-            var retVal = new TeeElement(type, xe.Attribute(attrName) == null ? TeeSourceType.undefined : (TeeSourceType)Enum.Parse(typeof(TeeSourceType), xe.Attribute(attrName).Value), xe.Attribute("index") == null ? 0 : (int)xe.Attribute("index"), elementIndex);
-            return retVal;
+            return new TeeElement(type, xe.Attribute(attrName) == null ? TeeSourceType.undefined : (TeeSourceType)Enum.Parse(typeof(TeeSourceType), xe.Attribute(attrName).Value), xe.Attribute("index") == null ? 0 : (int)xe.Attribute("index"), elementIndex);
         }
     }
 }
