@@ -3266,7 +3266,7 @@ public static class ControlsHelper
         // Only an exact type match counts, so subclasses of T are passed over.
         if (element.GetType() == typeof(T))
         {
-            return (T)(element as T);
+            return element as T;
         }
 
         T grid;
@@ -3279,7 +3279,7 @@ public static class ControlsHelper
 
         for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
         {
-            grid = (T)GetDescendantByType<T>(VisualTreeHelper.GetChild(element, i) as Visual);
+            grid = GetDescendantByType<T>(VisualTreeHelper.GetChild(element, i) as Visual);
 
             if (grid != null)
                 break;

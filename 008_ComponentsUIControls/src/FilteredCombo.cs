@@ -66,7 +66,7 @@ namespace Components.UI.Controls
         {
             get
             {
-                return (object)GetValue(TrueSelectedItemProperty);
+                return GetValue(TrueSelectedItemProperty);
             }
             set
             {
@@ -334,7 +334,7 @@ namespace Components.UI.Controls
                 // Any existing filter is kept so FilterPredicate can apply it and it can be
                 // restored on close. A combined delegate returns only the last one's result, which
                 // is why FilterPredicate calls the cached filter itself.
-                _CachedViewFilter = _FilteredView.Filter as Predicate<object>;
+                _CachedViewFilter = _FilteredView.Filter;
                 _FilteredView.Filter += FilterPredicate;
             }
         }

@@ -37,8 +37,8 @@ namespace Components.UI.Controls
         {
             string DeviceName = display.DisplayName;
 
-            int xResCurrent = (int)display.CurrentDisplayMode.Bounds.Width;
-            int yResCurrent = (int)display.CurrentDisplayMode.Bounds.Height;
+            int xResCurrent = display.CurrentDisplayMode.Bounds.Width;
+            int yResCurrent = display.CurrentDisplayMode.Bounds.Height;
             int freqCurrent = FrameWork.Win32Utilities.Utilities.GetMonitorFrequency(DeviceName);
 
             bool millislowpleaseworkRanSetMonitorResolution = false;

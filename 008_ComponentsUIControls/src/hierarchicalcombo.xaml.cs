@@ -1327,7 +1327,7 @@ namespace Components.UI.Controls
                         }
                         _itemCount -= e.OldItems.Count;
 
-                        if (SelectedItem != null && e.OldItems.Cast<object>().Any(x => (object)x == SelectedItem))
+                        if (SelectedItem != null && e.OldItems.Cast<object>().Any(x => x == SelectedItem))
                         {
                             SelectedItem = null;
                         }
