@@ -283,13 +283,13 @@ namespace Components.UI.VideoControls
                     inTm = outTm = 0d;
 
                     int itemp;
-                    destStr = (string)X.InPoint;
+                    destStr = X.InPoint;
                     // In and out are frame counts; a value that is not a whole number is left at 0
                     // seconds. With 25 fps non-NTSC, frame 50 is 2.0s.
                     if (int.TryParse(destStr, out itemp))
                         inTm = (double)itemp * inv_rate;
 
-                    destStr = (string)X.OutPoint;
+                    destStr = X.OutPoint;
                     if (int.TryParse(destStr, out itemp))
                         outTm = (double)itemp * inv_rate;
 

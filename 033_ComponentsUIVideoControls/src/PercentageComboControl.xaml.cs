@@ -20,9 +20,9 @@ namespace Components.UI.VideoControls
         /// </summary>
         public static readonly DependencyProperty DurationProperty = DependencyProperty.Register("Duration", typeof(double), typeof(PercentageComboControl), new PropertyMetadata((double)1, new PropertyChangedCallback(OnDurationChanged)));
         public static readonly DependencyProperty DisplaySpeedProperty = DependencyProperty.Register("DisplaySpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)100, new PropertyChangedCallback(OnDisplaySpeedChanged)));
-        public static readonly DependencyProperty TextSpanColumnsProperty = DependencyProperty.Register("TextSpanColumns", typeof(int), typeof(PercentageComboControl), new UIPropertyMetadata((int)2));
-        public static readonly DependencyProperty HaveAStrokeProperty = DependencyProperty.Register("HaveAStroke", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false));
-        public static readonly DependencyProperty TransparentProperty = DependencyProperty.Register("Transparent", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false));
+        public static readonly DependencyProperty TextSpanColumnsProperty = DependencyProperty.Register("TextSpanColumns", typeof(int), typeof(PercentageComboControl), new UIPropertyMetadata(2));
+        public static readonly DependencyProperty HaveAStrokeProperty = DependencyProperty.Register("HaveAStroke", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false));
+        public static readonly DependencyProperty TransparentProperty = DependencyProperty.Register("Transparent", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false));
         /// <summary>
         /// The preset speeds are copied into DisplaySpeed when a preset is chosen, so their values
         /// are compared directly against DisplaySpeed in NextPresetSpeed.
@@ -30,13 +30,13 @@ namespace Components.UI.VideoControls
         public static readonly DependencyProperty SlowSpeedProperty = DependencyProperty.Register("SlowSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)50, new PropertyChangedCallback(OnPropertyChanged)));
         public static readonly DependencyProperty MediumSpeedProperty = DependencyProperty.Register("MediumSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)100, new PropertyChangedCallback(OnPropertyChanged)));
         public static readonly DependencyProperty FastSpeedProperty = DependencyProperty.Register("FastSpeed", typeof(double), typeof(PercentageComboControl), new UIPropertyMetadata((double)200, new PropertyChangedCallback(OnPropertyChanged)));
-        public static readonly DependencyProperty HasReverseProperty = DependencyProperty.Register("HasReverse", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(OnOptionChanged)));
-        public static readonly DependencyProperty IsReversedProperty = DependencyProperty.Register("IsReversed", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(DP_IsReversedChange)));
-        public static readonly DependencyProperty HasAutoPlayProperty = DependencyProperty.Register("HasAutoPlay", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(OnOptionChanged)));
-        public static readonly DependencyProperty IsAutoPlayProperty = DependencyProperty.Register("IsAutoPlay", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(DP_IsAutoPlayChange)));
-        public static readonly DependencyProperty HasPingPongProperty = DependencyProperty.Register("HasPingPong", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(OnOptionChanged)));
-        public static readonly DependencyProperty IsPingPongProperty = DependencyProperty.Register("IsPingPong", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false, new PropertyChangedCallback(DP_IsPingPongChange)));
-        public static readonly DependencyProperty EnableSeparatorProperty = DependencyProperty.Register("EnableSeparator", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata((bool)false));
+        public static readonly DependencyProperty HasReverseProperty = DependencyProperty.Register("HasReverse", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false, new PropertyChangedCallback(OnOptionChanged)));
+        public static readonly DependencyProperty IsReversedProperty = DependencyProperty.Register("IsReversed", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false, new PropertyChangedCallback(DP_IsReversedChange)));
+        public static readonly DependencyProperty HasAutoPlayProperty = DependencyProperty.Register("HasAutoPlay", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false, new PropertyChangedCallback(OnOptionChanged)));
+        public static readonly DependencyProperty IsAutoPlayProperty = DependencyProperty.Register("IsAutoPlay", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false, new PropertyChangedCallback(DP_IsAutoPlayChange)));
+        public static readonly DependencyProperty HasPingPongProperty = DependencyProperty.Register("HasPingPong", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false, new PropertyChangedCallback(OnOptionChanged)));
+        public static readonly DependencyProperty IsPingPongProperty = DependencyProperty.Register("IsPingPong", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false, new PropertyChangedCallback(DP_IsPingPongChange)));
+        public static readonly DependencyProperty EnableSeparatorProperty = DependencyProperty.Register("EnableSeparator", typeof(bool), typeof(PercentageComboControl), new UIPropertyMetadata(false));
         public static readonly DependencyProperty ContentAlignmentProperty = DependencyProperty.Register("ContentAlignment", typeof(HorizontalAlignment), typeof(PercentageComboControl), new UIPropertyMetadata(HorizontalAlignment.Center));
         public event EventHandler<RatePresetChangedEventArgs> RatePresetSelected;
         public event EventHandler ReversedChanged;

@@ -18,7 +18,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty LeftProperty = DependencyProperty.Register(
             "Left", typeof(double), typeof(Crop),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Left
@@ -37,7 +37,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty TopProperty = DependencyProperty.Register(
             "Top", typeof(double), typeof(Crop),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Top
@@ -56,7 +56,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty RightProperty = DependencyProperty.Register(
             "Right", typeof(double), typeof(Crop),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Right
@@ -75,7 +75,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty BottomProperty = DependencyProperty.Register(
             "Bottom", typeof(double), typeof(Crop),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                new PropertyChangedCallback(OnValueChanged)));
 
         public double Bottom

@@ -15,7 +15,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty XProperty = DependencyProperty.Register(
             "X", typeof(double), typeof(Position),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double X
@@ -34,7 +34,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty YProperty = DependencyProperty.Register(
             "Y", typeof(double), typeof(Position),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Y

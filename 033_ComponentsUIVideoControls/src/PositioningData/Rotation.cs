@@ -16,7 +16,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty XProperty = DependencyProperty.Register(
             "X", typeof(double), typeof(Rotation),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double X
@@ -35,7 +35,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty YProperty = DependencyProperty.Register(
             "Y", typeof(double), typeof(Rotation),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Y
@@ -54,7 +54,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty ZProperty = DependencyProperty.Register(
             "Z", typeof(double), typeof(Rotation),
-            new UIPropertyMetadata((double)0.0,
+            new UIPropertyMetadata(0.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Z

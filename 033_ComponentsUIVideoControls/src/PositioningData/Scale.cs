@@ -17,7 +17,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty XProperty = DependencyProperty.Register(
             "X", typeof(double), typeof(Scale),
-            new UIPropertyMetadata((double)1.0,
+            new UIPropertyMetadata(1.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double X
@@ -36,7 +36,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty YProperty = DependencyProperty.Register(
             "Y", typeof(double), typeof(Scale),
-            new UIPropertyMetadata((double)1.0,
+            new UIPropertyMetadata(1.0,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public double Y
@@ -55,7 +55,7 @@ namespace Components.UI.VideoControls.PositioningData
 
         public static readonly DependencyProperty LockProperty = DependencyProperty.Register(
             "Lock", typeof(bool), typeof(Scale),
-            new UIPropertyMetadata((bool)true,
+            new UIPropertyMetadata(true,
                 new PropertyChangedCallback(OnValueChanged)));
 
         public bool Lock
