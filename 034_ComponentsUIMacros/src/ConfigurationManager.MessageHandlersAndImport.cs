@@ -145,7 +145,7 @@ namespace Components.UI.Macros
                         {
                             if (subscriber != null && subscriber is XElement)
                             {
-                                XElement xitem = subscriber as XElement;
+                                XElement xitem = subscriber;
                                 if (xitem.HasAttribute("value"))
                                 {
                                     string itemName = xitem.Attribute("value")?.Value;

@@ -156,7 +156,7 @@ namespace Components.UI.Macros
 
         private void OnMacroNameTextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            string text = MacroName_Label.Text as string;
+            string text = MacroName_Label.Text;
             // Every text change of the label is written straight into the macro name.
             Data.Name = text;
         }

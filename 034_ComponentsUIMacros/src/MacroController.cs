@@ -2591,7 +2591,7 @@ namespace Components.UI.Macros
             this.DelayTimer.Start();
             while (sleepTime > sleepSegment)
             {
-                System.Threading.Thread.Sleep((int)sleepSegment);
+                System.Threading.Thread.Sleep(sleepSegment);
 
                 // Stopping the timer while paused keeps the paused time out of the elapsed figure,
                 // so the remaining wait is unchanged by the pause.
@@ -2600,7 +2600,7 @@ namespace Components.UI.Macros
                     this.DelayTimer.Stop();
                     while (this.IsPlaying && this.IsPaused)
                     {
-                        System.Threading.Thread.Sleep((int)sleepSegment);
+                        System.Threading.Thread.Sleep(sleepSegment);
                     }
                     this.DelayTimer.Start();
                 }

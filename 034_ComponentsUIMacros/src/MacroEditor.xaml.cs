@@ -330,12 +330,12 @@ namespace Components.UI.Macros
                 command.TimeCode = time + dataGridLastTime;
                 dataGridLastTime = command.TimeCode;
                 ++itemArgIndex;
-                command.Key = (string)((((dataRowItems[itemArgIndex] != null) && (dataRowItems[itemArgIndex].GetType() != typeof(DBNull))) ? dataRowItems[itemArgIndex].ToString()
+                command.Key = ((((dataRowItems[itemArgIndex] != null) && (dataRowItems[itemArgIndex].GetType() != typeof(DBNull))) ? dataRowItems[itemArgIndex].ToString()
                     : string.Empty)); ;
                 ++itemArgIndex;
                 if (!string.IsNullOrEmpty(command.Key))
                 {
-                    command.Value = (string)((((dataRowItems[itemArgIndex] != null) && (dataRowItems[itemArgIndex].GetType() != typeof(DBNull))) ? dataRowItems[itemArgIndex].ToString()
+                    command.Value = ((((dataRowItems[itemArgIndex] != null) && (dataRowItems[itemArgIndex].GetType() != typeof(DBNull))) ? dataRowItems[itemArgIndex].ToString()
                         : string.Empty)); ;
                     ++itemArgIndex;
                     // The loop stops two cells before the end, so with 21 columns it reads the
@@ -343,9 +343,9 @@ namespace Components.UI.Macros
                     // back. Empty pairs are still added as arguments.
                     for (; itemArgIndex < dataRowItems.Length - 2; itemArgIndex += 2)
                     {
-                        string key = (string)((((dataRowItems[itemArgIndex] != null) && (dataRowItems[itemArgIndex].GetType() != typeof(DBNull))) ? dataRowItems[itemArgIndex].ToString()
+                        string key = ((((dataRowItems[itemArgIndex] != null) && (dataRowItems[itemArgIndex].GetType() != typeof(DBNull))) ? dataRowItems[itemArgIndex].ToString()
                             : string.Empty)); ;
-                        string value = (string)((((dataRowItems[(itemArgIndex + 1)] != null) && (dataRowItems[(itemArgIndex + 1)].GetType() != typeof(DBNull))) ? dataRowItems[(itemArgIndex + 1)].ToString()
+                        string value = ((((dataRowItems[(itemArgIndex + 1)] != null) && (dataRowItems[(itemArgIndex + 1)].GetType() != typeof(DBNull))) ? dataRowItems[(itemArgIndex + 1)].ToString()
                             : string.Empty)); ;
                         command.EntryCollection.Add(new ShortcutArg(key, value));
                     }

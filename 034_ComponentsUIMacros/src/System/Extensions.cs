@@ -139,14 +139,14 @@ namespace System
                 return;
 
             foreach (T item in collection)
-                action((T)item);
+                action(item);
         }
 
         [Browsable(false)]
         public static void ForEach<T>(this ObservableCollection<T> collection, Action<T> action)
         {
             foreach (T item in collection)
-                action((T)item);
+                action(item);
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace System
         public static void ForEach<T>(this T[] collection, Action<T> action)
         {
             foreach (T item in collection)
-                action((T)item);
+                action(item);
         }
         #endregion
 
@@ -229,7 +229,7 @@ namespace System
         public static IEnumerable<T> Add<T>(this IEnumerable<T> e, T value)
         {
             foreach (T item in e)
-                yield return (T)item;
+                yield return item;
             yield return value;
         }
         
