@@ -30,7 +30,7 @@ namespace Components.UI.Controls
             private set { _TimecodeBrush = value; }
         }
 
-        #region SegdepList
+        #region SlaveList
         /// <summary>
         /// The displays listed here mirror this one's text and brush.
         /// </summary>
