@@ -1,5 +1,5 @@
-// Namespaces that this part's files name in a using line and from which they use nothing
-// (PLAN.md rule 4): declared here so that those lines compile.
+// Namespaces that this part's files name in a using line and from which they use nothing:
+// declared here so that those lines compile.
 namespace Framework.UI.IdControl { }
 namespace Framework.UI.Switcher { }
 namespace Framework.UI.Update { }
