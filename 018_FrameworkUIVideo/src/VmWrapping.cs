@@ -32,7 +32,7 @@ namespace Framework.UI.Video
     /// </summary>
     public Google.ProtocolBuffers.IBuilderLite GetBuilder()
     {
-      return (Google.ProtocolBuffers.IBuilderLite)this.GetData();
+      return this.GetData();
     }
 
     #endregion
