@@ -44,7 +44,7 @@ namespace Components.UI.RemoteCapture
     /// Shared input-priority state; each switcher input's DisplayRefCount is raised or lowered by
     /// the recording and hardware-input adjustments below.
     /// </summary>
-    private StateDataNonblocking<input_priority.Builder> m_switcher_input_qualities = new StateDataNonblocking<input_priority.Builder>("Switcher.input_priority", (Google.ProtocolBuffers.IBuilderLite) input_priority.CreateBuilder());
+    private StateDataNonblocking<input_priority.Builder> m_switcher_input_qualities = new StateDataNonblocking<input_priority.Builder>("Switcher.input_priority", input_priority.CreateBuilder());
     protected const string VIDEO_MODE_REGISTRY_PATH = "Software\\ZennoNia\\Version";
     protected const string KVM_REGISTRY_PATH = "SOFTWARE\\ZennoNia\\KVM";
     protected RemoteCaptureWindow.KvmMode _kvmMode = RemoteCaptureWindow.KvmMode.Off;
@@ -72,7 +72,7 @@ namespace Components.UI.RemoteCapture
         EventHandler windowInitializedEvent = this.OnWindowInitializedEvent;
         if (windowInitializedEvent == null)
           return;
-        windowInitializedEvent((object) this, EventArgs.Empty);
+        windowInitializedEvent(this, EventArgs.Empty);
       }
     }
 
@@ -104,21 +104,21 @@ namespace Components.UI.RemoteCapture
           // UNC paths already point at a remote share, so only local paths are shared.
           if (!string.IsNullOrEmpty(path) && !WNetConnectionMethods.IsUNCPath(path))
           {
-            string directoryName1 = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(directoryName1))
+            string directoryName = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(directoryName))
             {
-              string fileName = Path.GetFileName(directoryName1);
+              string fileName = Path.GetFileName(directoryName);
               if (!string.IsNullOrEmpty(fileName))
               {
                 if (share)
                 {
-                  if (!this.m_NetworkSharePaths.Contains(directoryName1))
+                  if (!this.m_NetworkSharePaths.Contains(directoryName))
                   {
                     // The trailing separator is appended before sharing; m_NetworkSharePaths
                     // records the folder without it, and the Contains check keeps one folder from
                     // being shared twice.
-                    UiUtils.SharePath(directoryName1 + "\\", fileName);
-                    this.m_NetworkSharePaths.Add(directoryName1);
+                    UiUtils.SharePath(directoryName + "\\", fileName);
+                    this.m_NetworkSharePaths.Add(directoryName);
                   }
                 }
                 else
@@ -126,8 +126,8 @@ namespace Components.UI.RemoteCapture
                   // Unsharing goes by share name, so two folders with the same last segment share
                   // one name. For example, D:\A\Rec and E:\B\Rec both become "Rec".
                   UiUtils.UnshareSharePath(fileName);
-                  if (this.m_NetworkSharePaths.Contains(directoryName1))
-                    this.m_NetworkSharePaths.Remove(directoryName1);
+                  if (this.m_NetworkSharePaths.Contains(directoryName))
+                    this.m_NetworkSharePaths.Remove(directoryName);
                 }
               }
             }
@@ -150,16 +150,16 @@ namespace Components.UI.RemoteCapture
       {
         if (WNetConnectionMethods.IsUNCPath(recordPath))
           return;
-        bool flag = true;
+        bool folderUnused = true;
         for (int index = 0; index < this.m_App.RecordConfiguration.Recorders.Count; ++index)
         {
           if (Path.GetDirectoryName(recordPath) == Path.GetDirectoryName(this.m_App.RecordConfiguration.Recorders[index].Path))
           {
-            flag = false;
+            folderUnused = false;
             break;
           }
         }
-        if (!flag)
+        if (!folderUnused)
           return;
         string directoryName = Path.GetDirectoryName(recordPath);
         if (string.IsNullOrEmpty(directoryName))
@@ -187,7 +187,7 @@ namespace Components.UI.RemoteCapture
       {
         if (WNetConnectionMethods.IsUNCPath(recordPath))
           return;
-        bool flag = true;
+        bool notYetShared = true;
         foreach (WNetConnectionMethods.SHARE_INFO_2 networkShare in WNetConnectionMethods.EnumerateNetworkShares(NetworkUtilities.GetComputerName()))
         {
           // Entries whose net name contains "ERROR" are skipped, both here and in
@@ -198,12 +198,12 @@ namespace Components.UI.RemoteCapture
               this.m_NetworkSharePaths.Add(networkShare.shi2_path);
             if (string.Compare(networkShare.shi2_path, recordPath, StringComparison.OrdinalIgnoreCase) == 0)
             {
-              flag = false;
+              notYetShared = false;
               break;
             }
           }
         }
-        if (!flag)
+        if (!notYetShared)
           return;
         DirectoryInfo directoryInfo = new DirectoryInfo(recordPath);
         string name = new DirectoryInfo(recordPath).Name;
@@ -227,7 +227,7 @@ namespace Components.UI.RemoteCapture
     /// </summary>
     protected void PopulateNetworkSharePaths()
     {
-      Task.Run((Action) (() =>
+      Task.Run(() =>
       {
         foreach (WNetConnectionMethods.SHARE_INFO_2 networkShare in WNetConnectionMethods.EnumerateNetworkShares(NetworkUtilities.GetComputerName()))
         {
@@ -235,7 +235,7 @@ namespace Components.UI.RemoteCapture
             this.m_NetworkSharePaths.Add(networkShare.shi2_path);
         }
         this.ShareLocalRecorderFolders = this.m_SerializedSettings.CanShareRecFolders;
-      }));
+      });
     }
 
     /// <summary>
@@ -255,7 +255,7 @@ namespace Components.UI.RemoteCapture
       do
       {
         // Pads the shared message with default inputs so that index switcher_in exists.
-        while ((int) this.m_switcher_input_qualities.GetData().InputsCount <= switcher_in)
+        while (this.m_switcher_input_qualities.GetData().InputsCount <= switcher_in)
           this.m_switcher_input_qualities.GetData().AddInputs(new input_priority.Types.input_type.Builder());
         input_priority.Types.input_type.Builder builder = this.m_switcher_input_qualities.GetData().GetInputs(switcher_in).ToBuilder();
         builder.DisplayRefCount += recording ? 1 : -1;
@@ -277,7 +277,7 @@ namespace Components.UI.RemoteCapture
       this.m_HWInputQualities[switcher_in] = isHWInput;
       do
       {
-        while ((int) this.m_switcher_input_qualities.GetData().InputsCount <= switcher_in)
+        while (this.m_switcher_input_qualities.GetData().InputsCount <= switcher_in)
           this.m_switcher_input_qualities.GetData().AddInputs(new input_priority.Types.input_type.Builder());
         input_priority.Types.input_type.Builder builder = this.m_switcher_input_qualities.GetData().GetInputs(switcher_in).ToBuilder();
         builder.DisplayRefCount += isHWInput ? 1 : -1;
@@ -298,8 +298,8 @@ namespace Components.UI.RemoteCapture
         RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZennoNia\\KVM");
         if (registryKey == null)
           return;
-        if (registryKey.GetValue("Enable") is int num)
-          this._kvmMode = (RemoteCaptureWindow.KvmMode) num;
+        if (registryKey.GetValue("Enable") is int storedMode)
+          this._kvmMode = (RemoteCaptureWindow.KvmMode) storedMode;
       }
       catch
       {
@@ -327,12 +327,12 @@ namespace Components.UI.RemoteCapture
         }
         catch
         {
-          registryKey = (RegistryKey) null;
+          registryKey = null;
         }
       }
       if (registryKey == null)
         return;
-      registryKey.SetValue("Enable", this._kvmReg ? (object) (int) this._kvmMode : (object) ((int) this._kvmMode >> 3), RegistryValueKind.DWord);
+      registryKey.SetValue("Enable", this._kvmReg ? (int) this._kvmMode : ((int) this._kvmMode >> 3), RegistryValueKind.DWord);
     }
 
     /// <summary>
@@ -341,25 +341,24 @@ namespace Components.UI.RemoteCapture
     /// </summary>
     protected void SetKvmRegistrySecurity()
     {
-      string str1 = string.Empty;
+      string storedGroup = string.Empty;
       try
       {
         RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZennoNia\\KVM");
         if (registryKey != null)
-          str1 = registryKey.GetValue("Group") as string;
+          storedGroup = registryKey.GetValue("Group") as string;
       }
       catch
       {
       }
       NdiSecurityDialog ndiSecurityDialog = new NdiSecurityDialog();
-      ndiSecurityDialog.Owner = (Window) this;
-      ndiSecurityDialog.Group = str1;
-      bool? nullable = ndiSecurityDialog.ShowDialog();
+      ndiSecurityDialog.Owner = this;
+      ndiSecurityDialog.Group = storedGroup;
       // Cancel or close stores nothing.
-      if (nullable != true)
+      if (ndiSecurityDialog.ShowDialog() != true)
         return;
       // A null group is stored as an empty string rather than deleting the value.
-      string str2 = ndiSecurityDialog.Group ?? string.Empty;
+      string newGroup = ndiSecurityDialog.Group ?? string.Empty;
       RegistryKey registryKey1;
       try
       {
@@ -373,12 +372,12 @@ namespace Components.UI.RemoteCapture
         }
         catch
         {
-          registryKey1 = (RegistryKey) null;
+          registryKey1 = null;
         }
       }
       if (registryKey1 == null)
         return;
-      registryKey1.SetValue("Group", (object) str2, RegistryValueKind.String);
+      registryKey1.SetValue("Group", newGroup, RegistryValueKind.String);
     }
 
     public event EventHandler OnWindowInitializedEvent;
@@ -386,7 +385,7 @@ namespace Components.UI.RemoteCapture
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     protected virtual void Dispose(bool disposing)
@@ -398,7 +397,7 @@ namespace Components.UI.RemoteCapture
       if (disposing && this.m_switcher_input_qualities != null)
       {
         this.m_switcher_input_qualities.Dispose();
-        this.m_switcher_input_qualities = (StateDataNonblocking<input_priority.Builder>) null;
+        this.m_switcher_input_qualities = null;
       }
       this._Disposed = true;
     }
