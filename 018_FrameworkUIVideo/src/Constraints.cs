@@ -19,7 +19,7 @@ namespace Framework.UI.Video
 
         #region "Public Members"
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (bool)true)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, true)]
         [Framework.UI.Video.ShortcutsSuffix("_is_tracking_rotation")]
         [Framework.UI.Video.ShortcutsStateSuffix("_is_tracking_rotation")]
         public bool TrackRotation
@@ -35,7 +35,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (bool)true)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, true)]
         [Framework.UI.Video.ShortcutsSuffix("_is_tracking_size")]
         [Framework.UI.Video.ShortcutsStateSuffix("_is_tracking_size")]
         public bool TrackSize
@@ -51,7 +51,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (bool)true)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, true)]
         [Framework.UI.Video.ShortcutsSuffix("_is_tracking_aspect")]
         [Framework.UI.Video.ShortcutsStateSuffix("_is_tracking_aspect")]
         public bool TrackAspect

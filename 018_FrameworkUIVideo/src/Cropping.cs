@@ -272,7 +272,7 @@ namespace Framework.UI.Video
         [Framework.UI.Video.VmBinding("Enabled", typeof(FrameWork.Data.Switcher.input_settings_ui.Types.cropping_type.Builder))]
         [Framework.UI.Video.ShortcutsSuffix("_enabled")]
         [Framework.UI.Video.ShortcutsStateSuffix("_enabled")]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (bool)false)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, false)]
         public bool IsUiEnabled
         {
             get { return _IsUiEnabled; }

@@ -221,11 +221,11 @@ namespace Framework.UI.Video
                 {
                     var shortcutEventArgs = new ShortcutEventArgs();
                     shortcutEventArgs.ShortcutName = this.ShortcutsPrefix + "_tracking_is_enabled";
-                    shortcutEventArgs.Value = (object)this.IsUiEnabled;
+                    shortcutEventArgs.Value = this.IsUiEnabled;
                     // The value is sent to recording macros first, and then the shortcut state is
                     // updated to match.
                     Components.UI.Shortcuts.Shortcuts.GetShortcuts().SendShortcutToMacro(shortcutEventArgs.ShortcutName, shortcutEventArgs.Value);
-                    Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState(this.ShortcutsPrefix + "_tracking_is_enabled", (object)this.IsUiEnabled);
+                    Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState(this.ShortcutsPrefix + "_tracking_is_enabled", this.IsUiEnabled);
                 }
             }
         }

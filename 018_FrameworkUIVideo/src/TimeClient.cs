@@ -204,7 +204,7 @@ namespace Framework.UI.Video
 
             // Start and end are compared with the time of day only, so every range works within
             // one 24 hour day.
-            m_curr = (long)m_master.CurrentTimeData.TimeOfDay.Ticks;
+            m_curr = m_master.CurrentTimeData.TimeOfDay.Ticks;
             m_start = m_master.StartTime.Ticks;
             m_end = m_master.EndTime.Ticks;
 

@@ -156,7 +156,7 @@ namespace Framework.UI.Video.AudioMixer
                 // dropped.
                 if (args.Value is Single)
                 {
-                    Bands[index] = (float)(Single)args.Value;
+                    Bands[index] = (Single)args.Value;
                 }
                 else if (args.Value is Double)
                 {
