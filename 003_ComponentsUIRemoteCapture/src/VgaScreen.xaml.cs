@@ -202,7 +202,7 @@ namespace Components.UI.RemoteCapture
         /// </summary>
         public static readonly DependencyProperty EnableOverlayAudioProperty =
             DependencyProperty.Register("EnableOverlayAudio", typeof(bool), typeof(VGAScreen),
-                new UIPropertyMetadata((bool)true));
+                new UIPropertyMetadata(true));
 
         public bool EnableOverlayAudio
         {

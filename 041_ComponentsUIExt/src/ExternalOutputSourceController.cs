@@ -109,11 +109,11 @@ namespace Components.UI.Ext {
 			IsExtOutVideoSourceAvailableProperty = DependencyProperty.Register("IsExtOutVideoSourceAvailable",
 				typeof(bool),
 				typeof(ExternalOutputSourceController),
-				new UIPropertyMetadata((bool)false));
+				new UIPropertyMetadata(false));
 			IsExtOutAudioSourceAvailableProperty = DependencyProperty.Register("IsExtOutAudioSourceAvailable",
 				typeof(bool),
 				typeof(ExternalOutputSourceController),
-				new UIPropertyMetadata((bool)false));
+				new UIPropertyMetadata(false));
 			SelectedSourceDisplayNameProperty = DependencyProperty.Register("SelectedSourceDisplayName",
 				typeof(string),
 				typeof(ExternalOutputSourceController), new UIPropertyMetadata((string)"Unknown"));
