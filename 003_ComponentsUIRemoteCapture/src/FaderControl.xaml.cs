@@ -854,7 +854,7 @@ namespace Components.UI.RemoteCapture
             int thumbHeight = Math.Max((int)thumbSlider.ActualHeight, _storedThumbHeight);
             _storedThumbHeight = thumbHeight;
             if (thumbHeight == 0)
-                thumbHeight = 33;
+                thumbHeight = AudioMixerConstants.DEFAULT_THUMB_HEIGHT;
             // Maps the value linearly onto the free travel (track height minus thumb height),
             // Maximum at the top. With the defaults 20 and -60, a track of 233 and a thumb of 33,
             // a value of 0 gives (20 - 0) * 200 / 80 = 50.

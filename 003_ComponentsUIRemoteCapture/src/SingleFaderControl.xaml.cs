@@ -1036,7 +1036,7 @@ namespace Components.UI.RemoteCapture
 
             if (heightOfThumb == 0)
             {
-                heightOfThumb = 33;
+                heightOfThumb = AudioMixerConstants.DEFAULT_THUMB_HEIGHT;
             }
 
             // Example: with range 20 to -60 (diff 80), value 0, track 233 and thumb 33, Top = 20 *
