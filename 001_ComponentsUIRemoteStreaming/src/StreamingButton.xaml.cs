@@ -116,7 +116,7 @@ namespace Components.UI.RemoteStreaming
         private ConfigWindow configWindow;
 
         // VU VARIABLES
-        private double _vulevel = (double)0.0;
+        private double _vulevel = 0.0;
         public double VULevel
         {
             get { return _vulevel; }

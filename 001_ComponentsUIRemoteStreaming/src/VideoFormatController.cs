@@ -123,7 +123,7 @@ namespace Components.UI.RemoteStreaming
                 SelectedAudioBitrate = AudioBitrates._160,
                 SelectedAudioChannelFormat = AudioChannelFormatCollection.Stereo,
                 SelectedProfile = H264Profile.Main,
-                VideoBitrate = (int)VideoBitrates._1224.Value,
+                VideoBitrate = VideoBitrates._1224.Value,
                 XRes = VideoResolutionCollection.SD.Width,
                 YRes = VideoResolutionCollection.SD.Height 
             };
@@ -135,7 +135,7 @@ namespace Components.UI.RemoteStreaming
                 SelectedAudioBitrate = AudioBitrates._160,
                 SelectedAudioChannelFormat = AudioChannelFormatCollection.Stereo,
                 SelectedProfile = H264Profile.Main,
-                VideoBitrate = (int)VideoBitrates._2590.Value,
+                VideoBitrate = VideoBitrates._2590.Value,
                 XRes = VideoResolutionCollection.HD.Width,
                 YRes = VideoResolutionCollection.HD.Height 
             };
@@ -147,7 +147,7 @@ namespace Components.UI.RemoteStreaming
                 SelectedAudioBitrate = AudioBitrates._192,
                 SelectedAudioChannelFormat = AudioChannelFormatCollection.Stereo,
                 SelectedProfile = H264Profile.High,
-                VideoBitrate = (int)VideoBitrates._4308.Value,
+                VideoBitrate = VideoBitrates._4308.Value,
                 XRes = VideoResolutionCollection.FHD.Width,
                 YRes = VideoResolutionCollection.FHD.Height
             };

@@ -180,7 +180,7 @@ namespace Components.UI.RemoteCapture
                 if (String.Equals(remoteSource.Description, description) && remoteSource.Available == false)
                 {
                     // The cast throws when a Network-type source is not an NDISourceModel.
-                    if (currType == InputSourceType.Network && ((NDISourceModel)(currExtSource as NDISourceModel)).Type == ExternalSourceModel.TypeEnum.Standard)
+                    if (currType == InputSourceType.Network && (currExtSource as NDISourceModel).Type == ExternalSourceModel.TypeEnum.Standard)
                     {
                         //NDI routing is now available.
                         NdiRecvClientDesc invDesc = new NdiRecvClientDesc();
@@ -197,8 +197,8 @@ namespace Components.UI.RemoteCapture
                             SessionHandler.GetSessionHandler().SetAttribute("NDIDisplayName" + _Index.ToString("00"), name);
 
                         }
-                        invDesc.p_ndi_name = ((NDISourceModel)(currExtSource as NDISourceModel)).Name;
-                        invDesc.p_ip_address = ((NDISourceModel)(currExtSource as NDISourceModel)).URL;
+                        invDesc.p_ndi_name = (currExtSource as NDISourceModel).Name;
+                        invDesc.p_ip_address = (currExtSource as NDISourceModel).URL;
                         NdiRoutingInterop.NDI_routing_change(_NdiMapping, invDesc);
                         return;
                     }
@@ -229,7 +229,7 @@ namespace Components.UI.RemoteCapture
                 return;
             }
 
-            if (currType == InputSourceType.Network && ((NDISourceModel)(currExtSource as NDISourceModel)).Type == ExternalSourceModel.TypeEnum.Standard)
+            if (currType == InputSourceType.Network && (currExtSource as NDISourceModel).Type == ExternalSourceModel.TypeEnum.Standard)
             {
                 if (_NdiMapping == IntPtr.Zero)
                 {
@@ -239,8 +239,8 @@ namespace Components.UI.RemoteCapture
                 {
                     NdiRecvClientDesc invDesc = new NdiRecvClientDesc();
 
-                    invDesc.p_ndi_name = ((NDISourceModel)(currExtSource as NDISourceModel)).Name;
-                    invDesc.p_ip_address = ((NDISourceModel)(currExtSource as NDISourceModel)).URL;
+                    invDesc.p_ndi_name = (currExtSource as NDISourceModel).Name;
+                    invDesc.p_ip_address = (currExtSource as NDISourceModel).URL;
                     NdiRoutingInterop.NDI_routing_change(_NdiMapping, invDesc);
                 }
                

@@ -119,7 +119,7 @@ namespace Components.UI.LiveSetControls {
 
 		public static readonly DependencyProperty CategoryNameProperty = DependencyProperty.Register("CategoryName", typeof(string), typeof(LiveSetModel));
 		public static readonly DependencyProperty EffectNameProperty = DependencyProperty.Register("EffectName", typeof(string), typeof(LiveSetModel), new PropertyMetadata("", null, new CoerceValueCallback(DP_CoerceEffectName)));
-		public static readonly DependencyProperty TransitionSpeedProperty = DependencyProperty.Register("TransitionSpeed", typeof(double), typeof(LiveSetModel), new PropertyMetadata((double)10d));
+		public static readonly DependencyProperty TransitionSpeedProperty = DependencyProperty.Register("TransitionSpeed", typeof(double), typeof(LiveSetModel), new PropertyMetadata(10d));
 		public double TransitionSpeed {
 			get { return (double)GetValue(TransitionSpeedProperty); }
 			set { SetValue(TransitionSpeedProperty, value); }

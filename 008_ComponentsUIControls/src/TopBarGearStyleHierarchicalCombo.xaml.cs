@@ -38,7 +38,7 @@ namespace Components.UI.Controls
         /// </summary>
         public void Close()
         {
-            ((System.Windows.Controls.Primitives.ToggleButton)Combo.TheToggleButton).IsChecked = false;
+            Combo.TheToggleButton.IsChecked = false;
         }
 
         /// <summary>

@@ -1163,7 +1163,7 @@ namespace Components.UI.RemoteStreaming.ViewModels
             var clone = new StreamConnectionPreset(Plugin, Identifier);
             foreach (var entry in m_DictonaryValues)
             {
-                ((Dictionary<string, object>)(clone.m_DictonaryValues)).AddOrUpdate(entry.Key, entry.Value);
+                clone.m_DictonaryValues.AddOrUpdate(entry.Key, entry.Value);
             }
             clone.PluginChannelCollection = new ObservableCollection<PluginChannel>(PluginChannelCollection);
             return clone;
@@ -1175,7 +1175,7 @@ namespace Components.UI.RemoteStreaming.ViewModels
             // each key. The channel collection and the events are not copied.
             foreach (var entry in preset.m_DictonaryValues)
             {
-                ((Dictionary<string, object>)m_DictonaryValues).AddOrUpdate(entry.Key, entry.Value);
+                m_DictonaryValues.AddOrUpdate(entry.Key, entry.Value);
                 NotifyPropertyChanged(entry.Key);
             }
         }
