@@ -418,7 +418,7 @@ namespace Components.UI.CG
 			{
 				if (child is TextControl)
 				{
-					TextControl textControl = (TextControl)child as TextControl;
+					TextControl textControl = child as TextControl;
 					if (textControl != null)
 					{
 						if (textControl.TextLine != null)
@@ -437,7 +437,7 @@ namespace Components.UI.CG
 				}
 				else if (child is ImageControl)
 				{
-					ImageControl imageControl = (ImageControl)child as ImageControl;
+					ImageControl imageControl = child as ImageControl;
 					if (imageControl != null)
 					{
 						if (imageControl.Image != null)
@@ -796,7 +796,7 @@ namespace Components.UI.CG
 			TextControl childText = sender as TextControl;
 			if (childText != null)
 			{
-				if (childText == (TextControl)SelectedCGText)
+				if (childText == SelectedCGText)
 				{
 					// hack for letters being entered into the edit box...
 					if (e.ControlText.Length > 0 && e.ControlText[0] == 22) //'Ctrl V' for paste (code 22)

@@ -528,7 +528,7 @@ namespace Modules2.Replay.WPF
             for (int i = 0; i < NumInputs; ++i)
             {
                 m_ExtInputVideoSourceControllerList.
-                    Add(new ExternalInputSourceController(this, (int)i,
+                    Add(new ExternalInputSourceController(this, i,
                                                           "Video", ExternalInputSourceController.ExtInModelType.iVideo,
                                                           supportsRefreshButton: true,
                                                           hideLastSourceChoice: false));
@@ -537,7 +537,7 @@ namespace Modules2.Replay.WPF
             for (int i = 0; i < NumInputs; ++i)
             {
                 m_ExtInputAudioSourceControllerList.
-                    Add(new ExternalInputSourceController(this, (int)i,
+                    Add(new ExternalInputSourceController(this, i,
                                                           "Audio", ExternalInputSourceController.ExtInModelType.iAudio,
                                                           supportsRefreshButton: true,
                                                           hideLastSourceChoice: false));

@@ -171,7 +171,7 @@ namespace Modules2.Replay.WPF
                 // is replaced, so that no grid commits an edit against an item from a collection
                 // that has gone.
                 Array.ForEach<ReplayDataGrid>(m_clip_spreadsheets, p => p.CancelEdit());
-                m_clip_spreadsheets[outputNum].ItemsSource = (IEnumerable)output.Clips;
+                m_clip_spreadsheets[outputNum].ItemsSource = output.Clips;
                 // Marking the stored selection empty makes the next selection event treat the grid
                 // as freshly loaded, since the remembered clip may not be in the new collection.
                 m_clip_grid_selections[outputNum].m_empty = true;
@@ -181,7 +181,7 @@ namespace Modules2.Replay.WPF
             else if (e.PropertyName == "Playlist")
             {
                 Array.ForEach<ReplayDataGrid>(m_playlist_spreadsheets, p => p.CancelEdit());
-                m_playlist_spreadsheets[outputNum].ItemsSource = (IEnumerable)output.Playlist;
+                m_playlist_spreadsheets[outputNum].ItemsSource = output.Playlist;
                 m_playlist_grid_selections[outputNum].m_empty = true;
                 // This output's own mode decides here, so a playlist swap re-renders only if
                 // this output is in playlist mode.

@@ -637,7 +637,7 @@ namespace Modules2.Replay.WPF
             PlayListItem changedPlEntry = m_BoundObject as PlayListItem;
             int changedColumn = m_BoundColumnIndex;
             // When no cell was recorded, the cell is looked up from the bound item and column.
-            DataGridCell changedPlCell = m_BoundDataGridCell ?? DataGridUtils.GetCell(dg, (object)changedPlEntry, changedColumn);
+            DataGridCell changedPlCell = m_BoundDataGridCell ?? DataGridUtils.GetCell(dg, changedPlEntry, changedColumn);
             List<PlayListItem> selectedPlaylistItems = DataGridUtils.GetSelectedPlaylistItems(dg);
             if (selectedPlaylistItems.Count == 0)
                 return;

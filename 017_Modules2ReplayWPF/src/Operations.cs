@@ -2487,8 +2487,8 @@ public partial class Operations
         private void InitializePublishing()
         {
             // this gets the center of the primary screen
-            int wndTop = (int)DisplayManager.PrimaryDisplay.CurrentDisplayMode.Top;
-            int wndLeft = (int)DisplayManager.PrimaryDisplay.CurrentDisplayMode.Left;
+            int wndTop = DisplayManager.PrimaryDisplay.CurrentDisplayMode.Top;
+            int wndLeft = DisplayManager.PrimaryDisplay.CurrentDisplayMode.Left;
             const int wndWidth = 796;
             const int wndHeight = 396;
 

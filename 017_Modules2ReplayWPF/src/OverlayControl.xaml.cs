@@ -325,8 +325,8 @@ namespace Modules2.Replay.WPF
 
       // The top-left corner is half the panel's size back from the screen centre; for a 1920-wide
       // area at left 0 and a 400-wide panel, spx is 960 - 200 = 760.
-      double spx = rect.Left + (int)(rect.Width / 2) - (NetInputConfig_Panel.DesiredSize.Width / 2);
-      double spy = rect.Top + (int)(rect.Height / 2) - (NetInputConfig_Panel.DesiredSize.Height / 2);
+      double spx = rect.Left + (rect.Width / 2) - (NetInputConfig_Panel.DesiredSize.Width / 2);
+      double spy = rect.Top + (rect.Height / 2) - (NetInputConfig_Panel.DesiredSize.Height / 2);
 
       // now we know the point we wish to palce at the center of the primary screen
       NetInputConfig_Popup.Placement = PlacementMode.Absolute;

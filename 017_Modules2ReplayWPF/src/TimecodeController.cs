@@ -233,7 +233,7 @@ namespace Modules2.Replay.WPF
         private void Init()
         {
             if (m_svr == null)
-                m_svr = new Server(m_comms_name_ds, (CommunicationsServerInterface)this);
+                m_svr = new Server(m_comms_name_ds, this);
         }
 
         private void SendXmlMessage(string msg, string dest)
