@@ -23,7 +23,7 @@ namespace Framework.UI.Video
             _colorDataChangesRef++;
             // Each channel maps 0..1 to 0..255 by truncation, e.g. 0.9607843 * 255 gives 244.99
             // and then 244.
-            NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = (byte)255 };
+            NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = 255 };
             _colorDataChangesRef--;
 
             base.Init();
@@ -31,7 +31,7 @@ namespace Framework.UI.Video
 
         #region "Public Members"
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.9607843f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.9607843f)]
         [Framework.UI.Video.ShortcutsSuffix("_red")]
         [Framework.UI.Video.ShortcutsStateSuffix("_red")]
         public float Red
@@ -57,14 +57,14 @@ namespace Framework.UI.Video
                 if (_netColorChangesRef == 0)
                 {
                     _colorDataChangesRef++;
-                    NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = (byte)255 };
+                    NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = 255 };
                     _colorDataChangesRef--;
                 }      
             }
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.7411765f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.7411765f)]
         [Framework.UI.Video.ShortcutsSuffix("_green")]
         [Framework.UI.Video.ShortcutsStateSuffix("_green")]
         public float Green
@@ -86,14 +86,14 @@ namespace Framework.UI.Video
                 if (_netColorChangesRef == 0)
                 {
                     _colorDataChangesRef++;
-                    NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = (byte)255 };
+                    NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = 255 };
                     _colorDataChangesRef--;
                 }       
             }
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.28627452f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.28627452f)]
         [Framework.UI.Video.ShortcutsSuffix("_blue")]
         [Framework.UI.Video.ShortcutsStateSuffix("_blue")]
         public float Blue
@@ -116,7 +116,7 @@ namespace Framework.UI.Video
                 if (_netColorChangesRef == 0)
                 {
                     _colorDataChangesRef++;
-                    NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = (byte)255 };
+                    NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = 255 };
                     _colorDataChangesRef--;
                 }
             }
@@ -157,7 +157,7 @@ namespace Framework.UI.Video
         public override void RestoreDefaults(bool isNewViewModel = false)
         {
             base.RestoreDefaults(false);
-            NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = (byte)255 };
+            NetColor = new System.Windows.Media.Color() { R = (byte)(Red * 255.0), B = (byte)(Blue * 255.0), G = (byte)(Green * 255.0), A = 255 };
         }
         #endregion
     }

@@ -67,7 +67,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         [Framework.UI.Video.ShortcutsSuffix("_tracking_size")]
         [Framework.UI.Video.ShortcutsStateSuffix("_tracking_size")]
         public float Size
@@ -83,7 +83,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding()]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         [Framework.UI.Video.ShortcutsSuffix("_aspect_ratio")]
         [Framework.UI.Video.ShortcutsStateSuffix("_aspect_ratio")]
         public float AspectRatio

@@ -21,7 +21,7 @@ namespace Framework.UI.Video
         #region "public members"
 
         [Framework.UI.Video.VmBinding("Left", typeof(FrameWork.Data.Switcher.input_settings.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float Left
         {
             get { return _Left; }
@@ -44,7 +44,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding("Right", typeof(FrameWork.Data.Switcher.input_settings.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float Right
         {
             get { return _Right; }
@@ -65,7 +65,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding("Top", typeof(FrameWork.Data.Switcher.input_settings.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float Top
         {
             get { return _Top; }
@@ -87,7 +87,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding("Bottom", typeof(FrameWork.Data.Switcher.input_settings.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float Bottom
         {
             get { return _Bottom; }
@@ -110,7 +110,7 @@ namespace Framework.UI.Video
         [Framework.UI.Video.ShortcutsSuffix("_left")]
         [Framework.UI.Video.ShortcutsStateSuffix("_left")]
         [Framework.UI.Video.VmBinding("Left", typeof(FrameWork.Data.Switcher.input_settings_ui.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float UiLeft
         {
             get { return _UiLeft; }
@@ -133,7 +133,7 @@ namespace Framework.UI.Video
         [Framework.UI.Video.ShortcutsSuffix("_right")]
         [Framework.UI.Video.ShortcutsStateSuffix("_right")]
         [Framework.UI.Video.VmBinding("Right", typeof(FrameWork.Data.Switcher.input_settings_ui.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float UiRight
         {
             get { return _UiRight; }
@@ -156,7 +156,7 @@ namespace Framework.UI.Video
         [Framework.UI.Video.VmBinding("Top", typeof(FrameWork.Data.Switcher.input_settings_ui.Types.cropping_type.Builder))]
         [Framework.UI.Video.ShortcutsSuffix("_top")]
         [Framework.UI.Video.ShortcutsStateSuffix("_top")]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float UiTop
         {
             get { return _UiTop; }
@@ -178,7 +178,7 @@ namespace Framework.UI.Video
         [Framework.UI.Video.VmBinding("Bottom", typeof(FrameWork.Data.Switcher.input_settings_ui.Types.cropping_type.Builder))]
         [Framework.UI.Video.ShortcutsSuffix("_bottom")]
         [Framework.UI.Video.ShortcutsStateSuffix("_bottom")]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float UiBottom
         {
             get { return _UiBottom; }
@@ -200,7 +200,7 @@ namespace Framework.UI.Video
         [Framework.UI.Video.VmBinding("Feathering", typeof(FrameWork.Data.Switcher.input_settings_ui.Types.cropping_type.Builder))]
         [Framework.UI.Video.ShortcutsSuffix("_feathering")]
         [Framework.UI.Video.ShortcutsStateSuffix("_feathering")]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float UiFeathering
         {
             get { return _UiFeathering; }
@@ -221,7 +221,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding("SmoothHorizontal", typeof(FrameWork.Data.Switcher.input_settings.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float SmoothHorizontal
         {
             get { return _SmoothHorizontal; }
@@ -247,7 +247,7 @@ namespace Framework.UI.Video
         }
 
         [Framework.UI.Video.VmBinding("SmoothVertical", typeof(FrameWork.Data.Switcher.input_settings.Types.cropping_type.Builder))]
-        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (float)0.0f)]
+        [Framework.UI.Video.Fc4Default(Fc4Default.DefaultType.UseCustomDefault, 0.0f)]
         public float SmoothVertical
         {
             get { return _SmoothVertical; }

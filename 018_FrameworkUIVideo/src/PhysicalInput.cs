@@ -76,7 +76,7 @@ namespace Framework.UI.Video
 
         #region HotspotsEnabledGlobally
 
-        public static readonly DependencyProperty HotspotsEnabledGloballyProperty = DependencyProperty.Register("HotspotsEnabledGlobally", typeof(bool), typeof(PhysicalInput), new UIPropertyMetadata((object)true, new PropertyChangedCallback(OnHotspotsEnabledGloballyChanged)));
+        public static readonly DependencyProperty HotspotsEnabledGloballyProperty = DependencyProperty.Register("HotspotsEnabledGlobally", typeof(bool), typeof(PhysicalInput), new UIPropertyMetadata(true, new PropertyChangedCallback(OnHotspotsEnabledGloballyChanged)));
         /// <summary>
         /// When the global hotspot flag changes, both flags are pushed to every hotspot. HotSpots
         /// must not be null when this fires.
@@ -100,7 +100,7 @@ namespace Framework.UI.Video
 
         #region IsAtLeastOneHotspotEnabled
 
-        public static readonly DependencyProperty IsAtLeastOneHotspotEnabledProperty = DependencyProperty.Register("IsAtLeastOneHotspotEnabled", typeof(bool), typeof(PhysicalInput), new UIPropertyMetadata((object)false, new PropertyChangedCallback(OnIsAtLeastOneHotspotEnabledChanged)));
+        public static readonly DependencyProperty IsAtLeastOneHotspotEnabledProperty = DependencyProperty.Register("IsAtLeastOneHotspotEnabled", typeof(bool), typeof(PhysicalInput), new UIPropertyMetadata(false, new PropertyChangedCallback(OnIsAtLeastOneHotspotEnabledChanged)));
         protected static void OnIsAtLeastOneHotspotEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // This re-raises the dependency property change as a plain CLR event for listeners

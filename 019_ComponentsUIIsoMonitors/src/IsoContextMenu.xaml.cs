@@ -970,7 +970,7 @@ namespace Components.UI.IsoMonitors
 				}
 
 				// So that nothing is selected
-				SelectMenuItem((MenuItem)null);
+				SelectMenuItem(null);
 
 				// Fill the Recent Menu
 				var count = 0;

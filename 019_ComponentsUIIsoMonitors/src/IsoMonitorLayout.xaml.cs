@@ -1064,7 +1064,7 @@ namespace Components.UI.IsoMonitors
                 DependencyProperty.Register("InputAutoColorConfig", typeof(InputAutoColorConfig), typeof(IsoMonitorLayout), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty MaxLabelWidthProperty =
-            System.Windows.DependencyProperty.Register("MaxLabelWidth", typeof(double), typeof(IsoMonitorLayout), new System.Windows.UIPropertyMetadata((double)0.0));
+            System.Windows.DependencyProperty.Register("MaxLabelWidth", typeof(double), typeof(IsoMonitorLayout), new System.Windows.UIPropertyMetadata(0.0));
         public double MaxLabelWidth
         {
             get { return (double)GetValue(MaxLabelWidthProperty); }

@@ -1760,7 +1760,7 @@ internal partial class Module1
     {
         if (lockHandle != null)
         {
-            return (System.ValueType)GCHandle.FromIntPtr(new IntPtr(lockHandle));
+            return GCHandle.FromIntPtr(new IntPtr(lockHandle));
         }
         return null;
     }

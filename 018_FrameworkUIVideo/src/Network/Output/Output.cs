@@ -118,7 +118,7 @@ namespace Framework.UI.Video.Network.Output
 		}
 		private Tally _Tally;
 		[VmBinding]
-		[Fc4Default(Fc4Default.DefaultType. UseCustomDefault, (object)null)]
+		[Fc4Default(Fc4Default.DefaultType. UseCustomDefault, null)]
 		public Tally Tally
 		{
 			get { return _Tally; }

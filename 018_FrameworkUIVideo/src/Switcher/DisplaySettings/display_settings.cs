@@ -386,7 +386,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 						R = (byte)(Red*255.0),
 						B = (byte)(Blue*255.0),
 						G = (byte)(Green*255.0),
-						A = (byte)255
+						A = 255
 					};
 					_listenForChanges = true;
 				}
@@ -417,7 +417,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 						R = (byte)(Red*255.0),
 						B = (byte)(Blue*255.0),
 						G = (byte)(Green*255.0),
-						A = (byte)255
+						A = 255
 					};
 					_listenForChanges = true;
 				}
@@ -448,7 +448,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 						R = (byte)(Red*255.0),
 						B = (byte)(Blue*255.0),
 						G = (byte)(Green*255.0),
-						A = (byte)255
+						A = 255
 					};
 					_listenForChanges = true;
 				}
@@ -497,7 +497,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 					R = (byte)(Red*255.0),
 					B = (byte)(Blue*255.0),
 					G = (byte)(Green*255.0),
-					A = (byte)255
+					A = 255
 				};
 		}
 	}
@@ -586,7 +586,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 		/// Defaults to -1, a value below any valid output index.
 		/// </summary>
 		[VmBinding("OutputNum", typeof(FrameWork.Data.Switcher.display_settings_ui.Types.scopes_visual_type.Builder))]
-		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (int)-1)]
+		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, -1)]
 		public int OutputNum
 		{
 			get
@@ -886,7 +886,7 @@ namespace Framework.UI.Video.Switcher.DisplaySettings
 		/// Defaults to -1, which by convention means no entry is selected from WindowProcamps.
 		/// </summary>
 		[VmBinding()]
-		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, (int)-1)]
+		[Fc4Default(Fc4Default.DefaultType.UseCustomDefault, -1)]
 		public int WindowProcampNumber
 		{
 			get
