@@ -144,7 +144,7 @@ namespace Components.UI.Switcher
             if (ShortcutsService == null || Model == null || Model.IsChangesLocked || DesignerProperties.GetIsInDesignMode(this) || DSK_Source_Combobox.SelectedItem == null)
                 return;
 
-            MenuItem menuItem = (MenuItem)DSK_Source_Combobox.SelectedItem;
+            MenuItem menuItem = DSK_Source_Combobox.SelectedItem;
 
             if (menuItem != null && menuItem.Tag is Column)
             {

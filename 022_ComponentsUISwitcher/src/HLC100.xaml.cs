@@ -2029,7 +2029,7 @@ namespace Components.UI.Switcher
                     if (mpx > spx)
                     {
                         var conMnu = sb.Template.FindName("SwitcherContextMenu", sb) as ContextMenu;
-                        if (((FrameworkElement)sb).Name.Equals("Black"))
+                        if (sb.Name.Equals("Black"))
                         {
                             e.Handled = true;
                             return;

@@ -524,7 +524,7 @@ namespace Components.UI.Switcher
             Column col;
 
             //find the corresponding column and bind its content.
-            if ((col = (Column)m_ColumnList.GetColumnByName(sb.InternalName)) != null)
+            if ((col = m_ColumnList.GetColumnByName(sb.InternalName)) != null)
             {
                 sb.Click += SwitcherButtonClick;
                 sb.Focusable = false;
@@ -532,7 +532,7 @@ namespace Components.UI.Switcher
                 // Selection is triggered on mouse down, before the click completes; the Click
                 // handler covers other activation paths.
                 sb.PreviewMouseLeftButtonDown += SwitcherButtn_PreviewMouseLeftBtnDown;
-                sb.Tag = (object)col;
+                sb.Tag = col;
                 // Bind the ShortName to override or racking name
                 Binding b = GetColumnShortNameBindingForSwitcherButton((Column)sb.Tag);
                 sb.SetBinding(System.Windows.Controls.ContentControl.ContentProperty, b);
@@ -657,7 +657,7 @@ namespace Components.UI.Switcher
                                 sb) as ContextMenu;
 
                             // Black style is not modifiable.
-                            if (((FrameworkElement)sb).Name.ToLower().Equals("black")){ e.Handled = true; return; }
+                            if (sb.Name.ToLower().Equals("black")){ e.Handled = true; return; }
                             
                             if (m != null)
                             {

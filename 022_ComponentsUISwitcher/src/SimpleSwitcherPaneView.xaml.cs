@@ -640,16 +640,16 @@ namespace Components.UI.Switcher
         internal void SubscribeToBKGDEvents()
         {
             BackgroundDsk.Transition.Changed += Transition_Changed;
-            ((ITBarSupport)BackgroundDsk).TBar.TakePushed += DSK_TakePushed;
-            ((ITBarSupport)BackgroundDsk).TBar.AutoTakePushed += TBar_AutoTakePushed;
+            BackgroundDsk.TBar.TakePushed += DSK_TakePushed;
+            BackgroundDsk.TBar.AutoTakePushed += TBar_AutoTakePushed;
             BackgroundDsk.Positioning.Changed += Positioning_Changed;
         }
 
         internal void UnSubscribeToBKGDEvents()
         {
             BackgroundDsk.Transition.Changed -= Transition_Changed;
-            ((ITBarSupport)BackgroundDsk).TBar.TakePushed -= DSK_TakePushed;
-            ((ITBarSupport)BackgroundDsk).TBar.AutoTakePushed -= TBar_AutoTakePushed;
+            BackgroundDsk.TBar.TakePushed -= DSK_TakePushed;
+            BackgroundDsk.TBar.AutoTakePushed -= TBar_AutoTakePushed;
             BackgroundDsk.Positioning.Changed -= Positioning_Changed;
         }
 
@@ -1301,7 +1301,7 @@ namespace Components.UI.Switcher
             });
 
             m_ViewModel.PreviewMode = true;
-            ((IPreviewModeSupport)BackgroundDsk).PreviewMode = true;
+            BackgroundDsk.PreviewMode = true;
             m_ViewModel.TheSwitcherPaneData.FXMIXModel.PreviewMode = true;
             m_ViewModel.TheSwitcherPaneData.RowModels.ForEach(rowOpt =>
             {
@@ -1329,7 +1329,7 @@ namespace Components.UI.Switcher
             });
 
             m_ViewModel.PreviewMode = false;
-            ((IPreviewModeSupport)BackgroundDsk).PreviewMode = false;
+            BackgroundDsk.PreviewMode = false;
             m_ViewModel.TheSwitcherPaneData.FXMIXModel.PreviewMode = false;
             m_ViewModel.TheSwitcherPaneData.RowModels.ForEach(rowOpt =>
             {
@@ -1392,9 +1392,9 @@ namespace Components.UI.Switcher
             if (SwitcherViewModel.IsMETabIndexChanging)
                 return;
 
-            if (!((ITBarSupport)BackgroundDsk).TBar.HasTaken)
-                ((ITBarSupport)BackgroundDsk).TBar.HasTaken = true;
-            Task.Delay(100).ContinueWith(_ => this.Dispatcher.Invoke(new Action(() => { if (((ITBarSupport)BackgroundDsk).TBar.HasTaken) ((ITBarSupport)BackgroundDsk).TBar.HasTaken = false; }))); // M501
+            if (!BackgroundDsk.TBar.HasTaken)
+                BackgroundDsk.TBar.HasTaken = true;
+            Task.Delay(100).ContinueWith(_ => this.Dispatcher.Invoke(new Action(() => { if (BackgroundDsk.TBar.HasTaken) BackgroundDsk.TBar.HasTaken = false; }))); // M501
             if (m_ViewModel.TheSwitcherPaneData.DSKs.First().IsDelegated && _borderON != null && _borderOFF != null)
             {
                 if (_borderON.Visibility != Visibility.Visible)
@@ -1439,7 +1439,7 @@ namespace Components.UI.Switcher
                     }
                 }
                 else
-                    m_ShortCuts.TriggerShortcut(m_ViewModel.SwitcherName.ToString() + "_delegate", (object)(m_ViewModel.SwitcherName.ToString() + "_dsk1"));
+                    m_ShortCuts.TriggerShortcut(m_ViewModel.SwitcherName.ToString() + "_delegate", m_ViewModel.SwitcherName.ToString() + "_dsk1");
             });
             DisableTakeAndTransitionWhileInEFFECTMode();
         }
@@ -1913,7 +1913,7 @@ namespace Components.UI.Switcher
                 {
                     if (e == null)
                     {
-                        ((ITBarSupport)BackgroundDsk).TBar.IsTaking = false;
+                        BackgroundDsk.TBar.IsTaking = false;
                     }
                     if (!SwitcherViewModel.IsMETabIndexChanging)
                         m_ViewModel.LiveSet_InfoChanged(sender, e);

@@ -505,7 +505,7 @@ namespace Components.UI.Switcher
 							switcherView.Bank2.IsChecked = false;
 							switcherView.Bank3.IsChecked = false;
 
-							Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState("switcher_ui_bank", (int)0);
+							Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState("switcher_ui_bank", 0);
 						}
 						else if (NewPage == 1)
 						{
@@ -513,7 +513,7 @@ namespace Components.UI.Switcher
 							switcherView.Bank2.IsChecked = true;
 							switcherView.Bank3.IsChecked = false;
 
-							Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState("switcher_ui_bank", (int)1);
+							Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState("switcher_ui_bank", 1);
 						}
 						else if (NewPage >= 2)
 						{
@@ -521,7 +521,7 @@ namespace Components.UI.Switcher
 							switcherView.Bank2.IsChecked = false;
 							switcherView.Bank3.IsChecked = true;
 
-							Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState("switcher_ui_bank", (int)2);
+							Components.UI.Shortcuts.Shortcuts.GetShortcuts().SetState("switcher_ui_bank", 2);
 						}
 					}
 					switcherView.ShowSwitcherBtnPage((Switcher.SwitBtnPage)NewPage, false);

@@ -36,7 +36,7 @@ namespace Components.UI.Switcher
                     // args and keep the T-bar state.
                     if (e == null)
                     {
-                        ((ITBarSupport)BackgroundDsk).TBar.IsTaking = false;
+                        BackgroundDsk.TBar.IsTaking = false;
                     }
 
                     // During a tab switch the view model is being swapped, so the event is not

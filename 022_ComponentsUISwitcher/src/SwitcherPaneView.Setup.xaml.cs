@@ -52,7 +52,7 @@ namespace Components.UI.Switcher
                 {
                     banks.Visibility = System.Windows.Visibility.Visible;
                 }
-                ((ToggleButton)bank1).Checked += (s, ee) =>
+                bank1.Checked += (s, ee) =>
                 {
                     // IgnoreBanks stops the switcher from being told about the bank, but CpPane
                     // still follows the checked button, so the crosspoint pane and the buttons
@@ -63,38 +63,38 @@ namespace Components.UI.Switcher
                     // that point reaches the switcher but not the crosspoint pane.
                     if (CpPane != null) CpPane.CpCurrentBank = 0;
                 };
-                ((ToggleButton)bank2).Checked += (s, ee) =>
+                bank2.Checked += (s, ee) =>
                 {
                     if (!Switcher.IgnoreBanks)
                         Switcher.TriggerSwitcherBank(1);
                     if (CpPane != null) CpPane.CpCurrentBank = 1;
                 };
-                ((ToggleButton)bank3).Checked += (s, ee) =>
+                bank3.Checked += (s, ee) =>
                 {
                     if (!Switcher.IgnoreBanks)
                         Switcher.TriggerSwitcherBank(2);
                     if (CpPane != null) CpPane.CpCurrentBank = 2;
                 };
-                ((ToggleButton)bank1).PreviewMouseLeftButtonDown += (s, ee) =>
+                bank1.PreviewMouseLeftButtonDown += (s, ee) =>
                 {
                     // Swallowing the press on an already checked bank keeps the ToggleButton from
                     // unchecking itself, so clicking it again leaves exactly one bank selected
                     // instead of none.
-                    if (((ToggleButton)bank1).IsChecked == true)
+                    if (bank1.IsChecked == true)
                     {
                         ee.Handled = true;
                     }
                 };
-                ((ToggleButton)bank2).PreviewMouseLeftButtonDown += (s, ee) =>
+                bank2.PreviewMouseLeftButtonDown += (s, ee) =>
                 {
-                    if (((ToggleButton)bank2).IsChecked == true)
+                    if (bank2.IsChecked == true)
                     {
                         ee.Handled = true;
                     }
                 };
-                ((ToggleButton)bank3).PreviewMouseLeftButtonDown += (s, ee) =>
+                bank3.PreviewMouseLeftButtonDown += (s, ee) =>
                 {
-                    if (((ToggleButton)bank3).IsChecked == true)
+                    if (bank3.IsChecked == true)
                     {
                         ee.Handled = true;
                     }
@@ -648,16 +648,16 @@ namespace Components.UI.Switcher
             // This must stay in step with UnSubscribeToBKGDEvents. Calling subscribe twice without
             // an unsubscribe in between attaches every handler twice.
             BackgroundDsk.Transition.Changed += Transition_Changed;
-            ((Interfaces.Views.ITBarSupport)BackgroundDsk).TBar.TakePushed += DSK_TakePushed;
-            ((Interfaces.Views.ITBarSupport)BackgroundDsk).TBar.AutoTakePushed += TBar_AutoTakePushed;
+            BackgroundDsk.TBar.TakePushed += DSK_TakePushed;
+            BackgroundDsk.TBar.AutoTakePushed += TBar_AutoTakePushed;
             BackgroundDsk.Positioning.Changed += Positioning_Changed;
         }
 
         internal void UnSubscribeToBKGDEvents()
         {
             BackgroundDsk.Transition.Changed -= Transition_Changed;
-            ((Interfaces.Views.ITBarSupport)BackgroundDsk).TBar.TakePushed -= DSK_TakePushed;
-            ((Interfaces.Views.ITBarSupport)BackgroundDsk).TBar.AutoTakePushed -= TBar_AutoTakePushed;
+            BackgroundDsk.TBar.TakePushed -= DSK_TakePushed;
+            BackgroundDsk.TBar.AutoTakePushed -= TBar_AutoTakePushed;
             BackgroundDsk.Positioning.Changed -= Positioning_Changed;
 
         }

@@ -62,11 +62,11 @@ namespace Components.UI.Switcher
             // Only a pipe-separated string of selected delegates that does not name the background
             // DSK is checked; any other case leaves the result null, so callers must treat null as
             // "not applicable" rather than false.
-            if (CheckingDelagate is string && !((string)CheckingDelagate).Contains(TheSwitcherPaneData.BKGD_DSK_ShortCutName))
+            if (CheckingDelagate is string && !CheckingDelagate.Contains(TheSwitcherPaneData.BKGD_DSK_ShortCutName))
             {
                 // Each entry is tested against the four DSK names in turn; an entry matching none
                 // of them, or whose T-bar check fails, keeps d at zero and so counts as at zero.
-                bIsAllZero = ((string)CheckingDelagate).Split('|').ToList().TrueForAll(delegate (string dsk)
+                bIsAllZero = CheckingDelagate.Split('|').ToList().TrueForAll(delegate (string dsk)
                         {
                             double d = 0d;
                             // DSK slots follow the background slot, so DSK n is checked at

@@ -506,7 +506,7 @@ namespace Components.UI.Switcher
 
                     this.DeferSaveToPreset();
                 }
-            }, e.ShortcutName, (Object)e.Value);
+            }, e.ShortcutName, e.Value);
         }
 
         /// <summary>

@@ -372,12 +372,12 @@ namespace Components.UI.Switcher
                     }
                     else
                     {
-                        BKGD_Take(dsk.TransitionType, ((IShortcutProvider)e.View).ShortcutPrefix);
+                        BKGD_Take(dsk.TransitionType, e.View.ShortcutPrefix);
                     }
                 }
                 else if (dsk.TransitionType == eTransitionTypes.Dsk)
                 {
-                    DSK_Take(dsk.TransitionType, ((IShortcutProvider)e.View).ShortcutPrefix, dsk.Transition.SourceIndex, dsk.LayerIndex);
+                    DSK_Take(dsk.TransitionType, e.View.ShortcutPrefix, dsk.Transition.SourceIndex, dsk.LayerIndex);
                     DeferSaveToPreset();
                 }
             }

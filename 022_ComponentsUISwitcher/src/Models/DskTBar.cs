@@ -150,7 +150,7 @@ namespace Components.UI.Switcher.Models
         /// </summary>
         private void StopRehearsal()
         {
-            Keyboard.RemoveKeyUpHandler((DependencyObject)Application.Current.MainWindow, new KeyEventHandler(AltUp));
+            Keyboard.RemoveKeyUpHandler(Application.Current.MainWindow, new KeyEventHandler(AltUp));
             _keyupAttached = false;
             if (RehearsalStopped != null)
                 RehearsalStopped(this, new EventArgs());

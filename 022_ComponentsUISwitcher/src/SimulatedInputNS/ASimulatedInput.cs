@@ -17,7 +17,7 @@ namespace Components.UI.Switcher.SimulatedInputNS
         return;
       // The args are always the generic subclass, which lets PropertyChangedHandler recover the
       // typed old and new values.
-      propertyChanged((object) this, (PropertyChangedEventArgs) new PropertyChangedEventArgs<T>(propertyName, previousValue, currentValue));
+      propertyChanged(this, new PropertyChangedEventArgs<T>(propertyName, previousValue, currentValue));
     }
 
     /// <summary>
@@ -30,22 +30,22 @@ namespace Components.UI.Switcher.SimulatedInputNS
       if (e is PropertyChangedEventArgs<string>)
       {
         PropertyChangedEventArgs<string> propertyChangedEventArgs = e as PropertyChangedEventArgs<string>;
-        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, (object) propertyChangedEventArgs.CurrentValue, (object) propertyChangedEventArgs.PreviousValue));
+        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, propertyChangedEventArgs.CurrentValue, propertyChangedEventArgs.PreviousValue));
       }
       else if (e is PropertyChangedEventArgs<double>)
       {
         PropertyChangedEventArgs<double> propertyChangedEventArgs = e as PropertyChangedEventArgs<double>;
-        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, (object) propertyChangedEventArgs.CurrentValue, (object) propertyChangedEventArgs.PreviousValue));
+        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, propertyChangedEventArgs.CurrentValue, propertyChangedEventArgs.PreviousValue));
       }
       else if (e is PropertyChangedEventArgs<int>)
       {
         PropertyChangedEventArgs<int> propertyChangedEventArgs = e as PropertyChangedEventArgs<int>;
-        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, (object) propertyChangedEventArgs.CurrentValue, (object) propertyChangedEventArgs.PreviousValue));
+        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, propertyChangedEventArgs.CurrentValue, propertyChangedEventArgs.PreviousValue));
       }
       else if (e is PropertyChangedEventArgs<bool>)
       {
         PropertyChangedEventArgs<bool> propertyChangedEventArgs = e as PropertyChangedEventArgs<bool>;
-        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, (object) propertyChangedEventArgs.CurrentValue, (object) propertyChangedEventArgs.PreviousValue));
+        Parent.OnAttributeChanged(new AttributeChangedEventArgs(AccumulatedPropChgName, propertyChangedEventArgs.CurrentValue, propertyChangedEventArgs.PreviousValue));
       }
       else
         Switcher.DebuggerBreak();

@@ -20,7 +20,7 @@ namespace Components.UI.Switcher.SimulatedInputNS
       source = src;
       // The lambdas below capture this extended path, so every child and property reports under
       // it.
-      ParentName = ParentName + ".overlay#" + (object)CollectionIndex;
+      ParentName = ParentName + ".overlay#" + CollectionIndex;
       z_order_position = CollectionIndex;
       effect = string.Empty;
       tbar = new OverlayTBar(Parent, ParentName);
