@@ -443,7 +443,7 @@ namespace Components.UI.AudioMixer
 					{
 						// Zero clears every bit in the mask, unlike reset, which writes the
 						// default matrix.
-						AudioStream.RoutingMasks[outputNumber] = (ulong)0;
+						AudioStream.RoutingMasks[outputNumber] = 0;
 					}
 				}
 			}

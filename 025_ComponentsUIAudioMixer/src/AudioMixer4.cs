@@ -1997,7 +1997,7 @@ namespace Components.UI.AudioMixer
 
         private PageDictionary _PageDictionary = new PageDictionary();
 
-        private MemPresetDockModel _MemPresetDockModel = new MemPresetDockModel("Audiomixer4", "", NumPresets, (Func<int, string, MemPreset>)null);
+        private MemPresetDockModel _MemPresetDockModel = new MemPresetDockModel("Audiomixer4", "", NumPresets, null);
         public MemPresetDockModel MemPresetDockModel { get { return _MemPresetDockModel; } }
 
         #endregion

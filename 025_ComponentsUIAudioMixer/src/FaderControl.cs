@@ -656,7 +656,7 @@ namespace Components.UI.AudioMixer
 				// Either Ctrl or Shift gives fine adjustment.
 				bool isShiftKeyDown = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl) || Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift);
 
-				Point mousePosition = e.GetPosition((FrameworkElement)m_mouseDownSlider);
+				Point mousePosition = e.GetPosition(m_mouseDownSlider);
 				double mouseDisplacement = mousePosition.Y - m_mouseDownLocation.Value.Y; //Y
 				double valueChange = 0;
 				double actualValue = 0;
@@ -987,7 +987,7 @@ namespace Components.UI.AudioMixer
 				divisions = 1;
 			}
 
-			int channelNum = (int)(channelCount / divisions);
+			int channelNum = channelCount / divisions;
 
 			for (int i = 0; i < m_VUs.Length; i++)
 			{

@@ -21,7 +21,7 @@ namespace Components.UI.AudioMixer
 
         public FocusServer()
         {
-            _server = new Server(Mailbox, (CommunicationsServerInterface)this, true);
+            _server = new Server(Mailbox, this, true);
         }
 
         /// <summary>

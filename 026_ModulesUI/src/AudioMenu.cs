@@ -179,7 +179,7 @@ namespace Modules.UI
                 // Lights the option for the active channel, for example channel 2 gives 2^6 = 64,
                 // bit 6 being option 6.
                 return ((GainCh >= 0) && (GainCh <= 4))
-                    ? (int)Math.Pow(2, (int)(GainCh + 4))
+                    ? (int)Math.Pow(2, GainCh + 4)
                     : 0;
             }
         }

@@ -85,7 +85,7 @@ namespace Modules.UI
             // outside both arrays and get no stored overlord.
             m_deckOverlords = new IHasDeck[Columns.Count()];
             m_timecodeOverlords = new TimeCodeDisplay[Columns.Count()];
-            ((ObservableCollection<Column>)ColumnList.GetColumnList()).CollectionChanged += OnColumnsChanged;
+            ColumnList.GetColumnList().CollectionChanged += OnColumnsChanged;
 
             // The main window is read on the UI thread, since the manager may be built on another
             // thread.

@@ -576,7 +576,7 @@ namespace Modules.UI
                 {
                     // For crosspoint tabs, the click counts only when the mouse is over the
                     // template part named RootGrid.
-                    var grid = (Grid)((Control)oTabItem).Template.FindName("RootGrid", oTabItem);
+                    var grid = (Grid)oTabItem.Template.FindName("RootGrid", oTabItem);
                     if (grid.NotNullAndEmpty())
                     {
                         if (grid.IsMouseOver)

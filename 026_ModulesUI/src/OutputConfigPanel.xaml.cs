@@ -605,7 +605,7 @@ namespace Modules.UI
                     // A case display that follows an output is given that output as a bus-less
                     // source named "output<N>", 1-based. It takes the clean flag from the followed
                     // output's row.
-                    CaseDisplayIso.SetSource(new Source((Bus)null, "output" + (followOutput + 1), sourceRow != null && sourceRow.MEClean));
+                    CaseDisplayIso.SetSource(new Source(null, "output" + (followOutput + 1), sourceRow != null && sourceRow.MEClean));
                 }
                 else
                     CaseDisplayIso.SetSource(source);

@@ -302,7 +302,7 @@ namespace Modules.UI
                     var HLCDDr = (DDR_HLC)sender;
                     if (HLCDDr != null)
                     {
-                        var column = m_ColumnList.GetColumnByInternalSwitcherModuleId(((FrameworkElement)HLCDDr).Tag as String);
+                        var column = m_ColumnList.GetColumnByInternalSwitcherModuleId(HLCDDr.Tag as String);
 
                         if (column != null)
                         {

@@ -436,7 +436,7 @@ namespace Modules.UI
 						               		Width = 88,
 						               		Height = 36,
 						               		BorderBrush = null,
-						               		OnColor =(Brush) Brushes.Black,
+						               		OnColor = Brushes.Black,
 						               		Foreground = FindResource("ForegroundBrush") as Brush,
 						               		Background = (Brush) new BrushConverter().ConvertFrom("#00000000"),
 						               		RoColor =(Brush) new BrushConverter().ConvertFrom("#FF323232"),

@@ -535,7 +535,7 @@ namespace Modules.UI
                 else
                 {
                     //TCXD fails to update child HWND position correctly, so we do it manually
-                    WindowManager.SetWindowPos(tcxdHandle, 0, (int)xOffset, (int)yOffset, (int)totalWidth, (int)totalHeight, 0);
+                    WindowManager.SetWindowPos(tcxdHandle, 0, xOffset, yOffset, (int)totalWidth, (int)totalHeight, 0);
                 }
 
                 for (int i = 0; i < allDisplays.Count(); i++)

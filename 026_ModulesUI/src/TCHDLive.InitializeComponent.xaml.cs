@@ -282,7 +282,7 @@ namespace Modules.UI
 					_ShortcutStatesFc4Queue.Dispose();
 					_TallyPageQueue.Dispose();
 					_TcModel.Dispose();
-					((StateData<Builder>)_pgDict).Dispose();
+					_pgDict.Dispose();
 
 					if (m_TimecodeServer != null)
 						m_TimecodeServer.Dispose();

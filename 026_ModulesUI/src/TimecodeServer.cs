@@ -173,7 +173,7 @@ namespace Modules.UI
         private Random m_RandomGen = new Random();
         private PageDictionary _pageDict = null;
 
-        private StateData<configuration.Builder> _timeCodeConfiguration = new StateData<configuration.Builder>("TimeCode.configuration", (IBuilderLite)configuration.CreateBuilder());
+        private StateData<configuration.Builder> _timeCodeConfiguration = new StateData<configuration.Builder>("TimeCode.configuration", configuration.CreateBuilder());
 
         enum MessageType
         {

@@ -276,7 +276,7 @@ namespace Modules.UI
 
 						ControlTemplate ct = m_ResourceDictionary[InterfaceSlots[slot].TemplateKey] as ControlTemplate;
 
-						UIElement icon = (UIElement)AppendStringToIcon(c.ToString().ToUpper(), GetIcon(ct), System.Windows.Controls.Orientation.Horizontal);
+						UIElement icon = AppendStringToIcon(c.ToString().ToUpper(), GetIcon(ct), System.Windows.Controls.Orientation.Horizontal);
 
 						menuItem.Header = icon;
 					}

@@ -1203,7 +1203,7 @@ namespace Modules.UI
 		{
 			// whatEvent packs two fields: bit 0 is the "who" flag and the remaining bits (masked
 			// with 0xFE) select the event. For example 0x05 gives what = 0x04 and who = true.
-			int what = (int)(e.whatEvent & 0xFE);
+			int what = e.whatEvent & 0xFE;
 			bool who = ((e.whatEvent & 1) == 1);
 
 			// for reasons we don't entirely understand, whatEvent captures 
