@@ -60,7 +60,7 @@ namespace Components.UI.DDR {
             if (Model.PlayingPreset != null) {
                 // The transition preset's Tag must hold an integer index; int.Parse throws
                 // otherwise.
-                int i = int.Parse(((FrameworkElement)(sender as Onyx_TransitionPreset)).Tag.ToString());
+                int i = int.Parse((sender as Onyx_TransitionPreset).Tag.ToString());
                 // Any panel that is not the play-in panel, including a null one, sets the play-out
                 // index.
                 if (panel == AutoPlayInTransitionsPanel) Model.PlayingPreset.AutoPlayInSelectedTransitionIndex = i;

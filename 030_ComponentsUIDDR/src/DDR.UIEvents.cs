@@ -481,7 +481,7 @@ namespace Components.UI.DDR
         private void ClipThumbnailChanged(object sender, DDRModel.ClipThumbnailEventArgs e)
         {
             NotifyPropertyChanged("Thumbnail");
-            ClipPanel cp = GetRootPanelFromItem((ListView)MyListBox, e.Clip);
+            ClipPanel cp = GetRootPanelFromItem(MyListBox, e.Clip);
             if (cp == null)
                 return;
             if (e.NotReload && cp.HasThumbnail)

@@ -1298,7 +1298,7 @@ namespace Components.UI.DDR
                     var file = ee.ListOfAssets[0].Uri.LocalPath;
                     ClipModel clip = FindItemFromVisual(preset);
                     if (clip != null)
-                        clip.Path = (string)ee.ListOfAssets[0].Uri.LocalPath;
+                        clip.Path = ee.ListOfAssets[0].Uri.LocalPath;
                 }
             };
             ipc.Browse(controller);

@@ -282,7 +282,7 @@ namespace Components.UI.FileBrowsers
                 {
                     _filterText.Length = 0;
                     _filterText.Append(((TextBox)zender).Text);
-                    ((TextBox)zender).Foreground = (Brush)Brushes.White;
+                    ((TextBox)zender).Foreground = Brushes.White;
 
                     if (String.IsNullOrEmpty(((TextBox)zender).Text))
                     {

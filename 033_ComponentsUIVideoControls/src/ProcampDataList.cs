@@ -131,7 +131,7 @@ namespace Components.UI.VideoControls
 
         public void SerializeSelectedData()
         {
-            ((DpSerializer)SelectedData).SaveToSession();
+            SelectedData.SaveToSession();
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace Components.UI.VideoControls
                 var collection = new ObservableCollection<bool>();
                 for (int inputIndex = 0; inputIndex < NumChannels; inputIndex++)
                 {
-                    collection.Add(i < 8 && inputIndex < 8 && ((Data >> (i * 8 + inputIndex)) & (ulong)1) == 1);
+                    collection.Add(i < 8 && inputIndex < 8 && ((Data >> (i * 8 + inputIndex)) & 1) == 1);
                 }
 
                 _Bits.Add(collection);
@@ -109,9 +109,9 @@ namespace Components.UI.VideoControls
                     // changing Data again.
                     if (valueIndex / 8 < routingPane.NumChannels &&
                         valueIndex % 8 < routingPane.NumChannels &&
-                        routingPane._Bits[valueIndex / 8][valueIndex % 8] != (((routingPane.Data >> valueIndex) & (ulong)1) == 1))
+                        routingPane._Bits[valueIndex / 8][valueIndex % 8] != (((routingPane.Data >> valueIndex) & 1) == 1))
                     {
-                        routingPane._Bits[valueIndex / 8][valueIndex % 8] = ((routingPane.Data >> valueIndex) & (ulong)1) == 1;
+                        routingPane._Bits[valueIndex / 8][valueIndex % 8] = ((routingPane.Data >> valueIndex) & 1) == 1;
                     }
                 }
             }

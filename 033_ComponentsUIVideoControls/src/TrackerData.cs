@@ -40,7 +40,7 @@ namespace Components.UI.VideoControls
 		public static readonly DependencyProperty CropBottomProperty =
 			DependencyProperty.Register("CropBottom", typeof(double), typeof(TrackerData), new UIPropertyMetadata(0.0, OnDataChanged));
 		public static readonly DependencyProperty SelectedColorProperty =
-			DependencyProperty.Register("SelectedColor", typeof(Color), typeof(TrackerData), new UIPropertyMetadata(Color.FromRgb((Byte)200, (Byte)137, (Byte)119), OnDataChanged));
+			DependencyProperty.Register("SelectedColor", typeof(Color), typeof(TrackerData), new UIPropertyMetadata(Color.FromRgb(200, 137, 119), OnDataChanged));
 		public static readonly DependencyProperty AutoPreviewProperty =
 			DependencyProperty.Register("AutoPreview", typeof(bool), typeof(TrackerData), new UIPropertyMetadata(false, OnDataChanged));
 

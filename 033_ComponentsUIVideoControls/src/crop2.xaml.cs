@@ -57,7 +57,7 @@ namespace Components.UI.VideoControls
 
         private void RestoreDefaults( object sender, RoutedEventArgs e )
         {
-            ( ( ViewModel ) Crop ).RestoreDefaults( false );
+            Crop.RestoreDefaults( false );
         }
     }
 }

@@ -831,8 +831,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             {
                 // A fixed thumbnail size of 210 by 118, close to 16:9, is used once switcher
                 // properties are set.
-                fb.ImageWidth = (int)(210);
-                fb.ImageHeight = (int)(118);
+                fb.ImageWidth = 210;
+                fb.ImageHeight = 118;
             }
         }
 
@@ -891,7 +891,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
 
             // The parent window handle is passed as hex text, for example handle 0x1A2B becomes
             // "/parent=1a2b". The cast to int keeps only the low 32 bits.
-            string strInfo = Convert.ToString((int)(IntPtr)new WindowInteropHelper(win).Handle, 16);
+            string strInfo = Convert.ToString((int)new WindowInteropHelper(win).Handle, 16);
             var info = new System.Diagnostics.ProcessStartInfo((string)val,
                 "/parent=" + strInfo);
             info.UseShellExecute = false;
@@ -1475,8 +1475,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                 fb.UserHandlerCategory = category;
                 fb.UserHandlerFolder = folder;
                 fb.UserHandlerContentVerticalOffset = contentVerticalOffset;
-                fb.ImageWidth = (int)(210);
-                fb.ImageHeight = (int)(118);
+                fb.ImageWidth = 210;
+                fb.ImageHeight = 118;
                 fb.MediaLocationCount = intMediaLocationCount;
                 fb.ListOfScrollViewerPos = ListOfScrollViewerPos;
                 fb.TopDirectory = TopDirectory;

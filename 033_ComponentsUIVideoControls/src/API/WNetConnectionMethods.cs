@@ -318,7 +318,7 @@ namespace Components.UI.VideoControls.API
                 NetApiBufferFree(bufPtr);
                 return ShareInfo.ToArray();
             }
-            ShareInfo.Add(new SHARE_INFO_1("ERROR=" + Result.ToString(), (uint)10, string.Empty));
+            ShareInfo.Add(new SHARE_INFO_1("ERROR=" + Result.ToString(), 10, string.Empty));
             return ShareInfo.ToArray();
         }
 
@@ -351,7 +351,7 @@ namespace Components.UI.VideoControls.API
                 NetApiBufferFree(bufPtr);
                 return ShareInfo.ToArray();
             }
-            ShareInfo.Add(new SHARE_INFO_2("ERROR=" + Result.ToString(), (uint)10, string.Empty, (uint)0, (uint)0, (uint)0, string.Empty, string.Empty));
+            ShareInfo.Add(new SHARE_INFO_2("ERROR=" + Result.ToString(), 10, string.Empty, 0, 0, 0, string.Empty, string.Empty));
             return ShareInfo.ToArray();
         }
 
