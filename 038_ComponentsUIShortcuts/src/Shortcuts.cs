@@ -1151,7 +1151,7 @@ namespace Components.UI.Shortcuts
 
                     // When min equals max there is no range. An int 0 is returned here, while the
                     // other zero case returns a double.
-                    if (max - min == 0) return (int)(0);  // avoid division by zero
+                    if (max - min == 0) return 0;  // avoid division by zero
                     if ((dval < min ? min : dval > max ? max : dval) == min) return (double)(0);
 
                     // Scales the clamped value into [0,1]

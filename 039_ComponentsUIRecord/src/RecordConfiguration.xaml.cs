@@ -1183,7 +1183,7 @@ namespace Components.UI.Record
         private void AddClipDurationChanged(object sender, EventArgs e)
         {
             Serialize();
-            Shortcuts.Shortcuts.GetShortcuts().SendShortcutToMacro("replay_clip_duration", (double)AddClipDurationSlider.Seconds);
+            Shortcuts.Shortcuts.GetShortcuts().SendShortcutToMacro("replay_clip_duration", AddClipDurationSlider.Seconds);
         }
 
 	    private void AddClipSpeedChanged(object sender, EventArgs e)
@@ -1743,7 +1743,7 @@ namespace Components.UI.Record
                              break;
                         }
                     }
-                    if (File.Exists(((RecordRow)row_to_upd).Recorder.RecordPath))
+                    if (File.Exists(row_to_upd.Recorder.RecordPath))
                     {
                         XElement angles = new XElement("angles",
                                     angleRows.Where(x => !string.IsNullOrEmpty(x.Recorder.RecordPath)).Select(x =>
@@ -1752,7 +1752,7 @@ namespace Components.UI.Record
                                         new XAttribute("filename", x.Recorder.RecordPath),
                                         new XAttribute("title", string.IsNullOrEmpty(x.BaseName) ? x.Source.Title : x.BaseName
                                     ))));
-                        string rpath = ((RecordRow)row_to_upd).Recorder.RecordPath;
+                        string rpath = row_to_upd.Recorder.RecordPath;
                         DateTime st = DateTime.Now;
                         try
                         {

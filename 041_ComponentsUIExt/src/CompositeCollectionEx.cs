@@ -80,7 +80,7 @@ namespace Components.UI.Ext
         {
             foreach(CollectionEntry collectionEntry in m_CollectionEntries)
             {
-                ((ObservableCollection<ItemType>)collectionEntry.Collection).CollectionChanged -= OnSubCollectionChanged;
+                collectionEntry.Collection.CollectionChanged -= OnSubCollectionChanged;
             }
             m_Collections.CollectionChanged -= OnCollectionChanged;
         }

@@ -104,7 +104,7 @@ namespace Components.UI.Ext {
 
 			CurrentExternalSourceProperty = DependencyProperty.Register("CurrentExternalSource",
 				typeof(object),
-				typeof(ExternalOutputSourceController), new UIPropertyMetadata((object)null,
+				typeof(ExternalOutputSourceController), new UIPropertyMetadata(null,
 				new PropertyChangedCallback(OnCurrentExternalSourcePropertyChanged)));
 			IsExtOutVideoSourceAvailableProperty = DependencyProperty.Register("IsExtOutVideoSourceAvailable",
 				typeof(bool),
@@ -116,7 +116,7 @@ namespace Components.UI.Ext {
 				new UIPropertyMetadata(false));
 			SelectedSourceDisplayNameProperty = DependencyProperty.Register("SelectedSourceDisplayName",
 				typeof(string),
-				typeof(ExternalOutputSourceController), new UIPropertyMetadata((string)"Unknown"));
+				typeof(ExternalOutputSourceController), new UIPropertyMetadata("Unknown"));
 		}
 
 		/// <summary>
@@ -234,7 +234,7 @@ namespace Components.UI.Ext {
 			if (e.HasValue("format_name"))
 				formatName = (string)e.GetValue("format_name");
 			else
-				formatName = ((Object)e.Value).ToString();
+				formatName = e.Value.ToString();
 
 			if (string.IsNullOrEmpty(formatName))
 				return;
@@ -249,7 +249,7 @@ namespace Components.UI.Ext {
 			if (e.HasValue("destination_name"))
 				destName = (string)e.GetValue("destination_name");
 			else
-				destName = ((Object)e.Value).ToString();
+				destName = e.Value.ToString();
 
 			if (string.IsNullOrEmpty(destName))
 				return;
@@ -264,7 +264,7 @@ namespace Components.UI.Ext {
 			if (e.HasValue("format_name"))
 				formatName = (string)e.GetValue("format_name");
 			else
-				formatName = ((Object)e.Value).ToString();
+				formatName = e.Value.ToString();
 
 			if (string.IsNullOrEmpty(formatName))
 				return;
@@ -279,7 +279,7 @@ namespace Components.UI.Ext {
 			if (e.HasValue("destination_name"))
 				destName = (string)e.GetValue("destination_name");
 			else
-				destName = ((Object)e.Value).ToString();
+				destName = e.Value.ToString();
 
 			if (string.IsNullOrEmpty(destName))
 				return;

@@ -1663,9 +1663,9 @@ namespace Components.UI.Holoset
 		private void ViewMenuClick(object sender, RoutedEventArgs e)
 		{
 			if (this.ParentApp != null)
-				this.ParentApp.SetOverlays((bool)this.ActionSafeMenu.IsChecked,
-											(bool)this.TitleSafeMenu.IsChecked,
-											(bool)this.CenterCrossMenu.IsChecked);
+				this.ParentApp.SetOverlays(this.ActionSafeMenu.IsChecked,
+											this.TitleSafeMenu.IsChecked,
+											this.CenterCrossMenu.IsChecked);
 		}
 
 		private string remoteExportLoc = string.Empty;

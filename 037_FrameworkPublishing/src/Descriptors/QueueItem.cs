@@ -937,7 +937,7 @@ namespace Framework.Publishing.Descriptors
           // are skipped by this check.
           if (obj is Account)
           {
-            ((INotifyPropertyChanged)(obj as Account)).PropertyChanged -= new PropertyChangedEventHandler(OnAccountPropertyChanged);
+            (obj as Account).PropertyChanged -= new PropertyChangedEventHandler(OnAccountPropertyChanged);
           }
         }
       }

@@ -17,7 +17,7 @@ namespace System
         #region Visual Tree Methods
         public static T GetVisualParent<T>(this UIElement element) where T : UIElement
         {
-            return element.GetVisualParent<T>((DependencyObject)element);
+            return element.GetVisualParent<T>(element);
         }
 
         public static T GetVisualParent<T>(this UIElement sender, DependencyObject obj) where T : UIElement

@@ -191,7 +191,7 @@ namespace Components.UI.Record.Models
                             GPURecordSource source = Sources.Cast<GPURecordSource>().FirstOrDefault(x => x.Index == sindex);
                             // A saved index that no longer matches any source falls back to the
                             // row's own LocalIndex instead of leaving the old selection.
-                            Row.SourceIndex = source == null ? Row.LocalIndex : (int)Sources.IndexOf(source);
+                            Row.SourceIndex = source == null ? Row.LocalIndex : Sources.IndexOf(source);
                         }
                         catch { }
                     }

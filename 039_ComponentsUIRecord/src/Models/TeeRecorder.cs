@@ -80,12 +80,12 @@ namespace Components.UI.Record.Models
                     else if (msg.Name == "record")
                     {
                         // Notification is an error with non terminal effects for the current recording (ie: command not possible due to codec/profile constraints)
-                        if ((msg.Attribute("notification") != null) && !string.IsNullOrEmpty((string)msg.Attribute("notification").Value))
+                        if ((msg.Attribute("notification") != null) && !string.IsNullOrEmpty(msg.Attribute("notification").Value))
                         {
                             OnNotificationOcurred(NotificationMode.Warning, (string)msg.Attribute("notification"));
                         }
                         // Error is a high level event for a recording crash/interruption
-                        else if ((msg.Attribute("error") != null) && !string.IsNullOrEmpty((string)msg.Attribute("error").Value))
+                        else if ((msg.Attribute("error") != null) && !string.IsNullOrEmpty(msg.Attribute("error").Value))
                         {
                             OnNotificationOcurred(NotificationMode.Error, (string)msg.Attribute("error"));
                             _recorder.OnStopRecording();

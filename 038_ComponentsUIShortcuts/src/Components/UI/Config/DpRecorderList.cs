@@ -136,7 +136,7 @@ namespace Components.UI.Config
         {
             foreach (T o in this.aggList)
             {
-                yield return (T)o;
+                yield return o;
             }
         }
         #endregion
