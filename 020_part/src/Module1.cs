@@ -13,19 +13,19 @@ internal partial class Module1
     /// them directly.
     /// </summary>
     [FixedAddressValueType]
-    internal static b.Progress.State vtablesInitialized;
+    internal static CrtImplementationDetails.Progress.State vtablesInitialized;
     [FixedAddressValueType]
     internal static bool isDefaultDomain;
     [FixedAddressValueType]
-    internal static b.Progress.State nativeInitialized;
+    internal static CrtImplementationDetails.Progress.State nativeInitialized;
     [FixedAddressValueType]
-    internal static b.Progress.State perProcessInitialized;
+    internal static CrtImplementationDetails.Progress.State perProcessInitialized;
     [FixedAddressValueType]
     internal static int uninitialized;
     [FixedAddressValueType]
     internal static int initialized;
     [FixedAddressValueType]
-    internal static b.Progress.State perAppDomainInitialized;
+    internal static CrtImplementationDetails.Progress.State perAppDomainInitialized;
     [FixedAddressValueType]
     internal static ulong __exit_list_size_app_domain;
     [FixedAddressValueType]
@@ -1488,22 +1488,22 @@ internal partial class Module1
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterModuleUninitializer(System.EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [SecuritySafeCritical]
@@ -1547,26 +1547,26 @@ internal partial class Module1
 
     internal static void ResetVtablesInitialized()
     {
-        vtablesInitialized = default(b.Progress.State);
+        vtablesInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetPerProcessInitialized()
     {
-        perProcessInitialized = default(b.Progress.State);
+        perProcessInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetPerAppDomainInitialized()
     {
-        perAppDomainInitialized = default(b.Progress.State);
+        perAppDomainInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetNativeInitialized()
     {
-        nativeInitialized = default(b.Progress.State);
+        nativeInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     [SecurityCritical]
-    internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* support)
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootAssign((apx*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         cbq();
@@ -1574,7 +1574,7 @@ internal partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal unsafe static void InitializeUninitializer(b.LanguageSupport* support)
+    internal unsafe static void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootAssign((apx*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(DomainUnload);
@@ -1632,7 +1632,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [SecurityCritical]
-    internal unsafe static void Cleanup(b.LanguageSupport* support, System.Exception innerException)
+    internal unsafe static void Cleanup(CrtImplementationDetails.LanguageSupport* support, System.Exception innerException)
     {
         try
         {
@@ -1654,14 +1654,14 @@ internal partial class Module1
     }
 
     [SecurityCritical]
-    internal unsafe static b.LanguageSupport* LanguageSupportConstruct(b.LanguageSupport* support)
+    internal unsafe static CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootConstruct((apx*)support);
         return support;
     }
 
     [SecurityCritical]
-    internal unsafe static void LanguageSupportDestroy(b.LanguageSupport* support)
+    internal unsafe static void LanguageSupportDestroy(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootDestroy((apx*)support);
     }
@@ -1669,7 +1669,7 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal unsafe static void LanguageSupportInitialize(b.LanguageSupport* support)
+    internal unsafe static void LanguageSupportInitialize(CrtImplementationDetails.LanguageSupport* support)
     {
         // incremented records whether the counter increment happened, so on failure Cleanup only runs
         // when there is a matching decrement to make.
@@ -1911,7 +1911,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [SecurityCritical]

@@ -1,4 +1,4 @@
-// The C runtime's managed start-up support that Module1 uses (namespace b, beside 035's ModuleUninitializer).
+// The C runtime's managed start-up support that Module1 uses (namespace CrtImplementationDetails, beside 035's ModuleUninitializer).
 using System;
 using System.Runtime.InteropServices;
 
@@ -36,7 +36,7 @@ internal partial class Module1
     [DllImport(NativeLibrary, CallingConvention = CallingConvention.Cdecl)] internal static extern void _exit_callback();
 
     /// <summary>Loads the module in this app domain: registers for the unload events, then marks it loaded.</summary>
-    internal unsafe static void LoadModule(b.LanguageSupport* support)
+    internal unsafe static void LoadModule(CrtImplementationDetails.LanguageSupport* support)
     {
         InitializeUninitializer(support);
         initialized = 1;
@@ -58,7 +58,7 @@ internal partial class Module1
     }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal class Progress { internal enum State { NotStarted, Started, Completed } }
 

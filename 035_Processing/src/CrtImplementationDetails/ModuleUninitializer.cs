@@ -8,7 +8,7 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Threading;
 
-namespace b {
+namespace CrtImplementationDetails {
 	/// <summary>
 	/// A process-wide stack of cleanup handlers. They run when the current AppDomain unloads or the
 	/// process exits. Stack enumeration runs the most recently added handler first.
