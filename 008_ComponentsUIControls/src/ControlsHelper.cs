@@ -2383,9 +2383,7 @@ public static class ControlsHelper
         // Rect.Intersect returns Rect.Empty when the two rectangles do not overlap. Rectangles
         // that only touch at an edge give a zero-size rect that is not Empty, so they count as
         // visible.
-        bool IsPartiallyVisible = !bounds.Equals(ZEROs) && intersection != Rect.Empty ? true : false;
-
-        return IsPartiallyVisible;
+        return !bounds.Equals(ZEROs) && intersection != Rect.Empty ? true : false;
     }
 
     //--------------------------------------------------------------------------------------------------------------------
@@ -3162,9 +3160,7 @@ public static class ControlsHelper
     public static Screen GetWindowScreen(IntPtr hwnd)
     {
         // The hwnd argument is not used, and the primary screen is always returned.
-        System.Windows.Forms.Screen Primary = System.Windows.Forms.Screen.PrimaryScreen;
-
-        return Primary;
+        return System.Windows.Forms.Screen.PrimaryScreen;
     }
 
     /// <summary>
@@ -3270,7 +3266,7 @@ public static class ControlsHelper
         // Only an exact type match counts, so subclasses of T are passed over.
         if (element.GetType() == typeof(T))
         {
-            return (T)(element as T);
+            return element as T;
         }
 
         T grid;
@@ -3283,7 +3279,7 @@ public static class ControlsHelper
 
         for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
         {
-            grid = (T)GetDescendantByType<T>(VisualTreeHelper.GetChild(element, i) as Visual);
+            grid = GetDescendantByType<T>(VisualTreeHelper.GetChild(element, i) as Visual);
 
             if (grid != null)
                 break;

@@ -13,19 +13,19 @@ internal partial class Module1
     /// them directly.
     /// </summary>
     [FixedAddressValueType]
-    internal static b.Progress.State vtablesInitialized;
+    internal static CrtImplementationDetails.Progress.State vtablesInitialized;
     [FixedAddressValueType]
     internal static bool isDefaultDomain;
     [FixedAddressValueType]
-    internal static b.Progress.State nativeInitialized;
+    internal static CrtImplementationDetails.Progress.State nativeInitialized;
     [FixedAddressValueType]
-    internal static b.Progress.State perProcessInitialized;
+    internal static CrtImplementationDetails.Progress.State perProcessInitialized;
     [FixedAddressValueType]
     internal static int uninitialized;
     [FixedAddressValueType]
     internal static int initialized;
     [FixedAddressValueType]
-    internal static b.Progress.State perAppDomainInitialized;
+    internal static CrtImplementationDetails.Progress.State perAppDomainInitialized;
     [FixedAddressValueType]
     internal static ulong __exit_list_size_app_domain;
     [FixedAddressValueType]
@@ -1488,22 +1488,22 @@ internal partial class Module1
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterModuleUninitializer(System.EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [SecuritySafeCritical]
@@ -1547,26 +1547,26 @@ internal partial class Module1
 
     internal static void ResetVtablesInitialized()
     {
-        vtablesInitialized = default(b.Progress.State);
+        vtablesInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetPerProcessInitialized()
     {
-        perProcessInitialized = default(b.Progress.State);
+        perProcessInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetPerAppDomainInitialized()
     {
-        perAppDomainInitialized = default(b.Progress.State);
+        perAppDomainInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetNativeInitialized()
     {
-        nativeInitialized = default(b.Progress.State);
+        nativeInitialized = default(CrtImplementationDetails.Progress.State);
     }
 
     [SecurityCritical]
-    internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* support)
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootAssign((apx*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         cbq();
@@ -1574,7 +1574,7 @@ internal partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal unsafe static void InitializeUninitializer(b.LanguageSupport* support)
+    internal unsafe static void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootAssign((apx*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(DomainUnload);
@@ -1616,7 +1616,7 @@ internal partial class Module1
         {
             // The shared count is decremented before the app exit callbacks run. Only the domain
             // that brings it to zero runs the final cleanup after them.
-            bool last = Interlocked.Decrement(ref bkg) == 0;
+            bool last = Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (last)
             {
@@ -1632,11 +1632,11 @@ internal partial class Module1
     [DebuggerStepThrough]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [SecurityCritical]
-    internal unsafe static void Cleanup(b.LanguageSupport* support, System.Exception innerException)
+    internal unsafe static void Cleanup(CrtImplementationDetails.LanguageSupport* support, System.Exception innerException)
     {
         try
         {
-            bool last = Interlocked.Decrement(ref bkg) == 0;
+            bool last = Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (last)
             {
@@ -1654,14 +1654,14 @@ internal partial class Module1
     }
 
     [SecurityCritical]
-    internal unsafe static b.LanguageSupport* LanguageSupportConstruct(b.LanguageSupport* support)
+    internal unsafe static CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootConstruct((apx*)support);
         return support;
     }
 
     [SecurityCritical]
-    internal unsafe static void LanguageSupportDestroy(b.LanguageSupport* support)
+    internal unsafe static void LanguageSupportDestroy(CrtImplementationDetails.LanguageSupport* support)
     {
         GcRootDestroy((apx*)support);
     }
@@ -1669,11 +1669,11 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal unsafe static void LanguageSupportInitialize(b.LanguageSupport* support)
+    internal unsafe static void LanguageSupportInitialize(CrtImplementationDetails.LanguageSupport* support)
     {
-        // flag records whether the counter increment happened, so on failure Cleanup only runs
+        // incremented records whether the counter increment happened, so on failure Cleanup only runs
         // when there is a matching decrement to make.
-        bool flag = false;
+        bool incremented = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -1688,14 +1688,14 @@ internal partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref bkg);
-                flag = true;
+                Interlocked.Increment(ref domainCount);
+                incremented = true;
             }
-            cce(support);
+            LoadModule(support);
         }
         catch (System.Exception ex)
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(support, ex);
             }
@@ -1705,7 +1705,7 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(support, null);
             }
@@ -1760,7 +1760,7 @@ internal partial class Module1
     {
         if (lockHandle != null)
         {
-            return (System.ValueType)GCHandle.FromIntPtr(new IntPtr(lockHandle));
+            return GCHandle.FromIntPtr(new IntPtr(lockHandle));
         }
         return null;
     }
@@ -1770,7 +1770,7 @@ internal partial class Module1
     internal unsafe static void SetLockObject(object value)
     {
         lockHandle = null;
-        ccu(value);
+        StoreLockObject(value);
     }
 
     [DebuggerStepThrough]
@@ -1778,7 +1778,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        return ccv() != null;
+        return GetLockObject() != null;
     }
 
     /// <summary>
@@ -1806,7 +1806,7 @@ internal partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            ccw();
+            FreeLockHandle();
         }
     }
 
@@ -1814,14 +1814,14 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(ccv());
+        Monitor.Enter(GetLockObject());
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void ExitLock()
     {
-        Monitor.Exit(ccv());
+        Monitor.Exit(GetLockObject());
     }
 
     [DebuggerStepThrough]
@@ -1878,14 +1878,13 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
-        if (InitializeLock() == flag)
+        if (InitializeLock())
         {
             IntPtr intPtr = Marshal.AllocHGlobal(256);
-            bmn = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-            bmo = bmn;
-            bmm = 32UL;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32UL;
             result = 1;
         }
         return result;
@@ -1899,8 +1898,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (InitializeLock() == flag)
+        if (InitializeLock())
         {
             IntPtr intPtr = Marshal.AllocHGlobal(256);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
@@ -1913,7 +1911,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [SecurityCritical]

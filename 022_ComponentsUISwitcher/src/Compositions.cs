@@ -361,7 +361,7 @@ namespace Components.UI.Switcher
 				if (xe1Elmts.Count == xe2Elmts.Count)
 				{
 					ControlsHelper.ForEach(
-						xe1Elmts.Select((x, i) => new h<XElement, int>(x, i)),
+						xe1Elmts.Select((x, i) => new IndexedItem<XElement, int>(x, i)),
 						(xe1Ele) =>
 						{
 							XElement xe2Ele = xe2Elmts.ElementAt(xe1Ele.Index);
@@ -629,7 +629,7 @@ namespace Components.UI.Switcher
 				double NewDskTBarPos = (Double)xeOverlay.Element("tbar").Attribute("position");
 				double CurrentDskTBarPos = _mameSimInpData.SwitModel.TheSwitcherPaneData.OutSimInpData.GetDSKTBarPositionByIndex(DskIndex);
 				double DeltaDskTBarPos = (NewDskTBarPos - CurrentDskTBarPos);
-				double Speed = (double)_mameSimInpData.SwitModel.TheSwitcherPaneData.DSKs[DskIndex].Transition.Speed;
+				double Speed = _mameSimInpData.SwitModel.TheSwitcherPaneData.DSKs[DskIndex].Transition.Speed;
 				// Same rule as for the sources, but this uses the DSK's own transition speed
 				// instead of the composition speed.
 				double duration = Speed == 0 ? 0

@@ -982,8 +982,7 @@ namespace Components.UI.AudioMixer
         /// <param name="logicalOutputId"></param>
         public PhysicalOutput GetFirstAssignedToLogicalOutput(string logicalOutputId)
         {
-            var output = PhysicalOutputs.Where(phyOut => phyOut.LogicalSource.Equals(logicalOutputId, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
-            return output;
+            return PhysicalOutputs.Where(phyOut => phyOut.LogicalSource.Equals(logicalOutputId, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
         }
 
         public string GetLogicalOutput(int physicalOutputIdx)
@@ -1641,18 +1640,18 @@ namespace Components.UI.AudioMixer
 
         private bool? GetBoolFromArgs(ShortcutEventArgs e)
         {
-            bool b = false;
+            bool value = false;
             if ((e != null) && (e.Value != null))
             {
                 if (e.Value is bool)
                 {
-                    b = (bool)e.Value;
+                    value = (bool)e.Value;
                 }
                 if (e.Value is string)
                 {
-                    bool.TryParse(e.Value as string, out b);
+                    bool.TryParse(e.Value as string, out value);
                 }
-                return b;
+                return value;
             }
 
             return null;
@@ -1998,7 +1997,7 @@ namespace Components.UI.AudioMixer
 
         private PageDictionary _PageDictionary = new PageDictionary();
 
-        private MemPresetDockModel _MemPresetDockModel = new MemPresetDockModel("Audiomixer4", "", NumPresets, (Func<int, string, MemPreset>)null);
+        private MemPresetDockModel _MemPresetDockModel = new MemPresetDockModel("Audiomixer4", "", NumPresets, null);
         public MemPresetDockModel MemPresetDockModel { get { return _MemPresetDockModel; } }
 
         #endregion

@@ -831,8 +831,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             {
                 // A fixed thumbnail size of 210 by 118, close to 16:9, is used once switcher
                 // properties are set.
-                fb.ImageWidth = (int)(210);
-                fb.ImageHeight = (int)(118);
+                fb.ImageWidth = 210;
+                fb.ImageHeight = 118;
             }
         }
 
@@ -843,14 +843,14 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
         /// </summary>
         private static System.Windows.Controls.Primitives.Popup GetPopup(System.Windows.FrameworkElement element)
         {
-            if ((object)element == null)
+            if (element == null)
             {
                 return null;
             }
 
             System.Windows.DependencyObject dObj = element.Parent;
 
-            if ((object)dObj == null)
+            if (dObj == null)
             {
                 return null;
             }
@@ -860,7 +860,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
             do
             {
                 dObj = System.Windows.LogicalTreeHelper.GetParent(dObj);
-            } while ((object)dObj != null && !(dObj is System.Windows.Controls.Primitives.Popup));
+            } while (dObj != null && !(dObj is System.Windows.Controls.Primitives.Popup));
 
             return dObj as System.Windows.Controls.Primitives.Popup;
         }
@@ -891,7 +891,7 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
 
             // The parent window handle is passed as hex text, for example handle 0x1A2B becomes
             // "/parent=1a2b". The cast to int keeps only the low 32 bits.
-            string strInfo = Convert.ToString((int)(IntPtr)new WindowInteropHelper(win).Handle, 16);
+            string strInfo = Convert.ToString((int)new WindowInteropHelper(win).Handle, 16);
             var info = new System.Diagnostics.ProcessStartInfo((string)val,
                 "/parent=" + strInfo);
             info.UseShellExecute = false;
@@ -1475,8 +1475,8 @@ namespace Components.UI.FileBrowsers.FileBrowserHelper
                 fb.UserHandlerCategory = category;
                 fb.UserHandlerFolder = folder;
                 fb.UserHandlerContentVerticalOffset = contentVerticalOffset;
-                fb.ImageWidth = (int)(210);
-                fb.ImageHeight = (int)(118);
+                fb.ImageWidth = 210;
+                fb.ImageHeight = 118;
                 fb.MediaLocationCount = intMediaLocationCount;
                 fb.ListOfScrollViewerPos = ListOfScrollViewerPos;
                 fb.TopDirectory = TopDirectory;

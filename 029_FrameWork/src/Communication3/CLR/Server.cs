@@ -17,18 +17,18 @@ public partial class Server : IDisposable {
   /// </summary>
   private unsafe void DestructorCli_impl() {
     receive* pUnmanagedServer = this.m_pUnmanagedServer;
-    receive* returnValue;
+    receive* deleteMe;
     if (pUnmanagedServer != null) {
-      returnValue = pUnmanagedServer;
-      FrameWork_Communication3_xml_receive___dtor_xml(returnValue);
-      WRAP_delete(returnValue);
-      this.m_pUnmanagedServer = returnValue = null;
+      deleteMe = pUnmanagedServer;
+      FrameWork_Communication3_xml_receive___dtor_xml(deleteMe);
+      WRAP_delete(deleteMe);
+      this.m_pUnmanagedServer = deleteMe = null;
     }
   }
   
   [HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose(bool A_0) {
-    if (A_0) {
+  protected virtual void Dispose(bool disposing) {
+    if (disposing) {
       this.DestructorCli();
     }
     else {
@@ -38,6 +38,6 @@ public partial class Server : IDisposable {
 
   public void Dispose() {
     this.Dispose(true);
-    GC.SuppressFinalize((Object)this);
+    GC.SuppressFinalize(this);
   }
 }

@@ -261,8 +261,7 @@ namespace Modules.UI
 		{
 			// Converts the preview handle stored in the display settings into an IntPtr for native
 			// calls.
-			IntPtr hwnd = (IntPtr)_TcModel.DisplaySettings.SwitcherWindows.HwndPreviews;
-			return hwnd;
+			return (IntPtr)_TcModel.DisplaySettings.SwitcherWindows.HwndPreviews;
 		}
 
 		#endregion
@@ -283,7 +282,7 @@ namespace Modules.UI
 					_ShortcutStatesFc4Queue.Dispose();
 					_TallyPageQueue.Dispose();
 					_TcModel.Dispose();
-					((StateData<Builder>)_pgDict).Dispose();
+					_pgDict.Dispose();
 
 					if (m_TimecodeServer != null)
 						m_TimecodeServer.Dispose();
@@ -751,9 +750,9 @@ namespace Modules.UI
 
 		#endregion
 
-		private void mb() => InitIxteZoSession();
+		private void InitIxteZoSessionTask() => InitIxteZoSession();
 
-		private void mn()
+		private void ClosingThreadProc()
 		{
 			// Pauses the closing thread for 2 s only when the setting reads exactly "true"; any
 			// other value, including a missing one, skips the wait.
@@ -810,15 +809,15 @@ namespace Modules.UI
 		{
 			}
 		}
-		private void mw(object localSender, EventArgs localArgs)
+		private void OnRequestStreamSourceSetup(object sender, EventArgs e)
 		{
-			OnRequestOutputConfig(localSender, localArgs);
+			OnRequestOutputConfig(sender, e);
 			// The config panel is requested before the tab is selected, so the Outputs tab is
 			// chosen on the panel that was just requested.
 			TheOutputConfigPanel.SelectTab(OutputConfigPanel.OutputTabType.Outputs);
 		}
 
-		private void mx(object anonSender, EventArgs anonArgs)
+		private void OnAudioMixerCreated(object sender, EventArgs e)
 		{
 			SetUpAudiomixer();
 		}
