@@ -197,8 +197,7 @@ namespace Components.UI.RemoteStreaming.Plugins
 
 ////// This is necessary for Windows 7, as apparently TSL 1.2 is not part of the default connection protocols.
       // .NET Framework network security protocol configuration - this is a process wide settings
-      ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3
-                                           | SecurityProtocolType.Tls
+      ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls
                                            | SecurityProtocolType.Tls11
                                            | SecurityProtocolType.Tls12
                                            ;
