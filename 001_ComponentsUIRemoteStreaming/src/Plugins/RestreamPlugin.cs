@@ -332,6 +332,7 @@ namespace Components.UI.RemoteStreaming.Plugins
                         Ctx.Response.OutputStream.Close();
                       }
 
+                      if (coll[@"state"] != state) break;
                       code = coll.AllKeys.ToDictionary(k => k, k => coll[k])[@"code"];
 
                       break;
