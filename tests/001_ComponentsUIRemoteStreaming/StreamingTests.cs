@@ -146,6 +146,18 @@ namespace Components.UI.RemoteStreaming.Tests
             Assert.False(controller.HighFormat.IsSelected);
         }
 
+        // A bound view refreshes on the name of the property it binds to.
+        [Fact]
+        public void ChannelFormatChangeIsNotifiedUnderItsPropertyName()
+        {
+            var channel = new PluginChannel();
+            var names = new List<string>();
+            ((System.ComponentModel.INotifyPropertyChanged)channel).PropertyChanged += (sender, e) => names.Add(e.PropertyName);
+            channel.Foramt = "description";
+            Assert.Equal(new[] { nameof(PluginChannel.Foramt) }, names);
+            Assert.Equal("description", channel.GetPropertyValue(nameof(PluginChannel.Foramt)));
+        }
+
         // The default.nspc that StreamingConfiguration reads from the assembly's resources.
         static XElement ReadStockProfiles()
         {

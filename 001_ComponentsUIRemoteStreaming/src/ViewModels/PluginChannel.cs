@@ -107,19 +107,15 @@ namespace Components.UI.RemoteStreaming.ViewModels
                 this.SetPropertyValue("RefreshToken", value);
             }
         }
-        /// <summary>
-        /// The property name and the storage key differ: it is stored and notified as "Format", so
-        /// bindings must use the property name while change listeners see "Format".
-        /// </summary>
         public string Foramt
         {
             get
             {
-                return this.GetPropertyValue<string>("Format");
+                return this.GetPropertyValue<string>("Foramt");
             }
             set
             {
-                this.SetPropertyValue("Format", value);
+                this.SetPropertyValue("Foramt", value);
             }
         }
         #endregion
