@@ -26,7 +26,7 @@ namespace Components.UI.RemoteStreaming
             { "the_cube", "http://thecube.com" },
             { "live_arena", "https://ixtezo.bcapi.livearena.com" },
             { "media_fusion_app", "http://mediafusionapp.com" },
-            { "plugin_list", "http://plugins.example" },
+            { "plugin_list", "https://plugins.example" },
         };
 
         /// <summary>Sends the web requests to each service's address where For says.</summary>

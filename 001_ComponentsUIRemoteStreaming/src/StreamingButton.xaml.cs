@@ -33,7 +33,7 @@ namespace Components.UI.RemoteStreaming
 
     public partial class StreamingButton : UserControl, INotifyPropertyChanged, IDisposable
     {
-        private const string HlcPluginUrl = "http://plugins.example/HLC100StreamingPluginList";
+        private const string HlcPluginUrl = "https://plugins.example/HLC100StreamingPluginList";
         public static readonly DependencyProperty TextProperty;
         public static readonly DependencyProperty SimProperty;
 
@@ -487,6 +487,7 @@ namespace Components.UI.RemoteStreaming
 
                 if (latestPluginVersion < 1 ||
                     string.IsNullOrEmpty(pluginUrl) ||
+                    !pluginUrl.StartsWith(Uri.UriSchemeHttps + "://", StringComparison.OrdinalIgnoreCase) ||
                     string.IsNullOrEmpty(pluginFile)
                     )
                 {
