@@ -126,12 +126,12 @@ namespace Components.UI.RemoteCapture
                 sender = Scale_Spinner;
             }
             if (sender == Scale_Spinner)
-                new QuadChangedEventArgs(e.X, e.Y, 0.0); 
+                ApplySpinnerValues(Scale_Spinner, new QuadChangedEventArgs(e.X, e.Y, 0.0)); 
             else if (sender == Position_Spinner)
-                new QuadChangedEventArgs(e.X, e.Y, e.Z); 
+                ApplySpinnerValues(Position_Spinner, new QuadChangedEventArgs(e.X, e.Y, e.Z)); 
             else if (sender == Rotation_Spinner)
             {
-                new QuadChangedEventArgs(e.X, e.Y, e.Z);
+                ApplySpinnerValues(Rotation_Spinner, new QuadChangedEventArgs(e.X, e.Y, e.Z));
 
                 if (e.Z != dPreviousZValue)
                     dPreviousZValue = e.Z;
@@ -300,6 +300,16 @@ namespace Components.UI.RemoteCapture
                     PositioningAspectRatio = (double)x / (double)y; 
                 }
             }
+        }
+
+        /// <summary>
+        /// Sets the spinner to the values of e; its bindings carry them to the view model.
+        /// </summary>
+        private static void ApplySpinnerValues(QuadSpinner spinner, QuadChangedEventArgs e)
+        {
+            spinner.XValue = e.X;
+            spinner.YValue = e.Y;
+            spinner.ZValue = e.Z;
         }
 
         /// <summary>

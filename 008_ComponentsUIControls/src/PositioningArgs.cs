@@ -16,7 +16,7 @@ namespace Components.UI.Controls
 
         public double X { get { return NewX; } }
         public double Y { get { return NewY; } }
-        public double Z { get; private set; }
+        public double Z { get; internal set; }
     }
 
     public partial class TextSliderValueChangedEventArgs

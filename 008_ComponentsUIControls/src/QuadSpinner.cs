@@ -115,7 +115,7 @@ namespace Components.UI.Controls
                 return;
             XValue = newX;
             YValue = newY;
-            ValueChanged?.Invoke(this, new QuadChangedEventArgs(oldX, oldY, newX, newY));
+            ValueChanged?.Invoke(this, new QuadChangedEventArgs(oldX, oldY, newX, newY) { Z = ZValue });
         }
     }
 }
