@@ -47,10 +47,11 @@ namespace Components.UI.RemoteCapture.Workspaces
             pInfo.WindowStyle = ProcessWindowStyle.Minimized;
             m_SkypeTXProcess = Process.Start(pInfo);
             // Waits until the process can take input, then polls until it reports a main window
-            // handle or exits; while it runs with no window this loop does not end and blocks the
-            // calling thread.
+            // handle or exits, for 30 seconds at most; with no window the host is left without one,
+            // as when the process exits.
             m_SkypeTXProcess.WaitForInputIdle();
-            while (m_SkypeTXProcess.MainWindowHandle == IntPtr.Zero && !m_SkypeTXProcess.HasExited)
+            Stopwatch waited = Stopwatch.StartNew();
+            while (m_SkypeTXProcess.MainWindowHandle == IntPtr.Zero && !m_SkypeTXProcess.HasExited && waited.ElapsedMilliseconds < 30000)
             {
                 Thread.Sleep(1);
             }
