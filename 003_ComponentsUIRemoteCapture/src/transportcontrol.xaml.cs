@@ -267,11 +267,11 @@ namespace Components.UI.RemoteCapture
             if (parameterString == null)
                 return Binding.DoNothing;
 
-            // A checked button always writes back the member named "audio_source_input", whatever
-            // its own parameter says. An unchecked one writes back the member its parameter names.
-            if ((bool)value != false)
+            // A checked button writes back the member its parameter names. An unchecked one
+            // writes back nothing, as the checked button of its group sets the source.
+            if ((bool)value == false)
             {
-                parameterString = "audio_source_input";
+                return Binding.DoNothing;
             }
 
             // targetType must be the enum type of the source property, or Enum.Parse throws.
