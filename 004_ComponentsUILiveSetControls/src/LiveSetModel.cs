@@ -42,7 +42,7 @@ namespace Components.UI.LiveSetControls {
 			set { SetValue(IsEditableProperty, value); }
 		}
 
-		public BitmapImage Icon { get; private set; }
+		public BitmapImage Icon { get; internal set; }
 
 		public void Load(string path) {
 			path = IoPathUtilities.FindFilePathAmongDrives(path) ?? path;

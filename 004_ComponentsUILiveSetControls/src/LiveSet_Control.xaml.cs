@@ -203,8 +203,8 @@ namespace Components.UI.LiveSetControls
 		private void model_InfoChanged(object sender, EventArgs e)
 		{
 			// Looks for a .png with the same base name beside the set file, for example show.xyz
-			// gives show.png in the same folder. If no such file is found, the default thumbnail
-			// is used.
+			// gives show.png in the same folder, and makes it the model's Icon, which Icon here
+			// returns. If no such file is found, the default thumbnail is used.
 			if (Model.Info != null && !string.IsNullOrEmpty(Model.Info.FilePath))
 			{
 				if(System.IO.File.Exists(Model.Info.FilePath))
@@ -215,13 +215,13 @@ namespace Components.UI.LiveSetControls
 					if(System.IO.File.Exists(path3))
 					{
 						var uri = new Uri(path3, UriKind.Absolute);
-						var bit = new BitmapImage(uri);
+						Model.Icon = new BitmapImage(uri);
 
 						return;
 					}
 				}
 			}
-			var thumbnail = Onyx_Preset.DefaultLivesetThumbnailSource;
+			Model.Icon = Onyx_Preset.DefaultLivesetThumbnailSource;
 		}
 
 		private static void DP_ContentOnlyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
