@@ -124,8 +124,13 @@ namespace Components.UI.Controls
             }
             else if (e.Key == Key.Escape)
             {
+                // Escape discards browsing and returns to the committed item before closing, as
+                // closing commits the selected item. A committed item that the filter hides cannot
+                // be selected while open, so the browsed one is let go first and the committed one
+                // is selected again once closing has taken the filter off.
+                SelectedItem = null;
+                SelectedItem = TrueSelectedItem;
                 IsDropDownOpen = false;
-                // Escape discards browsing and returns to the committed item.
                 SelectedItem = TrueSelectedItem;
             }
             else if (e.Key == Key.Right && IsDropDownOpen && SelectedIndex >= 0 && SelectedIndex < Items.Count - 1)
