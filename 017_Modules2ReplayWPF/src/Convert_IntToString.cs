@@ -34,8 +34,9 @@ namespace Modules2.Replay.WPF
     {
       if (value != null)
       {
-        // ToInt32 throws a FormatException on text that is not a number, such as partial input.
-        return System.Convert.ToInt32((string)value);
+        // Text that is not a number, such as partial input, gives no value; the source is kept.
+        int number;
+        return int.TryParse((string)value, out number) ? (object)number : System.Windows.DependencyProperty.UnsetValue;
       }
       return null;
     }
