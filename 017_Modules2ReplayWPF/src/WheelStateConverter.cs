@@ -29,11 +29,14 @@ namespace Modules2.Replay.WPF
         }
 
         /// <summary>
-        /// Checking a button sets WheelState to that button's parameter. ConvertBack ignores the
-        /// incoming value, so unchecking also returns the parameter's state.
+        /// Checking a button sets WheelState to that button's parameter. Unchecking a button writes
+        /// nothing back, so only the checked button sets the state.
         /// </summary>
         public object ConvertBack(object value, Type TargetType, object param, CultureInfo Culture)
         {
+            if (value as bool? != true)
+                return Binding.DoNothing;
+
             try 
             {
                 if (param != null && param.GetType() == typeof(string))
