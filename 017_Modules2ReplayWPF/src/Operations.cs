@@ -1848,7 +1848,8 @@ public partial class Operations
 
         /// <summary>
         /// Copies items by '|'-separated ids into a clip list or a playlist. Clip-list targets need
-        /// a "type" argument; "playlist" means the ids name clips to add to a playlist.
+        /// a "type" argument; "playlist" means the ids name clips to add to a playlist. A tab index
+        /// that is missing or out of range copies nothing.
         /// </summary>
         void OnAddClipsToTabTriggered(object sender, ShortcutEventArgs e)
         {
@@ -1857,13 +1858,14 @@ public partial class Operations
             bool toPlaylist = (e.ShortcutName == "add_to_playlist_tab" ? true : false);
 
             int index = -1;
-            int count = toPlaylist ? m_Model.Playlists.Count : m_Model.Clips.Count;
+            int count = toPlaylist || (e.GetValue("type") as string) == "playlist" ? m_Model.Playlists.Count : m_Model.Clips.Count;
 
             int? tab_index = e.GetValue("tab_index") as int?;
             if (tab_index != null && tab_index >= 0 && tab_index < count)
             {
                 index = tab_index.Value;
             }
+            if (index < 0) return;
 
             string item_id = e.GetValue("item_id") as string;
             if (string.IsNullOrEmpty(item_id)) return;
