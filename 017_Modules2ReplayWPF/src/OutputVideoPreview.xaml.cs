@@ -262,7 +262,9 @@ namespace Modules2.Replay.WPF
             // that flag when done.
             if (updateAll || m_TimeCodeUpdate)
             {
-                if (m_Models.Output != null && m_Models.Output.ActiveMode == OutputModel.Mode.eLive)
+                // Like the delayed branch below, this one waits for Main; setting Main later runs a
+                // full update.
+                if (m_Models.Main != null && m_Models.Output != null && m_Models.Output.ActiveMode == OutputModel.Mode.eLive)
                 {
                     DelayedTimecode.Visibility = Visibility.Hidden;
                     TbarSpeed.Visibility = Visibility.Hidden;
@@ -270,8 +272,6 @@ namespace Modules2.Replay.WPF
                     int startIndex;
                     double totalDuration;
                     double totalSeconds;
-                    // This branch uses m_Models.Main without a null check, unlike the delayed
-                    // branch below.
                     m_Models.Main.GetRecordingStatus(out startIndex, out totalDuration, out totalSeconds);
 
                     // The HUD item frame rate is used when a HUD model exists, otherwise the
