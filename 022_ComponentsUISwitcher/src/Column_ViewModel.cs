@@ -933,9 +933,9 @@ namespace Components.UI.Switcher
                                            || type == ColumnType.Previews)
                                             ? "v" + switcherInputIdStr
                                             : switcherInputIdStr; // Physical input
-            // This parses the raw argument, not the prefixed SwitcherModuleId. A null id gives 0,
-            // while an empty or non-numeric id throws a FormatException.
-            this.SwitcherInputNumber = Convert.ToInt32(switcherInputIdStr);
+            // This parses the raw argument, not the prefixed SwitcherModuleId. An empty or null id
+            // gives -1 like SwitcherModuleId, while a non-numeric id throws a FormatException.
+            this.SwitcherInputNumber = (String.IsNullOrEmpty(switcherInputIdStr)) ? -1 : Convert.ToInt32(switcherInputIdStr);
 
             // Type must be set before LoadSerializedData and before the shortcut block, because
             // ListensToShortcuts reads Type.

@@ -91,6 +91,8 @@ namespace Components.UI.Switcher.Tests
             Assert.Equal("v3", new Column("DDR1", "DDR 1", "D1", ColumnType.DDR, 2, "3").SwitcherModuleId);
             Assert.Equal("4", new Column("Input4", "Input 4", "I4", ColumnType.InOut, 5, "4").SwitcherModuleId);
             Assert.Equal("-1", new Column("Input5", "Input 5", "I5", ColumnType.InOut, 6, null).SwitcherModuleId);
+            // An empty module id is no module id, as null is: the column is built with input number -1.
+            Assert.Equal(-1, new Column("Input7", "Input 7", "I7", ColumnType.InOut, 8, "").SwitcherInputNumber);
             Assert.Throws<FormatException>(() => new Column("Input6", "Input 6", "I6", ColumnType.InOut, 7, "x"));
         }
 
