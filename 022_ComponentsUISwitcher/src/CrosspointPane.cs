@@ -89,13 +89,12 @@ namespace Components.UI.Switcher
         }
 
         /// <summary>
-        /// Releases only the shared remote-source data. The routing handle and the shortcut
-        /// attachment are left alone.
+        /// Only lets go of the shared remote-source data, which the model owns and disposes. The
+        /// routing handle and the shortcut attachment are left alone.
         /// </summary>
         protected virtual void Dispose(bool disposing) {
             if (disposing) {
                 if (_IdentifySourcesData != null) {
-                    _IdentifySourcesData.Dispose();
                     _IdentifySourcesData = null;
                 }
             }
