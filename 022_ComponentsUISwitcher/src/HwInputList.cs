@@ -87,12 +87,13 @@ namespace Components.UI.Switcher
 
         /// <summary>
         /// Grows the list first, so any non-negative index returns a name; for example, index 3 on
-        /// an empty list creates IN 1 to IN 4.
+        /// an empty list creates IN 1 to IN 4. The name is that of the input whose Index is index,
+        /// else of the entry at that position.
         /// </summary>
         public static string GetDisplayName(int index)
         {
             Instance.GrowToIndex(index);
-            return Instance[index].DisplayName;
+            return (Instance.FirstOrDefault(h => h.Index == index) ?? Instance[index]).DisplayName;
         }
 
         /// <summary>

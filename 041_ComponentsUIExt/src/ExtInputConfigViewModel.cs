@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
@@ -239,9 +240,10 @@ namespace Components.UI.Ext
                     // The hardware display name is mirrored into the process-wide input list so
                     // other views see the rename.
                     HwInputList hiList = HwInputList.Instance;
-                    // Grow first so indexing by InputNum cannot run past the end of the list.
+                    // Grow first so indexing by InputNum cannot run past the end of the list; the
+                    // input renamed is the one whose Index is InputNum.
                     hiList.GrowToIndex(evm.InputNum);
-                    hiList[evm.InputNum].DisplayName = evm.HWInputDisplayName;
+                    (hiList.FirstOrDefault(h => h.Index == evm.InputNum) ?? hiList[evm.InputNum]).DisplayName = evm.HWInputDisplayName;
                 }
             }
         }

@@ -20,5 +20,16 @@ namespace Components.UI.Switcher.Tests
             Assert.Equal(new[] { "Cam 1", "Cam 2" }, list.Select(h => h.DisplayName));
             Assert.Equal(new[] { 0, 1 }, list.Select(h => h.Index));
         }
+
+        // A config may list the inputs out of index order; a display name is that of the input with the index asked for.
+        [Fact]
+        public void DisplayNameIsThatOfTheInputWithTheIndex()
+        {
+            HwInputList.Instance.InitializeWithConfig(XElement.Parse("<mappable_hardware_config>" +
+                "<mappable_hardware_input index=\"1\" name=\"Cam 2\"/>" +
+                "<mappable_hardware_input index=\"0\" name=\"Cam 1\"/></mappable_hardware_config>"));
+            Assert.Equal("Cam 1", HwInputList.GetDisplayName(0));
+            Assert.Equal("Cam 2", HwInputList.GetDisplayName(1));
+        }
     }
 }
