@@ -14,9 +14,10 @@ namespace Framework.UI.Admin
             {
                 m_RegistrySecurity = new RegistrySecurity();
 
-                // grant the Everyone identity read, write and delete access
+                // grant the Everyone identity read and write access, as every user of the programs stores
+                // these settings; deleting the keys is left to the rights inherited from the parent key
                 RegistryAccessRule ar = new RegistryAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                    RegistryRights.ReadKey | RegistryRights.WriteKey | RegistryRights.Delete,
+                    RegistryRights.ReadKey | RegistryRights.WriteKey,
                     InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
 
                 m_RegistrySecurity.AddAccessRule(ar);

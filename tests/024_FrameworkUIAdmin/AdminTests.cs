@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Security.AccessControl;
+using System.Security.Principal;
 using Framework.UI.Admin;
 using FrameWork.Versions.Base.CLR;
 using Newtonsoft.Json.Linq;
@@ -90,6 +92,15 @@ namespace Framework.UI.Admin.Tests
             Assert.False(model.HasValidEmail);
             model.Email = "someone@example.com";
             Assert.True(model.HasValidEmail);
+        }
+
+        [Fact]
+        public void RegistrySecurityLetsEveryoneWriteButNotDeleteTheKeys()
+        {
+            RegistrySecurity security = ZennoNiaRegistrySecurity.GetZennoNiaRegistrySecurity();
+            var rule = (RegistryAccessRule)Assert.Single(security.GetAccessRules(true, false, typeof(SecurityIdentifier)));
+            Assert.Equal(new SecurityIdentifier(WellKnownSidType.WorldSid, null), rule.IdentityReference);
+            Assert.Equal(RegistryRights.ReadKey | RegistryRights.WriteKey, rule.RegistryRights);
         }
     }
 }
