@@ -288,14 +288,15 @@ namespace Components.UI.Record.Drives
 
                 Process.Start(procInfo);
 
-                // Grants full access, inherited by children, on the parent folder of sourcePath.
+                // Grants everyone read access, inherited by children, on the parent folder of sourcePath,
+                // so other users' programs can read the recordings; it grants no right to alter or delete.
                 var iProc = new Process
                 {
                     StartInfo =
                     {
                         FileName = "Icacls.exe",
                         Arguments =
-                            string.Format("\"{0}\" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", Path.GetDirectoryName(sourcePath)),
+                            string.Format("\"{0}\" /grant Everyone:(OI)(CI)RX /inheritance:e /C", Path.GetDirectoryName(sourcePath)),
                         WindowStyle = ProcessWindowStyle.Hidden
                     }
                 };
