@@ -496,7 +496,7 @@ namespace Modules2.Replay.WPF
 			Process shareProcess = new Process();
 			// command line to launch
 			shareProcess.StartInfo.FileName = "net.exe";
-			shareProcess.StartInfo.Arguments = string.Format("share \"{0}\"=\"{1}\" /Grant:Everyone,Full /unlimited", shareName, Path.TrimEnd('\\', '/'));
+			shareProcess.StartInfo.Arguments = string.Format("share \"{0}\"=\"{1}\" /Grant:Everyone,Change /unlimited", shareName, Path.TrimEnd('\\', '/'));
 			shareProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 			shareProcess.Start();
 			shareProcess.WaitForExit(1000);
@@ -506,7 +506,7 @@ namespace Modules2.Replay.WPF
 			Process GrantPermissionProcess = new Process();
 			// command line to launch
 			GrantPermissionProcess.StartInfo.FileName = "Icacls.exe";
-			GrantPermissionProcess.StartInfo.Arguments = string.Format("\"{0}\" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", Path.TrimEnd('\\', '/'));
+			GrantPermissionProcess.StartInfo.Arguments = string.Format("\"{0}\" /grant Everyone:(OI)(CI)M /inheritance:e /C", Path.TrimEnd('\\', '/'));
 			GrantPermissionProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 			GrantPermissionProcess.Start();
 		}
