@@ -539,11 +539,11 @@ namespace Modules2.Replay.WPF
 				System.Diagnostics.Process.Start(procStartInfo);
 
 				// We execute this command so new folders and files created in the volume folder
-				// by a Designer or Scene Creator app are given the correct permission for Viz Pilot
+				// by a Designer or Scene Creator app can be read by the other programs
 				Process GrantPermissionProcess = new Process();
 				// command line to launch
 				GrantPermissionProcess.StartInfo.FileName = "Icacls.exe";
-				GrantPermissionProcess.StartInfo.Arguments = string.Format("\"{0}\" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", System.IO.Path.GetDirectoryName(sourcePath));
+				GrantPermissionProcess.StartInfo.Arguments = string.Format("\"{0}\" /grant Everyone:(OI)(CI)RX /inheritance:e /C", System.IO.Path.GetDirectoryName(sourcePath));
 				GrantPermissionProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 				GrantPermissionProcess.Start();
 			}
