@@ -139,18 +139,6 @@ namespace Components.UI.Publishing.Data
                                 // Notify the UI the initialization has completed.
                                 item.IsInitialized = true;
 
-                                if (presetNames.Count > 0)
-                                {
-                                    // If we've provided any preset names, only set those accounts as selected.
-                                    foreach (AccountInfo accountInfo in item.Accounts)
-                                    {
-                                        if (presetNames.Contains(accountInfo.PresetName))
-                                            accountInfo.IsSelected = true;
-                                        else
-                                            accountInfo.IsSelected = false;
-                                    }
-                                }
-
                                 // Create accounts from account manager
                                 var clipAccounts = AccountManager.GetClipAccounts();
                                 var stillAccounts = AccountManager.GetStillAccounts();
@@ -176,6 +164,18 @@ namespace Components.UI.Publishing.Data
                                             SiteID = account.SiteID
                                         };
                                         item.Accounts.Add(acct);
+                                    }
+
+                                    if (presetNames.Count > 0)
+                                    {
+                                        // If we've provided any preset names, only set those accounts as selected.
+                                        foreach (AccountInfo accountInfo in item.Accounts)
+                                        {
+                                            if (presetNames.Contains(accountInfo.PresetName))
+                                                accountInfo.IsSelected = true;
+                                            else
+                                                accountInfo.IsSelected = false;
+                                        }
                                     }
                                 }
                                 else
