@@ -262,7 +262,7 @@ namespace Components.UI.RemoteCapture
                     //Create share cmdLine
                     System.Diagnostics.Process shareProc = new System.Diagnostics.Process();
                     shareProc.StartInfo.FileName = "net.exe";
-                    String arguments = String.Format("share \"{0}\"=\"{1}\" /Grant:Everyone,Full /unlimited",
+                    String arguments = String.Format("share \"{0}\"=\"{1}\" /Grant:Everyone,Change /unlimited",
                         shareName,
                         System.IO.Path.GetDirectoryName(QualifiedPath));
                     shareProc.StartInfo.Arguments = arguments;
@@ -272,15 +272,14 @@ namespace Components.UI.RemoteCapture
                     // Everyone = everyone can acces share
                     // CI = container INHERIT - directories below share should inherit permissions
                     // OI = object INHERIT - files within the share should inherit permissions
-                    // T = Tree permissions - folder and containing subfolders and files should have permissions.
                     // C = Continue = skip if file in use
-                    // F = full control
+                    // M = modify
                     // (OI)(CI) Folder and all subfiles can be changed, deleted, modified. (read write)
 
                     //Set perms on base directory and all subfolders
                     System.Diagnostics.Process permProc = new System.Diagnostics.Process();
                     permProc.StartInfo.FileName = "Icacls.exe";
-                    arguments = String.Format("\"{0}\" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", System.IO.Path.GetDirectoryName(QualifiedPath));
+                    arguments = String.Format("\"{0}\" /grant Everyone:(OI)(CI)M /inheritance:e /C", System.IO.Path.GetDirectoryName(QualifiedPath));
                     permProc.StartInfo.Arguments = arguments;
                     permProc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
                     permProc.Start();

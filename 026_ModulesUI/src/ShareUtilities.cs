@@ -55,7 +55,7 @@ namespace Modules.UI
                     // fullPath itself is shared, without a trailing separator. For example,
                     // "C:\Media\Macros\" shares "C:\Media\Macros".
                     string sharedPath = fullPath.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
-                    p.StartInfo.Arguments = String.Format(@"share ""{0}""=""{1}"" /Grant:Everyone,Full /unlimited", shareName, sharedPath);
+                    p.StartInfo.Arguments = String.Format(@"share ""{0}""=""{1}"" /Grant:Everyone,Change /unlimited", shareName, sharedPath);
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.Start();
                     // Waits at most one second before setting permissions. If net.exe is still
@@ -66,9 +66,9 @@ namespace Modules.UI
                     #region for applying permissions for all users
                     Process p1 = new Process();
                     p1.StartInfo.FileName = @"Icacls.exe";
-                    // (OI)(CI) makes files and subfolders inherit full control, /T applies it
-                    // recursively, and /C keeps going past errors.
-                    p1.StartInfo.Arguments = String.Format(@"""{0}"" /grant Everyone:(OI)(CI)F /inheritance:e /T /C", sharedPath);
+                    // (OI)(CI) makes files and subfolders inherit the right to modify, not full control,
+                    // and /C keeps going past errors.
+                    p1.StartInfo.Arguments = String.Format(@"""{0}"" /grant Everyone:(OI)(CI)M /inheritance:e /C", sharedPath);
                     p1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p1.Start();
                     #endregion
