@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Resources;
 using System.Runtime.Serialization;
@@ -156,6 +157,25 @@ namespace Components.UI.RemoteStreaming.Tests
             channel.Foramt = "description";
             Assert.Equal(new[] { nameof(PluginChannel.Foramt) }, names);
             Assert.Equal("description", channel.GetPropertyValue(nameof(PluginChannel.Foramt)));
+        }
+
+        [Fact]
+        public void SigningInLeavesSsl3OffForTheProcess()
+        {
+            var preset = (StreamConnectionPreset)FormatterServices.GetUninitializedObject(typeof(StreamConnectionPreset));
+            typeof(StreamConnectionPreset).BaseType.GetConstructor(Type.EmptyTypes).Invoke(preset, null);
+            SecurityProtocolType protocols = ServicePointManager.SecurityProtocol;
+            try
+            {
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                new RestreamPlugin().AuthenticatePreset(preset, null);
+                Assert.Equal((SecurityProtocolType)0, ServicePointManager.SecurityProtocol & SecurityProtocolType.Ssl3);
+                Assert.Equal(SecurityProtocolType.Tls12, ServicePointManager.SecurityProtocol & SecurityProtocolType.Tls12);
+            }
+            finally
+            {
+                ServicePointManager.SecurityProtocol = protocols;
+            }
         }
 
         // The default.nspc that StreamingConfiguration reads from the assembly's resources.
