@@ -1619,7 +1619,7 @@ namespace Components.UI.Switcher
             if (TBarSpeed != 0 && Value.Equals("0.000000"))
             {
                 SwitcherOutXmlMsg.BeginChanges();
-                TBarSpeed = 0;
+                m_ViewModel.TheSwitcherPaneData.IncSimInpData.LookAheadPreview.BKGDTBarSpeedDbl = 0;
                 SwitcherOutXmlMsg.FinishChangesSilently();
             }
         }
