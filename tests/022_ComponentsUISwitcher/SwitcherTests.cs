@@ -83,6 +83,16 @@ namespace Components.UI.Switcher.Tests
         }
 
         [Fact]
+        public void CropWithoutParentTakesEdits()
+        {
+            // The parent is optional: a crop built with only its parent's name reports its edits to no one.
+            var crop = new Crop(ParentName: "simulated_input");
+            crop.left = 8;
+            Assert.Equal(8, crop.left);
+            Assert.Equal(0, crop.top);
+        }
+
+        [Fact]
         public void ColumnSourceIdsAndBadInputNumber()
         {
             string dir = Path.Combine(Path.GetTempPath(), "sw_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;

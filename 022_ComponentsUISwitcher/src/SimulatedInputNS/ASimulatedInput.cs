@@ -23,10 +23,12 @@ namespace Components.UI.Switcher.SimulatedInputNS
     /// <summary>
     /// Forwards a typed change to Parent under a dotted path such as
     /// "simulated_input.overlay#0.tbar.position". Only string, double, int and bool are mapped; any
-    /// other type breaks into the debugger and reports nothing.
+    /// other type breaks into the debugger and reports nothing. Without a Parent nothing is reported.
     /// </summary>
     protected void PropertyChangedHandler(ISimulatedInput Parent, string AccumulatedPropChgName, PropertyChangedEventArgs e)
     {
+      if (Parent == null)
+        return;
       if (e is PropertyChangedEventArgs<string>)
       {
         PropertyChangedEventArgs<string> propertyChangedEventArgs = e as PropertyChangedEventArgs<string>;
