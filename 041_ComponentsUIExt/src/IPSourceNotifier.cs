@@ -161,7 +161,7 @@ namespace Components.UI.Ext
                 if (src == null || !(src is NDISourceModel || src is ExternalInputModel))
                     return;
 
-                Source s = IdentifySources.Sources.FirstOrDefault(x => x.URL == src.URL);
+                Source s = IdentifySources.Sources?.FirstOrDefault(x => x != null && x.URL == src.URL);
                 // Files, "black" and "silence" are never grouped. The changed input is unlinked
                 // instead, even when src is the old source.
                 if (s != null && s.SourceType == source_type.Types.source_category.FILE ||
