@@ -157,9 +157,13 @@ namespace Components.UI.Ext
             Action<ISourceBase> update = (src) => {
 
                 // Only network and external input sources take part in redundancy. Null and other
-                // source types leave the settings unchanged.
+                // source types unlink the changed input, as files do below.
                 if (src == null || !(src is NDISourceModel || src is ExternalInputModel))
+                {
+                    if (count > input.SwitcherIn)
+                        ColumnList.InputSettings.PhysicalInputs[input.SwitcherIn].VideoFromSource = -1;
                     return;
+                }
 
                 Source s = IdentifySources.Sources?.FirstOrDefault(x => x != null && x.URL == src.URL);
                 // Files, "black" and "silence" are never grouped. The changed input is unlinked
