@@ -256,15 +256,15 @@ namespace Modules.UI
 
       TabItemList = new List<OnyxLowerTabItem>();
       TabItemList.Add(V1_Tab);
-      TabItemList.Add(V1_Tab);
-      TabItemList.Add(V1_Tab);
-      TabItemList.Add(V1_Tab);
+      TabItemList.Add(V2_Tab);
+      TabItemList.Add(V3_Tab);
+      TabItemList.Add(V4_Tab);
       if (ColumnList.GetColumnList().CountOfType(ColumnType.Input) > 4)
       {
-        TabItemList.Add(V1_Tab);
-        TabItemList.Add(V1_Tab);
-        TabItemList.Add(V1_Tab);
-        TabItemList.Add(V1_Tab);
+        TabItemList.Add(V5_Tab);
+        TabItemList.Add(V6_Tab);
+        TabItemList.Add(V7_Tab);
+        TabItemList.Add(V8_Tab);
       }
 
       List<OnyxLowerTabItem> tabs = new List<OnyxLowerTabItem> {V1_Tab, V2_Tab, V3_Tab, V4_Tab};
