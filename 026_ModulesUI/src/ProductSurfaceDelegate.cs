@@ -1536,11 +1536,11 @@ namespace Modules.UI
 							else
 							{
 
+								bool isDskSelected = false;
 								foreach (string row in _source_middle)
 								{
 
 									bool isRowProperty = row.EndsWith(_row);
-									bool isDskSelected = false;
 
 									if (isRowProperty)
 									{
