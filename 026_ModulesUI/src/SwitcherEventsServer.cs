@@ -305,9 +305,9 @@ namespace Modules.UI
                     if (lastValid && currState.Value.First == lastFlag.First && tChanValid && tLastChanValid)
                     {
                         if (isTrgOn)
-                            sameChanSwap = tChanAct.HasFlag(SourceActive.Program) && tLastChanAct.HasFlag(SourceActive.None);
+                            sameChanSwap = tChanAct.HasFlag(SourceActive.Program) && tLastChanAct == SourceActive.None;
                         else if (isTrgOff)
-                            sameChanSwap = tChanAct.HasFlag(SourceActive.None) && tLastChanAct.HasFlag(SourceActive.Program);
+                            sameChanSwap = tChanAct == SourceActive.None && tLastChanAct.HasFlag(SourceActive.Program);
                     }
 
                     // A column change on the program row fires TallyPreviewProgram on both passes,
