@@ -667,7 +667,8 @@ namespace Modules.UI
 					string pathClean = "RemoveDrive.exe";
 
 					// Lookup order: working directory, Utilities, cmd, then a development build
-					// path. If none exists the last path is still used and Process.Start fails.
+					// path. If none exists the last path is still used, Process.Start fails and the
+					// eject is reported as failed.
 					if (!File.Exists(pathClean))
 						pathClean = folder + @"Utilities\RemoveDrive.exe";
 					if (!File.Exists(pathClean))
@@ -688,15 +689,20 @@ namespace Modules.UI
 					info.FileName = pathClean;
 					info.WindowStyle = ProcessWindowStyle.Normal;
 
-					Process proc = Process.Start(info);
+					Process proc = null;
+					try
+					{
+						proc = Process.Start(info);
+					}
+					catch (Win32Exception) { }
 					// Blocks the UI thread until the eject tool exits, which is why the wait
 					// cursor is set first.
 					if ((proc != null) && (!proc.HasExited))
 						proc.WaitForExit();
 
-					// ExitCode 0 is treated as success; any other code reports the device is still
-					// in use.
-					int exitCode = proc.ExitCode;
+					// ExitCode 0 is treated as success; any other code, or a tool that did not
+					// start, reports the device is still in use.
+					int exitCode = proc != null ? proc.ExitCode : -1;
 					if (exitCode == 0)
 					{
 						Components.UI.Config.NotificationSystem.Instance.AddMessage("Your external device can now be safely removed from the system.", Components.UI.Config.PriorityLevel.High);
