@@ -2001,10 +2001,10 @@ namespace Components.UI.DDR
             if (MyListBox.SelectedItems.Count < 1)
                 return;
             Clipboard.SetDataObject(CreateObjectData());
-            Components.UI.Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(ShortcutsPrefix + "_cache_currently_selected_clips");
-            // CopyItems calls ClearCutItems, which clears _cachedItems. The cut state is therefore
-            // set after the copy.
+            // CopyItems calls ClearCutItems, which clears _cachedItems. The cache and the cut state
+            // are therefore set after the copy.
             OnDDRMenuCopy(sender, e);
+            Components.UI.Shortcuts.Shortcuts.GetShortcuts().TriggerShortcut(ShortcutsPrefix + "_cache_currently_selected_clips");
             _itemsToCut = MyListBox.SelectedItems.Cast<ClipModel>().ToArray();
             _ddrToCut = this;
             foreach (var item in _itemsToCut)
