@@ -382,10 +382,10 @@ namespace Components.UI.DDR
         _lcdTimer = null;
       }
 
-      if (_lcdDisplayBlkColl != null)
+      if (_lcdDisplayBlkColl != null && Environment.HasShutdownStarted)
       {
-        // The shared queue is completed from the finalizer of any instance. After that, further
-        // Add calls on it throw.
+        // The queue is shared by every DDR, so it is completed only when the program shuts down;
+        // the other DDRs keep adding to it while one of them is collected.
         _lcdDisplayBlkColl.CompleteAdding();
       }
     }
