@@ -670,7 +670,7 @@ namespace Components.UI.Macros
                     int index = 0;
                     // The array has one slot for each part except the key.
                     string[] modifiers = new string[splitValue.Length - 1];
-                    while (index < modifiers.Length)
+                    if (index < modifiers.Length)
                     {
                         if (splitValue.Contains("CTRL"))
                             modifiers[index++] = "CTRL";
@@ -685,7 +685,7 @@ namespace Components.UI.Macros
                             modifiers[index++] = "WIN";
                     }
 
-                    _UserFriendlyValue = string.Join(" + ", modifiers) + string.Format(" + {0}", key);
+                    _UserFriendlyValue = string.Join(" + ", modifiers.Take(index).Concat(new[] { key }));
                 }
                 else
                     _UserFriendlyValue = key;

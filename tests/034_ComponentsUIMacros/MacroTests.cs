@@ -173,6 +173,17 @@ namespace Components.UI.Macros.Tests
             Assert.False(second.IsPrimaryConflicted);
         }
 
+        // A keyboard value read from a spreadsheet trigger row or a mapping may hold more plain keys
+        // than modifiers: its display text lists the modifiers once, then the last key.
+        [Fact]
+        public void KeyboardGestureWithMoreKeysThanModifiersShowsItsModifiersAndTheKey()
+        {
+            Gesture plainKeys = null;
+            Assert.True(System.Threading.Tasks.Task.Run(() => plainKeys = new Gesture(GestureType.Keyboard, "A+B")).Wait(5000));
+            Assert.Equal("B", plainKeys.UserFriendlyValue);
+            Assert.Equal("CTRL + SHIFT + B", new Gesture(GestureType.Keyboard, "Shift+Control+A+B").UserFriendlyValue);
+        }
+
         // 026's command handler hands each input_config to SetInputConfiguration before the mappings
         // load: a mapping whose condition asks for two hardware inputs is kept only then.
         [Fact]
