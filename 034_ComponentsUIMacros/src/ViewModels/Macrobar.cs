@@ -139,9 +139,9 @@ namespace Components.UI.Macros.ViewModels
 
         private void OnIsPlayingChanged(object sender, EventArgs e)
         {
-            // Only IsRecording is refreshed here; CanStopAll then reads IsPlaying as it was last
+            // Only IsPlaying is refreshed here; CanStopAll then reads IsRecording as it was last
             // set.
-            this.IsRecording = ConfigurationManager.IsRecording;
+            this.IsPlaying = ConfigurationManager.IsPlaying;
             this.CanStopAll = IsRecording || IsPlaying;
         }
 
