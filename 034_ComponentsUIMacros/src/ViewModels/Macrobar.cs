@@ -151,7 +151,7 @@ namespace Components.UI.Macros.ViewModels
             // below runs on the raising thread.
             base.Dispatcher.Invoke((Action)(() =>
             {
-                this.IsPlaying = ConfigurationManager.IsPlaying;
+                this.IsRecording = ConfigurationManager.IsRecording;
             }));
 
             this.CanStopAll = IsRecording || IsPlaying;
