@@ -294,9 +294,7 @@ namespace Components.UI.Macros
                             // Removing child now may invalidate the list index, so just remove it from the user folder, we'll keep our currrent one for pertinent data like IsHidden flag and IsFavorite flag
                             controller.Identifier = child.Identifier;
                             // The imported macro takes over the existing macro's identifier and
-                            // gesture collection, so spreadsheet rows that match by name keep
-                            // their key bindings instead of arriving without any.
-                            controller.Gestures = child.Gestures;
+                            // keeps its own gestures, the trigger rows of its spreadsheet.
 
                             // Iterate over a test list since we'll want to update the Gestures collection while enumerating.
                             List<Gesture> tempGestures = new List<Gesture>();
@@ -305,13 +303,10 @@ namespace Components.UI.Macros
 
                             foreach (Gesture childGesture in tempGestures)
                             {
-                                // Gestures moved onto the imported macro are taken out of the
-                                // global Gestures collection first; the loop at the end of the
-                                // import adds every gesture of the imported macro back, so each
-                                // gesture is registered once, under its new owner.
+                                // The replaced macro's gestures are taken out of the global
+                                // Gestures collection; the loop at the end of the import adds
+                                // the imported macro's own gestures, so each is registered once.
                                 Gestures.Remove(childGesture);
-                                childGesture.Owner = controller;
-                                controller.Gestures.Add(childGesture);
                             }
 
                             // Let's copy over any old favorite info, too. If an existing child is a favorite, then we must not flip the favorite bit on (ever). However, we must also make sure to remove the old child from the favorites list
