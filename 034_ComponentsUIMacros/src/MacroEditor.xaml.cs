@@ -635,7 +635,7 @@ namespace Components.UI.Macros
 
         /// <summary>
         /// Writes the edited steps into the shared reference list. If nothing was edited, the
-        /// original commands are written back instead.
+        /// working copy, which holds the steps last applied, is written back instead.
         /// </summary>
         private void OnApplyButtonClicked(object sender, RoutedEventArgs e)
         {
@@ -645,9 +645,9 @@ namespace Components.UI.Macros
                 ConfigurationManager.Stop();
             }
 
-            // Taken before OriginalCommands may be cleared below, so an apply with no edits still
-            // has the originals to write.
-            ObservableCollection<ShortcutEntry> currentCommands = new ObservableCollection<ShortcutEntry>(Controller.OriginalCommands);
+            // Taken from the working copy, so an apply with no edits writes the steps last applied
+            // and does not revert them to the originals.
+            ObservableCollection<ShortcutEntry> currentCommands = new ObservableCollection<ShortcutEntry>(Controller.Commands);
             // Change notifications are detached while the reference list is rebuilt, so the
             // controller does not see each single add.
             Controller.DereferenceCollectionChange();
@@ -684,7 +684,7 @@ namespace Components.UI.Macros
                 }
             }
             // The apply flag is cleared before saving, so a second apply with no new edits writes
-            // the originals again.
+            // the same steps again.
             Controller.IsApplyEnabled = false;
             ConfigurationManager.UpdateTransportControls();
             ConfigurationManager.Save();
