@@ -124,10 +124,7 @@ namespace Components.UI.PTZ.Models
         }
     }
 
-    /// <summary>
-    /// The IP settings use the serial settings builder type as their data model.
-    /// </summary>
-    public class Connection_IP : ViewModel<FrameWork.Data.PTZ.config.Types.connection_serial_setting.Builder>
+    public class Connection_IP : ViewModel<FrameWork.Data.PTZ.config.Types.connection_ip_setting.Builder>
     {
         private string _address;
         private int _port;
