@@ -300,8 +300,10 @@ namespace Components.UI.RemoteCapture
         }
         public object ConvertBack(object value, Type TargetType, object param, System.Globalization.CultureInfo Culture)
         {
-            // Writing back always returns the parameter's number, even when the button is being
-            // unchecked.
+            // A checked button writes back the parameter's number. An unchecked one writes back
+            // nothing, as the checked button of its group sets the source.
+            if ((bool)value == false)
+                return Binding.DoNothing;
             if (TargetType == typeof(double))
             {
                 return FixedConvert.ToDouble(param.ToString());

@@ -140,10 +140,13 @@ namespace Modules2.Replay.WPF
 
         /// <summary>
         /// Used for radio-button style bindings: when written back, the source gets the parameter's
-        /// number, whatever the checked state is.
+        /// number if the button is checked, and nothing if it is unchecked.
         /// </summary>
         public object ConvertBack(object value, Type TargetType, object param, System.Globalization.CultureInfo Culture)
         {
+            if ((bool)value == false)
+                return Binding.DoNothing;
+
             if (TargetType == typeof(double))
                 return FixedConvert.ToDouble(param.ToString());
 
@@ -176,7 +179,7 @@ namespace Modules2.Replay.WPF
 
         public object ConvertBack(object value, Type TargetType, object param, System.Globalization.CultureInfo Culture)
         {
-            // As with the equal case, write-back always yields the parameter's number.
+            // Write-back always yields the parameter's number, whatever the checked state.
             return int.Parse(param.ToString());
         }
 
