@@ -284,12 +284,10 @@ namespace Components.UI.LiveSetControls
 			if (thumb == null || elem == null)
 				return;
 
-			// A new element replaces nothing: if the grid already holds a child it is cleared and
-			// the new element is not added, so a second assignment empties the slot.
+			// A new element replaces the child the grid already holds.
 			if (elem == null || thumb.CompComboGrid.Children.Count > 0)
 			{
 				thumb.CompComboGrid.Children.Clear();
-				return;
 			}
 
 			thumb.CompComboGrid.Children.Add(elem);

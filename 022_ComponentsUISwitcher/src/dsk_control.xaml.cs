@@ -1062,15 +1062,15 @@ namespace Components.UI.Switcher
 		{
 			var dsk = sender as DSK_Control;
 			var newValue = e.NewValue as FrameworkElement;
-			// A null value, or any value set while the grid already holds a child, clears the
-			// grid. A new element is added only when the grid is empty.
+			// A null value clears the grid. A new element replaces the child the grid already
+			// holds.
 			if (newValue == null || dsk.CompComboGrid.Children.Count > 0)
 			{
 				dsk.CompComboGrid.Children.Clear();
-				return;
 			}
 
-			dsk.CompComboGrid.Children.Add(newValue);
+			if (newValue != null)
+				dsk.CompComboGrid.Children.Add(newValue);
 		}
 
 		private static void DP_Changed(object sender, DependencyPropertyChangedEventArgs e)
