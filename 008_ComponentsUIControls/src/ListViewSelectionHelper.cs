@@ -290,9 +290,17 @@ namespace Components.UI.Controls
                 {
                     // Positions are in list coordinates. When the content scrolls, the anchor
                     // moves the other way so it stays on the same content. For example, an anchor
-                    // at Y=100 becomes Y=70 after scrolling down 30.
-                    _startPos.Y -= scrollChange.VerticalChange;
-                    _lastPos.Y -= scrollChange.VerticalChange;
+                    // at Y=100 becomes Y=70 after scrolling down 30 pixels. A list that scrolls by
+                    // items gives the change in items, which the first shown item's height turns
+                    // into pixels: 2 items of 20 pixels move the anchor up 40.
+                    double itemHeight = 1;
+                    ScrollViewer sv = GetScrollviewer(lvSender);
+                    FrameworkElement firstItem = sv == null ? null : lvSender.ItemContainerGenerator.ContainerFromIndex((int)sv.VerticalOffset) as FrameworkElement;
+                    if (firstItem != null && sv.CanContentScroll && VisualTreeHelper.GetParent(firstItem) is System.Windows.Controls.Primitives.IScrollInfo
+                        && VirtualizingPanel.GetScrollUnit(lvSender) == ScrollUnit.Item)
+                        itemHeight = firstItem.ActualHeight;
+                    _startPos.Y -= scrollChange.VerticalChange * itemHeight;
+                    _lastPos.Y -= scrollChange.VerticalChange * itemHeight;
 
                     _startPos.X -= scrollChange.HorizontalChange;
                     _lastPos.X -= scrollChange.HorizontalChange;                 
