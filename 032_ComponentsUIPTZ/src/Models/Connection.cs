@@ -124,6 +124,9 @@ namespace Components.UI.PTZ.Models
         }
     }
 
+    /// <summary>
+    /// The IP settings use the IP settings builder type as their data model.
+    /// </summary>
     public class Connection_IP : ViewModel<FrameWork.Data.PTZ.config.Types.connection_ip_setting.Builder>
     {
         private string _address;
