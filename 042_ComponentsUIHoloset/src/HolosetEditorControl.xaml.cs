@@ -642,20 +642,25 @@ namespace Components.UI.Holoset
                 else
                     _settingsUpdated = false;
 
+                // The names are read once per pass, so the cache below is marked with the files
+                // this pass loaded, not with a newer choice made while the load ran.
+                string imageFile = _backgroundImageFileName, alphaImageFile = _backgroundAlphaImageFileName;
+                bool maskInverted = _maskInverted;
+
                 NetUtilities.InvokeIfNecessary(() => { if (Application.Current != null && Application.Current.MainWindow != null) Application.Current.MainWindow.Cursor = Cursors.Wait; });
 
                 // The cube map is reloaded only when the image or mask path changed, or when the
                 // invert flag changed while both an image and a mask are set. Changes to field of
                 // view alone skip the reload and only re-project the existing cube map below.
-                if (_cubeMapImageFile != _backgroundImageFileName ||
-                    _cubeMapAlphaImageFile != _backgroundAlphaImageFileName ||
-                    (!string.IsNullOrEmpty(_backgroundImageFileName) && !string.IsNullOrEmpty(_backgroundAlphaImageFileName) && _cubeMaskInverted != _maskInverted))
+                if (_cubeMapImageFile != imageFile ||
+                    _cubeMapAlphaImageFile != alphaImageFile ||
+                    (!string.IsNullOrEmpty(imageFile) && !string.IsNullOrEmpty(alphaImageFile) && _cubeMaskInverted != maskInverted))
                 {
                     // Holds the previous cube map so it is released only after the new one is in
                     // place. The shared grid state is never released because it is reused each
                     // time the image is cleared.
                     var lastCubeMapTemp = lastCubeMap;
-                    if (String.IsNullOrEmpty(_backgroundImageFileName))
+                    if (String.IsNullOrEmpty(imageFile))
                     {
                         lastCubeMap = _gridState;
                         _cubeMapResolution = _gridResolution;
@@ -681,9 +686,9 @@ namespace Components.UI.Holoset
                         // A missing file or a failed load leaves the cached file names unchanged,
                         // so the same settings are retried on the next UpdateSettings rather than
                         // being marked as applied.
-                        if (!File.Exists(_backgroundImageFileName))
+                        if (!File.Exists(imageFile))
                             continue;
-                        var state = _holosetPreview.LoadCubeMapImage(_backgroundImageFileName, File.Exists(_backgroundAlphaImageFileName) ? _backgroundAlphaImageFileName : null, _maskInverted);
+                        var state = _holosetPreview.LoadCubeMapImage(imageFile, File.Exists(alphaImageFile) ? alphaImageFile : null, maskInverted);
                         if (Equals(state, System.IntPtr.Zero))
                             continue;
                         lastCubeMap = state;
@@ -705,9 +710,9 @@ namespace Components.UI.Holoset
                     if (lastCubeMapTemp != default(IntPtr) && lastCubeMapTemp != _gridState)
                         _holosetPreview.ReleaseCubeMapState(lastCubeMapTemp);
                 }
-                _cubeMapImageFile = _backgroundImageFileName;
-                _cubeMapAlphaImageFile = _backgroundAlphaImageFileName;
-                _cubeMaskInverted = _maskInverted;
+                _cubeMapImageFile = imageFile;
+                _cubeMapAlphaImageFile = alphaImageFile;
+                _cubeMaskInverted = maskInverted;
 
                 // The map is re-projected at 512, then 1024, then 2048 so a coarse preview appears
                 // quickly. Each step stops as soon as new settings arrive, so a newer request
