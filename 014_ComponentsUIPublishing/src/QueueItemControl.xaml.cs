@@ -242,7 +242,8 @@ namespace Components.UI.Publishing
     private void OnLoaded(object sender, RoutedEventArgs e)
     {
       // Loaded is unsubscribed first, so if the control is unloaded and loaded again the handlers
-      // below are not attached a second time.
+      // below are not attached a second time. Only the account manager handlers are detached at
+      // unload, and OnReloaded attaches them again.
       Loaded -= OnLoaded;
 
       GridHandler.AddInstance();
@@ -260,10 +261,7 @@ namespace Components.UI.Publishing
             CommentCell_tb.IsVisibleChanged += OnCommentCellIsVisibleChanged;
 			TitleCell_tb.PreviewKeyDown += OnTextPreviewKeyDown;
 			CommentCell_tb.PreviewKeyDown += OnTextPreviewKeyDown;
-            AccountManager.AccountsPropertyChanged += (obj, args) =>
-			{
-				UpdateAccountItems();
-			};
+            AccountManager.AccountsPropertyChanged += OnAccountsPropertyChanged;
 			PreviewDragEnter += OnDragEnter;
 			PreviewDragLeave += OnDragLeave;
 			PreviewDragOver += OnDragOver;
@@ -308,6 +306,11 @@ namespace Components.UI.Publishing
     }
 
     private void OnDataInitialized(object sender, EventArgs e)
+    {
+      UpdateAccountItems();
+    }
+
+    private void OnAccountsPropertyChanged(object sender, EventArgs e)
     {
       UpdateAccountItems();
     }
@@ -702,7 +705,19 @@ namespace Components.UI.Publishing
 		}
 
 		private void OnUnloaded(object sender, RoutedEventArgs e)
-		{ }
+		{
+			// The account manager outlives the row, so its handlers would keep the control alive.
+			AccountManager.Accounts.CollectionChanged -= OnAccountCollectionChanged;
+			AccountManager.AccountsPropertyChanged -= OnAccountsPropertyChanged;
+			Loaded += OnReloaded;
+		}
+
+		private void OnReloaded(object sender, RoutedEventArgs e)
+		{
+			Loaded -= OnReloaded;
+			AccountManager.Accounts.CollectionChanged += OnAccountCollectionChanged;
+			AccountManager.AccountsPropertyChanged += OnAccountsPropertyChanged;
+		}
 		#endregion
 
     }
