@@ -243,6 +243,16 @@ namespace Framework.Publishing.Tests
             Assert.NotEqual(id, ImportItem.Create(item.Serialize()).ID);
         }
 
+        // A new account row may be allowed to choose before any media type is given to it.
+        [Fact]
+        public void ClipsMediaTypeSelectedReadsBeforeAnyMediaTypeIsGiven()
+        {
+            var info = new AccountInfo { CanSetMediaType = true };
+            Assert.False(info.ClipsMediaTypeSelected);
+            info.MediaType = MediaType.Clips;
+            Assert.True(info.ClipsMediaTypeSelected);
+        }
+
         [Fact]
         public void UploadFailsWhenTheSitePluginIsMissing()
         {

@@ -395,12 +395,11 @@ namespace Framework.Publishing.Descriptors
 
         /// <summary>
         /// Computed from CanSetMediaType and SelectedMediaType. The setter stores nothing and only
-        /// raises the notification. SelectedMediaType must not be null when this is read with
-        /// CanSetMediaType true, or ToLower throws.
+        /// raises the notification. No media type given yet reads as false.
         /// </summary>
         public bool ClipsMediaTypeSelected
         {
-            get { return CanSetMediaType && SelectedMediaType.ToLower().Contains("clip"); }
+            get { return CanSetMediaType && SelectedMediaType != null && SelectedMediaType.ToLower().Contains("clip"); }
             set { NotifyPropertyChanged("ClipsMediaTypeSelected"); }
         }
 
