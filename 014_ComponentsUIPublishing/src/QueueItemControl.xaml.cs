@@ -717,6 +717,8 @@ namespace Components.UI.Publishing
 			Loaded -= OnReloaded;
 			AccountManager.Accounts.CollectionChanged += OnAccountCollectionChanged;
 			AccountManager.AccountsPropertyChanged += OnAccountsPropertyChanged;
+			// Account changes made while the row was unloaded are taken in now.
+			UpdateAccountItems();
 		}
 		#endregion
 
