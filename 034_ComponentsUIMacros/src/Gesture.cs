@@ -398,8 +398,8 @@ namespace Components.UI.Macros
                             modifiers.Add(item);
                         }
                     }
-                    // The comparer returns -1 for a pair already in CTRL, ALT, SHIFT, WIN order
-                    // and 0 for every other pair.
+                    // The comparer returns -1 for a pair already in CTRL, ALT, SHIFT, WIN order,
+                    // 1 for a pair the other way round and 0 for a modifier with itself.
                     modifiers.Sort((left, right) =>
                     {
                         if (left == "CTRL" && right == "ALT")
