@@ -398,8 +398,8 @@ namespace Components.UI.Macros
                             modifiers.Add(item);
                         }
                     }
-                    // The comparer returns -1 for a pair already in CTRL, ALT, SHIFT, WIN order
-                    // and 0 for every other pair.
+                    // The comparer returns -1 for a pair already in CTRL, ALT, SHIFT, WIN order,
+                    // 1 for a pair the other way round and 0 for a modifier with itself.
                     modifiers.Sort((left, right) =>
                     {
                         if (left == "CTRL" && right == "ALT")
@@ -670,7 +670,7 @@ namespace Components.UI.Macros
                     int index = 0;
                     // The array has one slot for each part except the key.
                     string[] modifiers = new string[splitValue.Length - 1];
-                    while (index < modifiers.Length)
+                    if (index < modifiers.Length)
                     {
                         if (splitValue.Contains("CTRL"))
                             modifiers[index++] = "CTRL";
@@ -685,7 +685,7 @@ namespace Components.UI.Macros
                             modifiers[index++] = "WIN";
                     }
 
-                    _UserFriendlyValue = string.Join(" + ", modifiers) + string.Format(" + {0}", key);
+                    _UserFriendlyValue = string.Join(" + ", modifiers.Take(index).Concat(new[] { key }));
                 }
                 else
                     _UserFriendlyValue = key;
