@@ -99,9 +99,9 @@ namespace Components.UI.Controls
             if (Int32.TryParse(currentvalstring, out currentval) == false)
                 currentval = defaultval;
 
-            // Acts as overtype: as many characters as are typed are removed at the caret before
-            // the new text is inserted.
-            currenttext = currenttext.Remove(this.CaretIndex, e.Text.Length);
+            // Acts as overtype: as many characters as are typed (up to the end of the text) are
+            // removed at the caret before the new text is inserted.
+            currenttext = currenttext.Remove(this.CaretIndex, Math.Min(e.Text.Length, currenttext.Length - this.CaretIndex));
             currenttext = currenttext.Insert(this.CaretIndex, e.Text);
             // Text equal to the bare FormatString counts as 0.
             if (currenttext == FormatString)
