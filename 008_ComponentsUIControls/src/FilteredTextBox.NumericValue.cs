@@ -91,10 +91,10 @@ namespace Components.UI.Controls
             int defaultval = Value;
 
             string currenttext = Text;
-            // Characters that appear anywhere in FormatString are stripped from both ends, leaving
-            // the numeric part.
-            string currentvalstring = Text.TrimStart(FormatString.ToCharArray());
-            currentvalstring = currentvalstring.TrimEnd(FormatString.ToCharArray());
+            // Characters that appear in FormatString outside its {0} are stripped from both ends,
+            // leaving the numeric part.
+            string currentvalstring = Text.TrimStart(FormatString.Replace("{0}", "").ToCharArray());
+            currentvalstring = currentvalstring.TrimEnd(FormatString.Replace("{0}", "").ToCharArray());
             int currentval;
             if (Int32.TryParse(currentvalstring, out currentval) == false)
                 currentval = defaultval;
@@ -107,8 +107,8 @@ namespace Components.UI.Controls
             if (currenttext == FormatString)
                 currenttext = "0";
 
-            currentvalstring = currenttext.TrimStart(FormatString.ToCharArray());
-            currentvalstring = currentvalstring.TrimEnd(FormatString.ToCharArray());
+            currentvalstring = currenttext.TrimStart(FormatString.Replace("{0}", "").ToCharArray());
+            currentvalstring = currentvalstring.TrimEnd(FormatString.Replace("{0}", "").ToCharArray());
             // The keystroke is rejected if the resulting text does not parse or falls outside
             // MinValue to MaxValue. Both limits default to 0, so by default only 0 is accepted.
             if (Int32.TryParse(currentvalstring, out currentval) == false)
@@ -133,7 +133,7 @@ namespace Components.UI.Controls
                 return;
             caret.Visibility = Visibility.Hidden;
             // Focus loss is the only point where typed text is written back into Value.
-            Value = Int32.Parse(Text.TrimStart(FormatString.ToCharArray()).TrimEnd(FormatString.ToCharArray()));
+            Value = Int32.Parse(Text.TrimStart(FormatString.Replace("{0}", "").ToCharArray()).TrimEnd(FormatString.Replace("{0}", "").ToCharArray()));
         }
     }
 }
