@@ -133,7 +133,7 @@ namespace Components.UI.Controls
                 return;
             caret.Visibility = Visibility.Hidden;
             // Focus loss is the only point where typed text is written back into Value.
-            Value = Int32.Parse(Text.TrimStart(FormatString.Replace("{0}", "").ToCharArray()).TrimEnd(FormatString.Replace("{0}", "").ToCharArray()));
+            Value = Int32.TryParse(Text.TrimStart(FormatString.Replace("{0}", "").ToCharArray()).TrimEnd(FormatString.Replace("{0}", "").ToCharArray()), out int value) ? value : 0;
         }
     }
 }
