@@ -62,7 +62,7 @@ namespace Components.UI.Controls
         {
             var txtbx = d as FilteredTextBox;
             if ((int)e.NewValue > 0)
-                txtbx.Text = String.Format(txtbx.FormatString, e.NewValue);
+                txtbx.Text = String.Format(txtbx.FormatString ?? "{0}", e.NewValue);
             else
                 txtbx.Text = "";
             txtbx.caret.Visibility = Visibility.Hidden;
