@@ -243,7 +243,8 @@ namespace Modules.UI
 
         #region Dispose
         /// <summary>
-        /// Only the two wait handles are released. Calling it again does nothing.
+        /// Stops the timer, detaches the shortcut handlers, lets the update thread end and then
+        /// releases the two wait handles. Calling it again does nothing.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -251,6 +252,16 @@ namespace Modules.UI
             {
                 if (disposing)
                 {
+                    m_IsExiting = true;
+                    _ThrottleTimer.Dispose();
+                    Shortcuts.GetShortcuts().RemoveFromShortcut("surface_disconnected", OnSurfaceDisconnected);
+                    foreach (var shortcut in new[] { "cs_macro_changed", "cs_shift_changed", "cs_ctrl_changed", "cs_alt_changed", "cs_ptz_sel_changed", "cs_ptz_str_changed", "cs_ptz_cal_changed", "cs_ptz_auto_focus_changed", "cs_ptz_auto_iris_changed", "cs_mem_changed", "cs_comp_changed", "cs_frmbfr_sel_changed", "cs_frmbfr_sel_anim_prst_changed", "cs_frmbfr_sel_data_prst_changed", "joystick_reset_vectors" })
+                        Shortcuts.GetShortcuts().RemoveFromShortcut(shortcut, OnCsModifierShortcut);
+                    // Both waits are released so the update thread sees the exit flag and ends
+                    // before its handles go.
+                    _ThrottleResetEvent.Set();
+                    _DeltaResetEvent.Set();
+                    m_updateThread.Join(MILLISECONDS_BETWEEN_UPDATES);
                     _ThrottleResetEvent.Dispose();
                     _DeltaResetEvent.Dispose();
                 }
@@ -596,9 +607,9 @@ namespace Modules.UI
 
 
 	    /// <summary>
-	    /// Runs until the session's save-for-exit event sets m_IsExiting. Exceptions from a pass
-	    /// are logged and the loop carries on, so one failing shortcut cannot stop the joystick
-	    /// stream.
+	    /// Runs until the session's save-for-exit event or Dispose sets m_IsExiting. Exceptions
+	    /// from a pass are logged and the loop carries on, so one failing shortcut cannot stop the
+	    /// joystick stream.
 	    /// </summary>
 	    private void UpdateDeltasThreadProc()
         {

@@ -50,7 +50,8 @@ namespace Modules.UI.Tests
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationFramework,") ? typeof(DelegateDispatchTests).Assembly : null;
             string file = Path.Combine(Path.GetTempPath(), "t026_shortcuts_" + Guid.NewGuid().ToString("N") + ".xml");
             new XElement("shortcuts", new XElement("shortcut", new XAttribute("name", "v1_a_select_color_group")),
-                new XElement("shortcut", new XAttribute("name", "v1_c_select_color_group"))).Save(file);
+                new XElement("shortcut", new XAttribute("name", "v1_c_select_color_group")),
+                new XElement("shortcut", new XAttribute("name", "surface_disconnected"))).Save(file);
             Shortcuts.GetShortcuts().AddFilter(new Taken());
             Shortcuts.GetShortcuts().InitShortcuts("Test" + Guid.NewGuid().ToString("N") + "|shortcuts:response", "surface:command", file);
         }
@@ -111,6 +112,24 @@ namespace Modules.UI.Tests
             swit45.SelectDelegate(0);
             Assert.Equal(new[] { "main", "v1" }, seen.OldSelection.Select(o => o.Prefix).ToArray());
             Assert.Equal(new[] { "main" }, seen.NewSelection.Select(o => o.Prefix).ToArray());
+        }
+
+        static IEnumerable<object> SurfaceDisconnectedHandlers()
+        {
+            var handlers = (System.Delegate)typeof(ShortcutHandlerPair).GetField("Handler", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(Shortcuts.GetShortcuts().FindShortcutHandlerPair("surface_disconnected"));
+            return handlers == null ? new object[0] : handlers.GetInvocationList().Select(h => h.Target);
+        }
+
+        // A disposed joystick delegate is detached from the surface shortcuts, so a disconnect no longer reaches it.
+        [Fact]
+        public void DisposedJoystickDelegateLeavesTheSurfaceShortcuts()
+        {
+            OpenSession(new XAttribute("joystick_delegate_flags", "2"));
+            var joystick = new JoystickDelegate();
+            Assert.Contains(joystick, SurfaceDisconnectedHandlers());
+            joystick.Dispose();
+            Assert.DoesNotContain(joystick, SurfaceDisconnectedHandlers());
         }
     }
 }
