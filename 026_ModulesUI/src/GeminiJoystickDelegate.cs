@@ -240,7 +240,8 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Only the two wait handles are released here; the update thread is told to end.
+        /// Stops the timer, detaches the disconnect handler, lets the update thread end and then
+        /// releases the two wait handles.
         /// </summary>
         private void Dispose(bool disposing)
         {
@@ -249,6 +250,13 @@ namespace Modules.UI
                 if (disposing)
                 {
                     m_IsExiting = true;
+                    _ThrottleTimer.Dispose();
+                    Shortcuts.GetShortcuts().RemoveFromShortcut("surface_disconnected", OnSurfaceDisconnected);
+                    // Both waits are released so the update thread sees the exit flag and ends
+                    // before its handles go.
+                    _ThrottleResetEvent.Set();
+                    _DeltaResetEvent.Set();
+                    m_updateThread.Join(MILLISECONDS_BETWEEN_UPDATES);
                     _ThrottleResetEvent.Dispose();
                     _DeltaResetEvent.Dispose();
                 }

@@ -570,8 +570,8 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Both handles are released on either path. The thread may still be waiting on the event,
-        /// and the session-exit handler stays attached.
+        /// Both handles are released on either path. On Dispose the waiting thread is released
+        /// first, so it sees IsExiting and ends; the session-exit handler stays attached.
         /// </summary>
         private void Dispose(bool disposing)
         {
@@ -582,6 +582,8 @@ namespace Modules.UI
                 }
                 IsExiting = true;
                 _ThrottleTimer.Dispose();
+                if (disposing)
+                    _ThrottleResetEvent.Set();
                 _ThrottleResetEvent.Dispose();
                 _Disposed = true;
             }
