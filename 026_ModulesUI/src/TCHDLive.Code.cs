@@ -78,6 +78,7 @@ namespace Modules.UI
         {
           NetUtilities.BeginInvokeIfNecessary(new Action(() =>
           {
+            if (m_AudioMixer == null) return;
             prevControl.UpdateSupportsAudioSlider(m_AudioMixer.AudioMixerConfig.ActivePreset.Inputs.Count());
             if (prevControl.VideoSource.WindowSettings.SupportsAudioSlider == AudioSliderType.Input)
             {
@@ -101,7 +102,7 @@ namespace Modules.UI
           }));
         };
         // The initial sync runs only when a mixer exists; the event handlers above and below
-        // dereference m_AudioMixer without this check.
+        // make the same check when they run.
         if (m_AudioMixer != null)
         {
           prevControl.UpdateSupportsAudioSlider(m_AudioMixer.AudioMixerConfig.ActivePreset.Inputs.Count());
@@ -132,6 +133,7 @@ namespace Modules.UI
         {
           NetUtilities.BeginInvokeIfNecessary(new Action(() =>
           {
+            if (m_AudioMixer == null) return;
             prevControl.UpdateSupportsAudioSlider(m_AudioMixer.AudioMixerConfig.ActivePreset.Inputs.Count());
             if (prevControl.VideoSource.WindowSettings.SupportsAudioSlider == AudioSliderType.Input)
             {
