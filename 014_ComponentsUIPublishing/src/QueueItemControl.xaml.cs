@@ -290,7 +290,7 @@ namespace Components.UI.Publishing
 				if (controller.IsCommentEditing)
 				{
 					// Turning Focusable off and back on makes the text box give up keyboard focus,
-					// which ends the edit before the title is read.
+					// which ends the edit.
 					CommentCell_tb.Focusable = false;
 					CommentCell_tb.Focusable = true;
 				}
@@ -298,9 +298,8 @@ namespace Components.UI.Publishing
 				{
 					TitleCell_tb.Focusable = false;
 					TitleCell_tb.Focusable = true;
+					controller.Title = TitleCell_tb.Text;
 				}
-				// The title is taken from the text box whatever cell was being edited.
-				controller.Title = TitleCell_tb.Text;
 			}
 		});
     }
