@@ -2,6 +2,7 @@ using Components.UI.Controls;
 using Components.UI.Publishing.Data;
 using Framework.Publishing.Descriptors;
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -82,12 +83,35 @@ namespace Components.UI.Publishing
 
         #endregion NegitiveVisibilityProperty
 
+        /// <summary>
+        /// Panels that are loaded now. The one class handler on Window passes each click to them,
+        /// so an unloaded panel is not held by it.
+        /// </summary>
+        private static readonly HashSet<MediaClippingPanel> LoadedPanels = new HashSet<MediaClippingPanel>();
+
+        static MediaClippingPanel()
+        {
+            // A class handler on every Window that also gets handled events, so any click outside
+            // a loaded panel closes it. It is registered once, for all panels.
+            EventManager.RegisterClassHandler(typeof(Window), Mouse.MouseDownEvent,
+                new MouseButtonEventHandler(OnAnyWindowMouseDown), true);
+        }
+
+        private static void OnAnyWindowMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            // A copy is walked, as closing a panel unloads it and takes it out of the set.
+            foreach (var panel in new List<MediaClippingPanel>(LoadedPanels))
+                panel.OnWindowLostFocus(sender, e);
+        }
+
         public MediaClippingPanel()
         {
             // Required to initialize variables
             if (System.ComponentModel.DesignerProperties.GetIsInDesignMode(this) == false)
             {
                 Loaded += OnLoaded;
+                Loaded += (sender, e) => LoadedPanels.Add(this);
+                Unloaded += (sender, e) => LoadedPanels.Remove(this);
             }
 
             InitializeComponent();
@@ -126,11 +150,6 @@ namespace Components.UI.Publishing
             PreviewKeyDown += OnPreviewKeyDown;
 
             SetMediaInfo();
-            // A class handler on every Window that also gets handled events, so any click outside
-            // the panel closes it. It is registered each time the panel loads and is never
-            // removed.
-            EventManager.RegisterClassHandler(typeof(Window), Mouse.MouseDownEvent,
-                new MouseButtonEventHandler(OnWindowLostFocus), true);
         }
 
         private void OnPreviewKeyDown(object sender, KeyEventArgs e)
