@@ -43,5 +43,17 @@ namespace Components.UI.Record.Tests
             op.Cancel();
             Assert.False(op.IsActive);
         }
+
+        // A cancelled job reads as Canceled, not Processing, and tells its state listeners.
+        [Fact]
+        public void CancelMarksJobCanceled()
+        {
+            var op = TranscodeOperation.Start(new PresetConfiguration { FileRecording = "a.mov", FileName = "a.mp4", ExportLocation = Path.GetTempPath() });
+            var changes = 0;
+            op.OnStateChanged += (sender, e) => changes++;
+            op.Cancel();
+            Assert.Equal(TranscodingState.Canceled, op.State);
+            Assert.Equal(1, changes);
+        }
     }
 }

@@ -79,6 +79,7 @@ namespace Components.UI.Record.Transcoding
                 mCancelMutex.Close();
                 mCancelMutex.Dispose();
                 IsActive = false;
+                State = TranscodingState.Canceled;
             }
         }
         /// <summary>
