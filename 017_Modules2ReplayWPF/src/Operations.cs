@@ -750,8 +750,8 @@ public partial class Operations
                         clipIndex = i;
                         break;
                     }
-                // Camera accepts 0 through NumInputs inclusive.
-                if (!string.IsNullOrEmpty(cidstr) && int.TryParse(cidstr, out nid) && nid >= 0 && nid <= m_Model.NumInputs)
+                // Camera accepts 1 through NumInputs inclusive.
+                if (!string.IsNullOrEmpty(cidstr) && int.TryParse(cidstr, out nid) && nid >= 1 && nid <= m_Model.NumInputs)
                     camera = nid;
             }
 
