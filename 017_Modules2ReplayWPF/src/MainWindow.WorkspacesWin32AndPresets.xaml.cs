@@ -832,6 +832,7 @@ namespace Modules2.Replay.WPF
 
 				case NativeMethods.WM_LBUTTONDOWN:
 					was_button_down = true;
+					main_window.m_LastWin32MouseDown = DateTime.Now;
 					mouse_events.Add(new MouseButtonEventArgs(Mouse.PrimaryDevice, ms, MouseButton.Left) { RoutedEvent = Mouse.PreviewMouseDownEvent });
 					mouse_events.Add(new MouseButtonEventArgs(Mouse.PrimaryDevice, ms, MouseButton.Left) { RoutedEvent = Mouse.MouseDownEvent });
 					break;
@@ -862,8 +863,8 @@ namespace Modules2.Replay.WPF
 					return (IntPtr)1;
 
 				// A double click counts only if it arrives within the system double-click time of
-				// the previous double-click message. m_LastWin32MouseDown is updated only in this
-				// case, not on button down.
+				// the previous left button press. m_LastWin32MouseDown is updated on button down
+				// and here, as a double-click message is itself a press.
 				case NativeMethods.WM_LBUTTONDBLCLK:
 					// Detects a WM_LBUTTONDBLCLK from an overlay/external window...
 					DateTime dt = DateTime.Now;
