@@ -388,8 +388,8 @@ namespace Components.UI.Macros
                 // When there is more than 1 key sort the items so that they are order CTRL+ALT+SHIFT+WIN
                 if (splitValue.Length > 1)
                 {
-                    // Modifiers overwrite the leading slots in CTRL, ALT, SHIFT, WIN order. The
-                    // other slots keep their positions from the input.
+                    // Modifiers fill the leading slots in CTRL, ALT, SHIFT, WIN order. The other
+                    // keys follow them in their input order.
                     List<string> modifiers = new List<string>();
                     foreach (string item in splitValue)
                     {
@@ -421,10 +421,12 @@ namespace Components.UI.Macros
 
                         return 0;
                     });
+                    string[] keys = splitValue.Where(item => !modifiers.Contains(item)).ToArray();
                     for (int i = 0; i < modifiers.Count; i++)
                     {
                         splitValue[i] = modifiers[i];
                     }
+                    keys.CopyTo(splitValue, modifiers.Count);
                 }
 
                 _Value = string.Join("+", splitValue);

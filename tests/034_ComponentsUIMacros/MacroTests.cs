@@ -184,6 +184,14 @@ namespace Components.UI.Macros.Tests
             Assert.Equal("CTRL + SHIFT + B", new Gesture(GestureType.Keyboard, "Shift+Control+A+B").UserFriendlyValue);
         }
 
+        [Fact]
+        public void KeyboardGestureWrittenKeyFirstKeepsItsKey()
+        {
+            Gesture gesture = new Gesture(GestureType.Keyboard, "A+Control");
+            Assert.Equal("CTRL+A", gesture.Value);
+            Assert.Equal("CTRL + A", gesture.UserFriendlyValue);
+        }
+
         // 026's command handler hands each input_config to SetInputConfiguration before the mappings
         // load: a mapping whose condition asks for two hardware inputs is kept only then.
         [Fact]
