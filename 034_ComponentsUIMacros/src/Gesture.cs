@@ -232,11 +232,12 @@ namespace Components.UI.Macros
 
         public void Reset()
         {
-            _Value = string.Empty;
+            _UserFriendlyValue = _Value = string.Empty;
             _Type = GestureType.Keyboard;
 
             NotifyPropertyChanged("Type");
             NotifyPropertyChanged("Value");
+            NotifyPropertyChanged("UserFriendlyValue");
         }
 
         public void Trigger()

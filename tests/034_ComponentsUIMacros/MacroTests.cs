@@ -192,6 +192,19 @@ namespace Components.UI.Macros.Tests
             Assert.Equal("CTRL + A", gesture.UserFriendlyValue);
         }
 
+        [Fact]
+        public void ResetGestureClearsItsDisplayTextAndSaysSo()
+        {
+            Gesture gesture = new Gesture(GestureType.Keyboard, "Control+A");
+            var changed = new List<string>();
+            ((System.ComponentModel.INotifyPropertyChanged)gesture).PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            gesture.Reset();
+
+            Assert.Equal("", gesture.UserFriendlyValue);
+            Assert.Contains("UserFriendlyValue", changed);
+        }
+
         // 026's command handler hands each input_config to SetInputConfiguration before the mappings
         // load: a mapping whose condition asks for two hardware inputs is kept only then.
         [Fact]
