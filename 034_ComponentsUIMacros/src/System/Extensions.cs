@@ -47,7 +47,7 @@ namespace System
         /// <summary>
         /// Returns the first ancestor whose type is exactly T, not a subclass of it. It tries the
         /// logical tree first and falls back to the non-public VisualParent property when obj has
-        /// no logical parent. When obj itself is already a T, sender is returned instead of obj.
+        /// no logical parent. When obj itself is already a T, obj is returned.
         /// </summary>
         public static T GetVisualParent<T>(this UIElement sender, DependencyObject obj) where T : UIElement
         {
@@ -61,13 +61,11 @@ namespace System
                         var parentObject = System.Windows.LogicalTreeHelper.GetParent(obj);
                         if (parentObject == null)
                         {
-                            // The lookup is made on sender, not on obj, so the fallback climbs
-                            // from sender's visual parent even though the logical test was done on
-                            // obj.
-                            var parentObjProp = sender.GetType().GetProperty("VisualParent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.CreateInstance);
+                            // The fallback climbs from obj's visual parent.
+                            var parentObjProp = obj.GetType().GetProperty("VisualParent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.CreateInstance);
                             if (parentObjProp != null)
                             {
-                                var pObj = parentObjProp.GetValue(sender, null) as DependencyObject;
+                                var pObj = parentObjProp.GetValue(obj, null) as DependencyObject;
                                 if (pObj != null)
                                 {
                                     DependencyObject prevLogicalParent = null;
@@ -112,7 +110,7 @@ namespace System
                         return (parentObject as T);
                     }
                 }
-                return (sender as T);
+                return (obj as T);
             }
             return null;
         }
