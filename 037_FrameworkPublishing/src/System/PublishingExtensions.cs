@@ -30,7 +30,7 @@ namespace System
                     DependencyObject parentValue = LogicalTreeHelper.GetParent(obj);
                     if (parentValue == null)
                     {
-                        parentValue = (DependencyObject)sender.GetType().GetProperty("VisualParent", BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.CreateInstance).GetValue(sender, null);
+                        parentValue = (DependencyObject)obj.GetType().GetProperty("VisualParent", BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.CreateInstance).GetValue(obj, null);
                         if (parentValue != null)
                         {
                             DependencyObject setValue = null;
@@ -54,7 +54,7 @@ namespace System
                     }
                     return parentValue as T;
                 }
-                return sender as T;
+                return obj as T;
             }
             else
             {
