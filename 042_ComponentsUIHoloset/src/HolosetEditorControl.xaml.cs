@@ -1072,7 +1072,6 @@ namespace Components.UI.Holoset
                     }
 
                     // Load project settings
-                    FileName = filename;
                     var path = Path.GetDirectoryName(filename);
 
                     var image = (String)xBackground.Attribute("image");
@@ -1106,6 +1105,7 @@ namespace Components.UI.Holoset
                             }
                         }
                     }
+                    FileName = filename;
                     backgroundImageBrowser.SetItem(image, true);
 
                     MaskInvertCheckbox.IsChecked = xBackground.Attribute("mask_inverted") != null ? (Boolean)xBackground.Attribute("mask_inverted") : false;
