@@ -1109,6 +1109,7 @@ namespace Components.UI.Holoset
                     backgroundImageBrowser.SetItem(image, true);
 
                     MaskInvertCheckbox.IsChecked = xBackground.Attribute("mask_inverted") != null ? (Boolean)xBackground.Attribute("mask_inverted") : false;
+                    Mask_combo.SelectedFile = null;
                     if (xBackground.Attribute("mask") != null)
                     {
                         var mask = (String)xBackground.Attribute("mask");
