@@ -629,6 +629,20 @@ namespace Components.UI.Holoset
         private void CubeMapThread()
         {
             IntPtr lastCubeMap = IntPtr.Zero;
+            // Ends the loading state that a chosen image or mask starts, unless a newer request
+            // is pending: the background controls are enabled, the loading text hidden and the
+            // wait cursor cleared.
+            Action loadingDone = () =>
+            {
+                if (!_settingsUpdated)
+                    NetUtilities.InvokeIfNecessary(() =>
+                    {
+                        this.Background_Controls_grid.IsEnabled = true;
+                        loadingIndicator.Visibility = Visibility.Hidden;
+                        if (Application.Current != null && Application.Current.MainWindow != null)
+                            Application.Current.MainWindow.Cursor = null;
+                    });
+            };
 
             while (true)
             {
@@ -685,12 +699,19 @@ namespace Components.UI.Holoset
                     {
                         // A missing file or a failed load leaves the cached file names unchanged,
                         // so the same settings are retried on the next UpdateSettings rather than
-                        // being marked as applied.
+                        // being marked as applied. The loading state still ends, so the user can
+                        // choose again.
                         if (!File.Exists(imageFile))
+                        {
+                            loadingDone();
                             continue;
+                        }
                         var state = _holosetPreview.LoadCubeMapImage(imageFile, File.Exists(alphaImageFile) ? alphaImageFile : null, maskInverted);
                         if (Equals(state, System.IntPtr.Zero))
+                        {
+                            loadingDone();
                             continue;
+                        }
                         lastCubeMap = state;
                         _cubeMapResolution = _holosetPreview.CubeMapSize(lastCubeMap);
                         NetUtilities.InvokeIfNecessary(() =>
