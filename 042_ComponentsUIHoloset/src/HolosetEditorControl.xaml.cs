@@ -562,12 +562,12 @@ namespace Components.UI.Holoset
                 double y;
                 if (_cameraMode == 0)
                 {
-                    // Rectilinear case: the horizontal angle is spread over the image width, and
-                    // the tangent of half a pixel angle is scaled by the height. For example, a 90
+                    // Rectilinear case: the tangent of half the horizontal angle is spread over
+                    // half the image width and scaled by half the height. For example, a 90
                     // degree field of view on a 2:1 image gives a half-width tangent of 1. Scaled
                     // by the 1:2 aspect this becomes 0.5, and the vertical field is 2 times
                     // atan(0.5), about 53 degrees.
-                    y = Math.Atan(Math.Tan(_x_fov * (float)Math.PI / 180 / _cubeMapResolution.Width * .5) * 2 * _cubeMapResolution.Height * .5) * 2;
+                    y = Math.Atan(Math.Tan(_x_fov * (float)Math.PI / 180 * .5) / _cubeMapResolution.Width * 2 * _cubeMapResolution.Height * .5) * 2;
                     _y_fov = y * 180 / (float)Math.PI;
                 }
                 else
