@@ -17,7 +17,7 @@ namespace FrameWork.Communication3.xml
     {
         int m_id;
 
-        sealed class body { public string text; public int refs = 1; public IntPtr wide; }
+        sealed class body { public string text; public int refs = 1; public IntPtr wide, narrow; }
 
         public static void* New(int size) { return NativeHeap.New((uint)size); }
         public static void Delete(void* p) { NativeHeap.Delete(p); }
@@ -37,10 +37,12 @@ namespace FrameWork.Communication3.xml
         public void Dispose()
         {
             body b = Handles.Remove<body>(m_id);
-            if (b != null) Text.Free(ref b.wide);
+            if (b != null) { Text.Free(ref b.wide); Text.Free(ref b.narrow); }
         }
 
         public char* get_wide_data() { body b = Handles.Get<body>(m_id); return Text.Copy(b.text, ref b.wide); }
+        /// <summary>The text in the narrow characters that Construct(sbyte*, int) reads.</summary>
+        public sbyte* get_narrow_data() { body b = Handles.Get<body>(m_id); Text.Free(ref b.narrow); b.narrow = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(b.text); return (sbyte*)b.narrow; }
 
         /// <summary>Parses the text into the node: its name, attributes and children are replaced.</summary>
         public bool Parse(FrameWork.xml.node* p_node)

@@ -88,6 +88,16 @@ namespace FrameWork.Communication.CLR.Tests
         }
 
         [Fact]
+        public unsafe void XmlGivesItsTextInNarrowAndWideCharacters()
+        {
+            using (Xml xml = new Xml("<exit/>"))
+            {
+                Assert.Equal("<exit/>", new string(xml.GetDataA()));
+                Assert.Equal("<exit/>", new string(xml.GetDataW()));
+            }
+        }
+
+        [Fact]
         public void XmlTreeReadsBackWhatWasWritten()
         {
             using (XmlTree tree = new XmlTree("<rs_recv_machinelist><rs_recv_machine name=\"cam\" connected=\"false\">on</rs_recv_machine></rs_recv_machinelist>"))

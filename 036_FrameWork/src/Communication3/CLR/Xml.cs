@@ -115,17 +115,16 @@ namespace FrameWork.Communication3.CLR
         }
 
         /// <summary>
-        /// Returns the wrapper's native pointer itself, reinterpreted as narrow characters, not a
-        /// separate copy of the data.
+        /// Returns the native message's text in narrow characters; the message owns the buffer.
         /// </summary>
         public unsafe sbyte* GetDataA()
         {
-            return  ((sbyte*)m_pUnmanagedXml);
+            return m_pUnmanagedXml->get_narrow_data();
         }
 
         public unsafe char* GetDataW()
         {
-            return ((char*)m_pUnmanagedXml);
+            return m_pUnmanagedXml->get_wide_data();
         }
 
         /// <summary>
