@@ -109,12 +109,12 @@ public partial class Xml : IDisposable {
 
   public unsafe SByte* GetDataA()
   {
-      return (SByte*)m_pUnmanagedXml;
+      return FrameWork_Communication3_xml_message_get_narrow_data_xml(m_pUnmanagedXml);
   }
 
   public unsafe Char* GetDataW()
   {
-      return (Char*)m_pUnmanagedXml;
+      return FrameWork_Communication3_xml_message_c_str_xml(m_pUnmanagedXml);
   }
 
   /// <summary>
