@@ -36,7 +36,9 @@ namespace Components.UI.Controls
 
         public TextSlider()
         {
-            Maximum = 100;
+            // No upper bound until the user of the slider sets its own range, so a field of view
+            // of 360 degrees is not clamped.
+            Maximum = double.MaxValue;
             SmallChange = 1;
             Background = Brushes.Transparent;
             Foreground = Brushes.White;
