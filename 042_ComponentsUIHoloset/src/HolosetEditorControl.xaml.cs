@@ -562,12 +562,12 @@ namespace Components.UI.Holoset
                 double y;
                 if (_cameraMode == 0)
                 {
-                    // Rectilinear case: the horizontal angle is spread over the image width, and
-                    // the tangent of half a pixel angle is scaled by the height. For example, a 90
+                    // Rectilinear case: the tangent of half the horizontal angle is spread over
+                    // half the image width and scaled by half the height. For example, a 90
                     // degree field of view on a 2:1 image gives a half-width tangent of 1. Scaled
                     // by the 1:2 aspect this becomes 0.5, and the vertical field is 2 times
                     // atan(0.5), about 53 degrees.
-                    y = Math.Atan(Math.Tan(_x_fov * (float)Math.PI / 180 / _cubeMapResolution.Width * .5) * 2 * _cubeMapResolution.Height * .5) * 2;
+                    y = Math.Atan(Math.Tan(_x_fov * (float)Math.PI / 180 * .5) / _cubeMapResolution.Width * 2 * _cubeMapResolution.Height * .5) * 2;
                     _y_fov = y * 180 / (float)Math.PI;
                 }
                 else
@@ -629,6 +629,20 @@ namespace Components.UI.Holoset
         private void CubeMapThread()
         {
             IntPtr lastCubeMap = IntPtr.Zero;
+            // Ends the loading state that a chosen image or mask starts, unless a newer request
+            // is pending: the background controls are enabled, the loading text hidden and the
+            // wait cursor cleared.
+            Action loadingDone = () =>
+            {
+                if (!_settingsUpdated)
+                    NetUtilities.InvokeIfNecessary(() =>
+                    {
+                        this.Background_Controls_grid.IsEnabled = true;
+                        loadingIndicator.Visibility = Visibility.Hidden;
+                        if (Application.Current != null && Application.Current.MainWindow != null)
+                            Application.Current.MainWindow.Cursor = null;
+                    });
+            };
 
             while (true)
             {
@@ -685,12 +699,19 @@ namespace Components.UI.Holoset
                     {
                         // A missing file or a failed load leaves the cached file names unchanged,
                         // so the same settings are retried on the next UpdateSettings rather than
-                        // being marked as applied.
+                        // being marked as applied. The loading state still ends, so the user can
+                        // choose again.
                         if (!File.Exists(imageFile))
+                        {
+                            loadingDone();
                             continue;
+                        }
                         var state = _holosetPreview.LoadCubeMapImage(imageFile, File.Exists(alphaImageFile) ? alphaImageFile : null, maskInverted);
                         if (Equals(state, System.IntPtr.Zero))
+                        {
+                            loadingDone();
                             continue;
+                        }
                         lastCubeMap = state;
                         _cubeMapResolution = _holosetPreview.CubeMapSize(lastCubeMap);
                         NetUtilities.InvokeIfNecessary(() =>
@@ -1072,7 +1093,6 @@ namespace Components.UI.Holoset
                     }
 
                     // Load project settings
-                    FileName = filename;
                     var path = Path.GetDirectoryName(filename);
 
                     var image = (String)xBackground.Attribute("image");
@@ -1106,9 +1126,11 @@ namespace Components.UI.Holoset
                             }
                         }
                     }
+                    FileName = filename;
                     backgroundImageBrowser.SetItem(image, true);
 
                     MaskInvertCheckbox.IsChecked = xBackground.Attribute("mask_inverted") != null ? (Boolean)xBackground.Attribute("mask_inverted") : false;
+                    Mask_combo.SelectedFile = null;
                     if (xBackground.Attribute("mask") != null)
                     {
                         var mask = (String)xBackground.Attribute("mask");
