@@ -93,8 +93,9 @@ namespace Components.UI.Controls
             string currenttext = Text;
             // Characters that appear in FormatString outside its {0} are stripped from both ends,
             // leaving the numeric part.
-            string currentvalstring = Text.TrimStart(FormatString.Replace("{0}", "").ToCharArray());
-            currentvalstring = currentvalstring.TrimEnd(FormatString.Replace("{0}", "").ToCharArray());
+            char[] formatChars = FormatString.Replace("{0}", "").ToCharArray();
+            string currentvalstring = Text.TrimStart(formatChars);
+            currentvalstring = currentvalstring.TrimEnd(formatChars);
             int currentval;
             if (Int32.TryParse(currentvalstring, out currentval) == false)
                 currentval = defaultval;
@@ -107,8 +108,8 @@ namespace Components.UI.Controls
             if (currenttext == FormatString)
                 currenttext = "0";
 
-            currentvalstring = currenttext.TrimStart(FormatString.Replace("{0}", "").ToCharArray());
-            currentvalstring = currentvalstring.TrimEnd(FormatString.Replace("{0}", "").ToCharArray());
+            currentvalstring = currenttext.TrimStart(formatChars);
+            currentvalstring = currentvalstring.TrimEnd(formatChars);
             // The keystroke is rejected if the resulting text does not parse or falls outside
             // MinValue to MaxValue. Both limits default to 0, so by default only 0 is accepted.
             if (Int32.TryParse(currentvalstring, out currentval) == false)
@@ -133,7 +134,8 @@ namespace Components.UI.Controls
                 return;
             caret.Visibility = Visibility.Hidden;
             // Focus loss is the only point where typed text is written back into Value.
-            Value = Int32.TryParse(Text.TrimStart(FormatString.Replace("{0}", "").ToCharArray()).TrimEnd(FormatString.Replace("{0}", "").ToCharArray()), out int value) ? value : 0;
+            char[] formatChars = FormatString.Replace("{0}", "").ToCharArray();
+            Value = Int32.TryParse(Text.TrimStart(formatChars).TrimEnd(formatChars), out int value) ? value : 0;
         }
     }
 }
