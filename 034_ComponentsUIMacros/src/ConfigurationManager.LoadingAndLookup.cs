@@ -269,9 +269,11 @@ namespace Components.UI.Macros {
             }
         }
 
-        private static void LoadConfiguration(string fileLocation) {
+        private static bool LoadConfiguration(string fileLocation) {
+            XElement element = null;
+
             try {
-                XElement element = XElement.Load(fileLocation);
+                element = XElement.Load(fileLocation);
                 // The session file is resolved now because both branches below may need it.
                 string sessionFile = Path.GetFullPath(Path.Combine(SessionHandler.GetSessionHandler().GetDirectory(), "./session.xdm"));
 
@@ -360,7 +362,10 @@ namespace Components.UI.Macros {
                 if (selectedController != null)
                     SelectFolder(selectedController, true);
             }
-            catch {} // eat the exception because it should not be thrown outside this sub-routine.
+            catch {} // A fault after the file was read keeps what had loaded by then.
+
+            // False only when the file itself could not be read, so the caller does not save over it.
+            return element != null;
         }
 
         private static void LoadAddOnMacros() {

@@ -363,8 +363,8 @@ namespace Components.UI.Macros
 
         #region Load/Save
         /// <summary>
-        /// Runs only once. The isLoading flag stops a nested call during loading from starting a
-        /// second load.
+        /// Runs until a load succeeds. The isLoading flag stops a nested call during loading from
+        /// starting a second load.
         /// </summary>
         public static void Load()
         {
@@ -384,8 +384,8 @@ namespace Components.UI.Macros
                 FeatureProfile.OSC_With_MacroExplorer : FeatureProfile.MacroExplorer;
 
             KeyboardConfiguration = null;
-            // If the keyboard configuration cannot be loaded, nothing else is loaded and IsLoaded
-            // stays false, so a later call to Load tries again.
+            // If the keyboard configuration or an existing system file cannot be loaded, nothing
+            // else is loaded and IsLoaded stays false, so a later call to Load tries again.
             if (KeyboardConfiguration.TryLoad(out KeyboardConfiguration))
             {
                 KeyboardConfiguration.Sort();
@@ -439,7 +439,11 @@ namespace Components.UI.Macros
                 }
                 else // if system config file exists
                 {
-                    LoadConfiguration(systemConfig);
+                    if (!LoadConfiguration(systemConfig))
+                    {
+                        isLoading = false;
+                        return;
+                    }
                 }
 
                 foreach (KeyMapping mapping in KeyboardConfiguration.ReservedKeys)
